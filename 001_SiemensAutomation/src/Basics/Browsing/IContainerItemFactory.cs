@@ -1,0 +1,14 @@
+using Siemens.Automation.ServiceLocator;
+
+namespace Siemens.Automation.Basics.Browsing
+{
+    /// <summary>
+    /// The implementation is named by the ImplementedBy attribute and resolved through the service
+    /// locator.
+    /// </summary>
+    [ImplementedBy("Siemens.Automation.CommonServices.GenericBrowser.Impl.BL", "Siemens.Automation.CommonServices.GenericBrowser.Core.ContainerItemFactory")]
+    internal interface IContainerItemFactory
+    {
+        IContainerItem CreateContainerItem(int collectionIndex, int browsableIndex);
+    }
+}

@@ -1,0 +1,100 @@
+using System;
+using System.Diagnostics.CodeAnalysis;
+using Siemens.Automation.ComponentContracts;
+
+namespace Siemens.Automation.Basics.Browsing
+{
+    /// <summary>
+    /// A filter sophisticate to mark a filter to include textual references.
+    /// </summary>
+    /// <remarks>
+    /// <para>
+    /// <see cref="IBrowsable.GetBrowsableCollection"/> allows to declare a filter as include textual references by using this browsing filter. A include textual reference filter is an operand
+    /// of a include textual reference filter. Every other filter is by default device dependent (no other filter introduces include textual references).
+    /// </para>
+    /// </remarks>
+    /// <example>
+    /// <para>
+    /// The example collects all include textual reference projects.
+    /// </para>
+    /// <code>
+    /// [VB.NET]
+    /// Dim collection As IBrowsableCollection = deviceProject.GetBrowsableCollection(New IncludeTextualReferencesMarker(New Basics.Browsing.AttributeValueFilter("_is_token", True)))
+    /// </code>
+    /// </example>
+    [PublicUse]
+    public sealed class IncludeTextualReferencesMarker : GenericFilter
+    {
+        #region fields
+        /// <summary>
+        /// May be null, which means the marker matches everything.
+        /// </summary>
+        private IBrowsingFilter m_Operand;
+        #endregion
+        #region constructors
+
+        /// <summary>
+        /// Initializes a new instance of the IncludeTextualReferencesMarker class.
+        /// </summary>
+        /// <param name="operand">The operand filter used to test browsables. The operand will not be copied, but is dereferenced. If it is later changed, these changes will take effect.</param>
+        public IncludeTextualReferencesMarker(IBrowsingFilter operand)
+        {
+            // The operand is stored by reference and not validated.
+            m_Operand = operand;
+        }
+
+        #endregion
+        #region overrides: GenericFilter
+
+        /// <summary>
+        /// Tests <paramref name="browsable"/> whether it meets the criteria of the filter.
+        /// </summary>
+        /// <param name="browsable">The browsable to test.</param>
+        /// <returns>True if the operand return true.</returns>
+        protected override bool MatchesFilter(IBrowsable browsable)
+        {
+            if (m_Operand == null)
+            {
+                // With no operand, every browsable matches.
+                return true;
+            }
+
+            // The marker only tags the search; the result comes from the operand alone.
+            return m_Operand.MatchesFilter(browsable);
+        }
+
+        /// <summary>
+        /// Gets a model of the filter.
+        /// </summary>
+        /// <param name="treeGenerator">Generator for the expression tree representation of the filter.</param>
+        /// <returns>An expression tree representation of the filter.</returns>
+        /// <seealso href="AdvancedProgramming/BrowsingAPI/Fundamentals/Expressions.htm">Expressions and Filters</seealso>
+        [SuppressMessage("Design", "CA1062:ValidateArgumentsOfPublicMethods", Justification = "Reviewed as OK")]
+        protected override object GetExpressionTree(IExpressionTreeGenerator treeGenerator)
+        {
+            if (treeGenerator == null)
+            {
+                throw new ArgumentNullException("treeGenerator");
+            }
+
+            // A null operand becomes a null subtree for the generator.
+            object operand = m_Operand == null ? null : m_Operand.GetExpressionTree(treeGenerator);
+            return treeGenerator.IncludeTextualReferencesOperation(operand);
+        }
+
+        /// <summary>
+        /// Creates a deep copy, preserving identity, of this <see cref="IBrowsingExpression"/> instance but reusing the reference and input expression instance.
+        /// </summary>
+        /// <returns>Cloned <see cref="GenericFilter"/> instance.</returns>
+        /// <seealso cref="AttributeValueFilter.GetExpressionTree"/>
+        protected override IBrowsingFilter Clone()
+        {
+            IncludeTextualReferencesMarker clone =
+            new IncludeTextualReferencesMarker(m_Operand == null ? null : m_Operand.Clone());
+            CloneGuid(clone);
+            return clone;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,5 @@
+using Siemens.Automation.Archiving;
+
+namespace Siemens.Automation.Basics.DataBinding
+{
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Runtime.Serialization;
+using Siemens.Automation.ComponentContracts;
+
+namespace Siemens.Automation.Basics.FileService.Robustness.Exceptions.Recoverable.Win32ErrorCodeExceptions
+{
+    /// <summary>
+    ///     Exception thrown when a share could not be reached.
+    /// </summary>
+    /// <remarks>
+    ///     <p>
+    ///         <custom item="NetworkNameDeletedException">
+    ///             When Win32 API for file operations returns the error code
+    ///             ERROR_NETNAME_DELETED (64).
+    ///         </custom>
+    ///     </p>
+    /// </remarks>
+    /// \ingroup g_robis_exceptions
+    [Serializable]
+    [PublicUse]
+    public class NetworkNameDeletedException : Win32ErrorCodeException
+    {
+        #region construction and destruction
+
+        /// <summary>
+        ///     Constructs a new exception.
+        /// </summary>
+        public NetworkNameDeletedException()
+        {
+        }
+
+        /// <summary>
+        ///     Constructs a new exception.
+        /// </summary>
+        public NetworkNameDeletedException(string message)
+            : base(message)
+        {
+        }
+
+
+        /// <summary>
+        ///     Constructs a new exception.
+        /// </summary>
+        public NetworkNameDeletedException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+
+
+        /// <summary>
+        ///     Constructs a new exception.
+        /// </summary>
+        public NetworkNameDeletedException(string path, string message, WinIOErrors errorCode)
+            : base(path, message, errorCode)
+        {
+        }
+
+
+        /// <summary>
+        ///     Constructs a new exception.
+        /// </summary>
+        public NetworkNameDeletedException(string path, string message, WinIOErrors errorCode, Exception innerException)
+            : base(path, message, errorCode, innerException)
+        {
+        }
+
+
+        /// <summary>
+        ///     Constructs a new exception with content from a given serializationInfo.
+        /// </summary>
+        /// <param name="serializationInfo"> Serialization info. </param>
+        /// <param name="streamingContext"> Streaming context. </param>
+        protected NetworkNameDeletedException(SerializationInfo serializationInfo, StreamingContext streamingContext)
+            : base(serializationInfo, streamingContext)
+        {
+        }
+
+        #endregion
+    }
+}

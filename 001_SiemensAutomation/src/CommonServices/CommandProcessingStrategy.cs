@@ -1,0 +1,25 @@
+using System;
+using Siemens.Automation.ComponentContracts;
+
+namespace Siemens.Automation.CommonServices
+{
+    /// <summary>
+    /// Defines how the command processor shall handle an exception, returned in the CommandResult of a command.
+    /// The default processing strategy is, that the command processor displays the ReturnedException in a MessageBox
+    /// automatically.
+    /// </summary>
+    [PublicUse]
+    [Flags]
+    public enum CommandProcessingStrategy
+    {
+        /// <summary>
+        /// Display returned exceptions automatically.
+        /// </summary>
+        None                            = 0x0000,
+
+        /// <summary>
+        /// Displaying of a ReturnedException has to be done manually by the command caller.
+        /// </summary>
+        CallerHandlesReturnedException  = 0x0001
+    }
+}

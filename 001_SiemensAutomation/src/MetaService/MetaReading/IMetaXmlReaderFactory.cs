@@ -1,0 +1,16 @@
+using System.IO;
+using System.Xml;
+using Siemens.Automation.ServiceLocator;
+
+namespace Siemens.Automation.MetaService.MetaReading
+{
+    /// <summary>
+    /// Resolved through the named implementation type; the relative file name identifies the
+    /// stream's source.
+    /// </summary>
+    [ImplementedBy("Siemens.Automation.MetaService.Impl", "Siemens.Automation.MetaService.MetaReading.MetaXmlReaderFactory")]
+    internal interface IMetaXmlReaderFactory
+    {
+        XmlReader CreateXmlReader(Stream metaStream, XmlReaderSettings xmlReaderSettings, string relativeFileName);
+    }
+}

@@ -1,0 +1,47 @@
+namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
+{
+  using System;
+  using System.Runtime.Serialization;
+
+  /// <summary>
+  /// Defines the <see cref="FilterParsingException"/>.
+  /// </summary>
+  public class FilterParsingException : Exception
+  {
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FilterParsingException"/> class.
+    /// </summary>
+    /// <param name="message">The message<see cref="string"/>.</param>
+    public FilterParsingException(string message)
+      : base(message)
+    {
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FilterParsingException"/> class.
+    /// </summary>
+    public FilterParsingException()
+    {
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FilterParsingException"/> class.
+    /// </summary>
+    /// <param name="message">The message<see cref="string"/>.</param>
+    /// <param name="innerException">The innerException<see cref="Exception"/>.</param>
+    public FilterParsingException(string message, Exception innerException)
+      : base(message, innerException)
+    {
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="FilterParsingException"/> class.
+    /// </summary>
+    /// <param name="info">The info<see cref="SerializationInfo"/>.</param>
+    /// <param name="context">The context<see cref="StreamingContext"/>.</param>
+    protected FilterParsingException(SerializationInfo info, StreamingContext context)
+      : base(info, context)
+    {
+    }
+  }
+}

@@ -1,0 +1,23 @@
+namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
+{
+    /// <summary>
+    /// Evaluates to the prototype state, which requires the object to implement IHmiObjectState.
+    /// Returns null when there is no object.
+    /// </summary>
+    class PrototypeExpression : IdentifierExpression
+    {
+        internal PrototypeExpression(Token token)
+            : base(token)
+        {
+        }
+
+        internal override object GetValue(IHmiObject target)
+        {
+            if (null == target)
+            {
+                return null;
+            }
+            return ((IHmiObjectState)target).IsPrototype;
+        }
+    }
+}

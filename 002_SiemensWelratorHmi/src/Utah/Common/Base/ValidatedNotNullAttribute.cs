@@ -1,0 +1,12 @@
+using System;
+
+namespace Siemens.Welrator.Hmi.Utah.Common.Base
+{
+    /// <summary>
+    /// Marks a value as validated to be not null.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class ValidatedNotNullAttribute : Attribute
+    {
+    }
+}

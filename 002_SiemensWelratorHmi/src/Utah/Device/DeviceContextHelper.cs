@@ -1,0 +1,42 @@
+namespace Siemens.Welrator.Hmi.Utah.Device
+{
+    using Automation.ObjectFrame;
+    using Automation.ReleaseManagement;
+    using Modules.ScreenModules;
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+
+    /// <summary>
+    /// Classifies a device by the environment its core object lives in.
+    /// </summary>
+    public static class DeviceContextHelper
+    {
+        [SuppressMessage("Microsoft.Design", "CA1062", Justification = "Argument validation is done via ExtendedValidation.ArgumentValidation."), SuppressMessage("Microsoft.Design", "CA1062", Justification = "Argument validation is done via ExtendedValidation.ArgumentValidation.")]
+        public static bool IsDeviceInProjectContext(ICoreObject coreDevice)
+        {
+            if (coreDevice == null)
+            {
+                throw new ArgumentNullException("coreDevice");
+            }
+
+            // True only for the Project environment type. A device opened in any other environment
+            // gives false.
+            return coreDevice.Context.EnvironmentType == EnvironmentType.Project;
+        }
+
+        [SuppressMessage("Microsoft.Design", "CA1062", Justification = "Argument validation is done via ExtendedValidation.ArgumentValidation.")]
+        public static bool IsDeviceInFaceplateContext(ICoreObject coreDevice)
+        {
+            if (coreDevice == null)
+            {
+                throw new ArgumentNullException("coreDevice");
+            }
+
+            // Compares the simple type name of the environment root against
+            // typeof(...).ToString(), which is the full name including the namespace. The two are
+            // equal only when that type name string matches exactly.
+            return (coreDevice.Context.EnvironmentRootObject.GetObjectType().Name ==
+                    typeof(HmiScreenModuleVersionData).ToString());
+        }
+    }
+}
