@@ -21,7 +21,7 @@ namespace Siemens.Automation.Basics.Browsing
    /// <seealso cref="IBrowsable"/>
    [PublicUse]
    [DebuggerTypeProxy(typeof(DebugViewForBrowsableCollection))]
-   public class BrowsableCollection : IBrowsableCollection
+   public class BrowsableCollection : IBrowsableCollection, IBrowsableCollectionEvents, IBrowsableEvents, IServiceProvider
    {
       /// <summary>
       /// Initializes a new instance of the <see cref="BrowsableCollection"/>

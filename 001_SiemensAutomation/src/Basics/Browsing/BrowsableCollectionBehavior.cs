@@ -13,6 +13,15 @@ namespace Siemens.Automation.Basics.Browsing
         /// </summary>
         Snapshot,
         Dynamic,
-        SortedDynamic
+        SortedDynamic,
+        /// <summary>
+        /// Elements keep the order in which they were added; element changes are only forwarded,
+        /// the collection is neither re-sorted nor re-filtered.
+        /// </summary>
+        StaticNoSorting,
+        /// <summary>
+        /// A container presents the elements of all its collections as one flat list.
+        /// </summary>
+        Flat
     }
 }

@@ -55,11 +55,11 @@ namespace Siemens.Automation.Basics.Browsing
         {
             add
             {
-                m_CollectionContainer.CollectionChangedEvent += value;
+                ((IBrowsableCollectionEvents)m_CollectionContainer).CollectionChangedEvent += value;
             }
             remove
             {
-                m_CollectionContainer.CollectionChangedEvent -= value;
+                ((IBrowsableCollectionEvents)m_CollectionContainer).CollectionChangedEvent -= value;
             }
         }
 
@@ -76,11 +76,11 @@ namespace Siemens.Automation.Basics.Browsing
         {
             add
             {
-                m_CollectionContainer.TypeChangedEvent += value;
+                ((IBrowsableEvents)m_CollectionContainer).TypeChangedEvent += value;
             }
             remove
             {
-                m_CollectionContainer.TypeChangedEvent -= value;
+                ((IBrowsableEvents)m_CollectionContainer).TypeChangedEvent -= value;
             }
         }
 

@@ -193,7 +193,7 @@ namespace Siemens.Automation.Basics.Browsing
 
             if (objectChangedEvent != null && objectChangedEvent.HasTargets)
             {
-                objectChangedEvent.Targets(this, args);
+                objectChangedEvent.Targets.Invoke(this, args);
             }
         }
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Siemens.Automation.Basics.CrossDomain;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Automation.Basics.Trace;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Browsing

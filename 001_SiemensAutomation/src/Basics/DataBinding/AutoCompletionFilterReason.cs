@@ -16,6 +16,11 @@ namespace Siemens.Automation.Basics.DataBinding
 		/// <summary>
 		/// Filter change because of intellisense button clicked
 		/// </summary>
-		IntellisenseButtonClicked
+		IntellisenseButtonClicked,
+
+		/// <summary>
+		/// Filter change because the user typed text
+		/// </summary>
+		UserTextEntry
 	}
 }

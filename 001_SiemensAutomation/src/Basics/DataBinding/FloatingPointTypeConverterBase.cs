@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.Logging;
 using System.Windows.Forms;
 
 namespace Siemens.Automation.Basics.DataBinding

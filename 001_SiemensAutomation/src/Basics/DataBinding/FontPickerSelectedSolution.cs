@@ -38,6 +38,21 @@ namespace Siemens.Automation.Basics.DataBinding
             m_SelectedSolutionListener = solutionListener;
         }
 
+        /// <summary>
+        /// Passes the solution the user picked to the listener, with the control's current text
+        /// and the solution's value as the new text.
+        /// </summary>
+        /// <param name="value">The picked <see cref="IAutoCompleteSolution"/>.</param>
+        public void SetSolution(object value)
+        {
+            var solution = value as IAutoCompleteSolution;
+            if (null == solution)
+            {
+                throw new ArgumentException("Expected an IAutoCompleteSolution.", "value");
+            }
+            UpdateSelectedSolutionToListener(m_SelectedSolutionListener, solution, m_Control.Text, Convert.ToString(solution.Solution));
+        }
+
 
         /// <summary>
         /// Informs all the listners of the component that there was a selection made by the user. 

@@ -510,9 +510,9 @@ namespace Siemens.Automation.Basics.Events {
                     // field nor an event, for example a method of the same name, the result is
                     // null.
                     if (members.Length != 0) {
-                        FieldInfo field = members[0] as FieldInfo;
-                        if (field != null) {
-                            m_DelegateType = field.FieldType;
+                        FieldInfo @field = members[0] as FieldInfo;
+                        if (@field != null) {
+                            m_DelegateType = @field.FieldType;
                         } else {
                             EventInfo eventInfo = members[0] as EventInfo;
                             if (eventInfo != null) {
