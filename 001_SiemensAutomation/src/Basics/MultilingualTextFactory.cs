@@ -118,7 +118,7 @@ namespace Siemens.Automation.Basics
         {
             // Either text may be null here, because neither argument is checked before the
             // compound is built.
-            var serializableText = new CompoundSerializableMultilingual(new SerializableMultilingual[] { text1, text2 });
+            var serializableText = new CompoundSerializableMultilingual(new SerializableMultilingual[] { (SerializableMultilingual)text1, (SerializableMultilingual)text2 });
             return new MultilingualText(serializableText);
         }
 
