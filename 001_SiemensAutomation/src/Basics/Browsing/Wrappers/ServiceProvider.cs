@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.SiemensAG;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Browsing.Wrappers
