@@ -309,7 +309,7 @@ namespace Siemens.Automation.Basics.Browsing
 			#region DebugCollection
 			if(DebugCollection)
 			{
-				foreach(var item in collection)
+				foreach(IBrowsable item in collection)
 				{
 					if(Contains(item))
 						throw new DebugCollectionsException(DebugCollectionsException.CreateExceptionMessage(item));

@@ -1,10 +1,5 @@
-using Siemens.Automation.Browsing;
-using Siemens.Automation.Browsing.PropertyContainersAttributesValues;
+using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
-using Siemens.Automation.DataBinding.Queries;
-using Siemens.Automation.Globality;
-using Siemens.Automation.Service;
-using Siemens.Automation.Service.GenericProvider;
 
 namespace Siemens.Automation.Basics.DataBinding
 {

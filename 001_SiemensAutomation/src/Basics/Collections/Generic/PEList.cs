@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 
 using Siemens.Automation.ComponentContracts;
+using Siemens.Automation.Basics.CommonAttributes;
 
 
 namespace Siemens.Automation.Basics.Collections.Generic
