@@ -12,7 +12,7 @@ namespace Siemens.Automation.Basics.Browsing
         "StyleCop.CSharp.DocumentationRules", 
         "SA1600:ElementsMustBeDocumented", 
         Justification = "This is private type and document is not necessary.")]
-    internal class ContainerItemFactory
+    internal class ContainerItemFactory : IContainerItemFactory
     {
         public IContainerItem CreateContainerItem(int collectionIndex, int browsableIndex)
         {

@@ -6,7 +6,7 @@ namespace Siemens.Automation.Basics.Browsing
     /// The implementation is named by the ImplementedBy attribute and resolved through the service
     /// locator.
     /// </summary>
-    [ImplementedBy("Siemens.Automation.CommonServices.GenericBrowser.Impl.BL", "Siemens.Automation.CommonServices.GenericBrowser.Core.ContainerItemFactory")]
+    [ImplementedBy("Siemens.Automation.Basics", "Siemens.Automation.Basics.Browsing.ContainerItemFactory")]
     internal interface IContainerItemFactory
     {
         IContainerItem CreateContainerItem(int collectionIndex, int browsableIndex);

@@ -13,6 +13,14 @@ namespace Siemens.Automation.Basics.DataBinding
 	    public PropertyChangedReason PropertyChangedReason { get; private set; }
 
 	    /// <summary>
+        /// Initializes a new instance for a change whose reason is not known.
+		/// </summary>
+        public PropertyAdapterUpdateEventArgs()
+            : this(PropertyChangedReason.UnKnown)
+	    {
+	    }
+
+	    /// <summary>
         /// Initializes a new instance of the <see cref="T:PropertyAdapterUpdateEventArgs"></see> class.
 		/// </summary>
         public PropertyAdapterUpdateEventArgs( PropertyChangedReason propertyChangedReason ) 

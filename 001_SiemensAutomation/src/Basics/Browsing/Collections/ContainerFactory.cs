@@ -28,7 +28,7 @@ namespace Siemens.Automation.Basics.Browsing.Collections
             }
 
             // consider user behavior
-            BrowsableCollectionSortedContainer container = new BrowsableCollectionSortedContainer(behavior, new ContainerItemListFacade(new ContainerItemFactory()));
+            BrowsableCollectionSortedContainer container = new BrowsableCollectionSortedContainer(behavior, new ContainerItemListFacade());
             // The inner collections are added in the order they were submitted.
             foreach (var innerCollection in innerCollections)
             {
