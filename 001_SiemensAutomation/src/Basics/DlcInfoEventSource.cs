@@ -178,7 +178,7 @@ namespace Siemens.Automation.Basics
         /// Reflects only the local switch, so the caches time detach calls even when no listener is
         /// attached.
         /// </summary>
-        internal bool IsEnabledOpenProject => m_Enabled;
+        public bool IsEnabledOpenProject => m_Enabled;
 
         internal void SetCommandId(string commandId)
         {

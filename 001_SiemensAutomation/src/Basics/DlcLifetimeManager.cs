@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Siemens.Automation.Diagnostics.Client;
-using Siemens.Automation.EnhancedAssemblyLoading;
 using DiagnosticServices = Siemens.Automation.Diagnostics.Client.DiagnosticServices;
 
 namespace Siemens.Automation.Basics

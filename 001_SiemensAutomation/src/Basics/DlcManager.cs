@@ -309,7 +309,7 @@ namespace Siemens.Automation.Basics
             // unlike Load(filter).
             foreach (var dlcMetaInfo in FindDlcMetaInfos(filter))
             {
-                if (dlcMetaInfo.Mode == DlcMode.Singleton)
+                if (dlcMetaInfo.Mode == DlcMode.SingletonGlobal)
                 {
                     singletonDlcMetaInfoList.Add(dlcMetaInfo);
                 }

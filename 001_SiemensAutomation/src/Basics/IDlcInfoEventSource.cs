@@ -20,5 +20,10 @@ namespace Siemens.Automation.Basics
         void DlcPredetached(string dlcName, string durationAsMiliseconds, string eventStartTime, string eventStopTime, int threadId);
 
         void DlcDetached(string dlcName, string durationAsMiliseconds, string eventStartTime, string eventStopTime, int threadId);
+
+        /// <summary>
+        /// True while the timing events of opening a project are switched on.
+        /// </summary>
+        bool IsEnabledOpenProject { get; }
     }
 }

@@ -5,7 +5,7 @@ namespace Siemens.Automation.Basics
     /// <summary>
     /// For generic DLC classes: the type arguments that close the class.
     /// </summary>
-    interface IDlcMetaInfoGeneric
+    interface IDlcMetaInfoGeneric : IDlcMetaInfo
     {
         Type[] TypeArguments { get; }
     }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Siemens.Automation.Basics.Package;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics

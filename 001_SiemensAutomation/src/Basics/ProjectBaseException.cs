@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.Diagnostics;
-using Siemens.Automation.MCLib.Utilities;
-using Siemens.Automation.MCLib;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics

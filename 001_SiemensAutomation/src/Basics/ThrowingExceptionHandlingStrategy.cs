@@ -1,5 +1,4 @@
 using System;
-using Siemens.Automation.Archiving.Project;
 
 namespace Siemens.Automation.Basics
 {

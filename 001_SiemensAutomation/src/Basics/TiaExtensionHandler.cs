@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Text;
 using Siemens.Automation.CommonServices;
-using Siemens.Automation.ConfigurationProvider.API;
 
 namespace Siemens.Automation.Basics
 {

@@ -3,13 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Threading;
-using Siemens.Automation.Basics.DlcManagement.Activation;
 using Siemens.Automation.Basics.DlcManagement.Activation.Testability;
-using Siemens.Automation.Basics.DlcManagement.Contracts;
-using Siemens.Automation.Basics.ServiceContracts;
 using Siemens.Automation.Basics.Threading;
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.Basics.DlcManagement.AssemblyLoading;
 
 using Siemens.Automation.Basics.Private;
 using Siemens.Automation.Basics.Events;

@@ -144,7 +144,7 @@ namespace Siemens.Automation.Basics
         {
             // Whole-application DLCs may load only into a root context; other modes fit any
             // context.
-            return dlcMetaInfo.Mode != WorkingContextMode.WholeApplication || workingContext.ParentWorkingContext == null;
+            return dlcMetaInfo.Mode != DlcMode.SingletonGlobal || workingContext.ParentWorkingContext == null;
         }
 
         private static bool MatchesType(IWorkingContext workingContext, IDlcMetaInfo dlcMetaInfo)

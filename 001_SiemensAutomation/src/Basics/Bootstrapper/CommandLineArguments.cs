@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics.SiemensAG;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Bootstrapper

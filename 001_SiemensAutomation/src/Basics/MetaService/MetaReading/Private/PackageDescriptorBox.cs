@@ -9,6 +9,8 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading.Private
     /// <typeparam name="TKey"></typeparam>
     internal class PackageDescriptorBox<TKey> : MergableDescriptorBox<TKey, PackageKey, PackageDescriptor>
     {
+        private static readonly XmlQualifiedName s_qnPackage = new XmlQualifiedName(XmlConstants.Element.Package, XmlConstants.BaseMetaTargetNamespace);
+
         /// <summary>
         /// Reads consecutive package elements and stops at the first element that is not a package.
         /// That element is left unread for the caller.

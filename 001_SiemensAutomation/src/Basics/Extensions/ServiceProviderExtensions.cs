@@ -1,0 +1,29 @@
+using System;
+using Siemens.Automation.ComponentContracts;
+
+namespace Siemens.Automation.Basics.Extensions
+{
+    /// <summary>
+    /// Typed access to the services of an <see cref="IServiceProvider"/>.
+    /// </summary>
+    [PublicUse]
+    public static class ServiceProviderExtensions
+    {
+        /// <summary>
+        /// Gets the service of type <typeparamref name="T"/>, or null if the provider has none.
+        /// </summary>
+        public static T GetService<T>(this IServiceProvider serviceProvider) where T : class
+        {
+            return serviceProvider.GetService(typeof(T)) as T;
+        }
+
+        /// <summary>
+        /// Gets the service of type <typeparamref name="T"/>; false if the provider has none.
+        /// </summary>
+        public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
+        {
+            service = serviceProvider.GetService(typeof(T)) as T;
+            return service != null;
+        }
+    }
+}
