@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.Diagnostics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics

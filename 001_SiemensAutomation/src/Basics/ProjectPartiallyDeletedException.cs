@@ -1,4 +1,5 @@
 using System;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 using System.Runtime.Serialization;
 using System.Collections.Generic;

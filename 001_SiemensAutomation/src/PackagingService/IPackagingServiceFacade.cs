@@ -14,7 +14,7 @@ namespace Siemens.Automation.PackagingService
     /// </summary>
     [PublicUse]
     [ImplementedBy(
-      "Siemens.Automation.PackagingService.Impl",
+      "Siemens.Automation.Basics",
       "Siemens.Automation.PackagingService.PackagingServiceFacade")]
     public interface IPackagingServiceFacade
     {

@@ -9,7 +9,7 @@ namespace Siemens.Automation.PackagingService
     /// Shares the implementation type of IPackagingServiceFacade.
     /// </summary>
     [PublicUse]
-    [ImplementedBy("Siemens.Automation.PackagingService.Impl", "Siemens.Automation.PackagingService.PackagingServiceFacade")]
+    [ImplementedBy("Siemens.Automation.Basics", "Siemens.Automation.PackagingService.PackagingServiceFacade")]
     interface IPackagingServiceInternalFacade : IPackagingServiceFacade
     {
         /// <summary>

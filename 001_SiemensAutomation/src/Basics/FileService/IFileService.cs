@@ -4,6 +4,7 @@ using System.IO;
 using Siemens.Automation.ComponentContracts;
 using Siemens.Automation.Basics.IO;
 using Siemens.Automation.Utilities;
+using ApplicationConfiguration = Siemens.Automation.Utilities.ApplicationConfiguration;
 
 namespace Siemens.Automation.Basics.FileService
 {

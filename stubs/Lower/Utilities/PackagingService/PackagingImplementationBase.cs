@@ -32,7 +32,7 @@ namespace Siemens.Automation.Utilities.PackagingService
         {
             if (parameters.IsPasswordProtected || parameters.IsDictionaryUsed)
             {
-                throw new PackagingException("Password protected packages and dictionaries are not supported.");
+                throw new NotSupportedException("Password protected packages and dictionaries are not supported.");
             }
         }
 
@@ -52,7 +52,7 @@ namespace Siemens.Automation.Utilities.PackagingService
             ZipArchiveEntry entry = FindEntry(entryName);
             if (entry == null)
             {
-                throw new PackagingException("The package has no entry " + entryName);
+                throw new FileNotFoundException("The package has no entry " + entryName, entryName);
             }
             var buffer = new MemoryStream();
             using (Stream s = entry.Open())
