@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.Basics.Xml;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.FormattedText

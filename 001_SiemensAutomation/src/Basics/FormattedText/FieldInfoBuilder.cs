@@ -332,7 +332,7 @@ namespace Siemens.Automation.Basics.FormattedText
                 var ftmlNode = m_XmlDocument["ProjectText", Common.TextNamespace];
                 if (ftmlNode != null)
                 {
-                    var infosNode = ftmlNode["fieldinfos", Common.TextNamespace];
+                    XmlNode infosNode = ftmlNode["fieldinfos", Common.TextNamespace];
                     if (infosNode == null)
                     {
                         var sourceNode = ftmlNode["source", Common.TextNamespace];

@@ -337,7 +337,7 @@ namespace Siemens.Automation.Basics.FormattedText
             {
                 if (fieldInfoNodes != null)
                 {
-                    fieldInfoNodes.Dispose();
+                    ((IDisposable)fieldInfoNodes).Dispose();
                 }
             }
             Array.Sort(fieldInfoNames);
@@ -366,7 +366,7 @@ namespace Siemens.Automation.Basics.FormattedText
             {
                 if (fieldNodes != null)
                 {
-                    fieldNodes.Dispose();
+                    ((IDisposable)fieldNodes).Dispose();
                 }
             }
             Array.Sort(fieldRefs);
@@ -378,13 +378,19 @@ namespace Siemens.Automation.Basics.FormattedText
                 }
             }
 
-            // Walks the sorted refs and the sorted names in parallel, advancing the name index
-            // once per ref.
+            // Walks the sorted refs and the sorted names in parallel; names below the current ref
+            // are unused infos and skipped, so each ref must meet a name equal to it.
             int currentFieldInfoIndex = 0;
             foreach (string fieldRef in fieldRefs)
             {
+                while (currentFieldInfoIndex < fieldInfoNames.Length &&
+                       fieldRef.CompareTo(fieldInfoNames[currentFieldInfoIndex]) > 0)
+                {
+                    currentFieldInfoIndex++;
+                }
+
                 if (currentFieldInfoIndex == fieldInfoNames.Length ||
-                    fieldRef.CompareTo(fieldInfoNames[currentFieldInfoIndex]) < 0)
+                    fieldRef.CompareTo(fieldInfoNames[currentFieldInfoIndex]) != 0)
                 {
                     FieldInfoHelper.ThrowMissingFieldInfoException(fieldRef);
                 }
@@ -1547,7 +1553,7 @@ namespace Siemens.Automation.Basics.FormattedText
             {
                 if (ftmlnodes != null)
                 {
-                    ftmlnodes.Dispose();
+                    ((IDisposable)ftmlnodes).Dispose();
                 }
             }
 
@@ -2005,7 +2011,7 @@ namespace Siemens.Automation.Basics.FormattedText
             {
                 if (nodeList != null)
                 {
-                    nodeList.Dispose();
+                    ((IDisposable)nodeList).Dispose();
                 }
             }
             return fieldrefs;

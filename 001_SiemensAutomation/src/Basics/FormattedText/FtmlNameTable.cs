@@ -22,6 +22,11 @@ namespace Siemens.Automation.Basics.FormattedText
         public const string Namespace = "http://www.siemens.com/Industry/2009/10/01/Automation/FormattedText";
 
         /// <summary>
+        /// The namespace of the FTML elements; the same as <see cref="Namespace"/>.
+        /// </summary>
+        public const string NS_COMMON = Namespace;
+
+        /// <summary>
         /// Lazy according to .Net guidelines.
         /// </summary>
         private static readonly Lazy<FtmlNameTable> s_Instance = Lazy.Create(() => new FtmlNameTable(), System.Threading.LazyThreadSafetyMode.None);

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Siemens.Automation.Basics.Internals;
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.FormattedText.Model

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.FormattedText.Model

@@ -12,6 +12,7 @@ using System.Xml.Serialization;
 using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.Basics.Xml;
 
 namespace Siemens.Automation.Basics.FormattedText.Model
 {

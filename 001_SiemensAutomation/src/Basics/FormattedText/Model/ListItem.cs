@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.FormattedText.Model

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.FormattedText.Model

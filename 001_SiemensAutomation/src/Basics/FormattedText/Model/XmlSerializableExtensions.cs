@@ -72,7 +72,7 @@ namespace Siemens.Automation.Basics.FormattedText.Model
         /// <typeparam name="TResult">The type result.</typeparam>
         /// <param name="reader">The XmlReader input.</param>
         /// <returns>Initialized IXmlSerializable instance.</returns>
-        public static TResult CreateFromXml<TResult>(XmlReader reader) where TResult : IXmlSerializable, new()
+        public static TResult CreateFromXml<TResult>(this XmlReader reader) where TResult : IXmlSerializable, new()
         {
             TResult instance = new TResult();
             instance.ReadXml(reader);
