@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics.SiemensAG;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ComponentContracts;
 

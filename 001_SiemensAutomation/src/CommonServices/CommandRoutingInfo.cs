@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics.SiemensAG;
 using System.Xml;
 using Siemens.Automation.ComponentContracts;
 

@@ -5,6 +5,7 @@ namespace Siemens.Automation.CommonServices
     using System.Linq;
 
     using Siemens.Automation.Basics;
+    using Siemens.Automation.Basics.Multilingual;
 	using System.Runtime.Serialization;
     using Siemens.Automation.ComponentContracts;
 

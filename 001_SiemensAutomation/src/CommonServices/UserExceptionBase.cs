@@ -4,6 +4,7 @@ using System.Linq;
 
 using System.Runtime.Serialization;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.CommonServices {

@@ -1,5 +1,4 @@
 using Siemens.Automation.Basics;
-using Siemens.Automation.Basics.CBL;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.CommonServices.AccessControl {

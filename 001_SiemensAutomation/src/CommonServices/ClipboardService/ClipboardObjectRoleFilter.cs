@@ -54,20 +54,20 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 
 		public static bool MatchExtended(ClipboardObjectRoles roles)
 		{
-			return ((((int)ClipboardObjectRoles.ExtendedContextObject) & ((int)roles)) ==
-					(int)ClipboardObjectRoles.ExtendedContextObject);
+			return ((((int)ClipboardObjectRoles.ExtendedObject) & ((int)roles)) ==
+					(int)ClipboardObjectRoles.ExtendedObject);
 		}
 
 		public static bool MatchView(ClipboardObjectRoles roles)
 		{
-			return ((((int)ClipboardObjectRoles.ViewDescription) & ((int)roles)) ==
-					(int)ClipboardObjectRoles.ViewDescription);
+			return ((((int)ClipboardObjectRoles.ViewObject) & ((int)roles)) ==
+					(int)ClipboardObjectRoles.ViewObject);
 		}
 
 		public static bool MatchViewParent(ClipboardObjectRoles roles)
 		{
-			return ((((int)ClipboardObjectRoles.StructuredParent) & ((int)roles)) ==
-					(int)ClipboardObjectRoles.StructuredParent);
+			return ((((int)ClipboardObjectRoles.ViewSpecificParent) & ((int)roles)) ==
+					(int)ClipboardObjectRoles.ViewSpecificParent);
 		}
 
 	}

@@ -287,7 +287,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             if (formattable == null) { throw new ArgumentNullException("formattable"); }
             IClipboardFormattable formattableObject = GetService<IClipboardFormattable>(formattable);
             if (formattableObject == null) { return false; }
-            GetFormatter().Add(formattableObject, roles);
+            GetFormatter().Add(formattableObject, roles, null);
             return true;
         }
 
@@ -302,7 +302,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
         {
             CheckDisposed();
             if (formattable == null) { throw new ArgumentNullException("formattable"); }
-            GetFormatter().Add(formattable, roles);
+            GetFormatter().Add(formattable, roles, null);
             return true;
         }
 
@@ -330,7 +330,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
                 // service are skipped silently. The caller learns nothing about how many were
                 // added.
                 IClipboardFormattable formattable = GetService<IClipboardFormattable>(formattableObject);
-                if (formattable != null) { formatter.Add(formattable, roles); }
+                if (formattable != null) { formatter.Add(formattable, roles, null); }
             }
         }
 
@@ -355,7 +355,7 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             foreach (IClipboardFormattable formattable in formattables)
             {
                 // Null entries are skipped rather than rejected.
-                if (formattable != null) { formatter.Add(formattable, roles); }
+                if (formattable != null) { formatter.Add(formattable, roles, null); }
             }
         }
 

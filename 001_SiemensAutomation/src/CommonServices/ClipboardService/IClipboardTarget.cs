@@ -3,7 +3,6 @@ namespace Siemens.Automation.CommonServices.ClipboardService
     using System.Windows.Forms;
 
     using Siemens.Automation.Basics;
-    using Siemens.Automation.Basics.Security;
     using Siemens.Automation.ComponentContracts;
 
     /// <summary>

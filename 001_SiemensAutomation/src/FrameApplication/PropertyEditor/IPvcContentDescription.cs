@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using Siemens.Automation.AutomationAgent.RepositoryService.ClientServer;
 using Siemens.Automation.Basics;
-using Siemens.Automation.CommonServices.HelpService;
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.ObjectFrame.RaftSupport;
 
 namespace Siemens.Automation.FrameApplication.PropertyEditor
 {

@@ -1,5 +1,4 @@
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.Basics.Ais;
 using Siemens.Automation.EnhancedAssemblyLoad;
 using Siemens.Automation.ServiceLocator;
 
