@@ -16,7 +16,7 @@ public static class ServiceProviderHelper
     /// <typeparam name="T">The type of the service.</typeparam>
     /// <param name="item">The item.</param>
     /// <returns>The service of the specified item.</returns>
-    public static T? AccessService<T> (object item)
+    public static T? AccessService<T> (this object item)
         where T : class =>
         GetService<T> (item as IServiceProvider) ?? item as T;
 

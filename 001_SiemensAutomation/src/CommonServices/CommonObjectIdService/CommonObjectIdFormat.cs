@@ -27,5 +27,25 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService
         /// An persistant string based format
         /// </summary>
         Persistable = 0xB3,
+
+        /// <summary>
+        /// An extended format, accepted when a common object id is read
+        /// </summary>
+        Extended = 0xB4,
+
+        /// <summary>
+        /// The extended format with detection of the common prefix of relative ids
+        /// </summary>
+        ExtendedWithPrefixDetection = 0xB5,
+
+        /// <summary>
+        /// The stable format with detection of the common prefix of relative ids
+        /// </summary>
+        StableWithPrefixDetection = 0xB6,
+
+        /// <summary>
+        /// A persistable format within a rooted tree that carries the ids of the parents
+        /// </summary>
+        PersistableWithinRootedTreeWithParentIds = 0xB7,
     }
 }

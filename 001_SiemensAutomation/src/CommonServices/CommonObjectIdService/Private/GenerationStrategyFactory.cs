@@ -28,11 +28,11 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
                     return new StableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
                 case CommonObjectIdFormat.Persistable:
                     return new PersistableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
-                case CommonObjectIdFormat.GuidBasedCompact:
+                case CommonObjectIdGuidBasedFormat.Compact:
                     return new GuidBasedCompactGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
-                case CommonObjectIdFormat.GuidBasedStable:
+                case CommonObjectIdGuidBasedFormat.Stable:
                     return new GuidBasedStableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
-                case CommonObjectIdFormat.GuidBasedPersistable:
+                case CommonObjectIdGuidBasedFormat.Persistable:
                     return new GuidBasedPersistableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
                 // Unknown format values return null rather than throwing, so callers must check
                 // for null.

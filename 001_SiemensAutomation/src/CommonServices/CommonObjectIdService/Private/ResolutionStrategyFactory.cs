@@ -35,9 +35,9 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
 			case CommonObjectIdFormat.Stable:          return new StableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 			case CommonObjectIdFormat.Persistable:     return new PersistableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 
-			case CommonObjectIdFormat.GuidBasedCompact:      return new GuidBasedCompactResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
-			case CommonObjectIdFormat.GuidBasedStable:       return new GuidBasedStableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
-			case CommonObjectIdFormat.GuidBasedPersistable:  return new GuidBasedPersistableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
+			case CommonObjectIdGuidBasedFormat.Compact:      return new GuidBasedCompactResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
+			case CommonObjectIdGuidBasedFormat.Stable:       return new GuidBasedStableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
+			case CommonObjectIdGuidBasedFormat.Persistable:  return new GuidBasedPersistableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 			}
 			return null;
 		}
