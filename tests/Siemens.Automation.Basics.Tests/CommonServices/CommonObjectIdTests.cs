@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using Siemens.Automation.CommonServices.CommonObjectIdService;
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.CommonServices
+{
+    public sealed class CommonObjectIdTests : IDisposable
+    {
+        private readonly CommonServicesContexts m_Contexts = new CommonServicesContexts();
+        private readonly ICommonObjectIdService m_Service;
+
+        public CommonObjectIdTests()
+        {
+            m_Service = m_Contexts.Load<ICommonObjectIdService>("Siemens.Automation.CommonServices.CommonObjectIdService");
+        }
+
+        public void Dispose() => m_Contexts.Dispose();
+
+        [Fact]
+        public void IdMadeForAnObjectResolvesBackToIt()
+        {
+            var commonObject = new TestCommonObject("Tank1");
+
+            CommonObjectId id = m_Service.GetCommonObjectId(commonObject, CommonObjectIdFormat.Stable);
+
+            Assert.Equal(CommonObjectIdFormat.Stable, id.Format);
+            Assert.Same(commonObject, m_Service.ResolveCommonObjectId(id));
+        }
+
+        [Fact]
+        public void IdIsWrittenAndParsedAsTextAndStream()
+        {
+            CommonObjectId id = m_Service.GetCommonObjectId(new TestCommonObject("Tank2"), CommonObjectIdFormat.Stable);
+
+            string text = id.ToString();
+            Assert.StartsWith("<COID>", text);
+            Assert.Equal(id, CommonObjectId.Parse(text));
+
+            var stream = new MemoryStream();
+            id.WriteToStream(stream);
+            stream.Position = 0;
+            Assert.Equal(id, CommonObjectId.ReadFromStream(stream));
+        }
+
+        [Fact]
+        public void IdOfAVanishedObjectResolvesToNothing()
+        {
+            CommonObjectId id = m_Service.GetCommonObjectId(new TestCommonObject("Gone"), CommonObjectIdFormat.Stable);
+            TestCommonObject.Objects.TryRemove("Gone", out _);
+
+            Assert.False(m_Service.TryResolveCommonObjectId(id, out object resolved));
+            Assert.Null(resolved);
+            Assert.Throws<UnresolvableIdException>(() => m_Service.ResolveCommonObjectId(id));
+        }
+
+        [Fact]
+        public void MalformedIdIsRejected()
+        {
+            Assert.False(CommonObjectId.TryParse("<COID>zz</COID>", out CommonObjectId parsed));
+            Assert.Equal(CommonObjectId.EmptyId, parsed);
+            Assert.Throws<FormatException>(() => CommonObjectId.Parse("COID"));
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Siemens.Automation.Basics;
+
+namespace Siemens.Automation.Basics.Tests.CommonServices
+{
+    /// <summary>
+    /// The contexts as the start creates them: the root context with its autoloads and a
+    /// persistence context below it, in which the command services are loaded.
+    /// </summary>
+    internal sealed class CommonServicesContexts : IDisposable
+    {
+        internal CommonServicesContexts()
+        {
+            Root = new WorkingContext(false, WorkingContextEnvironment.Application, (ApplicationId)"Application", null);
+            Root.AutoLoadDlcs();
+            Context = new WorkingContext(Root, WorkingContextEnvironment.Persistence, null);
+        }
+
+        internal WorkingContext Root { get; }
+
+        internal WorkingContext Context { get; }
+
+        internal T Load<T>(string serviceId) where T : class
+        {
+            return (T)(object)Context.DlcManager.Load(serviceId, true);
+        }
+
+        public void Dispose()
+        {
+            Context.Close();
+            Root.Close();
+        }
+    }
+}
