@@ -148,9 +148,9 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
                 case SettingType.Binary:
                     return typeof(Byte[]);
                 case SettingType.MultiLanguageString:
-                    return typeof(Resources.ResourceIdentifier);
+                    return typeof(Basics.Resources.ResourceIdentifier);
                 case SettingType.MultiLanguageIcon:
-                    return typeof(Resources.ResourceIdentifier);
+                    return typeof(Basics.Resources.ResourceIdentifier);
                 // Enum settings store the selected index as an int, while their labels are
                 // resource identifiers.
                 case SettingType.MultiLanguageStringEnum:
