@@ -133,6 +133,11 @@ internal class ForegroundProgressService : IProgressService
     // one service.
     return new CascadedProgress(m_ActivityId, m_FeedbackService, progressEnabled);
   }
+
+  bool IProgressService.IsProgressEnabled
+  {
+    get { return m_OldProgressService.IsProgressEnabled; }
+  }
   #endregion
 }
 }

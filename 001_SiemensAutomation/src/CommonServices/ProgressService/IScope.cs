@@ -48,7 +48,7 @@ namespace Siemens.Automation.CommonServices.ProgressService
         /// The percentage is the share of the cascade given to this phase, and PercentageUsed sums
         /// the phases so far; for example, phases of 30 and 50 leave 20.
         /// </summary>
-        IPhaseScope CreatePhase(int percentage, ProgressData data, DisposeBehaviour disposeBehaviour);
+        IPhaseScope CreatePhase(int percentage, ProgressData data, DisposeBehaviour disposeBehaviour = DisposeBehaviour.Default);
         int PercentageUsed { get; }
     }
 

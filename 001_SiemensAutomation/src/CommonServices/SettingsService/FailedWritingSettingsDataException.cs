@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 
 namespace Siemens.Automation.CommonServices.SettingsService
 {

@@ -6,7 +6,6 @@ namespace Siemens.Automation.CommonServices.FeedbackService.Private
 
     using Siemens.Automation.Basics;
     using Siemens.Automation.CommonServices.ApplicationLifeCycle;
-    using Siemens.Automation.CommonServices.ProgressService.Private.Parameters;
     using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
     using Siemens.Automation.ComponentContracts;
 

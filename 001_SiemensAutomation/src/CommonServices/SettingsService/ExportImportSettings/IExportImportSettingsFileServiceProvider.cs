@@ -9,6 +9,6 @@ namespace Siemens.Automation.CommonServices.SettingsService.ExportImportSettings
         void MoveFile(string sourceFilePath, string destinationFilePath);
         string GetDirectoryName(string absoluteFilePath);
         string GetFileName(string absoluteFilePath);
-        string CombinePath(string[] filePaths);
+        string CombinePath(params string[] filePaths);
     }
 }

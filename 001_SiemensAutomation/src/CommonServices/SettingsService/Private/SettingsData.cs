@@ -52,7 +52,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
         void ISettingsDataReader.ReadSettingTreeFromXml(XmlReader reader, SettingDataReadStrategy readStrategy)
         {
             ReadToNextElement(reader);
-            if (!reader.IsStartElement("Settings", "http://www.vendor.example/Automation/2009/SettingsData"))
+            if (!reader.IsStartElement("Settings", "http://www.siemens.com/Automation/2009/SettingsData"))
             {
                 throw new SettingsMetaException("The xmlReader is not set to SettingsRoot");
             }
@@ -416,7 +416,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
             // Stops at the first element that is not String, normally the StringArray end tag.
             while (ReadToNextElement(reader))
             {
-                if (!reader.IsStartElement("String", "http://www.vendor.example/Automation/2009/SettingsData"))
+                if (!reader.IsStartElement("String", "http://www.siemens.com/Automation/2009/SettingsData"))
                 {
                     break;
                 }
@@ -459,7 +459,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
         {
             settingsWriter.WriteStartDocument();
             settingsWriter.WriteStartElement("Settings");
-            settingsWriter.WriteAttributeString("xmlns", "http://www.vendor.example/Automation/2009/SettingsData");
+            settingsWriter.WriteAttributeString("xmlns", "http://www.siemens.com/Automation/2009/SettingsData");
             // Every flush increments the tree's counter and then writes it, so flushing twice
             // without a read raises it by two.
             tree.ChangeCounter = tree.ChangeCounter + 1;

@@ -47,7 +47,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
 
                 
                 var sReader = XmlReader.Create(stm);
-                m_DataReaderSettings.Schemas.Add("http://www.vendor.example/Automation/2009/SettingsData", sReader);
+                m_DataReaderSettings.Schemas.Add("http://www.siemens.com/Automation/2009/SettingsData", sReader);
                 m_DataReaderSettings.ValidationEventHandler += DataValidationEventHandler;
             }
 

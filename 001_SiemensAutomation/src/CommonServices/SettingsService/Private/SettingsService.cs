@@ -154,7 +154,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
         private void SubscribeToUserSettingsPersistenceChangeNotification()
         {
             //When 'SettingsService' is created it Subscribes to notification for setting persistence change
-            if (m_UserSettingPersistenceProvider.TryGetService(
+            if (((IServiceProvider)m_UserSettingPersistenceProvider).TryGetService(
                 out IUserSettingsPersistenceChangeNotifier userSettingsPersistenceChangedNotifier))
             {
                 userSettingsPersistenceChangedNotifier.UserSettingsPersistenceChanged += OnUserSettingsPersistenceChanged;
@@ -163,7 +163,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
 
         private void UnsubscribeFromUserSettingsPersistenceChangeNotification()
         {
-            if (m_UserSettingPersistenceProvider.TryGetService(
+            if (((IServiceProvider)m_UserSettingPersistenceProvider).TryGetService(
                 out IUserSettingsPersistenceChangeNotifier userSettingsPersistenceChangedNotifier))
             {
                 userSettingsPersistenceChangedNotifier.UserSettingsPersistenceChanged -= OnUserSettingsPersistenceChanged;

@@ -1,6 +1,5 @@
 using System.Security;
 using Siemens.Automation.Basics;
-using Siemens.Automation.CommonServices.SettingsService.Setting;
 
 namespace Siemens.Automation.CommonServices.SettingsService.Private
 {

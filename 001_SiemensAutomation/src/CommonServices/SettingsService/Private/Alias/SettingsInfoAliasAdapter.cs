@@ -88,6 +88,11 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private.Alias
       get { return m_SettingInfo.IsDynamic; }
     }
 
+    bool ISettingInfo.IsReloadable
+    {
+      get { return m_SettingInfo.IsReloadable; }
+    }
+
     /// <summary>
     /// Allows the access of the current setting default values.
     /// </summary>
