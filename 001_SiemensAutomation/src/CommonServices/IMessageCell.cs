@@ -4,7 +4,6 @@ namespace Siemens.Automation.CommonServices {
     using System.IO;
     
     using Siemens.Automation.Basics;
-    using Siemens.Automation.Basics.Security;
     
     using Siemens.Automation.ComponentContracts;
     using Siemens.Automation.CommonServices.FeedbackService;

@@ -1,7 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonTrace;
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.Basics.CBL;
 
 
 namespace Siemens.Automation.CommonServices {

@@ -1,6 +1,5 @@
 namespace Siemens.Automation.CommonServices {
 
-    using Siemens.Automation.Basics.Journal;
     using Siemens.Automation.ComponentContracts;
 
     /// <summary>

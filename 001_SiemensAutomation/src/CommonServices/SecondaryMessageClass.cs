@@ -1,5 +1,3 @@
-using Siemens.Automation.Basics.Journal;
-using Siemens.Automation.Base.Utilities;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.CommonServices 

@@ -1,6 +1,5 @@
 using Siemens.Automation.CommonTrace;
 using Siemens.Automation.ComponentContracts;
-using Siemens.Automation.Basics.CBL;
 
 
 namespace Siemens.Automation.CommonServices {

@@ -5,6 +5,7 @@ namespace Siemens.Automation.CommonServices.FeedbackService.Private
 
     using Siemens.Automation.Basics;
     using Siemens.Automation.CommonServices.ApplicationLifeCycle.BackgroundProxy;
+    using Siemens.Automation.CommonTrace;
     using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
     using Siemens.Automation.ComponentContracts;
 
