@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
-using Siemens.Automation.ExceptionService;
-using Siemens.Automation.ObjectOrientation.Utilities;
 
 namespace Siemens.Automation.CommonServices
 {
