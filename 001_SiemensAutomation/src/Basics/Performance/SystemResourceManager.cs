@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using Siemens.Automation.Basics.BasicsConfig;
 using Siemens.Automation.Basics.Performance.ApplicationResourceLimits;
+using Siemens.Automation.CommonServices.ApplicationResourceLimits;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Performance
@@ -27,8 +28,8 @@ namespace Siemens.Automation.Basics.Performance
         }
 
         private const double s_MemoryDiffToReachLimit = 300*1048576;    //300MB = 300*1048576  
-        private static event ApplicationResourceLimits.VirtualMemoryLimitEventHandler s_PrivateBytesLimitAlert;
-        private static event ApplicationResourceLimits.GUIResourcesLimitEventHandler s_GUIResourcesLimitAlert;
+        private static event VirtualMemoryLimitEventHandler s_PrivateBytesLimitAlert;
+        private static event GUIResourcesLimitEventHandler s_GUIResourcesLimitAlert;
         private static double s_MaxMemoryVolume;
         private static double s_MaxThreshholdMemoryVolume; 
         private static GUIResourceUtilization s_GUIResourceUtilization;
@@ -205,7 +206,7 @@ namespace Siemens.Automation.Basics.Performance
         /// Raise a private bytes limit exceeded event.
         /// </summary>
         /// <param name="virtualMemoryLimitEventArgs">event data</param>
-        private static void OnPrivateBytesLimitExceededAlert(ApplicationResourceLimits.VirtualMemoryLimitEventArgs virtualMemoryLimitEventArgs)
+        private static void OnPrivateBytesLimitExceededAlert(VirtualMemoryLimitEventArgs virtualMemoryLimitEventArgs)
         {
             // The static delegate field is read twice. Null is passed as the sender because the
             // class is static.

@@ -1,6 +1,7 @@
 namespace Siemens.Automation.CommonServices.ApplicationResourceLimits
 {
     using Siemens.Automation.Basics.Performance;
+    using Siemens.Automation.Basics.Performance.ApplicationResourceLimits;
     using Siemens.Automation.ComponentContracts;
 
     #region Class IApplicationResourceLimits

@@ -8,6 +8,7 @@ namespace Siemens.Automation.Basics.Performance.ApplicationResourceManager
     using Siemens.Automation.CommonServices.SettingsService;
     using Siemens.Automation.ComponentContracts;
     using Siemens.Automation.CommonServices.ApplicationLifeCycle;
+    using Siemens.Automation.CommonServices.ApplicationResourceLimits;
 
     /// <summary>
     /// Keeps a table from supervision strategies to internal reactions and external notification
