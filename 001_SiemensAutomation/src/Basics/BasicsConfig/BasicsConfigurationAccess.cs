@@ -1,6 +1,5 @@
 using Siemens.Automation.ComponentContracts;
 using System.Diagnostics.CodeAnalysis;
-using System.Diagnostics.SiemensAG;
 using System.IO;
 using System.Reflection;
 using System.Security;

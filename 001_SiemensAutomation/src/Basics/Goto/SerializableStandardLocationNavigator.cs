@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Basics.Goto
 {
     using System;
+    using Siemens.Automation.Basics.Multilingual;
     using System.Collections;
     using System.Drawing;
     using System.Runtime.Serialization;

@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Basics.FileService.Robustness
 {
     using Siemens.Automation.CommonServices;
+    using Siemens.Automation.Basics.Multilingual;
 
     /// <summary>
     /// Asks the user whether to retry when the connection to the file is lost. Yes means retry;

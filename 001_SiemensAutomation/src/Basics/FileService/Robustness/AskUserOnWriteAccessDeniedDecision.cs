@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Basics.FileService.Robustness
 {
     using Siemens.Automation.Basics.FileService.Robustness.Exceptions.Recoverable.Win32ErrorCodeExceptions;
+    using Siemens.Automation.Basics.Multilingual;
     using Siemens.Automation.CommonServices;
 
     /// <summary>

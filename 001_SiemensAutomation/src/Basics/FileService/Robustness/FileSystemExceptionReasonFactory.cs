@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Basics.FileService.Robustness
 {
     using System;
+    using Siemens.Automation.Basics.Multilingual;
     using System.Diagnostics;
 
     using Exceptions.Recoverable;

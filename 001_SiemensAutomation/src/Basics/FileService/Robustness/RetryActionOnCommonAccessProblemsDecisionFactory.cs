@@ -1,6 +1,7 @@
 namespace Siemens.Automation.Basics.FileService.Robustness
 {
     using Siemens.Automation.ComponentContracts;
+    using Siemens.Automation.Basics.Multilingual;
 
     /// <summary>
     /// Factory to create decisions for retries concerning common access problems using the usual user interaction and message boxes
