@@ -4,6 +4,7 @@ using Microsoft.Win32;
 using System.IO;
 using System.Security;
 using Siemens.Automation.Basics.BasicsConfig;
+using Siemens.Automation.Basics.PlatformExtensions;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Performance

@@ -1,15 +1,10 @@
 namespace Siemens.Automation.Basics.Performance.ApplicationResourceManager
 {
     using System;
-    using Siemens.Automation.Basics.Diagnostics.Timer;
-    using Siemens.Automation.Basics.Logging;
     using Siemens.Automation.Basics.Performance.ApplicationResourceLimits;
-    using Siemens.Automation.CommonServices.FeatureConfigurationService;
     using Siemens.Automation.CommonServices.FeedbackService.Resources;
     using Siemens.Automation.ComponentContracts;
-    using Siemens.Automation.Diagnostics.CommonTrace.DotNetIntegration;
     using Siemens.Automation.Utilities;
-    using Siemens.Automation.CommonServices.WorkModeServices;
     using Siemens.Automation.CommonServices.ApplicationLifeCycle;
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Siemens.Automation.Basics.TC.Logging.License
     /// source.
     /// </summary>
     [PublicUse]
-    public class LogLicenseData : Siemens.Automation.Basics.Licensing.ITelemetryLicenseDataLogging
+    public class LogLicenseData : ITelemetryLicenseDataLogging
     {
         public void LogData(string SerialNumber, string LicenseKeyName, string LicenseKeyVersion)
         {
