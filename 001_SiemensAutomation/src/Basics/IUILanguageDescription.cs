@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics

@@ -1,5 +1,4 @@
 using System;
-using Siemens.Automation.ComponentContracts.OnlineProvider;
 using SELRABEXComponentContracts = Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics
