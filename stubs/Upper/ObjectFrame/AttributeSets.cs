@@ -1,0 +1,209 @@
+// Stand-in for the host object model's attribute sets (Siemens.Automation.ObjectFrame): the generic
+// attribute set, the core/additional/expando/dynamic attribute set interfaces, CoreBlob and CoreArray.
+// Every set of an object reads and writes one store; a typed set interface is served by a proxy whose
+// property getters and setters go to that store (and through it to the hooks and change events).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Castle.DynamicProxy;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Automation.ObjectFrame
+{
+    public interface IGenericAttributeSet : IEnumerable
+    {
+        ICoreObject CoreObject { get; }
+        int AttributeCount { get; }
+        string[] Names { get; }
+        object[] Values { get; }
+        object GetAttribute(string name);
+        void SetAttribute(string name, object value);
+    }
+
+    /// <summary>Marker of typed attribute sets.</summary>
+    public interface IAttributeSet
+    {
+    }
+
+    public interface ICoreAttributes : IAttributeSet
+    {
+        string Name { get; set; }
+        string Comment { get; set; }
+        string Author { get; set; }
+        string Subtype { get; set; }
+        ICoreObject Parent { get; set; }
+        ICoreObject Target { get; set; }
+        ICoreObject InstanceOf { get; set; }
+        ICoreObject Environment { get; set; }
+        bool IsConstant { get; set; }
+        bool IsUndeletable { get; set; }
+        bool IsInternal { get; set; }
+        bool IsWriteLocked { get; set; }
+        bool IsModified { get; set; }
+        int Protection { get; set; }
+        int Attributes { get; set; }
+        DateTime CreationTime { get; set; }
+        DateTime ModifiedTime { get; set; }
+    }
+
+    /// <summary>Free attributes an object may carry in addition to its type's.</summary>
+    public interface IAdditionalAttributes : IAttributeSet
+    {
+    }
+
+    public interface ICoreExpandoAttributes : IAttributeSet
+    {
+    }
+
+    public interface IDynamicAttributes : IAttributeSet
+    {
+    }
+
+    [Serializable]
+    public class CoreBlob
+    {
+        private readonly byte[] m_data;
+        public CoreBlob(byte[] data) { m_data = (byte[])(data ?? new byte[0]).Clone(); }
+        public byte[] Data { get { return (byte[])m_data.Clone(); } }
+        public int Length { get { return m_data.Length; } }
+        public byte[] ToArray() { return Data; }
+        public override bool Equals(object obj) { var other = obj as CoreBlob; return other != null && other.m_data.SequenceEqual(m_data); }
+        public override int GetHashCode() { return m_data.Length; }
+    }
+
+    [Serializable]
+    public class CoreArray : IEnumerable
+    {
+        private readonly object[] m_items;
+        public CoreArray(Array items) { m_items = items == null ? new object[0] : items.Cast<object>().ToArray(); }
+        public int Length { get { return m_items.Length; } }
+        public object this[int index] { get { return m_items[index]; } }
+        public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+    }
+
+    /// <summary>The values of one object, by attribute name.</summary>
+    internal class AttributeStore
+    {
+        private readonly CoreObject m_owner;
+        private readonly Dictionary<string, object> m_values = new Dictionary<string, object>(StringComparer.Ordinal);
+
+        public AttributeStore(CoreObject owner) { m_owner = owner; }
+
+        public bool Contains(string name) { return m_values.ContainsKey(name); }
+
+        public IEnumerable<string> Names { get { return m_values.Keys; } }
+
+        public object Get(string name)
+        {
+            object value;
+            return m_values.TryGetValue(name, out value) ? value : null;
+        }
+
+        public void Set(string name, object value) { Set(null, name, value); }
+
+        public void Set(string attributeSet, string name, object value)
+        {
+            object old = Get(name);
+            if (Equals(old, value) && m_values.ContainsKey(name)) { return; }
+            m_owner.OnAttributeChanging(attributeSet, name, old, value);
+            m_values[name] = value;
+            m_owner.OnAttributeChanged(attributeSet, name, old, value);
+        }
+    }
+
+    /// <summary>A generic view on one attribute set of an object, also the target of typed proxies.</summary>
+    public class GenericAttributeSet : IGenericAttributeSet
+    {
+        private readonly CoreObject m_owner;
+        private readonly AttributeSetInfo m_info;
+
+        internal GenericAttributeSet(CoreObject owner, AttributeSetInfo info)
+        {
+            m_owner = owner;
+            m_info = info;
+        }
+
+        public ICoreObject CoreObject { get { return m_owner; } }
+
+        /// <summary>Attributes declared by the set; an open set (expando, additional) lists what was stored in it.</summary>
+        public string[] Names
+        {
+            get
+            {
+                if (m_info.IsOpen) { return m_owner.Attributes.Names.Where(n => n.StartsWith(m_info.FullName + ".", StringComparison.Ordinal)).Select(n => n.Substring(m_info.FullName.Length + 1)).ToArray(); }
+                return m_info.AttributeNames.ToArray();
+            }
+        }
+
+        public object[] Values { get { return Names.Select(GetAttribute).ToArray(); } }
+
+        public int AttributeCount { get { return Names.Length; } }
+
+        private string Key(string name) { return m_info.IsOpen ? m_info.FullName + "." + name : name; }
+
+        public object GetAttribute(string name)
+        {
+            if (name == null) { throw new ArgumentNullException("name"); }
+            if (!m_info.IsOpen && !m_info.AttributeNames.Contains(name)) { throw new ArgumentException("Attribute set " + m_info.FullName + " has no attribute " + name); }
+            object value = m_owner.Attributes.Get(Key(name));
+            if (value == null && !m_owner.Attributes.Contains(Key(name))) { value = m_info.DefaultValue(name); }
+            return value;
+        }
+
+        public void SetAttribute(string name, object value)
+        {
+            if (name == null) { throw new ArgumentNullException("name"); }
+            if (!m_info.IsOpen && !m_info.AttributeNames.Contains(name)) { throw new ArgumentException("Attribute set " + m_info.FullName + " has no attribute " + name); }
+            m_owner.Attributes.Set(m_info.FullName, Key(name), value);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return Names.Select(n => new KeyValuePair<string, object>(n, GetAttribute(n))).GetEnumerator();
+        }
+    }
+
+    /// <summary>Serves a typed attribute set interface from the generic set.</summary>
+    internal static class AttributeSetProxy
+    {
+        private static readonly ProxyGenerator s_generator = new ProxyGenerator();
+
+        public static object Create(CoreObject owner, AttributeSetInfo info, Type type)
+        {
+            var generic = new GenericAttributeSet(owner, info);
+            if (type == null || !type.IsInterface || type == typeof(IGenericAttributeSet)) { return generic; }
+            return s_generator.CreateInterfaceProxyWithTarget(typeof(IGenericAttributeSet), new[] { type }, generic, new PropertyInterceptor(generic));
+        }
+
+        private class PropertyInterceptor : IInterceptor
+        {
+            private readonly GenericAttributeSet m_set;
+            public PropertyInterceptor(GenericAttributeSet set) { m_set = set; }
+
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.DeclaringType == typeof(IGenericAttributeSet) || invocation.Method.DeclaringType == typeof(IEnumerable))
+                {
+                    invocation.Proceed();
+                    return;
+                }
+                string method = invocation.Method.Name;
+                if (method.StartsWith("get_", StringComparison.Ordinal))
+                {
+                    object value = m_set.GetAttribute(method.Substring(4));
+                    Type returnType = invocation.Method.ReturnType;
+                    invocation.ReturnValue = value ?? (returnType.IsValueType ? Activator.CreateInstance(returnType) : null);
+                }
+                else if (method.StartsWith("set_", StringComparison.Ordinal))
+                {
+                    m_set.SetAttribute(method.Substring(4), invocation.Arguments[0]);
+                }
+                else
+                {
+                    throw new NotSupportedException("Attribute set method " + method);
+                }
+            }
+        }
+    }
+}
