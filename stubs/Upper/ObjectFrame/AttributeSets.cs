@@ -11,18 +11,27 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Automation.ObjectFrame
 {
-    public interface IGenericAttributeSet : IEnumerable
+    /// <summary>An attribute set of an object.</summary>
+    public interface IAttributeSet
     {
         ICoreObject CoreObject { get; }
-        int AttributeCount { get; }
-        string[] Names { get; }
-        object[] Values { get; }
-        object GetAttribute(string name);
-        void SetAttribute(string name, object value);
+        void ResetToDefaultValues();
     }
 
-    /// <summary>Marker of typed attribute sets.</summary>
-    public interface IAttributeSet
+    public interface IGenericAttributeSet : IAttributeSet
+    {
+        int AttributeCount { get; }
+        ICollection Names { get; }
+        ICollection Values { get; }
+        object GetAttribute(int index);
+        object GetAttribute(string name);
+        void SetAttribute(int index, object value);
+        void SetAttribute(string name, object value);
+        IGenericAttributeSetEnumerator GetEnumerator();
+    }
+
+    /// <summary>Walks the attributes of a set: Key is the name, Value the value.</summary>
+    public interface IGenericAttributeSetEnumerator : IDictionaryEnumerator
     {
     }
 
@@ -43,6 +52,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsModified { get; set; }
         int Protection { get; set; }
         int Attributes { get; set; }
+        bool IsShell { get; set; }
         DateTime CreationTime { get; set; }
         DateTime ModifiedTime { get; set; }
     }
@@ -65,6 +75,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         private readonly byte[] m_data;
         public CoreBlob(byte[] data) { m_data = (byte[])(data ?? new byte[0]).Clone(); }
+        public System.IO.Stream GetStream() { return new System.IO.MemoryStream(m_data, false); }
         public byte[] Data { get { return (byte[])m_data.Clone(); } }
         public int Length { get { return m_data.Length; } }
         public byte[] ToArray() { return Data; }
@@ -127,20 +138,28 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject CoreObject { get { return m_owner; } }
 
         /// <summary>Attributes declared by the set; an open set (expando, additional) lists what was stored in it.</summary>
-        public string[] Names
+        private string[] NameArray
         {
             get
             {
-                if (m_info.IsOpen) { return m_owner.Attributes.Names.Where(n => n.StartsWith(m_info.FullName + ".", StringComparison.Ordinal)).Select(n => n.Substring(m_info.FullName.Length + 1)).ToArray(); }
+                if (m_info.IsOpen)
+                {
+                    string prefix = m_info.FullName + ".";
+                    return m_owner.Attributes.Names.Where(n => n.StartsWith(prefix, StringComparison.Ordinal) && m_owner.Attributes.Get(n) != null).Select(n => n.Substring(prefix.Length)).ToArray();
+                }
                 return m_info.AttributeNames.ToArray();
             }
         }
 
-        public object[] Values { get { return Names.Select(GetAttribute).ToArray(); } }
+        public ICollection Names { get { return NameArray; } }
 
-        public int AttributeCount { get { return Names.Length; } }
+        public ICollection Values { get { return NameArray.Select(GetAttribute).ToArray(); } }
+
+        public int AttributeCount { get { return NameArray.Length; } }
 
         private string Key(string name) { return m_info.IsOpen ? m_info.FullName + "." + name : name; }
+
+        public object GetAttribute(int index) { return GetAttribute(NameArray[index]); }
 
         public object GetAttribute(string name)
         {
@@ -151,6 +170,8 @@ namespace Siemens.Automation.ObjectFrame
             return value;
         }
 
+        public void SetAttribute(int index, object value) { SetAttribute(NameArray[index], value); }
+
         public void SetAttribute(string name, object value)
         {
             if (name == null) { throw new ArgumentNullException("name"); }
@@ -158,9 +179,28 @@ namespace Siemens.Automation.ObjectFrame
             m_owner.Attributes.Set(m_info.FullName, Key(name), value);
         }
 
-        public IEnumerator GetEnumerator()
+        /// <summary>Sets every attribute of the set back to its default (open sets are emptied).</summary>
+        public void ResetToDefaultValues()
         {
-            return Names.Select(n => new KeyValuePair<string, object>(n, GetAttribute(n))).GetEnumerator();
+            foreach (string name in NameArray) { SetAttribute(name, m_info.IsOpen ? null : m_info.DefaultValue(name)); }
+        }
+
+        public IGenericAttributeSetEnumerator GetEnumerator() { return new Enumerator(this); }
+
+        private class Enumerator : IGenericAttributeSetEnumerator
+        {
+            private readonly GenericAttributeSet m_set;
+            private readonly string[] m_names;
+            private int m_index = -1;
+
+            public Enumerator(GenericAttributeSet set) { m_set = set; m_names = set.NameArray; }
+
+            public bool MoveNext() { return ++m_index < m_names.Length; }
+            public void Reset() { m_index = -1; }
+            public object Key { get { return m_names[m_index]; } }
+            public object Value { get { return m_set.GetAttribute(m_names[m_index]); } }
+            public DictionaryEntry Entry { get { return new DictionaryEntry(Key, Value); } }
+            public object Current { get { return Entry; } }
         }
     }
 
@@ -183,7 +223,7 @@ namespace Siemens.Automation.ObjectFrame
 
             public void Intercept(IInvocation invocation)
             {
-                if (invocation.Method.DeclaringType == typeof(IGenericAttributeSet) || invocation.Method.DeclaringType == typeof(IEnumerable))
+                if (invocation.Method.DeclaringType == typeof(IGenericAttributeSet) || invocation.Method.DeclaringType == typeof(IAttributeSet))
                 {
                     invocation.Proceed();
                     return;

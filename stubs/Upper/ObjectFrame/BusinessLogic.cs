@@ -28,18 +28,12 @@ namespace Siemens.Automation.ObjectFrame
     /// <summary>A text object of the store: a default text and its category, formatted texts by culture.</summary>
     public interface ICoreText : ICoreObject
     {
-        string Category { get; set; }
+        ICoreObject Category { get; set; }
+        string Text { get; set; }
         string FormattedDefaultText { get; set; }
+        IEnumerable<System.Globalization.CultureInfo> GetAllCultures();
         string GetFormattedText(System.Globalization.CultureInfo culture);
         void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText);
-    }
-
-    [AttributeUsage(AttributeTargets.Property)]
-    public sealed class CoreTextAttribute : Attribute
-    {
-        public CoreTextAttribute() { }
-        public CoreTextAttribute(string category) { Category = category; }
-        public string Category { get; private set; }
     }
 }
 
@@ -132,6 +126,12 @@ namespace Siemens.Automation.ObjectFrame.Notification
     {
         ObjectId Id { get; }
         IEnumerable<IAttributeChange> GetChangedAttributes();
+        IEnumerable<ILinkChange> GetChangedLinks();
+    }
+
+    public interface ILinkChange
+    {
+        IRelationInfo Relation { get; }
     }
 
     public interface IModelChanges
@@ -163,6 +163,13 @@ namespace Siemens.Automation.ObjectFrame.Notification
             public ObjectId Id { get; private set; }
             public List<IAttributeChange> Changes { get; } = new List<IAttributeChange>();
             public IEnumerable<IAttributeChange> GetChangedAttributes() { return Changes; }
+            public IEnumerable<ILinkChange> GetChangedLinks() { return Changes.Where(c => c.Relation != null).Select(c => (ILinkChange)new LinkChange(c.Relation)); }
+        }
+
+        private class LinkChange : ILinkChange
+        {
+            public LinkChange(IRelationInfo relation) { Relation = relation; }
+            public IRelationInfo Relation { get; private set; }
         }
 
         private class AttributeChange : IAttributeChange

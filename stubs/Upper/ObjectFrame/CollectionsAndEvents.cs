@@ -8,25 +8,53 @@ using System.ComponentModel;
 using System.Linq;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Filter;
+using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Automation.ObjectFrame
 {
-    public interface ICoreObjectCollection : IEnumerable
+    public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents
     {
-        int Count { get; }
+        new bool IsReadOnly { get; }
         int PageSize { get; set; }
-        LoadParams LoadParams { get; set; }
-        ICoreObject this[int index] { get; }
-        int IndexOf(ICoreObject coreObject);
-        bool Contains(ICoreObject coreObject);
+        ILoadParams LoadParams { get; set; }
+        ICorePersistence CorePersistence { get; }
+        ICoreObjectDictionary Dictionary { get; }
+        FilterCondition Filter { get; }
+        SortCondition Sort { get; }
+        IObjectTypeInfo Type { get; }
+        new ICoreObject this[int index] { get; }
+        ICoreObject this[ObjectId id] { get; }
+        ICoreObject this[object key] { get; }
+        int Add(IAttributeSet value);
+        int Add(ICoreObject value);
+        bool Contains(IAttributeSet value);
+        bool Contains(ICoreObject value);
+        bool Contains(ObjectId id);
+        ICoreObject Find(object key);
+        ICoreObject GetAt(int index);
+        ObjectId GetIdAt(int index);
+        ICoreObjectCollection GetFilteredCollection(FilterCondition filter, CollectionFlag flag);
+        ICoreObjectCollection GetFilteredCollection(FilterCondition filter, SortCondition sorter, CollectionFlag flag);
+        ICoreObjectCollection GetSnapShot();
+        int IndexOf(ICoreObject value);
+        int IndexOf(ObjectId id);
+        void Insert(int index, IAttributeSet value);
+        void Insert(int index, ICoreObject value);
         void Refresh();
-        void AddLink(ICoreObject coreObject);
-        void RemoveLink(ICoreObject coreObject);
+        void Remove(IAttributeSet value);
+        void Remove(ICoreObject value);
+        void RemoveRange(object[] objects);
+        ICoreObject[] ToArray();
+    }
+
+    /// <summary>Objects of a collection by name (not offered by the stand-in's collections).</summary>
+    public interface ICoreObjectDictionary
+    {
     }
 
     public interface ICoreObjectEvents
     {
-        event CoreObjectEventHandler ObjectChangedEvent;
+        event ObjectChangedEventHandler ObjectChangedEvent;
         event CoreObjectEventHandler ObjectDeletedEvent;
     }
 
@@ -34,108 +62,170 @@ namespace Siemens.Automation.ObjectFrame
     {
         public event CoreObjectEventHandler ObjectCreatedEvent;
         public event CoreObjectEventHandler ObjectDeletedEvent;
-        public event CoreObjectEventHandler ObjectChangedEvent;
+        public event ObjectChangedEventHandler ObjectChangedEvent;
         public event CoreObjectEventHandler LinkCreatedEvent;
         public event CoreObjectEventHandler LinkDeletedEvent;
         public event CoreObjectEventHandler TextChangedEvent;
 
-        private void Raise(CoreObjectEventHandler handler, CoreObjectEventArgs args) { if (handler != null) { handler(args.CoreObject, args); } }
+        private static void Raise(CoreObjectEventHandler handler, CoreObjectEventArgs args) { if (handler != null) { handler(args.CoreObject, args); } }
 
         public void RaiseCreated(CoreObjectEventArgs args) { Raise(ObjectCreatedEvent, args); }
         public void RaiseDeleted(CoreObjectEventArgs args) { Raise(ObjectDeletedEvent, args); }
-        public void RaiseChanged(CoreObjectEventArgs args)
+        public void RaiseChanged(ObjectChangedEventArgs args)
         {
-            Raise(ObjectChangedEvent, args);
-            if (args.CoreObject is ICoreText) { Raise(TextChangedEvent, args); }
+            var handler = ObjectChangedEvent;
+            if (handler != null) { handler(args.Object, args); }
+            if (args.Object is ICoreText) { Raise(TextChangedEvent, new CoreObjectEventArgs(args.Object)); }
         }
         public void RaiseLinkCreated(CoreObjectEventArgs args) { Raise(LinkCreatedEvent, args); }
         public void RaiseLinkDeleted(CoreObjectEventArgs args) { Raise(LinkDeletedEvent, args); }
     }
 
     /// <summary>A live collection: every read evaluates its source over the store again.</summary>
-    internal class LinkCollection : ICoreObjectCollection, ICoreObjectCollectionDelayedEvents
+    internal class StoreCollection : ICoreObjectCollection
     {
         private static readonly List<WeakReference> s_live = new List<WeakReference>();
-        private readonly Func<IEnumerable<CoreObject>> m_source;
+        private readonly Func<IEnumerable<ICoreObject>> m_source;
+        private readonly CoreContext m_context;
         private readonly CoreObject m_owner;
         private readonly string m_relation;
+        private readonly CoreObjectManagerEvents m_events = new CoreObjectManagerEvents();
+        private int m_suspended;
 
-        public LinkCollection(CoreObject owner, string relation, Func<IEnumerable<CoreObject>> source)
+        public StoreCollection(CoreContext context, CoreObject owner, string relation, IObjectTypeInfo type, Func<IEnumerable<ICoreObject>> source)
         {
+            m_context = context;
             m_owner = owner;
             m_relation = relation;
             m_source = source;
+            Type = type;
             LoadParams = new LoadParams();
-            if (relation != null)
-            {
-                lock (s_live) { s_live.RemoveAll(w => !w.IsAlive); s_live.Add(new WeakReference(this)); }
-            }
+            lock (s_live) { s_live.RemoveAll(w => !w.IsAlive); s_live.Add(new WeakReference(this)); }
         }
 
-        public event CollectionChangedEventHandler CollectionChangedEvent;
+        public FilterCondition Filter { get; internal set; }
+        public SortCondition Sort { get; internal set; }
+        public IObjectTypeInfo Type { get; private set; }
+        public int PageSize { get; set; }
+        public ILoadParams LoadParams { get; set; }
+        public ICorePersistence CorePersistence { get { return m_context.Persistence; } }
+        public ICoreObjectDictionary Dictionary { get { throw new NotSupportedException("The store offers no attribute dictionaries."); } }
+        public bool IsReadOnly { get { return m_relation == null; } }
+        public bool IsFixedSize { get { return false; } }
+        public bool IsSynchronized { get { return false; } }
+        public object SyncRoot { get { return this; } }
 
-        internal static void Raise(CoreObject owner, string relation, CoreObjectCollectionEventArgs args)
+        public event CollectionChangedEventHandler CollectionChangedEvent;
+        public event CoreObjectEventHandler ObjectCreatedEvent { add { m_events.ObjectCreatedEvent += value; } remove { m_events.ObjectCreatedEvent -= value; } }
+        public event CoreObjectEventHandler ObjectDeletedEvent { add { m_events.ObjectDeletedEvent += value; } remove { m_events.ObjectDeletedEvent -= value; } }
+        public event ObjectChangedEventHandler ObjectChangedEvent { add { m_events.ObjectChangedEvent += value; } remove { m_events.ObjectChangedEvent -= value; } }
+        public event CoreObjectEventHandler LinkCreatedEvent { add { m_events.LinkCreatedEvent += value; } remove { m_events.LinkCreatedEvent -= value; } }
+        public event CoreObjectEventHandler LinkDeletedEvent { add { m_events.LinkDeletedEvent += value; } remove { m_events.LinkDeletedEvent -= value; } }
+        public event CoreObjectEventHandler TextChangedEvent { add { m_events.TextChangedEvent += value; } remove { m_events.TextChangedEvent -= value; } }
+
+        public void SuspendEvents() { m_suspended++; }
+        public void ResumeEvents() { if (m_suspended > 0) { m_suspended--; } }
+
+        private static IEnumerable<StoreCollection> Live
         {
-            LinkCollection[] targets;
-            lock (s_live) { targets = s_live.Select(w => w.Target as LinkCollection).Where(c => c != null && c.m_owner == owner && c.m_relation == relation).ToArray(); }
-            foreach (LinkCollection collection in targets)
+            get { lock (s_live) { return s_live.Select(w => w.Target as StoreCollection).Where(c => c != null).ToArray(); } }
+        }
+
+        /// <summary>Tells the live collections of the store about a change of their members.</summary>
+        internal static void OnStoreChanged(CoreContext context, CoreObject owner, string relation, CoreObjectCollectionEventArgs args)
+        {
+            foreach (StoreCollection collection in Live.Where(c => c.m_context == context && (c.m_relation == null || (c.m_owner == owner && c.m_relation == relation))))
             {
                 var handler = collection.CollectionChangedEvent;
-                if (handler != null) { handler(collection, new CoreObjectCollectionChangedEventArgs(new[] { args })); }
+                if (handler != null && collection.m_suspended == 0 && (collection.m_relation != null || collection.Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
+                {
+                    handler(collection, new CoreObjectCollectionChangedEventArgs(new[] { args }));
+                }
             }
         }
 
-        private List<CoreObject> Items { get { return m_source().ToList(); } }
+        /// <summary>Passes an object's event to the collections that hold it.</summary>
+        internal static void OnObjectEvent(CoreObject source, Action<CoreObjectManagerEvents> raise)
+        {
+            foreach (StoreCollection collection in Live.Where(c => c.m_suspended == 0 && c.Contains(source)))
+            {
+                raise(collection.m_events);
+            }
+        }
+
+        private List<ICoreObject> Items { get { return m_source().ToList(); } }
 
         public int Count { get { return Items.Count; } }
-        public int PageSize { get; set; }
-        public LoadParams LoadParams { get; set; }
         public ICoreObject this[int index] { get { return Items[index]; } }
-        public int IndexOf(ICoreObject coreObject) { return Items.IndexOf(coreObject as CoreObject); }
-        public bool Contains(ICoreObject coreObject) { return IndexOf(coreObject) >= 0; }
-        public void Refresh() { }
+        object IList.this[int index] { get { return this[index]; } set { throw new NotSupportedException("Set the link instead."); } }
+        public ICoreObject this[ObjectId id] { get { return Items.FirstOrDefault(o => o.Id == id); } }
+        public ICoreObject this[object key] { get { return Find(key); } }
+        public ICoreObject GetAt(int index) { return this[index]; }
+        public ObjectId GetIdAt(int index) { return this[index].Id; }
+        public int IndexOf(ICoreObject value) { return Items.IndexOf(value); }
+        public int IndexOf(ObjectId id) { return Items.FindIndex(o => o.Id == id); }
+        int IList.IndexOf(object value) { return value is ICoreObject ? IndexOf((ICoreObject)value) : -1; }
+        public bool Contains(ICoreObject value) { return value != null && IndexOf(value) >= 0; }
+        public bool Contains(IAttributeSet value) { return value != null && Contains(value.CoreObject); }
+        public bool Contains(ObjectId id) { return IndexOf(id) >= 0; }
+        bool IList.Contains(object value) { return value is ICoreObject && Contains((ICoreObject)value); }
+        public ICoreObject[] ToArray() { return Items.ToArray(); }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
-
-        public void AddLink(ICoreObject coreObject)
-        {
-            if (m_relation == null) { throw new NotSupportedException("This collection is not a relation."); }
-            m_owner.AddLink(m_relation, coreObject);
-        }
-
-        public void RemoveLink(ICoreObject coreObject)
-        {
-            if (m_relation == null) { throw new NotSupportedException("This collection is not a relation."); }
-            m_owner.RemoveLink(m_relation, coreObject);
-        }
-    }
-
-    /// <summary>The objects of a store that a query matches.</summary>
-    internal class QueryCollection : ICoreObjectCollection, ICoreObjectCollectionEvents
-    {
-        private readonly CoreContext m_context;
-        private readonly IQueryExpression m_query;
-
-        public QueryCollection(CoreContext context, IQueryExpression query)
-        {
-            m_context = context;
-            m_query = query;
-            LoadParams = new LoadParams();
-        }
-
-        public event CollectionChangedEventHandler CollectionChangedEvent;
-
-        private List<ICoreObject> Items { get { return m_query.Evaluate(m_context.Objects).ToList(); } }
-
-        public int Count { get { return Items.Count; } }
-        public int PageSize { get; set; }
-        public LoadParams LoadParams { get; set; }
-        public ICoreObject this[int index] { get { return Items[index]; } }
-        public int IndexOf(ICoreObject coreObject) { return Items.IndexOf(coreObject); }
-        public bool Contains(ICoreObject coreObject) { return IndexOf(coreObject) >= 0; }
+        public void CopyTo(Array array, int index) { ((ICollection)Items).CopyTo(array, index); }
         public void Refresh() { }
-        public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
-        public void AddLink(ICoreObject coreObject) { throw new NotSupportedException("A query result has no relation."); }
-        public void RemoveLink(ICoreObject coreObject) { throw new NotSupportedException("A query result has no relation."); }
+        public void Dispose() { lock (s_live) { s_live.RemoveAll(w => w.Target == this || !w.IsAlive); } }
+
+        /// <summary>Finds a member by id, or by the name in its core attributes.</summary>
+        public ICoreObject Find(object key)
+        {
+            if (key is ObjectId) { return this[(ObjectId)key]; }
+            string name = key as string;
+            return Items.FirstOrDefault(o => name != null && name == ((CoreObject)o).Attributes.Get("Name") as string);
+        }
+
+        public ICoreObjectCollection GetFilteredCollection(FilterCondition filter, CollectionFlag flag) { return GetFilteredCollection(filter, null, flag); }
+
+        public ICoreObjectCollection GetFilteredCollection(FilterCondition filter, SortCondition sorter, CollectionFlag flag)
+        {
+            var query = new QueryExpression(null, null, filter, sorter);
+            return new StoreCollection(m_context, null, null, Type, () => query.Evaluate(m_source())) { Filter = filter, Sort = sorter };
+        }
+
+        public ICoreObjectCollection GetSnapShot()
+        {
+            ICoreObject[] snapshot = ToArray();
+            return new StoreCollection(m_context, null, null, Type, () => snapshot.Where(o => !o.IsDeleted));
+        }
+
+        private void CheckRelation()
+        {
+            if (m_relation == null) { throw new NotSupportedException("This collection is not a relation of an object."); }
+        }
+
+        public int Add(ICoreObject value)
+        {
+            CheckRelation();
+            m_owner.AddLink(m_relation, value);
+            return IndexOf(value);
+        }
+
+        public int Add(IAttributeSet value) { return Add(value.CoreObject); }
+        int IList.Add(object value) { return Add((ICoreObject)value); }
+        public void Insert(int index, ICoreObject value) { Add(value); }
+        public void Insert(int index, IAttributeSet value) { Add(value.CoreObject); }
+        void IList.Insert(int index, object value) { Add((ICoreObject)value); }
+
+        public void Remove(ICoreObject value)
+        {
+            CheckRelation();
+            m_owner.RemoveLink(m_relation, value);
+        }
+
+        public void Remove(IAttributeSet value) { Remove(value.CoreObject); }
+        void IList.Remove(object value) { Remove((ICoreObject)value); }
+        public void RemoveAt(int index) { Remove(this[index]); }
+        public void RemoveRange(object[] objects) { foreach (object o in objects) { Remove(o as ICoreObject ?? ((IAttributeSet)o).CoreObject); } }
+        public void Clear() { foreach (ICoreObject o in ToArray()) { Remove(o); } }
     }
 }
 
@@ -144,17 +234,15 @@ namespace Siemens.Automation.ObjectFrame.Events
     public interface ICoreObjectCollectionEvents
     {
         event CollectionChangedEventHandler CollectionChangedEvent;
-    }
-
-    public interface ICoreObjectCollectionDelayedEvents : ICoreObjectCollectionEvents
-    {
+        void SuspendEvents();
+        void ResumeEvents();
     }
 
     public interface ICoreObjectManagerEvents
     {
         event CoreObjectEventHandler ObjectCreatedEvent;
         event CoreObjectEventHandler ObjectDeletedEvent;
-        event CoreObjectEventHandler ObjectChangedEvent;
+        event ObjectChangedEventHandler ObjectChangedEvent;
         event CoreObjectEventHandler LinkCreatedEvent;
         event CoreObjectEventHandler LinkDeletedEvent;
         event CoreObjectEventHandler TextChangedEvent;
@@ -162,29 +250,24 @@ namespace Siemens.Automation.ObjectFrame.Events
 
     public delegate void CoreObjectEventHandler(object sender, CoreObjectEventArgs args);
 
+    public delegate void ObjectChangedEventHandler(object sender, ObjectChangedEventArgs args);
+
     public delegate void CollectionChangedEventHandler(object sender, CoreObjectCollectionChangedEventArgs args);
 
     [Serializable]
     public class CoreObjectEventArgs : EventArgs
     {
-        public CoreObjectEventArgs(ICoreObject coreObject) : this(coreObject, null) { }
+        public CoreObjectEventArgs(ICoreObject coreObject) { Object = coreObject; }
 
-        public CoreObjectEventArgs(ICoreObject coreObject, ObjectChangedEventArgs change)
-        {
-            CoreObject = coreObject;
-            Change = change;
-        }
-
-        public ICoreObject CoreObject { get; private set; }
-        public ICoreObject Object { get { return CoreObject; } }
-        public ObjectChangedEventArgs Change { get; private set; }
-        public string Attribute { get { return Change == null ? null : Change.Attribute; } }
+        public ICoreObject Object { get; private set; }
+        public ICoreObject CoreObject { get { return Object; } }
     }
 
     [Serializable]
-    public class ObjectChangedEventArgs : EventArgs
+    public class ObjectChangedEventArgs : CoreObjectEventArgs
     {
-        public ObjectChangedEventArgs(string attributeSet, string attribute, object oldValue, object newValue)
+        public ObjectChangedEventArgs(ICoreObject changed, string attributeSet, string attribute, object oldValue, object newValue)
+            : base(changed)
         {
             AttributeSet = attributeSet;
             Attribute = attribute;
@@ -201,38 +284,48 @@ namespace Siemens.Automation.ObjectFrame.Events
     [Serializable]
     public class ObjectChangingEventArgs : ObjectChangedEventArgs
     {
-        public ObjectChangingEventArgs(string attributeSet, string attribute, object oldValue, object newValue)
-            : base(attributeSet, attribute, oldValue, newValue) { }
+        public ObjectChangingEventArgs(ICoreObject changing, string attributeSet, string attribute, object oldValue, object newValue)
+            : base(changing, attributeSet, attribute, oldValue, newValue) { }
     }
 
     [Serializable]
-    public class LinkChangingEventArgs : EventArgs
+    public class LinkChangingEventArgs : CoreObjectEventArgs
     {
-        public LinkChangingEventArgs(string relation, ICoreObject target, bool isAdding)
+        public LinkChangingEventArgs(ICoreObject source, IRelationInfo relation, ICoreObject target, bool isAdding)
+            : base(source)
         {
             Relation = relation;
             Target = target;
             IsAdding = isAdding;
         }
 
-        public string Relation { get; private set; }
+        public IRelationInfo Relation { get; private set; }
         public ICoreObject Target { get; private set; }
         public bool IsAdding { get; private set; }
+    }
+
+    /// <summary>What happened to a member of a collection; the *Event names are the same values.</summary>
+    public enum CollectionEventReason
+    {
+        ObjectAdded,
+        ObjectRemoved,
+        ObjectPositionChanged,
+        InsertedObjectEvent = ObjectAdded,
+        RemovedObjectEvent = ObjectRemoved,
+        ObjectPositionChangedEvent = ObjectPositionChanged
     }
 
     [Serializable]
     public class CoreObjectCollectionEventArgs : EventArgs
     {
-        public CoreObjectCollectionEventArgs(ICoreObject owner, ICoreObject item, CollectionChangeAction action)
+        public CoreObjectCollectionEventArgs(ICoreObject item, CollectionEventReason reason)
         {
-            Owner = owner;
             Object = item;
-            Action = action;
+            Reason = reason;
         }
 
-        public ICoreObject Owner { get; private set; }
         public ICoreObject Object { get; private set; }
-        public CollectionChangeAction Action { get; private set; }
+        public CollectionEventReason Reason { get; private set; }
     }
 
     [Serializable]
@@ -240,5 +333,6 @@ namespace Siemens.Automation.ObjectFrame.Events
     {
         public CoreObjectCollectionChangedEventArgs(CoreObjectCollectionEventArgs[] hints) { Hints = hints; }
         public CoreObjectCollectionEventArgs[] Hints { get; private set; }
+        public bool HasHints { get { return Hints != null && Hints.Length > 0; } }
     }
 }

@@ -57,25 +57,73 @@ namespace Siemens.Automation.ObjectFrame
         public static bool operator !=(ObjectId a, ObjectId b) { return a.m_value != b.m_value; }
     }
 
-    public enum EnvironmentType { None, Application, Project, Library, GlobalLibrary, Persistence }
+    public enum EnvironmentType { Invalid, Unknown, None, Application, Project, Library, LibraryElement, GlobalLibrary, Persistence, RootObject, Runtime, ModelEditor }
 
+    /// <summary>How links are read; the store keeps everything in memory, so only the filtering ones change a result.</summary>
     [Flags]
-    public enum GetLinkedObjectsFlags { None = 0, IgnoreVersionFiltering = 1, DoNotRaiseSecurityException = 2, ReturnBase = 4, NoLoad = 8, All = 16 }
+    public enum GetLinkedObjectsFlags
+    {
+        None = 0, IgnoreVersionFiltering = 1, DoNotRaiseSecurityException = 2, Cached = 4, FaultTolerant = 8, Reloaded = 16,
+        Virtual = 32, SupportCollabDeleted = 64, ReferencingLinks = 128, CompileName = 256, ConfiguredObjects = 512,
+        ReturnDirect = 1024, ReturnNoPrototype = 2048
+    }
 
-    [Flags]
-    public enum CollectionFlag { None = 0, Sorted = 1, Paged = 2, Static = 4, Live = 8 }
+    public enum CollectionFlag { None, Normal, Dynamic, Shared, OwnedObjects, HardLinkCollection, AllInHierarchy }
 
     /// <summary>Parameters of a cluster load; the store keeps everything in memory, so they are only carried.</summary>
     public interface ILoadParams
     {
-        bool LoadAttributes { get; set; }
     }
 
     [Serializable]
     public class LoadParams : ILoadParams
     {
-        public bool LoadAttributes { get; set; }
-        public IList<string> AttributeSets { get; } = new List<string>();
+        public bool LoadAllAttributeSets { get; set; }
+        public bool LoadAllRelations { get; set; }
+        public bool LoadCluster { get; set; }
+        public bool LoadAllClusterObjectTypes { get; set; }
+        public bool LoadAllClusterAttributeSet { get; set; }
+        public bool LoadAllClusterRelations { get; set; }
+        public bool LoadAllExtendedLoadAttributeSets { get; set; }
+        public bool ExtendedLoad { get; set; }
+        public int ClusterDepth { get; set; }
+        public IList<IAttributeSetInfo> AttributeSets { get; } = new List<IAttributeSetInfo>();
+        public IList<IRelationInfo> Relations { get; } = new List<IRelationInfo>();
+        public IList<IObjectTypeInfo> ClusterObjectTypes { get; } = new List<IObjectTypeInfo>();
+        public IList<IAttributeSetInfo> ClusterAttributeSets { get; } = new List<IAttributeSetInfo>();
+        public IList<IRelationInfo> ClusterRelations { get; } = new List<IRelationInfo>();
+        public IList<IAttributeSetInfo> ExtendedLoadAttributeSets { get; } = new List<IAttributeSetInfo>();
+    }
+
+    /// <summary>The objects a cluster load brought in.</summary>
+    public interface ICoreCluster
+    {
+        ICoreObject[] Objects { get; }
+    }
+
+    internal class CoreCluster : ICoreCluster
+    {
+        public CoreCluster(ICoreObject[] objects) { Objects = objects; }
+        public ICoreObject[] Objects { get; private set; }
+    }
+
+    /// <summary>An object that stands for another one in one instance of a type (the stand-in creates none).</summary>
+    public interface IInstanceSpecificCoreObject
+    {
+    }
+
+    public interface ISimulatedCoreObject
+    {
+        ICoreObject CoreObject { get; }
+        ICoreObject CoreInstance { get; }
+    }
+
+    /// <summary>What a copy takes: the objects and the target they go to.</summary>
+    public class CopyParams
+    {
+        public CopyParams(ICoreObject target) { Target = target; Sources = new List<ICoreObject>(); }
+        public ICoreObject Target { get; private set; }
+        public IList<ICoreObject> Sources { get; private set; }
     }
 
     public interface ICoreObject : IServiceProvider
@@ -87,7 +135,12 @@ namespace Siemens.Automation.ObjectFrame
         bool IsCreating { get; }
         bool IsDeleting { get; }
         bool IsDeleted { get; }
+        bool IsTransient { get; }
+        bool IsReadOnly { get; }
+        Guid Guid { get; }
         IObjectTypeInfo GetObjectType();
+        ICoreObject GetTarget();
+        T AccessService<T>() where T : class;
         object GetAttributeSet(Type attributeSetType);
         object GetAttributeSet(Type attributeSetType, bool throwOnError);
         object GetAttributeSet(string attributeSetName);
@@ -104,6 +157,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(string relationName);
+        ICoreObject GetLinkedObject(RelationId relationId);
         ICoreObject GetLinkedObject(string relationName, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(RelationId relationId, GetLinkedObjectsFlags flags);
         void AddLink(string relationName, ICoreObject target);
@@ -114,8 +168,8 @@ namespace Siemens.Automation.ObjectFrame
         bool IsTypeOf(Type type);
         bool IsTypeOf(IObjectTypeInfo typeInfo);
         void Delete();
-        void LoadCluster(LoadParams loadParams);
-        void LoadExtendedCluster(LoadParams loadParams, IObjectTypeInfo[] extendedObjectTypes);
+        ICoreCluster LoadCluster(LoadParams loadParams);
+        ICoreCluster LoadExtendedCluster(LoadParams loadParams, IObjectTypeInfo[] extendedObjectTypes);
     }
 
     /// <summary>Parameters of a reference query; carried only.</summary>
@@ -128,6 +182,11 @@ namespace Siemens.Automation.ObjectFrame
     public interface ICorePersistence
     {
         ICoreContext ProjectContext { get; }
+        ICoreContext LibraryContext { get; }
+        IMeta Meta { get; }
+        bool IsReadOnly { get; }
+        bool IsProjectConversionActive { get; }
+        DateTime GetTimestamp();
         IList<ICoreContext> Contexts { get; }
         IQueryExpression CreateQuery(string query);
         string Name { get; }
@@ -135,6 +194,13 @@ namespace Siemens.Automation.ObjectFrame
 
     public interface ICoreContext : IServiceProvider
     {
+        ObjectId Id { get; }
+        bool IsOpen { get; }
+        bool IsReadOnly { get; }
+        DateTime GetTimestamp();
+        ICoreObject[] LookupInstanceByGuid(Guid guid);
+        bool CanCopyObjects(CopyParams copyParams);
+        ICoreObject[] CopyObjects(CopyParams copyParams);
         IMeta Meta { get; }
         EnvironmentType EnvironmentType { get; }
         ICorePersistence Persistence { get; }
@@ -158,12 +224,24 @@ namespace Siemens.Automation.ObjectFrame
     public interface ICreateParams
     {
         string Name { get; set; }
+        RelationId ChildRelationId { get; set; }
+        string ParentToChildPropertyLinkAttributeSet { get; set; }
+        string ParentToChildPropertyLinkAttribute { get; set; }
     }
 
+    /// <summary>What a new object starts with: name, subtype, initial attribute values (set name to values).</summary>
     [Serializable]
     public class CreateParams : ICreateParams
     {
         public string Name { get; set; }
+        public string Subtype { get; set; }
+        public bool MakeUnique { get; set; }
+        public bool Transient { get; set; }
+        public IDictionary<string, object> Initializer { get; set; }
+        public object CustomInitializer { get; set; }
+        public RelationId ChildRelationId { get; set; }
+        public string ParentToChildPropertyLinkAttributeSet { get; set; }
+        public string ParentToChildPropertyLinkAttribute { get; set; }
     }
 
     /// <summary>Stand-in persistence: the contexts of one opened project.</summary>
@@ -175,6 +253,11 @@ namespace Siemens.Automation.ObjectFrame
 
         public string Name { get; private set; }
         public ICoreContext ProjectContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Project); } }
+        public ICoreContext LibraryContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Library); } }
+        public IMeta Meta { get { return m_contexts.Count == 0 ? null : m_contexts[0].Meta; } }
+        public bool IsReadOnly { get; set; }
+        public bool IsProjectConversionActive { get; set; }
+        public DateTime GetTimestamp() { return DateTime.UtcNow; }
         public IList<ICoreContext> Contexts { get { return m_contexts; } }
 
         /// <summary>A query over the project context of this persistence.</summary>
@@ -197,8 +280,28 @@ namespace Siemens.Automation.ObjectFrame
             if (persistence != null) { persistence.Contexts.Add(this); }
         }
 
+        public ObjectId Id { get; } = ObjectId.NewId();
+        public bool IsOpen { get; set; } = true;
+        public bool IsReadOnly { get { return Persistence != null && Persistence.IsReadOnly; } }
+        public DateTime GetTimestamp() { return DateTime.UtcNow; }
         public IMeta Meta { get { return m_meta; } }
         public MetaSystem MetaSystem { get { return m_meta; } }
+
+        public ICoreObject[] LookupInstanceByGuid(Guid guid) { return Objects.Where(o => o.Guid == guid).ToArray(); }
+
+        /// <summary>Objects may be copied to a target that is open, writable and not being deleted.</summary>
+        public bool CanCopyObjects(CopyParams copyParams)
+        {
+            ICoreObject target = copyParams.Target;
+            return IsOpen && !IsReadOnly && target != null && !target.IsDeleted && copyParams.Sources.All(o => o != null && !o.IsDeleted);
+        }
+
+        /// <summary>Copies each source (attributes and children) below the target, calling the copy hooks.</summary>
+        public ICoreObject[] CopyObjects(CopyParams copyParams)
+        {
+            if (!CanCopyObjects(copyParams)) { throw new InvalidOperationException("The objects cannot be copied to " + copyParams.Target); }
+            return copyParams.Sources.Select(o => (ICoreObject)((CoreObject)o).CopyTo((CoreObject)copyParams.Target)).ToArray();
+        }
         public EnvironmentType EnvironmentType { get; private set; }
         public ICorePersistence Persistence { get; private set; }
         public ICoreObject EnvironmentRootObject { get; set; }
@@ -258,31 +361,42 @@ namespace Siemens.Automation.ObjectFrame
         internal CoreObject Create(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams, bool isTRef, string subType)
         {
             if (typeInfo == null) { throw new ArgumentNullException("typeInfo"); }
-            var created = new CoreObject(this, (ObjectTypeInfo)typeInfo, isTRef);
+            var created = typeInfo.IsTypeOf(MetaSystem.CoreTextTypeName) ? new CoreTextObject(this, (ObjectTypeInfo)typeInfo) : new CoreObject(this, (ObjectTypeInfo)typeInfo, isTRef);
             m_objects.Add(created.Id, created);
             created.IsCreating = true;
-            if (subType != null) { created.Attributes.Set("SubType", subType); }
+            var full = createParams as CreateParams;
+            if (full != null && full.Subtype != null) { subType = full.Subtype; }
+            if (subType != null) { created.Attributes.Set("Subtype", subType); }
             if (createParams != null && createParams.Name != null) { created.Attributes.Set("Name", createParams.Name); }
+            if (full != null) { created.IsTransient = full.Transient; }
+            if (full != null && full.Initializer != null)
+            {
+                foreach (var initial in full.Initializer) { created.Attributes.Set(initial.Key.Substring(initial.Key.LastIndexOf('.') + 1), initial.Value); }
+            }
             if (parent != null) { created.SetParent((CoreObject)parent); }
             created.CreateBusinessLogic();
             foreach (IInitializeHook hook in created.Hooks<IInitializeHook>()) { hook.OnInitialize(created, new InitializeParams(createParams)); }
             created.IsCreating = false;
-            RaiseManagerEvent(created, (e, a) => e.RaiseCreated(a), new CoreObjectEventArgs(created));
+            RaiseManagerEvent(created, e => e.RaiseCreated(new CoreObjectEventArgs(created)));
+            if (parent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)parent, "Children", new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded)); }
+            StoreCollection.OnStoreChanged(this, null, null, new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded));
             return created;
         }
 
         internal void Remove(CoreObject deleted)
         {
-            RaiseManagerEvent(deleted, (e, a) => e.RaiseDeleted(a), new CoreObjectEventArgs(deleted));
+            RaiseManagerEvent(deleted, e => e.RaiseDeleted(new CoreObjectEventArgs(deleted)));
             m_objects.Remove(deleted.Id);
         }
 
-        internal void RaiseManagerEvent(CoreObject source, Action<CoreObjectManagerEvents, CoreObjectEventArgs> raise, CoreObjectEventArgs args)
+        /// <summary>Raises an event of an object to the manager events of its types and to the collections holding it.</summary>
+        internal void RaiseManagerEvent(CoreObject source, Action<CoreObjectManagerEvents> raise)
         {
             foreach (var pair in m_managerEvents.ToArray())
             {
-                if (source.IsTypeOf(pair.Key)) { raise(pair.Value, args); }
+                if (source.IsTypeOf(pair.Key)) { raise(pair.Value); }
             }
+            StoreCollection.OnObjectEvent(source, raise);
         }
 
         public ICoreObjectManagerEvents GetObjectManagerEvents(IObjectTypeInfo typeInfo)
@@ -309,7 +423,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags, bool loadAll)
         {
-            return new QueryCollection(this, query);
+            return new StoreCollection(this, null, null, null, () => query.Evaluate(Objects));
         }
 
         public void MoveObjects(ICoreObject[] objects, ICoreObject newParent)
@@ -327,17 +441,32 @@ namespace Siemens.Automation.ObjectFrame
     public interface IInitializeParams
     {
         ICreateParams CreateParams { get; }
+        object CustomInitializer { get; }
+        IDictionary<string, object> FlatInitializer { get; }
+        bool IsAttributeProcessed(string attribute);
+        void MarkAttributeProcessed(string attribute);
     }
 
     internal class InitializeParams : IInitializeParams
     {
+        private readonly HashSet<string> m_processed = new HashSet<string>(StringComparer.Ordinal);
+
         public InitializeParams(ICreateParams createParams) { CreateParams = createParams; }
         public ICreateParams CreateParams { get; private set; }
+        public object CustomInitializer { get { var full = CreateParams as CreateParams; return full == null ? null : full.CustomInitializer; } }
+        public IDictionary<string, object> FlatInitializer { get { var full = CreateParams as CreateParams; return full == null ? null : full.Initializer; } }
+        public bool IsAttributeProcessed(string attribute) { return m_processed.Contains(attribute); }
+        public void MarkAttributeProcessed(string attribute) { m_processed.Add(attribute); }
     }
 
     /// <summary>One object of the store.</summary>
     public class CoreObject : ICoreObject, ICoreObjectEvents
     {
+        /// <summary>The relations every object has: its device (target), environment and visible-part owner.</summary>
+        public static readonly RelationId Target = new RelationId(-2);
+        public static readonly RelationId Environment = new RelationId(-3);
+        public static readonly RelationId VisiblePartInverse = new RelationId(-4);
+
         private readonly CoreContext m_context;
         private readonly ObjectTypeInfo m_type;
         private readonly Dictionary<string, List<CoreObject>> m_links = new Dictionary<string, List<CoreObject>>(StringComparer.Ordinal);
@@ -362,9 +491,25 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsCreating { get; internal set; }
         public bool IsDeleting { get; private set; }
         public bool IsDeleted { get; private set; }
+        public bool IsTransient { get; internal set; }
+        public bool IsReadOnly { get { return Persistence != null && Persistence.IsReadOnly; } }
+        public Guid Guid { get; } = Guid.NewGuid();
         public IBusinessLogicObject BusinessLogic { get { return m_businessLogic; } }
 
-        public event CoreObjectEventHandler ObjectChangedEvent;
+        /// <summary>The device the object lives in: the Target core attribute, else the parent's.</summary>
+        public ICoreObject GetTarget()
+        {
+            for (ICoreObject o = this; o != null; o = o.GetParent())
+            {
+                var target = ((CoreObject)o).Attributes.Get("Target") as ICoreObject;
+                if (target != null) { return target; }
+            }
+            return null;
+        }
+
+        public T AccessService<T>() where T : class { return GetService(typeof(T)) as T; }
+
+        public event ObjectChangedEventHandler ObjectChangedEvent;
         public event CoreObjectEventHandler ObjectDeletedEvent;
 
         internal void CreateBusinessLogic()
@@ -442,7 +587,7 @@ namespace Siemens.Automation.ObjectFrame
             return current;
         }
 
-        private List<CoreObject> Links(string relationName)
+        internal List<CoreObject> Links(string relationName)
         {
             List<CoreObject> list;
             if (!m_links.TryGetValue(relationName, out list))
@@ -455,12 +600,14 @@ namespace Siemens.Automation.ObjectFrame
 
         private string RelationName(RelationId relationId) { return m_context.MetaSystem.RelationName(relationId); }
 
-        private IEnumerable<CoreObject> Linked(string relationName)
+        private IEnumerable<ICoreObject> Linked(string relationName)
         {
             if (relationName == "Children" || relationName == m_type.ChildrenRelation)
             {
-                return m_context.Objects.Cast<CoreObject>().Where(o => o.GetParent() == this);
+                return m_context.Objects.Where(o => o.GetParent() == this);
             }
+            if (relationName == "Target") { var target = GetTarget(); return target == null ? new ICoreObject[0] : new[] { target }; }
+            if (relationName == "Environment") { return m_context.EnvironmentRootObject == null ? new ICoreObject[0] : new[] { m_context.EnvironmentRootObject }; }
             return Links(relationName).Where(o => !o.IsDeleted);
         }
 
@@ -469,7 +616,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
-            return new LinkCollection(this, relationName, () => Linked(relationName));
+            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
         }
 
         public ICoreObjectCollection GetLinkedObjects(RelationId relationId) { return GetLinkedObjects(RelationName(relationId)); }
@@ -478,7 +625,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
-            return m_type.GetRelation(relationName) == null ? null : new LinkCollection(this, relationName, () => Linked(relationName));
+            return m_type.GetRelation(relationName) == null ? null : new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return TryGetLinkedObjects(RelationName(relationId), flags); }
@@ -486,7 +633,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { return null; }
-            return new LinkCollection(this, relationName, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
+            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
@@ -495,6 +642,8 @@ namespace Siemens.Automation.ObjectFrame
         }
 
         public ICoreObject GetLinkedObject(string relationName) { return GetLinkedObject(relationName, GetLinkedObjectsFlags.None); }
+
+        public ICoreObject GetLinkedObject(RelationId relationId) { return GetLinkedObject(RelationName(relationId), GetLinkedObjectsFlags.None); }
 
         public ICoreObject GetLinkedObject(string relationName, GetLinkedObjectsFlags flags)
         {
@@ -520,25 +669,25 @@ namespace Siemens.Automation.ObjectFrame
         {
             RelationInfo relation = m_type.GetRelation(relationName) as RelationInfo;
             if (relation == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
-            var args = new LinkChangingEventArgs(relationName, target, add);
+            var args = new LinkChangingEventArgs(this, relation, target, add);
             foreach (ILinkChangingHook hook in Hooks<ILinkChangingHook>()) { hook.OnLinkChanging(this, args); }
             List<CoreObject> links = Links(relationName);
             if (add) { if (!links.Contains(target)) { links.Add(target); } } else { links.Remove(target); }
-            var collectionArgs = new CoreObjectCollectionEventArgs(this, target, add ? CollectionChangeAction.Add : CollectionChangeAction.Remove);
-            LinkCollection.Raise(this, relationName, collectionArgs);
-            m_context.RaiseManagerEvent(this, add ? (Action<CoreObjectManagerEvents, CoreObjectEventArgs>)((e, a) => e.RaiseLinkCreated(a)) : (e, a) => e.RaiseLinkDeleted(a), new CoreObjectEventArgs(this));
+            var collectionArgs = new CoreObjectCollectionEventArgs(target, add ? CollectionEventReason.ObjectAdded : CollectionEventReason.ObjectRemoved);
+            StoreCollection.OnStoreChanged(m_context, this, relationName, collectionArgs);
+            m_context.RaiseManagerEvent(this, add ? (Action<CoreObjectManagerEvents>)(e => e.RaiseLinkCreated(new CoreObjectEventArgs(this))) : e => e.RaiseLinkDeleted(new CoreObjectEventArgs(this)));
         }
 
         public ICoreObjectCollection BackReferences() { return BackReferences(null); }
 
         public ICoreObjectCollection BackReferences(BackReferenceParams parameters)
         {
-            return new LinkCollection(this, null, () => m_context.Objects.Cast<CoreObject>().Where(o => o.m_links.Values.Any(l => l.Contains(this))));
+            return new StoreCollection(m_context, null, null, null, () => m_context.Objects.Cast<CoreObject>().Where(o => o.m_links.Values.Any(l => l.Contains(this))));
         }
 
         public ICoreObjectCollection ForwardReferences(BackReferenceParams parameters)
         {
-            return new LinkCollection(this, null, () => m_links.Values.SelectMany(l => l).Where(o => !o.IsDeleted).Distinct());
+            return new StoreCollection(m_context, null, null, null, () => m_links.Values.SelectMany(l => l).Where(o => !o.IsDeleted).Distinct());
         }
 
         public bool IsTypeOf(Type type) { return type != null && m_type.IsTypeOf(type.FullName); }
@@ -558,35 +707,93 @@ namespace Siemens.Automation.ObjectFrame
             foreach (CoreObject child in m_context.Objects.Cast<CoreObject>().Where(o => o.GetParent() == this).ToList()) { child.Delete(); }
             var handler = ObjectDeletedEvent;
             if (handler != null) { handler(this, new CoreObjectEventArgs(this)); }
-            IsDeleted = true;
             m_context.Remove(this);
+            IsDeleted = true;
+            var parent = GetParent() as CoreObject;
+            if (parent != null) { StoreCollection.OnStoreChanged(m_context, parent, "Children", new CoreObjectCollectionEventArgs(this, CollectionEventReason.ObjectRemoved)); }
+            StoreCollection.OnStoreChanged(m_context, null, null, new CoreObjectCollectionEventArgs(this, CollectionEventReason.ObjectRemoved));
             foreach (IDeleteHook hook in Hooks<IDeleteHook>()) { hook.OnDelete(this, deleteContext); }
             IsDeleting = false;
         }
 
-        public void LoadCluster(LoadParams loadParams) { }
+        /// <summary>Everything is in memory: the cluster is the object and what it owns.</summary>
+        public ICoreCluster LoadCluster(LoadParams loadParams)
+        {
+            return new CoreCluster(new ICoreObject[] { this }.Concat(m_context.Objects.Where(o => o != this && o.GetClusterOwner() == this)).ToArray());
+        }
 
-        public void LoadExtendedCluster(LoadParams loadParams, IObjectTypeInfo[] extendedObjectTypes) { }
+        public ICoreCluster LoadExtendedCluster(LoadParams loadParams, IObjectTypeInfo[] extendedObjectTypes)
+        {
+            return new CoreCluster(LoadCluster(loadParams).Objects.Where(o => o == this || extendedObjectTypes == null || extendedObjectTypes.Any(o.IsTypeOf)).ToArray());
+        }
+
+        /// <summary>A copy of this object (attributes, links, children) below a new parent.</summary>
+        internal CoreObject CopyTo(CoreObject newParent)
+        {
+            var copyContext = new CopyContext(newParent, this);
+            foreach (var hook in Hooks<ICanCopyHook>())
+            {
+                if (!hook.OnCanCopy(Siemens.Automation.ObjectFrame.Meta.Action.Copy, this, newParent, copyContext)) { throw new InvalidOperationException("Object " + Id + " may not be copied."); }
+            }
+            CoreObject copy = m_context.Create(m_type, null, null, IsTRef, null);
+            foreach (string name in Attributes.Names.Where(n => n != "Parent").ToList()) { copy.Attributes.Set(name, Attributes.Get(name)); }
+            foreach (var link in m_links) { copy.Links(link.Key).AddRange(link.Value); }
+            copy.SetParent(newParent);
+            foreach (CoreObject child in m_context.Objects.Cast<CoreObject>().Where(o => o.GetParent() == this).ToList()) { child.CopyTo(copy); }
+            foreach (var hook in Hooks<ICopyHook>()) { hook.OnCopy(Siemens.Automation.ObjectFrame.Meta.Action.Copy, this, copy, copyContext); }
+            return copy;
+        }
 
         /// <summary>Called by the attribute store before and after a value changes.</summary>
         internal void OnAttributeChanging(string attributeSet, string name, object oldValue, object newValue)
         {
-            var args = new ObjectChangingEventArgs(attributeSet, name, oldValue, newValue);
+            var args = new ObjectChangingEventArgs(this, attributeSet, name, oldValue, newValue);
             foreach (IObjectChangingHook hook in Hooks<IObjectChangingHook>()) { hook.OnObjectChanging(this, args); }
         }
 
         internal void OnAttributeChanged(string attributeSet, string name, object oldValue, object newValue)
         {
             if (IsCreating) { return; }
-            var args = new ObjectChangedEventArgs(attributeSet, name, oldValue, newValue);
+            var args = new ObjectChangedEventArgs(this, attributeSet, name, oldValue, newValue);
             foreach (IObjectChangedHook hook in Hooks<IObjectChangedHook>()) { hook.OnObjectChanged(this, args); }
             foreach (IEventNotification hook in Hooks<IEventNotification>()) { hook.OnChangedEvent(this, args); }
             var handler = ObjectChangedEvent;
-            if (handler != null) { handler(this, new CoreObjectEventArgs(this, args)); }
-            m_context.RaiseManagerEvent(this, (e, a) => e.RaiseChanged(a), new CoreObjectEventArgs(this, args));
+            if (handler != null) { handler(this, args); }
+            m_context.RaiseManagerEvent(this, e => e.RaiseChanged(args));
         }
 
         public override string ToString() { return m_type.FullName + " " + Id; }
+    }
+
+    /// <summary>A text object: its texts are kept as a CoreTextAttribute in the store.</summary>
+    internal class CoreTextObject : CoreObject, ICoreText
+    {
+        internal CoreTextObject(CoreContext context, ObjectTypeInfo type) : base(context, type, false) { }
+
+        private CoreTextAttribute Value
+        {
+            get
+            {
+                var value = Attributes.Get("Text") as CoreTextAttribute;
+                if (value == null) { value = new CoreTextAttribute(); Attributes.Set("Text", value); }
+                return value;
+            }
+        }
+
+        public ICoreObject Category { get { return Attributes.Get("Category") as ICoreObject; } set { Attributes.Set("Category", value); } }
+        public string Text { get { return Value.DefaultText; } set { Value.DefaultText = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
+        public string FormattedDefaultText { get { return Value.DefaultFormattedText; } set { Value.DefaultFormattedText = value; OnAttributeChanged("ICoreText", "FormattedDefaultText", null, value); } }
+        public IEnumerable<System.Globalization.CultureInfo> GetAllCultures() { return Value.GetAllCultures(); }
+        public string GetFormattedText(System.Globalization.CultureInfo culture) { return Value.GetFormattedText(culture); }
+        public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }
+    }
+
+    internal class CopyContext : ICopyContext
+    {
+        private readonly ICoreObject m_source;
+        public CopyContext(ICoreObject targetParent, ICoreObject source) { TargetParent = targetParent; m_source = source; }
+        public ICoreObject TargetParent { get; private set; }
+        public bool IsSourceObject(ICoreObject coreObject) { return coreObject == m_source; }
     }
 
     internal class DeleteContext : IDeleteContext

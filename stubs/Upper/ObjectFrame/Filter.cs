@@ -12,7 +12,23 @@ namespace Siemens.Automation.ObjectFrame.Filter
     public interface IQueryExpression
     {
         IList<ICoreObject> StartObjects { get; set; }
+        IDictionary<string, QueryParameter> Parameters { get; }
+        bool MatchesFilter(ICoreObject coreObject);
         IEnumerable<ICoreObject> Evaluate(IEnumerable<ICoreObject> objects);
+    }
+
+    /// <summary>A named value a query refers to with ##name.</summary>
+    public class QueryParameter
+    {
+        public object Value { get; set; }
+    }
+
+    public enum SortDirection { Ascending, Descending }
+
+    public interface ISortCriteria
+    {
+        FilterExpression Expression { get; }
+        SortDirection Direction { get; }
     }
 
     /// <summary>A source of objects within a query.</summary>
@@ -61,6 +77,9 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
     public class RelationIterator : Iterator
     {
+        public IRelationInfo Relation { get { return m_relation; } }
+        public bool InnerJoin { get; set; } = true;
+
         private readonly Iterator m_source;
         private readonly IRelationInfo m_relation;
         private readonly IObjectTypeInfo[] m_targets;
@@ -288,7 +307,16 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
         public int Count { get { return m_keys.Count; } }
 
-        public void Add(FilterExpression key, bool ascending) { m_keys.Add(new KeyValuePair<FilterExpression, bool>(key, ascending)); }
+        public IEnumerable<ISortCriteria> Conditions { get { return m_keys.Select(k => (ISortCriteria)new SortCriteria(k.Key, k.Value ? SortDirection.Ascending : SortDirection.Descending)).ToList(); } }
+
+        public void AddCriteria(FilterExpression key, SortDirection direction) { m_keys.Add(new KeyValuePair<FilterExpression, bool>(key, direction == SortDirection.Ascending)); }
+
+        private class SortCriteria : ISortCriteria
+        {
+            public SortCriteria(FilterExpression expression, SortDirection direction) { Expression = expression; Direction = direction; }
+            public FilterExpression Expression { get; private set; }
+            public SortDirection Direction { get; private set; }
+        }
 
         internal IEnumerable<ICoreObject> Apply(IEnumerable<ICoreObject> objects, Iterator selection)
         {
@@ -320,7 +348,11 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
         public IList<ICoreObject> StartObjects { get; set; }
 
+        public IDictionary<string, QueryParameter> Parameters { get; } = new Dictionary<string, QueryParameter>();
+
         public void AddOption(string option) { m_options.Add(option); }
+
+        public bool MatchesFilter(ICoreObject coreObject) { return Evaluate(new[] { coreObject }).Any(); }
 
         public IEnumerable<ICoreObject> Evaluate(IEnumerable<ICoreObject> objects)
         {

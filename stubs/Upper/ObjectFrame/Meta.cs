@@ -7,16 +7,135 @@ using System.Linq;
 
 namespace Siemens.Automation.ObjectFrame.Meta
 {
-    public enum Action { None, Copy, Move, Paste, Insert, Delete, Create, DragDrop }
+    public enum Action { None, Copy, Move, Paste, Insert, Delete, Create, DragDrop, Merge, Read, Write }
 
-    public enum DataType { Unknown, Bool, Int, UInt, Long, Double, String, DateTime, Blob, Array, Reference, Enum, Guid, Text }
+    public enum DataType { Unknown, Bool, Byte, SByte, Int16, UInt16, Int32, UInt32, Int64, UInt64, Double, Decimal, String, DateTime, Blob, Array, Enum, Guid, CoreText, CoreObject, Structure }
 
     [Flags]
-    public enum RelationRole { None = 0, Referenced = 1, Referencing = 2, ComponentToParent = 4, Target = 8, SubObject = 16, OwnerChildren = 32, Parent = 64 }
+    public enum RelationRole { None = 0, Referenced = 1, Referencing = 2, ComponentToParent = 4, Target = 8, SubObject = 16, OwnerChildren = 32, Parent = 64, ChildOrFile = 128 }
 
     public enum Cardinality { One, Many }
 
-    public enum ConstraintType { None, Range, Length, Enumeration, Pattern, Custom }
+    public enum ConstraintType { None, Min, Max, MaxLength, Enumeration, Pattern }
+
+    /// <summary>Who asks for an operation on a related object.</summary>
+    public enum Scope { Requestor, Single, RelatedObject }
+
+    /// <summary>What an operation does with a related object.</summary>
+    public enum BehaviourOperation { Allowed, Denied, Copy, Deep, Reference, ObjectTypeDependent }
+
+    public interface IOperationInfo
+    {
+        BehaviourOperation Operation { get; }
+    }
+
+    public interface IBehaviourInfo
+    {
+        IDictionary<Action, IOperationInfo> Operations { get; }
+    }
+
+    /// <summary>The operations a type or relation allows; unregistered ones are Allowed.</summary>
+    public interface IBehaviourTypeInfo
+    {
+        IDictionary<Scope, IBehaviourInfo> Behaviours { get; }
+        BehaviourOperation GetOperation(Scope scope, Action action);
+    }
+
+    public class BehaviourTypeInfo : IBehaviourTypeInfo
+    {
+        private readonly Dictionary<Scope, IBehaviourInfo> m_behaviours = new Dictionary<Scope, IBehaviourInfo>();
+
+        public BehaviourTypeInfo()
+        {
+            foreach (Scope scope in Enum.GetValues(typeof(Scope))) { m_behaviours[scope] = new BehaviourInfo(); }
+        }
+
+        public IDictionary<Scope, IBehaviourInfo> Behaviours { get { return m_behaviours; } }
+
+        public void Set(Scope scope, Action action, BehaviourOperation operation) { ((BehaviourInfo)m_behaviours[scope]).Set(action, operation); }
+
+        public BehaviourOperation GetOperation(Scope scope, Action action) { return m_behaviours[scope].Operations[action].Operation; }
+
+        private class BehaviourInfo : IBehaviourInfo
+        {
+            private readonly Dictionary<Action, IOperationInfo> m_operations = new Dictionary<Action, IOperationInfo>();
+
+            public BehaviourInfo()
+            {
+                foreach (Action action in Enum.GetValues(typeof(Action))) { m_operations[action] = new OperationInfo(BehaviourOperation.Allowed); }
+            }
+
+            public IDictionary<Action, IOperationInfo> Operations { get { return m_operations; } }
+
+            public void Set(Action action, BehaviourOperation operation) { m_operations[action] = new OperationInfo(operation); }
+        }
+
+        private class OperationInfo : IOperationInfo
+        {
+            public OperationInfo(BehaviourOperation operation) { Operation = operation; }
+            public BehaviourOperation Operation { get; private set; }
+        }
+    }
+
+    /// <summary>Infos that collections find by name.</summary>
+    public interface INamedInfo
+    {
+        string Name { get; }
+        string FullName { get; }
+    }
+
+    /// <summary>A list of infos, also found by name or full name.</summary>
+    public class InfoCollection<T> : List<T> where T : class, INamedInfo
+    {
+        public InfoCollection() { }
+        public InfoCollection(IEnumerable<T> items) : base(items) { }
+
+        public T this[string name] { get { int index = GetIndex(name); return index < 0 ? null : this[index]; } }
+
+        public int GetIndex(string name) { return FindIndex(i => i.Name == name || i.FullName == name); }
+    }
+
+    public interface IObjectTypeInfoCollection : IEnumerable<IObjectTypeInfo>
+    {
+        int Count { get; }
+        IObjectTypeInfo this[int index] { get; }
+    }
+
+    internal class ObjectTypeInfoCollection : List<IObjectTypeInfo>, IObjectTypeInfoCollection
+    {
+        public ObjectTypeInfoCollection(IEnumerable<IObjectTypeInfo> items) : base(items) { }
+    }
+
+    /// <summary>The type of an attribute or structure element.</summary>
+    public interface IDataTypeInfo
+    {
+        DataType Type { get; }
+        bool IsStructure { get; }
+        bool IsCoreObject { get; }
+        object CustomDataType { get; }
+        IObjectTypeInfo ObjectType { get; }
+    }
+
+    public class DataTypeInfo : IDataTypeInfo
+    {
+        public DataTypeInfo(DataType type) { Type = type; }
+        public DataType Type { get; private set; }
+        public bool IsStructure { get { return Type == DataType.Structure; } }
+        public bool IsCoreObject { get { return Type == DataType.CoreObject || Type == DataType.CoreText; } }
+        public object CustomDataType { get; set; }
+        public IObjectTypeInfo ObjectType { get; set; }
+    }
+
+    public interface IElementInfo : INamedInfo
+    {
+        IDataTypeInfo DataType { get; }
+        IConstraintInfoCollection Constraints { get; }
+    }
+
+    public interface IStructureInfo
+    {
+        InfoCollection<IElementInfo> Elements { get; }
+    }
 
     /// <summary>Id of a relation in the meta system.</summary>
     [Serializable]
@@ -41,43 +160,47 @@ namespace Siemens.Automation.ObjectFrame.Meta
         IRelationInfo GetRelation(string fullName);
     }
 
-    public interface IObjectTypeInfo
+    public interface IObjectTypeInfo : INamedInfo
     {
-        string FullName { get; }
-        string Name { get; }
         int Id { get; }
         IObjectTypeInfo BaseType { get; }
-        IList<IAttributeSetInfo> AttributeSets { get; }
-        IList<IRelationInfo> Relations { get; }
-        string BehaviourType { get; }
+        IObjectTypeInfoCollection DirectBaseTypes { get; }
+        InfoCollection<IAttributeSetInfo> AttributeSets { get; }
+        InfoCollection<IRelationInfo> Relations { get; }
+        IBehaviourTypeInfo BehaviourType { get; }
         bool IsTypeOf(IObjectTypeInfo other);
+        bool IsTypeOf(string fullName);
         bool CanDeepLinkTo(IObjectTypeInfo target);
         IRelationInfo GetRelation(string name);
         IRelationInfo GetBestMatchingRelation(IObjectTypeInfo targetType, RelationRole role);
     }
 
-    public interface IAttributeSetInfo
+    public interface IAttributeSetInfo : INamedInfo
     {
-        string FullName { get; }
         bool IsExpando { get; }
-        IList<IAttributeInfo> Attributes { get; }
+        InfoCollection<IAttributeInfo> Attributes { get; }
     }
 
-    public interface IAttributeInfo
+    public interface IAttributeInfo : INamedInfo
     {
-        string Name { get; }
-        string FullName { get; }
-        DataType DataType { get; }
+        IDataTypeInfo DataType { get; }
         Type Type { get; }
+        IAttributeSetInfo AttributeSet { get; }
+        bool IsWritable { get; }
+        object DefaultValue { get; }
         IConstraintInfoCollection Constraints { get; }
+        IList<IRelationInfo> Relations { get; }
+        IRelationInfo GetRelationTo(IObjectTypeInfo target);
     }
 
-    public interface IRelationInfo
+    public interface IRelationInfo : INamedInfo
     {
         RelationId Id { get; }
-        string Name { get; }
-        string FullName { get; }
         IObjectTypeInfo TargetType { get; }
+        IAttributeInfo Attribute { get; }
+        IBehaviourTypeInfo BehaviourType { get; }
+        bool IsDynamic { get; }
+        bool IsAbstract { get; }
         IRelationInfo Inverse { get; }
         Cardinality Cardinality { get; }
         RelationRole Role { get; }
@@ -88,7 +211,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IConstraintInfo
     {
         string Name { get; }
-        ConstraintType Type { get; }
+        ConstraintType ConstraintType { get; }
         object Value { get; }
     }
 
@@ -97,6 +220,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         int Count { get; }
         bool ContainsKey(string name);
         bool TryGetValue(string name, out IConstraintInfo constraint);
+        int GetIndex(string name);
     }
 
     /// <summary>The types registered with one store.</summary>
@@ -112,10 +236,14 @@ namespace Siemens.Automation.ObjectFrame.Meta
             RegisterAttributeSet(typeof(IAdditionalAttributes).FullName, true);
             RegisterAttributeSet(typeof(ICoreExpandoAttributes).FullName, true);
             RegisterAttributeSet(typeof(IDynamicAttributes).FullName, true);
+            RegisterObjectType(CoreTextTypeName, null);
             TextualReferenceType = (ObjectTypeInfo)RegisterObjectType("Siemens.Automation.ObjectFrame.TextualReference", null);
         }
 
         internal ObjectTypeInfo TextualReferenceType { get; private set; }
+
+        /// <summary>The type of text objects; objects of it (and derived types) are ICoreText.</summary>
+        public const string CoreTextTypeName = "Siemens.Automation.ObjectFrame.CoreText";
 
         /// <summary>Registers an attribute set; an open set takes any attribute name.</summary>
         public IAttributeSetInfo RegisterAttributeSet(string fullName, bool isOpen, params string[] attributeNames)
@@ -176,6 +304,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         internal string RelationName(RelationId id)
         {
             if (id == RelationInfo.Children.Id) { return RelationInfo.Children.Name; }
+            if (id == CoreObject.Target) { return "Target"; }
+            if (id == CoreObject.Environment) { return "Environment"; }
+            if (id == CoreObject.VisiblePartInverse) { return "VisiblePartInverse"; }
             RelationInfo relation = m_relations.FirstOrDefault(r => r.Id == id);
             if (relation == null) { throw new ArgumentException("Unknown relation " + id); }
             return relation.Name;
@@ -202,23 +333,25 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public int Id { get; private set; }
         public ObjectTypeInfo BaseType { get; private set; }
         IObjectTypeInfo IObjectTypeInfo.BaseType { get { return BaseType; } }
-        public string BehaviourType { get; set; }
+        public IBehaviourTypeInfo BehaviourType { get; } = new BehaviourTypeInfo();
         public bool IsClusterOwner { get; set; }
+
+        public IObjectTypeInfoCollection DirectBaseTypes { get { return new ObjectTypeInfoCollection(BaseType == null ? new IObjectTypeInfo[0] : new IObjectTypeInfo[] { BaseType }); } }
         public string ChildrenRelation { get; set; }
 
-        public IList<IAttributeSetInfo> AttributeSets
+        public InfoCollection<IAttributeSetInfo> AttributeSets
         {
-            get { return OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct().ToList(); }
+            get { return new InfoCollection<IAttributeSetInfo>(OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct()); }
         }
 
-        public IList<IRelationInfo> Relations
+        public InfoCollection<IRelationInfo> Relations
         {
-            get { return OwnRelations.Cast<IRelationInfo>().Concat(BaseType == null ? Enumerable.Empty<IRelationInfo>() : BaseType.Relations).ToList(); }
+            get { return new InfoCollection<IRelationInfo>(OwnRelations.Cast<IRelationInfo>().Concat(BaseType == null ? Enumerable.Empty<IRelationInfo>() : BaseType.Relations)); }
         }
 
         internal AttributeSetInfo FindAttributeSet(string fullName) { return AttributeSets.Cast<AttributeSetInfo>().FirstOrDefault(s => s.FullName == fullName); }
 
-        internal bool IsTypeOf(string fullName)
+        public bool IsTypeOf(string fullName)
         {
             for (ObjectTypeInfo t = this; t != null; t = t.BaseType) { if (t.FullName == fullName) { return true; } }
             return false;
@@ -234,6 +367,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public IRelationInfo GetRelation(string name)
         {
             if (name == "Children") { return RelationInfo.Children; }
+            if (name == "Target") { return RelationInfo.Target; }
+            if (name == "Environment") { return RelationInfo.Environment; }
             return Relations.FirstOrDefault(r => r.Name == name || r.FullName == name);
         }
 
@@ -255,6 +390,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
 
     public class AttributeSetInfo : IAttributeSetInfo
     {
+        public string Name { get { return FullName.Substring(FullName.LastIndexOf('.') + 1); } }
         private readonly Dictionary<string, object> m_defaults = new Dictionary<string, object>(StringComparer.Ordinal);
 
         internal AttributeSetInfo(string fullName, bool isOpen, string[] attributeNames)
@@ -270,9 +406,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         internal List<string> AttributeNames { get; private set; }
         internal Type InterfaceType { get; set; }
 
-        public IList<IAttributeInfo> Attributes
+        public InfoCollection<IAttributeInfo> Attributes
         {
-            get { return AttributeNames.Select(n => (IAttributeInfo)new AttributeInfo(this, n)).ToList(); }
+            get { return new InfoCollection<IAttributeInfo>(AttributeNames.Select(n => (IAttributeInfo)new AttributeInfo(this, n))); }
         }
 
         /// <summary>Sets the value an attribute reads before anything was stored.</summary>
@@ -297,18 +433,32 @@ namespace Siemens.Automation.ObjectFrame.Meta
 
         public string Name { get; private set; }
         public string FullName { get { return m_set.FullName + "." + Name; } }
-        public DataType DataType { get { return DataType.Unknown; } }
         public Type Type { get { object value = m_set.DefaultValue(Name); return value == null ? typeof(object) : value.GetType(); } }
+        public IDataTypeInfo DataType { get { return new DataTypeInfo(DataTypeOf(Type)); } }
+        public IAttributeSetInfo AttributeSet { get { return m_set; } }
+        public bool IsWritable { get { return true; } }
+        public object DefaultValue { get { return m_set.DefaultValue(Name); } }
         public IConstraintInfoCollection Constraints { get { return new ConstraintInfoCollection(); } }
+        public IList<IRelationInfo> Relations { get { return new List<IRelationInfo>(); } }
+        public IRelationInfo GetRelationTo(IObjectTypeInfo target) { return null; }
+
+        private static DataType DataTypeOf(Type type)
+        {
+            DataType dataType;
+            return Enum.TryParse(type.Name, out dataType) ? dataType : (type == typeof(bool) ? Meta.DataType.Bool : Meta.DataType.Unknown);
+        }
     }
 
     public class ConstraintInfoCollection : Dictionary<string, IConstraintInfo>, IConstraintInfoCollection
     {
+        public int GetIndex(string name) { return Keys.ToList().IndexOf(name); }
     }
 
     public class RelationInfo : IRelationInfo
     {
         internal static readonly RelationInfo Children = new RelationInfo(new RelationId(-1), "Children", "Children", null, Cardinality.Many, RelationRole.OwnerChildren);
+        internal static readonly RelationInfo Target = new RelationInfo(CoreObject.Target, "Target", "Target", null, Cardinality.One, RelationRole.Target);
+        internal static readonly RelationInfo Environment = new RelationInfo(CoreObject.Environment, "Environment", "Environment", null, Cardinality.One, RelationRole.Referencing);
 
         internal RelationInfo(RelationId id, string name, string fullName, IObjectTypeInfo target, Cardinality cardinality, RelationRole role)
         {
@@ -325,6 +475,10 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public string FullName { get; private set; }
         public IObjectTypeInfo TargetType { get; private set; }
         public IRelationInfo Inverse { get; set; }
+        public IAttributeInfo Attribute { get; set; }
+        public IBehaviourTypeInfo BehaviourType { get; } = new BehaviourTypeInfo();
+        public bool IsDynamic { get; set; }
+        public bool IsAbstract { get; set; }
         public Cardinality Cardinality { get; private set; }
         public RelationRole Role { get; private set; }
         public bool IsParent { get { return (Role & RelationRole.Parent) != 0; } }

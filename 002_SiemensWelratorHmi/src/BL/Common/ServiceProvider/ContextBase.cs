@@ -25,6 +25,7 @@ using Siemens.Welrator.Hmi.Utah.Dynamics;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Framework;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 {

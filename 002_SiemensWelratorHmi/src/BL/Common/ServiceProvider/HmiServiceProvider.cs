@@ -6,6 +6,7 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 {

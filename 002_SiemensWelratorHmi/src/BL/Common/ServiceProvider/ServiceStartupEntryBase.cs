@@ -1,5 +1,6 @@
 using System;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 {

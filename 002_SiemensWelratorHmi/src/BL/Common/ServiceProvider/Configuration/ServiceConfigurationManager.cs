@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration
 {

@@ -5,6 +5,7 @@ using System.Xml;
 using System.Xml.Serialization;
 using Siemens.Automation.Basics.FileService;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
+using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration
 {
