@@ -316,15 +316,14 @@ namespace Siemens.Automation.ObjectFrame.Events
     }
 
     [Serializable]
-    public class CoreObjectCollectionEventArgs : EventArgs
+    public class CoreObjectCollectionEventArgs : CoreObjectEventArgs
     {
         public CoreObjectCollectionEventArgs(ICoreObject item, CollectionEventReason reason)
+            : base(item)
         {
-            Object = item;
             Reason = reason;
         }
 
-        public ICoreObject Object { get; private set; }
         public CollectionEventReason Reason { get; private set; }
     }
 

@@ -183,7 +183,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         ICoreContext ProjectContext { get; }
         ICoreContext LibraryContext { get; }
-        IMeta Meta { get; }
+        IMetaInfo Meta { get; }
         bool IsReadOnly { get; }
         bool IsProjectConversionActive { get; }
         DateTime GetTimestamp();
@@ -201,7 +201,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject[] LookupInstanceByGuid(Guid guid);
         bool CanCopyObjects(CopyParams copyParams);
         ICoreObject[] CopyObjects(CopyParams copyParams);
-        IMeta Meta { get; }
+        IMetaInfo Meta { get; }
         EnvironmentType EnvironmentType { get; }
         ICorePersistence Persistence { get; }
         ICoreObject EnvironmentRootObject { get; }
@@ -254,7 +254,7 @@ namespace Siemens.Automation.ObjectFrame
         public string Name { get; private set; }
         public ICoreContext ProjectContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Project); } }
         public ICoreContext LibraryContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Library); } }
-        public IMeta Meta { get { return m_contexts.Count == 0 ? null : m_contexts[0].Meta; } }
+        public IMetaInfo Meta { get { return m_contexts.Count == 0 ? null : m_contexts[0].Meta; } }
         public bool IsReadOnly { get; set; }
         public bool IsProjectConversionActive { get; set; }
         public DateTime GetTimestamp() { return DateTime.UtcNow; }
@@ -284,7 +284,7 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsOpen { get; set; } = true;
         public bool IsReadOnly { get { return Persistence != null && Persistence.IsReadOnly; } }
         public DateTime GetTimestamp() { return DateTime.UtcNow; }
-        public IMeta Meta { get { return m_meta; } }
+        public IMetaInfo Meta { get { return m_meta; } }
         public MetaSystem MetaSystem { get { return m_meta; } }
 
         public ICoreObject[] LookupInstanceByGuid(Guid guid) { return Objects.Where(o => o.Guid == guid).ToArray(); }

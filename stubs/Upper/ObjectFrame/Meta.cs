@@ -153,7 +153,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public override string ToString() { return m_value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
     }
 
-    public interface IMeta
+    public interface IMetaInfo
     {
         IObjectTypeInfo GetObjectType(string fullName);
         IAttributeSetInfo GetAttributeSet(string fullName);
@@ -224,7 +224,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     }
 
     /// <summary>The types registered with one store.</summary>
-    public class MetaSystem : IMeta
+    public class MetaSystem : IMetaInfo
     {
         private readonly Dictionary<string, ObjectTypeInfo> m_types = new Dictionary<string, ObjectTypeInfo>(StringComparer.Ordinal);
         private readonly Dictionary<string, AttributeSetInfo> m_sets = new Dictionary<string, AttributeSetInfo>(StringComparer.Ordinal);

@@ -1,0 +1,36 @@
+using System.Collections;
+
+namespace Siemens.Welrator.Hmi.Utah.Common.Base
+{
+    /// <summary>
+    /// A list of HMI object handles.
+    /// </summary>
+    public interface IHmiObjectHandleList : ICollection
+    {
+        bool IsFixedSize { get; }
+
+        bool IsReadOnly { get; }
+
+        HmiObjectHandle this[int index] { get; set; }
+
+        int Add(HmiObjectHandle value);
+
+        void AddRange(IHmiObjectHandleList coll);
+
+        void Insert(int index, HmiObjectHandle value);
+
+        void Remove(HmiObjectHandle value);
+
+        void RemoveAt(int index);
+
+        void Clear();
+
+        bool Contains(HmiObjectHandle value);
+
+        int IndexOf(HmiObjectHandle value);
+
+        HmiObjectHandle[] ToArray();
+
+        object Clone();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Siemens.Welrator.Hmi.Utah.Common.Base
+{
+    /// <summary>
+    /// Passes import start and end events on to the contexts registered with it.
+    /// </summary>
+    public interface IImportEventDistributor
+    {
+        void AddImportEventDistributor(IContext eventDistributor);
+    }
+}
