@@ -17,6 +17,12 @@ namespace Siemens.Automation.UI.Dpi
             return new Size((int)Math.Round(logicalSize.Width * scale.Width), (int)Math.Round(logicalSize.Height * scale.Height));
         }
 
+        /// <summary>Scales a logical value (a font size, for example) by the given factor, rounded to whole units.</summary>
+        public static int GetScaledValue(int value, float scaleFactor)
+        {
+            return (int)Math.Round(value * scaleFactor);
+        }
+
         private static SizeF GetScaleFactor()
         {
             using (Graphics graphics = Graphics.FromHwnd(IntPtr.Zero))
