@@ -1,0 +1,80 @@
+using System.Xml.Schema;
+using Siemens.Automation.Basics.FormattedText;
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.FormattedText
+{
+    // Job 12: FTML parse and validate, find, insert/remove/replace, fragments and field refs.
+    // FTML parsing shares one name table and lazily built schema sets, made for one thread:
+    // the formatted text tests run in one collection.
+    [Collection("FormattedText")]
+    public class FtmlBuilderTests
+    {
+        private const string Ftml =
+            "<ProjectText xmlns=\"" + FtmlNameTable.Namespace + "\"><body><p>Hello <b>bold</b> world <field ref=\"1\"/> end world</p></body>" +
+            "<fieldinfos><fieldinfo name=\"1\"><reference/></fieldinfo></fieldinfos></ProjectText>";
+
+        [Fact]
+        public void ParseAndValidate_AcceptsProjectTextWithField()
+        {
+            var document = FtmlBuilder.ParseAndValidate(Ftml);
+
+            Assert.Equal("ProjectText", document.DocumentElement.LocalName);
+        }
+
+        [Fact]
+        public void ParseAndValidate_RejectsTagTheSchemaDoesNotKnow()
+        {
+            Assert.Throws<XmlSchemaValidationException>(() => FtmlBuilder.ParseAndValidate(Ftml.Replace("<b>bold</b>", "<q>bold</q>")));
+        }
+
+        [Fact]
+        public void ParseAndValidate_RejectsFieldWithoutFieldInfo()
+        {
+            var error = Assert.Throws<InconsistentFtmlException>(() => FtmlBuilder.ParseAndValidate(Ftml.Replace("ref=\"1\"", "ref=\"2\"")));
+
+            Assert.Contains("\"2\"", error.Message);
+        }
+
+        [Fact]
+        public void FindFirstAndFindNext_FindBothOccurrences()
+        {
+            var builder = new FtmlBuilder(Ftml);
+
+            FtmlSegment first = builder.FindFirst("world");
+            FtmlSegment next = builder.FindNext("world", first.End);
+
+            Assert.Equal(1, first.Start.Position);
+            Assert.Equal(5, next.Start.Position);
+            Assert.NotEqual(first.Start.XPath, next.Start.XPath);
+        }
+
+        [Fact]
+        public void InsertReplaceRemove_ChangeTheText()
+        {
+            var builder = new FtmlBuilder(Ftml);
+
+            builder.Replace(builder.FindFirst("world"), new FtmlBuilder(ClearTextExtractor.PlainToFtml("earth", "ProjectText")));
+            builder.Remove(builder.FindFirst("bold"));
+            builder.Insert(builder.FindFirst("end").Start, FtmlBuilder.CreateFromFieldInfoXml("<fieldinfo name=\"7\"><reference/></fieldinfo>"));
+
+            FtmlBuilder.Validate(builder.GetXmlDocument(true));
+            string clearText = new ClearTextExtractor().GetClearText(builder.XmlString);
+            Assert.StartsWith("Hello  earth", clearText);
+            Assert.DoesNotContain("bold", clearText);
+            Assert.Equal(new[] { "1", "7" }, builder.GetFieldRefs());
+        }
+
+        [Fact]
+        public void GetFragment_KeepsFieldAndItsInfo()
+        {
+            var builder = new FtmlBuilder(Ftml);
+            var segment = new FtmlSegment(builder.FindFirst("world").Start, builder.FindFirst("end").End);
+
+            FtmlBuilder fragment = builder.GetFragment(segment);
+
+            FtmlBuilder.Validate(fragment.GetXmlDocument(true));
+            Assert.Equal(new[] { "1" }, fragment.GetFieldRefs());
+        }
+    }
+}

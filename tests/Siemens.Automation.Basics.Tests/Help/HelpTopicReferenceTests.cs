@@ -1,0 +1,19 @@
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.Help
+{
+    // Job 22: help topic references.
+    public class HelpTopicReferenceTests
+    {
+        [Fact]
+        public void SymbolicReference_GivesFileAndContextId()
+        {
+            var reference = new HelpTopicReference("oh-hlp:AutomationToolsBasicsHelp/11");
+
+            Assert.True(reference.IsValidContextIdReference);
+            Assert.Equal(HelpReferenceType.ContextId, reference.HelpReferenceType);
+            Assert.Equal("AutomationToolsBasicsHelp", reference.HelpFileName);
+            Assert.Equal(11, reference.ContextId);
+        }
+    }
+}
