@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.Basics.Browsing.Wrappers
