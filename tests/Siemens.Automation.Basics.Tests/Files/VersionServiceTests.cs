@@ -12,7 +12,9 @@ namespace Siemens.Automation.Basics.Tests.Files
     {
         private static Stream OpenVersionInfo()
         {
-            return File.OpenRead(Path.Combine(PlatformEnvironment.RootDirectory, "Data", "VersionService", "VersionInfo.xml"));
+            // The install root is the parent of the folder that holds the assemblies.
+            var root = Path.GetDirectoryName(Path.GetDirectoryName(typeof(IVersionService).Assembly.Location));
+            return File.OpenRead(Path.Combine(root, "Data", "VersionService", "VersionInfo.xml"));
         }
 
         private static IDataPackage Package(string id, string version)
