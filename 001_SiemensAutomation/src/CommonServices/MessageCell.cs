@@ -478,10 +478,10 @@ namespace Siemens.Automation.CommonServices {
         public string UserInputLabelString => m_UserInputLabel.ToString();
 
         /// <summary>
-        /// The resource id of the button that was pressed, e.g. "Common.CANCEL".
+        /// The resource id of the button that was pressed, e.g. "Common.CANCEL"; null before an answer.
         /// </summary>
         public string Result {
-            get { return m_ConfirmationResult == ConfirmationResult.Undef ? string.Empty : ButtonResourceId((MessageBoxButtons)m_ConfirmationResult); }
+            get { return m_ConfirmationResult == ConfirmationResult.Undef ? null : ButtonResourceId((MessageBoxButtons)m_ConfirmationResult); }
             set {
                 int index = GetButtonIndex(value);
                 m_ConfirmationResult = index < 0 ? ConfirmationResult.Undef : (ConfirmationResult)GetButtonList()[index];

@@ -7,6 +7,8 @@ using System.ComponentModel;
 using System.Collections;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
+using ListChangedEventArgs = Siemens.Automation.Basics.ListChangedEventArgs;
+using ListChangedEventHandler = Siemens.Automation.Basics.ListChangedEventHandler;
 
 namespace Siemens.Automation.CommonServices
 {
@@ -232,7 +234,8 @@ namespace Siemens.Automation.CommonServices
    /// </summary>
    internal sealed class MessageList :
       IMessageListInternal,
-      IMessageListForBulkLoggingGate
+      IMessageListForBulkLoggingGate,
+      IWorkingContextProvider
    {
       // -------------------------------------- public declarations --------------------------------------
 
