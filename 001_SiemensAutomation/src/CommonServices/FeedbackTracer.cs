@@ -1,5 +1,6 @@
 namespace Siemens.Automation.CommonServices
 {
+    using Siemens.Automation.CommonTrace;
     using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 
     /// <summary>

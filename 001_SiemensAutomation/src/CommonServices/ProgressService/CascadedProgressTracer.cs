@@ -1,4 +1,5 @@
 namespace Siemens.Automation.CommonServices.ProgressService {
+using Siemens.Automation.CommonTrace;
 using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 
 /// <summary>Wrapper for the static <see cref="ITrace"/> to allow lazy initialization.</summary>

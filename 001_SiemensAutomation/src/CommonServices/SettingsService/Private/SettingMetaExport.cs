@@ -2,6 +2,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
 {
   using System;
   using System.IO;
+  using Siemens.Automation.CommonTrace;
   using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 
   /// <summary>

@@ -2,6 +2,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
 {
   using System.IO;
   using System.Xml;
+  using Siemens.Automation.CommonTrace;
   using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 
   /// <summary>
