@@ -93,14 +93,14 @@ namespace Siemens.Automation.CommonServices
         {
             // This assumes the default button is in the list. Otherwise the indexer returns null
             // and .LabelId throws NullReferenceException.
-            get { return m_DefaultButton != FeedbackService.ConfirmationResult.NotDefined ? this[m_DefaultButton].LabelId : null; }
+            get { return m_DefaultButton != FeedbackService.ConfirmationResult.Undef ? this[m_DefaultButton].LabelId : null; }
         }
 
         public string SelectionIfInvisibleButtonId
         {
             get
             {
-                return m_SelectionIfInvisibleButton != FeedbackService.ConfirmationResult.NotDefined ? this[m_SelectionIfInvisibleButton].LabelId : null;
+                return m_SelectionIfInvisibleButton != FeedbackService.ConfirmationResult.Undef ? this[m_SelectionIfInvisibleButton].LabelId : null;
             }
         }
 

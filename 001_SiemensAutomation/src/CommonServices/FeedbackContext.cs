@@ -276,7 +276,7 @@ namespace Siemens.Automation.CommonServices {
       message.HasBeenAutoSubmitted = displayPreviouslySuppressedAutoButtonConfirmationResult;
       // Silent mode and messages already shown in a box never open another box, even when the box
       // is forced.
-      if (SilentMode || message.AlreadyDisplayedInMessageBox) {
+      if (((IFeedbackContext)this).SilentMode || message.AlreadyDisplayedInMessageBox) {
         displayFlags &= ~FeedbackDisplayFlags.MessageBox;
       }
       // If a message is already displayed, this overrules those flags (no display somewhere else) and ALL other flags.

@@ -810,7 +810,7 @@ namespace Siemens.Automation.CommonServices
             UserExceptionBase ure = recoverableException as UserExceptionBase;
             if (ure != null)
             {
-               return CreateMessage(ure.ServiceId, ure.MessageId, null, new MessageCellParameters(null, ure.MessageParameters.ToObjectArray()), null);
+               return CreateMessage(ure.ServiceId, ure.MessageId, null, new MessageCellParameters(null, ure.MessageParameters.Cast<object>().ToArray()), null);
             }
 
             recoverableException = recoverableException.InnerException as RecoverableException;

@@ -54,7 +54,7 @@ namespace Siemens.Automation.CommonServices {
         private object[] m_DynamicParameters;
         private bool m_DetailedTextContainsCoreInfo;
         private readonly string[] m_Attributes;
-        private readonly MessageListItem m_MessageListItem;
+        private readonly IMessageListItem m_MessageListItem;
         private readonly List<ILocationNavigatorObserver> m_Observers = new List<ILocationNavigatorObserver>();
 
         // what the message was initialized from, to build the texts again on an update

@@ -1,4 +1,5 @@
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.CommonServices.ProgressService

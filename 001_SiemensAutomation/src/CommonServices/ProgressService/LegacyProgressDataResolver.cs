@@ -1,4 +1,5 @@
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.CommonServices.FeedbackService;
 using Siemens.Automation.CommonServices.FeedbackService.Private;
 using System;

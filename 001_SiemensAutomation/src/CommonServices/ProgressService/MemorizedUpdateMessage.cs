@@ -1,5 +1,6 @@
 using System;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 
 namespace Siemens.Automation.CommonServices.ProgressService
 {

@@ -1,6 +1,7 @@
 namespace Siemens.Automation.CommonServices.ProgressService {
 using System;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.Basics.Resources;
 using Siemens.Automation.CommonServices.FeedbackService;
 

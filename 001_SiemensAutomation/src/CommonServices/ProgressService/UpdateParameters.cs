@@ -1,5 +1,6 @@
 using System;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ComponentContracts;
 
 namespace Siemens.Automation.CommonServices.ProgressService

@@ -6,7 +6,7 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading
     /// Reads the meta files of a service into one descriptor.
     /// </summary>
     [ImplementedBy("Siemens.Automation.Basics", "Siemens.Automation.Basics.MetaService.MetaReading.Private.MetaReader")]
-    internal interface IMetaReader
+    internal interface IMetaReader : System.IDisposable
     {
         /// <summary>
         /// Reads and merges all meta files.

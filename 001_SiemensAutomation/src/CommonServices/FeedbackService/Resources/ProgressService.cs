@@ -39,7 +39,7 @@ namespace Siemens.Automation.CommonServices.FeedbackService
             // Resolved in PostAttach instead of Attach, so other services can attach first. It
             // stays null if no service is found, and every forwarding member then throws
             // NullReferenceException.
-            m_RealProgressService = ProgressServiceAccess.GetFromWorkingContext(m_WorkingContext)?.GetService<IProgressService>();
+            m_RealProgressService = (ProgressServiceAccess.GetFromWorkingContext(m_WorkingContext) as System.IServiceProvider)?.GetService<IProgressService>();
         }
 
         void IDlc.PreDetach()

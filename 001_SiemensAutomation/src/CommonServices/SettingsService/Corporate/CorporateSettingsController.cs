@@ -301,7 +301,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Corporate
 
             // Provide feedback to the user that the needed action could not be performed because
             // there is invalid corporate settings file in the system.
-            m_FeedbackService.DefaultContext.Log(s_SettingsFeedbackServiceId, feedbackMessage, DisplayStrategy.MessageListForce);
+            m_FeedbackService.DefaultContext.Log(s_SettingsFeedbackServiceId, feedbackMessage, DisplayStrategy.MessageListForce, null);
             return null;
         }
 
@@ -430,7 +430,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Corporate
         private void ShowRestartMessage()
         {
             m_FeedbackService.DefaultContext.Log(s_SettingsFeedbackServiceId,
-                "PredefinedCentrallyManagedSettingValueUpdated", DisplayStrategy.MessageListForce);
+                "PredefinedCentrallyManagedSettingValueUpdated", DisplayStrategy.MessageListForce, null);
         }
 
         private CentrallyManagedSettingsLocationSource GetCentralSettingTypeToLoad()

@@ -66,7 +66,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
             
             // Packages are merged first so that settings from all installed meta files end up
             // under a single root node.
-            IMetaDescriptor mergedDesc = desc.MergePackages();
+            IPackageDescriptor mergedDesc = desc.MergePackages();
             SettingsMetaContent settingsContent = (SettingsMetaContent)mergedDesc.GetService(SettingsServiceName).ServiceMetaContent;            
 
             if (settingsContent == null)

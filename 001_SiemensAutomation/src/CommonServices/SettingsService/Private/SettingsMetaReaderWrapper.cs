@@ -88,7 +88,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
         /// Reads the specified settings file
         /// </summary>
         /// <param name="absoluteSettingsFilePath">The specified settings file</param>
-        internal bool ReadImportedSettings(string absoluteSettingsFilePath, SettingDataReadStrategy settingDataReadStrategy, bool appendChildsExplicity)
+        internal bool ReadImportedSettings(string absoluteSettingsFilePath, SettingDataReadStrategy settingDataReadStrategy, bool appendChildsExplicity = false)
         {
             // Returns false when the file does not exist; errors while reading an existing file
             // are not caught here.

@@ -252,7 +252,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
          var localSerializer = new SettingsMetaReaderWrapper(localSettingsTree);
          // Force strategy with multi-user import reads every value from the file into the local
          // tree.
-         localSerializer.ReadImportedSettings(filePath, SettingDataReadStrategy.Force, shouldImportMultiUser: true);
+         localSerializer.ReadImportedSettings(filePath, SettingDataReadStrategy.Force, appendChildsExplicity: true);
 			return localSettingsTree;
 		}
 
