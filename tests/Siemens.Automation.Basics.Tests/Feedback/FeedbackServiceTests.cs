@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.FeedbackService;
 using Xunit;
@@ -68,7 +69,7 @@ namespace Siemens.Automation.Basics.Tests.Feedback
 
             IMessageCell message = context.Log(c_SettingService, "MsgNoValidCorporateSettingsFile", DisplayStrategy.MessageListForce, new MessageCellParameters(null));
 
-            Assert.Contains(message, list);
+            Assert.Contains(message, list.Cast<IMessageCell>());
             Assert.Equal(MessageClass.Warning, message.FeedbackMessageClass);
             Assert.Equal("The corporate settings file is not valid and was not applied.", message.Text.ToString());
             Assert.Empty(m_Box.Shown);
@@ -78,7 +79,7 @@ namespace Siemens.Automation.Basics.Tests.Feedback
         public void AMessageBoxIsAnsweredAndDoNotShowAgainIsRemembered()
         {
             m_Box.CheckDoNotShowAgain = true;
-            IMessageCell first = m_Feedback.DefaultContext.Log(c_ImportService, "InformationMessage_ManuallyImportedfileReadSucessfully", DisplayStrategy.Default, new MessageCellParameters(null));
+            IMessageCell first = m_Feedback.DefaultContext.Log(c_ImportService, "InformationMessage_ManuallyImportedfileReadSucessfully", DisplayStrategy.MessageBoxForce, new MessageCellParameters(null));
             IMessageCell second = m_Feedback.DefaultContext.Log(c_ImportService, "InformationMessage_ManuallyImportedfileReadSucessfully", DisplayStrategy.Default, new MessageCellParameters(null));
 
             Assert.Equal(new[] { first }, m_Box.Shown);
