@@ -37,6 +37,11 @@ namespace Siemens.Automation.Basics
         /// </summary>
         LibraryElement = 5,
 
-        Persistence = 6
+        Persistence = 6,
+
+        /// <summary>
+        /// Context of a unit test; the access control asks no providers in it
+        /// </summary>
+        UnitTest = 7
     }
 }

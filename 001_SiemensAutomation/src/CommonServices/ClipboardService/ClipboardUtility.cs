@@ -126,11 +126,11 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 			switch (ClipboardUtilityBase.InternalGetSourceOperation(formatterCache))
 			{
 				case Operation.Copy:
-					return new CopyClipboardUtility(formatterCache, false);
+					return new CopyClipboardUtility(formatterCache, false, null);
 				case Operation.Cut:
-					return new CutClipboardUtility(formatterCache, false);
+					return new CutClipboardUtility(formatterCache, false, null);
 				default:
-					return new DefaultClipboardUtility(formatterCache, false);
+					return new DefaultClipboardUtility(formatterCache, false, null);
 			}
 		}
 
