@@ -1,0 +1,12 @@
+namespace Siemens.Welrator.Hmi.Utah.Common
+{
+    /// <summary>
+    /// Which device proxy a manager puts in front of its objects.
+    /// </summary>
+    public enum ProxyTypes
+    {
+        None,
+        Type,
+        Instance
+    }
+}
