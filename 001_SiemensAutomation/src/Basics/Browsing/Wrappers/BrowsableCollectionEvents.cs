@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using Siemens.Automation.ComponentContracts;
 using Siemens.Automation.Basics.Browsing;
 
