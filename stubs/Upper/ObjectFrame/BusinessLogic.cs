@@ -44,6 +44,13 @@ namespace Siemens.Automation.ObjectFrame.BusinessLogic
         ICoreObject CoreObject { get; set; }
     }
 
+    /// <summary>An object that keeps a business logic object per factory service id.</summary>
+    public interface IBusinessLogicConnector
+    {
+        bool HasBusinessLogic(string serviceId);
+        IBusinessLogicObject GetBusinessLogic(string serviceId);
+    }
+
     public interface IBusinessLogicObjectFactory
     {
         IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie);

@@ -251,10 +251,13 @@ namespace Siemens.Automation.ObjectFrame
 
         public CorePersistence(string name) { Name = name; }
 
-        public string Name { get; private set; }
+        /// <summary>The types every store of the persistence knows.</summary>
+        public MetaSystem MetaSystem { get; } = new MetaSystem();
+
+        public string Name { get; protected set; }
         public ICoreContext ProjectContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Project); } }
         public ICoreContext LibraryContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Library); } }
-        public IMetaInfo Meta { get { return m_contexts.Count == 0 ? null : m_contexts[0].Meta; } }
+        public IMetaInfo Meta { get { return MetaSystem; } }
         public bool IsReadOnly { get; set; }
         public bool IsProjectConversionActive { get; set; }
         public DateTime GetTimestamp() { return DateTime.UtcNow; }
@@ -269,15 +272,32 @@ namespace Siemens.Automation.ObjectFrame
     {
         private readonly Dictionary<ObjectId, CoreObject> m_objects = new Dictionary<ObjectId, CoreObject>();
         private readonly Dictionary<IObjectTypeInfo, CoreObjectManagerEvents> m_managerEvents = new Dictionary<IObjectTypeInfo, CoreObjectManagerEvents>();
-        private readonly MetaSystem m_meta;
+        private MetaSystem m_meta;
         private readonly Dictionary<Type, object> m_services = new Dictionary<Type, object>();
 
         public CoreContext(EnvironmentType environmentType, MetaSystem meta, CorePersistence persistence)
         {
+            Open(environmentType, meta, persistence);
+        }
+
+        /// <summary>For a store that is opened later (by its DLC).</summary>
+        protected CoreContext() { }
+
+        /// <summary>Opens the store in a persistence; the persistence's meta system is used when none is given.</summary>
+        protected void Open(EnvironmentType environmentType, MetaSystem meta, CorePersistence persistence)
+        {
             EnvironmentType = environmentType;
-            m_meta = meta ?? new MetaSystem();
+            m_meta = meta ?? (persistence != null ? persistence.MetaSystem : null) ?? new MetaSystem();
             Persistence = persistence;
             if (persistence != null) { persistence.Contexts.Add(this); }
+        }
+
+        /// <summary>Closes the store: it leaves its persistence.</summary>
+        protected void Close()
+        {
+            IsOpen = false;
+            var persistence = Persistence as CorePersistence;
+            if (persistence != null) { persistence.Contexts.Remove(this); }
         }
 
         public ObjectId Id { get; } = ObjectId.NewId();
@@ -306,8 +326,11 @@ namespace Siemens.Automation.ObjectFrame
         public ICorePersistence Persistence { get; private set; }
         public ICoreObject EnvironmentRootObject { get; set; }
 
-        /// <summary>The business logic factories by object type name, consulted when an object is created.</summary>
-        public IDictionary<string, IBusinessLogicObjectFactory> BusinessLogicFactories { get; } = new Dictionary<string, IBusinessLogicObjectFactory>();
+        /// <summary>
+        /// Finds the business logic factory of a service id (the host loads it as a DLC of the
+        /// store's working context); set by whoever opens the store.
+        /// </summary>
+        public Func<string, IBusinessLogicObjectFactory> BusinessLogicFactoryResolver { get; set; }
 
         /// <summary>Hooks that watch every object of the store (registered by the host's callers).</summary>
         public IList<ICoreHook> GlobalHooks { get; } = new List<ICoreHook>();
@@ -460,7 +483,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>One object of the store.</summary>
-    public class CoreObject : ICoreObject, ICoreObjectEvents
+    public partial class CoreObject : ICoreObject, ICoreObjectEvents, IBusinessLogicConnector
     {
         /// <summary>The relations every object has: its device (target), environment and visible-part owner.</summary>
         public static readonly RelationId Target = new RelationId(-2);
@@ -469,9 +492,11 @@ namespace Siemens.Automation.ObjectFrame
 
         private readonly CoreContext m_context;
         private readonly ObjectTypeInfo m_type;
+
+        internal CoreContext Store { get { return m_context; } }
         private readonly Dictionary<string, List<CoreObject>> m_links = new Dictionary<string, List<CoreObject>>(StringComparer.Ordinal);
         private readonly Dictionary<string, object> m_typedSets = new Dictionary<string, object>(StringComparer.Ordinal);
-        private IBusinessLogicObject m_businessLogic;
+        private readonly Dictionary<string, IBusinessLogicObject> m_businessLogics = new Dictionary<string, IBusinessLogicObject>(StringComparer.Ordinal);
 
         internal CoreObject(CoreContext context, ObjectTypeInfo type, bool isTRef)
         {
@@ -494,7 +519,6 @@ namespace Siemens.Automation.ObjectFrame
         public bool IsTransient { get; internal set; }
         public bool IsReadOnly { get { return Persistence != null && Persistence.IsReadOnly; } }
         public Guid Guid { get; } = Guid.NewGuid();
-        public IBusinessLogicObject BusinessLogic { get { return m_businessLogic; } }
 
         /// <summary>The device the object lives in: the Target core attribute, else the parent's.</summary>
         public ICoreObject GetTarget()
@@ -512,32 +536,61 @@ namespace Siemens.Automation.ObjectFrame
         public event ObjectChangedEventHandler ObjectChangedEvent;
         public event CoreObjectEventHandler ObjectDeletedEvent;
 
+        /// <summary>Creates the business logic objects the object's type declares.</summary>
         internal void CreateBusinessLogic()
         {
-            for (ObjectTypeInfo t = m_type; t != null && m_businessLogic == null; t = t.BaseType)
+            foreach (string serviceId in m_type.BusinessLogicServiceIds) { GetBusinessLogic(serviceId); }
+        }
+
+        public bool HasBusinessLogic(string serviceId)
+        {
+            lock (m_businessLogics) { return m_businessLogics.ContainsKey(serviceId); }
+        }
+
+        /// <summary>The object's business logic of a factory, created by that factory on first use.</summary>
+        public IBusinessLogicObject GetBusinessLogic(string serviceId)
+        {
+            IBusinessLogicObject businessLogic;
+            lock (m_businessLogics)
             {
-                IBusinessLogicObjectFactory factory;
-                if (m_context.BusinessLogicFactories.TryGetValue(t.FullName, out factory))
-                {
-                    m_businessLogic = factory.CreateBusinessLogicObject(this, 0);
-                    if (m_businessLogic != null) { m_businessLogic.CoreObject = this; }
-                }
+                if (m_businessLogics.TryGetValue(serviceId, out businessLogic)) { return businessLogic; }
             }
+            var resolver = m_context.BusinessLogicFactoryResolver;
+            IBusinessLogicObjectFactory factory = resolver == null ? null : resolver(serviceId);
+            if (factory == null) { return null; }
+            businessLogic = factory.CreateBusinessLogicObject(this, 0);
+            if (businessLogic == null) { return null; }
+            businessLogic.CoreObject = this;
+            lock (m_businessLogics)
+            {
+                IBusinessLogicObject raced;
+                if (m_businessLogics.TryGetValue(serviceId, out raced)) { return raced; }
+                m_businessLogics.Add(serviceId, businessLogic);
+            }
+            return businessLogic;
         }
 
         internal IEnumerable<T> Hooks<T>() where T : class
         {
-            var hook = m_businessLogic as T;
-            if (hook != null) { yield return hook; }
+            IBusinessLogicObject[] businessLogics;
+            lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
+            foreach (T hook in businessLogics.OfType<T>()) { yield return hook; }
             foreach (T global in m_context.GlobalHooks.OfType<T>()) { yield return global; }
         }
 
         public object GetService(Type serviceType)
         {
             if (serviceType.IsInstanceOfType(this)) { return this; }
-            var provider = m_businessLogic as IServiceProvider;
-            if (provider != null) { return provider.GetService(serviceType); }
-            return serviceType.IsInstanceOfType(m_businessLogic) ? m_businessLogic : null;
+            IBusinessLogicObject[] businessLogics;
+            lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
+            foreach (IBusinessLogicObject businessLogic in businessLogics)
+            {
+                if (serviceType.IsInstanceOfType(businessLogic)) { return businessLogic; }
+                var provider = businessLogic as IServiceProvider;
+                object service = provider == null ? null : provider.GetService(serviceType);
+                if (service != null) { return service; }
+            }
+            return m_context.GetService(serviceType);
         }
 
         public IObjectTypeInfo GetObjectType() { return m_type; }

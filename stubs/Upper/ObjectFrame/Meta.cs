@@ -326,6 +326,16 @@ namespace Siemens.Automation.ObjectFrame.Meta
         }
 
         internal List<AttributeSetInfo> OwnSets { get; } = new List<AttributeSetInfo>();
+        private readonly List<string> m_ownBusinessLogicServiceIds = new List<string>();
+
+        /// <summary>Declares the factory (by DLC service id) that makes a business logic object for each object of the type.</summary>
+        public void AddBusinessLogic(string serviceId) { m_ownBusinessLogicServiceIds.Add(serviceId); }
+
+        /// <summary>The business logic factories of the type and its base types.</summary>
+        public IEnumerable<string> BusinessLogicServiceIds
+        {
+            get { return (BaseType == null ? Enumerable.Empty<string>() : BaseType.BusinessLogicServiceIds).Concat(m_ownBusinessLogicServiceIds).Distinct(); }
+        }
         internal List<RelationInfo> OwnRelations { get; } = new List<RelationInfo>();
 
         public string FullName { get; private set; }

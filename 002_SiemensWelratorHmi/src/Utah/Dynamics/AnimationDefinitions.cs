@@ -87,52 +87,52 @@ namespace Siemens.Welrator.Hmi.Utah.Dynamics
     /// <summary>
     /// Full name for appearance aniamtion.
     /// </summary>
-    public const string FullAnimationName_Appearance = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.Appearance";
+    public const string FullAnimationName_Appearance = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.Appearance";
 
     /// <summary>
     /// Full name for diagonalmovement animation.
     /// </summary>
-    public const string FullAnimationName_DiagonalMovement = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.DiagonalMovement";
+    public const string FullAnimationName_DiagonalMovement = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.DiagonalMovement";
 
     /// <summary>
     /// Full name for directmovement animation.
     /// </summary>
-    public const string FullAnimationName_DirectMovement = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.DirectMovement";
+    public const string FullAnimationName_DirectMovement = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.DirectMovement";
 
     /// <summary>
     /// Full name for event script animation.
     /// </summary>
-    public const string FullAnimationName_EventScript = "Siemens.Simatic.Hmi.Utah.Dynamics.EventScript";
+    public const string FullAnimationName_EventScript = "Siemens.Welrator.Hmi.Utah.Dynamics.EventScript";
 
     /// <summary>
     /// Full name for horizontalmovement animation.
     /// </summary>
-    public const string FullAnimationName_HorizontalMovement = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.HorizontalMovement";
+    public const string FullAnimationName_HorizontalMovement = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.HorizontalMovement";
 
     /// <summary>
     /// Full name for objectenable animation.
     /// </summary>
-    public const string FullAnimationName_ObjectEnable = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.ObjectEnable";
+    public const string FullAnimationName_ObjectEnable = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.ObjectEnable";
 
     /// <summary>
     /// Full name for property animation.
     /// </summary>
-    public const string FullAnimationName_PropertyAnimation = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.PropertyAnimation";
+    public const string FullAnimationName_PropertyAnimation = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.PropertyAnimation";
 
     /// <summary>
     /// Full name for property tag animation.
     /// </summary>
-    public const string FullAnimationName_PropertyTag = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyTag";
+    public const string FullAnimationName_PropertyTag = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyTag";
 
     /// <summary>
     /// Full name for verticalmovement animation.
     /// </summary>
-    public const string FullAnimationName_VerticalMovement = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.VerticalMovement";
+    public const string FullAnimationName_VerticalMovement = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.VerticalMovement";
 
     /// <summary>
     /// Full name for visibility animation.
     /// </summary>
-    public const string FullAnimationName_Visibility = "Siemens.Simatic.Hmi.Utah.Dynamics.PropertyViews.Visibility";
+    public const string FullAnimationName_Visibility = "Siemens.Welrator.Hmi.Utah.Dynamics.PropertyViews.Visibility";
 
     #endregion
 

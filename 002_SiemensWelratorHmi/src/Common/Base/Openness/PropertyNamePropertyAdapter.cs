@@ -1,7 +1,7 @@
 namespace Siemens.Welrator.Hmi.Common.Base.Openness
 {
     using System;
-    using Simatic.Hmi.Utah.Common.Base;
+    using Welrator.Hmi.Utah.Common.Base;
     using Siemens.Automation.Basics.DataBinding;
     using Siemens.Welrator.Hmi.Utah.Common;
 

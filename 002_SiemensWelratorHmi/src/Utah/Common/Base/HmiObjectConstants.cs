@@ -27,11 +27,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		/// <summary>
 		/// string hmiObjectHandleFactoryId
 		/// </summary>
-		public const string hmiObjectHandleFactoryId = "Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectHandleFactory";
+		public const string hmiObjectHandleFactoryId = "Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectHandleFactory";
 		/// <summary>
 		/// string hmiObjectFactoryId
 		/// </summary>
-		public const string hmiObjectFactoryId = "Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory";
+		public const string hmiObjectFactoryId = "Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory";
 		/// <summary>
 		/// string s_nameForInstanceSpecificObjectSeperator
 		/// </summary>

@@ -159,7 +159,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             get
             {
                 string fullName = HmiTypeFullName;
-                return string.IsNullOrEmpty(fullName) ? null : TypeResolver.GetType(fullName);
+                return string.IsNullOrEmpty(fullName) ? null : TypeResolver.Resolve(fullName);
             }
         }
 

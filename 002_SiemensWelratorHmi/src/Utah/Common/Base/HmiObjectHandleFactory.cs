@@ -163,7 +163,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             // An existing business logic object is reused only when the connector returns an
             // HmiObjectHandle; any other kind of result becomes null and a new handle is built
             // below.
-            IBusinessLogicObject hmiObj = (coreObject as IBusinessLogicConnector)?.GetBusinessLogic("Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectHandleFactory") as HmiObjectHandle;
+            IBusinessLogicObject hmiObj = (coreObject as IBusinessLogicConnector)?.GetBusinessLogic("Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectHandleFactory") as HmiObjectHandle;
             // The object type may be null, and the alien check below guards against that.
             var bCoreObjectType = coreObject.GetObjectType();
 

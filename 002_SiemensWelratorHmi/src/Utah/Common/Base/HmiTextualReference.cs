@@ -160,7 +160,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                                 // check character restrictions
                                 var parameters = DeviceProxyService.GetCharacterRestrictionParameters(this, restrictionAttribute, "Name", (valueToValidate as string), true);
-                                var service = Context.LoadDlc("Siemens.Simatic.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction.CharacterRestrictionService") as ICharacterRestrictionService;
+                                var service = Context.LoadDlc("Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction.CharacterRestrictionService") as ICharacterRestrictionService;
 
                                 if (null == parameters || null == service)
                                 {

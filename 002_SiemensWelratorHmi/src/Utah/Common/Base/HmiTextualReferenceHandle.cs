@@ -36,7 +36,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             // The HMI object factory is loaded through the working context of the core object's
             // context, so the context must implement IDlc or the cast throws.
-            IHmiObjectFactory tempHmiObjectFactory = ((IDlc)CoreObject.Context).WorkingContext.DlcManager.Load("Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
+            IHmiObjectFactory tempHmiObjectFactory = ((IDlc)CoreObject.Context).WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
             if (tempHmiObjectFactory != null)
             {
                 // The result is null when the factory DLC cannot be loaded.

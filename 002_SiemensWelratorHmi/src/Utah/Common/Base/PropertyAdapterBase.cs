@@ -166,7 +166,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				if (workingContext != null) {
 					// The factory is loaded on each access. With no working context this returns
 					// null, so callers that use Context will fail with a NullReferenceException.
-					IHmiObjectFactory hmiObjectFactory = workingContext.DlcManager.Load("Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
+					IHmiObjectFactory hmiObjectFactory = workingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
 					if (hmiObjectFactory == null) {
 						throw new InvalidOperationException("No IHmiObjectFactory available.");
 					}

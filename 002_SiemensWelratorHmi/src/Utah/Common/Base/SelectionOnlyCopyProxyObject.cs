@@ -107,7 +107,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         private IHmiBusinessLogicObjectFactory GetHmiObjectFactory()
         {
             // determines dlc factory name from HmiObject
-            string hmiBlobContName = "Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory";
+            string hmiBlobContName = "Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory";
 
             // create HmiObject business logic factory
 

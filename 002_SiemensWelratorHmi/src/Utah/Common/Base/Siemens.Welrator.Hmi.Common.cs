@@ -375,7 +375,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// </summary>
     public static bool HasHmiBL(ICoreObject coreObject, bool loadedOnly = false)
     {
-      return HmiObjectConstants.HasHmiBL(coreObject, "Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory", loadedOnly);
+      return HmiObjectConstants.HasHmiBL(coreObject, "Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory", loadedOnly);
     }
     #endregion
 

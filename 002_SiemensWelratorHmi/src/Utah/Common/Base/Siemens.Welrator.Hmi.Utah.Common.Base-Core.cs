@@ -11,7 +11,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// </summary>
     [
     Editor("Siemens.Simatic.Hmi.Utah.Common.UI.UITypeEditorInPlace.UIMultiChooserEditor, Siemens.Simatic.Hmi.Common.UI", typeof(UITypeEditor)),
-    TypeConverter("Siemens.Simatic.Hmi.Utah.Common.Base.HmiMultiTypeConverter, Siemens.Simatic.Hmi.Common")
+    TypeConverter("Siemens.Welrator.Hmi.Utah.Common.Base.HmiMultiTypeConverter, Siemens.Welrator.Hmi.Common")
     ]
     public struct Limit : IMultiChooserValue
     {

@@ -15,11 +15,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>
         /// The name of the assembly in which the resource file is located.
         /// </summary>
-        private const string RESOURCEASSBL = "Siemens.Simatic.Hmi.Common";
+        private const string RESOURCEASSBL = "Siemens.Welrator.Hmi.Common";
         /// <summary>
         /// Resource class of string resources.
         /// </summary>
-        private const string RESOURCECLASS = "Siemens.Simatic.Hmi.Utah.Common.Base.StringResource";
+        private const string RESOURCECLASS = "Siemens.Welrator.Hmi.Utah.Common.Base.StringResource";
 
         /// <summary>
         /// Characters A-F used for conversion Decimal to Hexadecimal.

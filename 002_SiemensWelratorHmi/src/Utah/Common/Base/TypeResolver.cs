@@ -258,8 +258,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		#region types
 
-		public const string HmiUnknownFullTypeName = "Siemens.Simatic.Hmi.Utah.Common.Base.HmiUnknown";
-		public const string HmiTextualReferenceFullTypeName = "Siemens.Simatic.Hmi.Utah.Common.Base.HmiTextualReference";
+		public const string HmiUnknownFullTypeName = "Siemens.Welrator.Hmi.Utah.Common.Base.HmiUnknown";
+		public const string HmiTextualReferenceFullTypeName = "Siemens.Welrator.Hmi.Utah.Common.Base.HmiTextualReference";
 		public const string UserArchiveControlFullTypeName = "Siemens.Simatic.Hmi.Utah.GraphX.Controls.UserArchiveControl";
 		public const string HmiAlarmWindowTypeName = "Siemens.Simatic.Hmi.Utah.Alarm.HmiAlarmWindow";
 		public const string HmiAlarmIndicatorTypeName = "Siemens.Simatic.Hmi.Utah.Alarm.HmiAlarmIndicator";
@@ -575,7 +575,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		#region Default
 
-		public const string DefaultNamespace = "Siemens.Simatic.Hmi.Utah";
+		public const string DefaultNamespace = "Siemens.Welrator.Hmi.Utah";
 
 		private static readonly IKnownTypes s_KnownTypes;
 		private static readonly ITypeCache s_Cache;
@@ -5419,17 +5419,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		/// <summary>
 		/// Registers every type from the two common assemblies and from each bin file matching
-		/// "Siemens.Simatic.Hmi.*.Scan.dll".
+		/// "Siemens.Welrator.Hmi.*.Scan.dll".
 		/// </summary>
 		internal static void ScanAllAssemblies()
 		{
 			var dlls = new List<FilePath>
 						   {
-							   FilePath.CreateFilePath(default(FileServiceStrategy), "Siemens.Simatic.Hmi.Common.dll"),
-							   FilePath.CreateFilePath(default(FileServiceStrategy), "Siemens.Simatic.Hmi.Common.UI.dll")
+							   FilePath.CreateFilePath(default(FileServiceStrategy), "Siemens.Welrator.Hmi.Common.dll"),
+							   FilePath.CreateFilePath(default(FileServiceStrategy), "Siemens.Welrator.Hmi.Common.UI.dll")
 						   };
 
-			dlls.AddRange(Siemens.Automation.Basics.FileService.FileServiceFacade.FileService.GetFiles(AppPaths.Instance.BinDirectoryFilePath, "Siemens.Simatic.Hmi.*.Scan.dll"));
+			dlls.AddRange(Siemens.Automation.Basics.FileService.FileServiceFacade.FileService.GetFiles(AppPaths.Instance.BinDirectoryFilePath, "Siemens.Welrator.Hmi.*.Scan.dll"));
 
 			foreach (var dll in dlls)
 			{

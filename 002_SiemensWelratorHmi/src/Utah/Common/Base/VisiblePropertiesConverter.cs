@@ -700,7 +700,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get
             {
-                return "Siemens.Simatic.Hmi.Utah.Common.Services.HmiCommonObjectIdService";
+                return "Siemens.Welrator.Hmi.Utah.Common.Services.HmiCommonObjectIdService";
             }
         }
 

@@ -73,23 +73,23 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         {
             new[]
             {
-                "Siemens.Simatic.Hmi.Tag.Managers.Scan",
-                "Siemens.Simatic.Hmi.Utah.Tag.CoreTagMergerPluginSelector"
+                "Siemens.Welrator.Hmi.Tag.Managers.Scan",
+                "Siemens.Welrator.Hmi.Utah.Tag.CoreTagMergerPluginSelector"
             },
             new[]
             {
-                "Siemens.Simatic.Hmi.Library.Core",
-                "Siemens.Simatic.Hmi.Utah.Common.Base.Library.HmiLibraryByRefTypesPluginSelector"
+                "Siemens.Welrator.Hmi.Library.Core",
+                "Siemens.Welrator.Hmi.Utah.Common.Base.Library.HmiLibraryByRefTypesPluginSelector"
             },
             new[]
             {
-                "Siemens.Simatic.Hmi.Globalization.Managers.Scan",
-                "Siemens.Simatic.Hmi.Utah.Globalization.InternalImageMergerPluginSelector"
+                "Siemens.Welrator.Hmi.Globalization.Managers.Scan",
+                "Siemens.Welrator.Hmi.Utah.Globalization.InternalImageMergerPluginSelector"
             },
             new[]
             {
-                "Siemens.Simatic.Hmi.Alarm.Managers.Scan",
-                "Siemens.Simatic.Hmi.Utah.Alarm.AlarmClassMergerPluginSelector"
+                "Siemens.Welrator.Hmi.Alarm.Managers.Scan",
+                "Siemens.Welrator.Hmi.Utah.Alarm.AlarmClassMergerPluginSelector"
             }
         };
 

@@ -2056,7 +2056,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // Text sources without a relation use the temporary text children relation.
             if (relation == null && IsCoreText(sourceArray[0]))
             {
-                relation = coreTarget.Context.Meta.GetRelation("Siemens.Simatic.Hmi.Utah.Common.Base.HmiBase.TemporaryTextChildren");
+                relation = coreTarget.Context.Meta.GetRelation("Siemens.Welrator.Hmi.Utah.Common.Base.HmiBase.TemporaryTextChildren");
             }
             if (relation != null)
             {
@@ -2125,7 +2125,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             ICoreContext coreContext = coreTarget.Context;
             CopyParams copyParams = new CopyParams(coreTarget);
             // The string passed to Add is a type name prefix.
-            copyParams.Add(sourceArray, "Siemens.Simatic.Hmi.Utah.");
+            copyParams.Add(sourceArray, "Siemens.Welrator.Hmi.Utah.");
             if (coreContext != null && coreContext.CanCopyObjects(copyParams))
             {
                 ICoreObject[] nonReusableArray = coreContext.CopyObjects(copyParams);

@@ -165,7 +165,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser
             if (ChangeHookRegisterService != null)
             {
                 // unsubscribe from changes
-                changeHookRegisterService.UnRegisterForOnObjectChanged("Siemens.Simatic.Hmi.Utah.Common.Base.Multiuser.IHmiAutoMarkTrackerService");
+                changeHookRegisterService.UnRegisterForOnObjectChanged("Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser.IHmiAutoMarkTrackerService");
             }
 
             // The result is read before the sets are cleared; the filter mode and type list stay
@@ -291,7 +291,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser
             if (ChangeHookRegisterService != null)
             {
                 // subscribe for changes
-                changeHookRegisterService.RegisterForOnObjectChanged("Siemens.Simatic.Hmi.Utah.Common.Base.Multiuser.IHmiAutoMarkTrackerService");
+                changeHookRegisterService.RegisterForOnObjectChanged("Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser.IHmiAutoMarkTrackerService");
             }
         }
     }

@@ -103,7 +103,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
 
     private HmiSoftwareBrowsableFactory LoadHmiSoftwareBrowsableFactory()
     {
-      IDlc hmiBrowsableFactoryDlc = ((IDlc)this).WorkingContext.DlcManager.Load("Siemens.Simatic.Hmi.Openness.HmiSoftwareBrowsableFactory",false);
+      IDlc hmiBrowsableFactoryDlc = ((IDlc)this).WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.Openness.HmiSoftwareBrowsableFactory",false);
 
       return hmiBrowsableFactoryDlc as HmiSoftwareBrowsableFactory;
     }

@@ -24,7 +24,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base._HmiHelperService._Public {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Siemens.Simatic.Hmi.Utah.Common.Base._HmiHelperService._Public.HmiHelperService", typeof(HmiHelperService).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Siemens.Welrator.Hmi.Utah.Common.Base._HmiHelperService._Public.HmiHelperService", typeof(HmiHelperService).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
