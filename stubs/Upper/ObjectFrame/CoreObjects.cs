@@ -290,6 +290,7 @@ namespace Siemens.Automation.ObjectFrame
             m_meta = meta ?? (persistence != null ? persistence.MetaSystem : null) ?? new MetaSystem();
             Persistence = persistence;
             if (persistence != null) { persistence.Contexts.Add(this); }
+            if (GetService(typeof(ICultureManager)) == null) { AddService(typeof(ICultureManager), new CultureManager()); }
         }
 
         /// <summary>Closes the store: it leaves its persistence.</summary>

@@ -264,7 +264,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         /// <summary>Registers an object type; it has the core, additional, expando and dynamic sets and the given ones.</summary>
         public IObjectTypeInfo RegisterObjectType(string fullName, IObjectTypeInfo baseType, params string[] attributeSets)
         {
-            var info = new ObjectTypeInfo(this, fullName, m_types.Count + 1, (ObjectTypeInfo)baseType);
+            var info = new ObjectTypeInfo(this, fullName, TypeIdOf(fullName), (ObjectTypeInfo)baseType);
             foreach (string set in new[] { typeof(ICoreAttributes).FullName, typeof(IAdditionalAttributes).FullName, typeof(ICoreExpandoAttributes).FullName, typeof(IDynamicAttributes).FullName }.Concat(attributeSets))
             {
                 AttributeSetInfo setInfo;
@@ -273,6 +273,17 @@ namespace Siemens.Automation.ObjectFrame.Meta
             }
             m_types[fullName] = info;
             return info;
+        }
+
+        /// <summary>The id of a type: a stable hash of its full name, so it is known before the type is registered.</summary>
+        public static int TypeIdOf(string fullName)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (char c in fullName) { hash = (hash ^ c) * 16777619; }
+                return (int)(hash & 0x7FFFFFFF);
+            }
         }
 
         /// <summary>Registers a relation from one type to another.</summary>

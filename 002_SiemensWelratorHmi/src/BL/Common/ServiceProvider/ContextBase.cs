@@ -111,7 +111,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
                 {
                     // Subscribes to CultureChangedGlobal, which HandleSettingsChanged raises;
                     // HandleCultureChanged then re-raises it locally as CultureChanged.
-                    EventManager.GetEvent("CultureChangedGlobal", true, EventPromoteFlags.Promote).Targets += new HmiObjectEventHandler(HandleCultureChanged);
+                    EventManager.GetEvent("CultureChangedGlobal", true, EventPromoteFlags.TopMost).Targets += new HmiObjectEventHandler(HandleCultureChanged);
                 }
             }
             base.PostAttach();
@@ -143,7 +143,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
                 }
                 else if (EventManager != null)
                 {
-                    EventManager.GetEvent("CultureChangedGlobal", true, EventPromoteFlags.Promote).Targets -= new HmiObjectEventHandler(HandleCultureChanged);
+                    EventManager.GetEvent("CultureChangedGlobal", true, EventPromoteFlags.TopMost).Targets -= new HmiObjectEventHandler(HandleCultureChanged);
                 }
             }
 
@@ -814,7 +814,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 
         public Automation.CommonServices.CommandResult ExecuteInTransaction(MultiLanguageString simpleDescription, IList commandObjects, bool longRunningCommand, Siemens.Welrator.Hmi.Utah.Common.Base.CommandDelegate callback)
         {
-            // functionality moved to ExecuteInTransaction(MultiLanguageString simpleDescription, CommandDelegate callback, IList commandObjects = null, bool longRunningCommand = false, CommandProcessingStrategy commandProcessingStrategy = CommandProcessingStrategy.PUSH)
+            // functionality moved to ExecuteInTransaction(MultiLanguageString simpleDescription, CommandDelegate callback, IList commandObjects = null, bool longRunningCommand = false, CommandProcessingStrategy commandProcessingStrategy = CommandProcessingStrategy.None)
             // that's why we call the method accordingly here.
             return this.ExecuteInTransaction(simpleDescription, callback, commandObjects, longRunningCommand);
         }
@@ -823,7 +823,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
             Siemens.Welrator.Hmi.Utah.Common.Base.CommandDelegate callback,
             IList commandObjects = null,
             bool longRunningCommand = false,
-            CommandProcessingStrategy commandProcessingStrategy = CommandProcessingStrategy.PUSH)
+            CommandProcessingStrategy commandProcessingStrategy = CommandProcessingStrategy.None)
         {
             if (callback == null)
             {

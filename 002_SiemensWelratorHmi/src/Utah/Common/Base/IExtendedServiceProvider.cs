@@ -1,6 +1,5 @@
 using Siemens.Automation.Basics.Events;
 using Siemens.Automation.ObjectFrame.NameService;
-using Siemens.Welrator.Hmi.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Dynamics;

@@ -33,7 +33,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration
         {
             // The folder is resolved relative to the local system directory, so the entries loaded
             // depend on the installation, not on the working directory.
-            s_ConfigurationsPath = FilePath.CreateFilePath(FileServiceStrategy.LocalSystemDirectory,
+            s_ConfigurationsPath = FilePath.CreateFilePath(FileServiceStrategy.Installation,
                 "Data\\Hmi\\Services");
             s_XmlConfigurationEntries = new List<ClassConfigurationType>();
         }
