@@ -67,5 +67,24 @@ namespace Siemens.Automation.Basics.Tests.Browsing
             Assert.Empty(container);
             Assert.Equal(-1, container.IndexOf(new TestBrowsable("none")));
         }
+
+        [Fact]
+        public void BulkHintsKeepTheirSenderAndAnUnspecificChangeMeansARefresh()
+        {
+            var collector = new BrowsableCollectionHintCollector();
+            var child = new BrowsableCollection();
+            var a = new TestBrowsable("a");
+            collector.Enqueue(child, new BrowsableCollectionEventArgs(a, -1, 0));
+            collector.Activate();
+            collector.Enqueue(child, new BrowsableCollectionEventArgs(a, -1, 0));
+
+            var hints = collector.DequeueAll();
+
+            Assert.Same(child, ((BrowsableCollectionEventArgsWithSender)hints.Single()).Sender);
+            Assert.Equal(BrowsableCollectionEventReason.Added, hints[0].Reason);
+            collector.Enqueue(child, new BrowsableCollectionEventArgs(a, 0, -1));
+            collector.EnqueueUnspecific();
+            Assert.Empty(collector.DequeueAll());
+        }
     }
 }
