@@ -199,9 +199,15 @@ namespace Siemens.Automation.CommonServices {
             }
             m_Buttons = buttons == MessageBoxButtons.None ? MessageBoxButtons.Ok : buttons;
             m_ShieldButtons = shieldButtons;
+            // A button list without a default takes its first button; without a selection for an
+            // invisible box, the default.
             if (feedbackData.Buttons.Count > 0) {
-                m_DefaultResult = feedbackData.Buttons.DefaultButton;
-                m_AutoButton = feedbackData.Buttons.SelectionIfInvisibleButton;
+                m_DefaultResult = feedbackData.Buttons.DefaultButton != ConfirmationResult.Undef
+                    ? feedbackData.Buttons.DefaultButton
+                    : feedbackData.Buttons.First().Type;
+                m_AutoButton = feedbackData.Buttons.SelectionIfInvisibleButton != ConfirmationResult.Undef
+                    ? feedbackData.Buttons.SelectionIfInvisibleButton
+                    : m_DefaultResult;
             }
 
             if (parameters != null) {
