@@ -111,11 +111,12 @@ namespace Siemens.Automation.ObjectFrame.BusinessLogic
 
     public interface IEventNotification { void OnChangedEvent(ICoreObject obj, ObjectChangedEventArgs eventArg); }
 
-    public interface IBusinessLogicNotification { void OnModelChanged(NotificationType notificationType, ModelChangeTypes modelChangeTypes, IModelChanges modelChanges); }
 }
 
 namespace Siemens.Automation.ObjectFrame.Notification
 {
+    public interface IBusinessLogicNotification { void OnModelChanged(NotificationType notificationType, ModelChangeTypes modelChangeTypes, IModelChanges modelChanges); }
+
     public enum NotificationType { Local, New, Read, Undo, Redo, AfterSave }
 
     [Flags]

@@ -52,12 +52,6 @@ namespace Siemens.Automation.ObjectFrame
     {
     }
 
-    public interface ICoreObjectEvents
-    {
-        event ObjectChangedEventHandler ObjectChangedEvent;
-        event CoreObjectEventHandler ObjectDeletedEvent;
-    }
-
     internal class CoreObjectManagerEvents : ICoreObjectManagerEvents
     {
         public event CoreObjectEventHandler ObjectCreatedEvent;
@@ -231,6 +225,12 @@ namespace Siemens.Automation.ObjectFrame
 
 namespace Siemens.Automation.ObjectFrame.Events
 {
+    public interface ICoreObjectEvents
+    {
+        event ObjectChangedEventHandler ObjectChangedEvent;
+        event CoreObjectEventHandler ObjectDeletedEvent;
+    }
+
     public interface ICoreObjectCollectionEvents
     {
         event CollectionChangedEventHandler CollectionChangedEvent;

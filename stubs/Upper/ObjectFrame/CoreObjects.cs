@@ -110,6 +110,7 @@ namespace Siemens.Automation.ObjectFrame
     /// <summary>An object that stands for another one in one instance of a type (the stand-in creates none).</summary>
     public interface IInstanceSpecificCoreObject
     {
+        ICoreObject CoreObject { get; }
     }
 
     public interface ISimulatedCoreObject

@@ -95,6 +95,18 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public int GetIndex(string name) { return FindIndex(i => i.Name == name || i.FullName == name); }
     }
 
+    public interface IAttributeSetInfoCollection : IEnumerable<IAttributeSetInfo>
+    {
+        int Count { get; }
+        IAttributeSetInfo this[int index] { get; }
+        IAttributeSetInfo this[string name] { get; }
+    }
+
+    internal class AttributeSetInfoCollection : InfoCollection<IAttributeSetInfo>, IAttributeSetInfoCollection
+    {
+        public AttributeSetInfoCollection(IEnumerable<IAttributeSetInfo> items) : base(items) { }
+    }
+
     public interface IObjectTypeInfoCollection : IEnumerable<IObjectTypeInfo>
     {
         int Count { get; }
@@ -165,7 +177,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         int Id { get; }
         IObjectTypeInfo BaseType { get; }
         IObjectTypeInfoCollection DirectBaseTypes { get; }
-        InfoCollection<IAttributeSetInfo> AttributeSets { get; }
+        IAttributeSetInfoCollection AttributeSets { get; }
         InfoCollection<IRelationInfo> Relations { get; }
         IBehaviourTypeInfo BehaviourType { get; }
         bool IsTypeOf(IObjectTypeInfo other);
@@ -360,9 +372,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public IObjectTypeInfoCollection DirectBaseTypes { get { return new ObjectTypeInfoCollection(BaseType == null ? new IObjectTypeInfo[0] : new IObjectTypeInfo[] { BaseType }); } }
         public string ChildrenRelation { get; set; }
 
-        public InfoCollection<IAttributeSetInfo> AttributeSets
+        public IAttributeSetInfoCollection AttributeSets
         {
-            get { return new InfoCollection<IAttributeSetInfo>(OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct()); }
+            get { return new AttributeSetInfoCollection(OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct()); }
         }
 
         public InfoCollection<IRelationInfo> Relations

@@ -45,7 +45,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.DataBinding
             }
             else
             {
-                errorInfo.ErrorState = ErrorState.NoError;
+                errorInfo.ErrorState = ErrorState.Normal;
             }
             // The return value is decided by CanWrite alone, so an invalid value may still be
             // written if CanWrite allows it.

@@ -1257,7 +1257,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 
             if (EventManager != null)
             {
-                var cultureChangedEvent = EventManager.GetEvent("CultureChangedGlobal", false);
+                var cultureChangedEvent = EventManager.GetEvent("CultureChangedGlobal", false, EventPromoteFlags.This);
                 if (cultureChangedEvent != null)
                 {
                     cultureChangedEvent.Targets(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));
@@ -1276,7 +1276,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
                 return;
             }
 
-            var cultureChangedEvent = EventManager.GetEvent("CultureChanged", false);
+            var cultureChangedEvent = EventManager.GetEvent("CultureChanged", false, EventPromoteFlags.This);
             if (cultureChangedEvent != null)
             {
                 cultureChangedEvent.Targets(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));

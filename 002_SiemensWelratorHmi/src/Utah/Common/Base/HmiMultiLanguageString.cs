@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Multilingual;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -23,6 +23,20 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         internal const int ObjectLocked = 6;
 
         /// <summary>
+        /// The event numbers by the names the manager uses for them.
+        /// </summary>
+        internal static class EventCategory
+        {
+            internal const int Created = ObjectCreated;
+            internal const int Renamed = ObjectRenamed;
+            internal const int Changed = ObjectChanged;
+            internal const int Deleted = ObjectDeleted;
+            internal const int Creating = ObjectCreating;
+            internal const int Modified = ObjectModified;
+            internal const int Locked = ObjectLocked;
+        }
+
+        /// <summary>
         /// Initializes a new instance of the HmiObjectManagerEvents class.
         /// </summary>
         /// <param name="manager">The HmiObject Manager.</param>
@@ -82,7 +96,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             int i = GetMulticasterIndex(eventIndex, listener);
             if (0 <= i)
             {
-                IEvent evt = eventManager.GetEvent(eventNames[i], true, EventPromoteFlags.None);
+                IEvent evt = eventManager.GetEvent(eventNames[i], true, EventPromoteFlags.This);
                 if (evt != null)
                 {
                     evt.Targets.AddTarget(listener, false, true);
@@ -102,7 +116,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 // false is passed here, while AddListener passes true. Removing from an event that
                 // was never looked up finds nothing and does nothing.
-                IEvent evt = eventManager.GetEvent(eventNames[i], false, EventPromoteFlags.None);
+                IEvent evt = eventManager.GetEvent(eventNames[i], false, EventPromoteFlags.This);
                 if (evt != null)
                 {
                     evt.Targets.RemoveTarget(listener);
@@ -121,7 +135,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             int i = GetMulticasterIndex(eventIndex, listener);
             if (0 <= i)
             {
-                IEvent evt = eventManager.GetDelayedEvent(eventNames[i], delayTime, EventPromoteFlags.None, true);
+                IEvent evt = eventManager.GetDelayedEvent(eventNames[i], delayTime, EventPromoteFlags.This, true);
                 if (evt != null)
                 {
                     evt.Targets.AddTarget(listener, false, true);
@@ -142,7 +156,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 // The delay time is passed to GetDelayedEvent together with the name, so it should
                 // match the value given to DelayedAddListener for the same listener.
-                IEvent evt = eventManager.GetDelayedEvent(eventNames[i], delayTime, EventPromoteFlags.None, true);
+                IEvent evt = eventManager.GetDelayedEvent(eventNames[i], delayTime, EventPromoteFlags.This, true);
                 if (evt != null)
                 {
                     evt.Targets.RemoveTarget(listener);
@@ -163,7 +177,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             if (eventIndex >= 0 && eventIndex < ObjectLocked + 1)
             {
                 // An event that was never looked up, or is empty, reports false.
-                IEvent evt = eventManager.GetEvent(eventNames[eventIndex], false, EventPromoteFlags.None);
+                IEvent evt = eventManager.GetEvent(eventNames[eventIndex], false, EventPromoteFlags.This);
                 if (evt != null)
                 {
                     hasListeners = evt.HasTargets;
@@ -185,7 +199,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             // IndexOutOfRangeException from eventNames.
             if (0 <= eventIndex)
             {
-                IEvent evt = eventManager.GetEvent(eventNames[eventIndex], false, EventPromoteFlags.None);
+                IEvent evt = eventManager.GetEvent(eventNames[eventIndex], false, EventPromoteFlags.This);
                 if (evt != null)
                 {
                     evt.Targets.Invoke(sender, args);

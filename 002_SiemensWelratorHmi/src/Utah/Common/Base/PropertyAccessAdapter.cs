@@ -301,7 +301,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			// Error info is filled only when the value is writable. A false return leaves
 			// errorInfo untouched.
 			if (canWrite && errorInfo != null) {
-				errorInfo.ErrorState = valid ? ErrorState.NoError : ErrorState.ErrorWithContinue;
+				errorInfo.ErrorState = valid ? ErrorState.Normal : ErrorState.Error;
 				if (theReasonForInvalid != null) {
 					errorInfo.ErrorDescription = theReasonForInvalid.ToString();
 				}

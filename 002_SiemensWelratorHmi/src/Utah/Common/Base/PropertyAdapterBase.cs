@@ -431,7 +431,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				// return value.
 				bool valid = propertyValid.IsValid(PropertyName, inputValue, out theReasonForInvalid, scenario);
 				if (errorInfo != null) {
-					errorInfo.ErrorState = valid ? ErrorState.NoError : ErrorState.ErrorWithContinue;
+					errorInfo.ErrorState = valid ? ErrorState.Normal : ErrorState.Error;
 					if (theReasonForInvalid != null) {
 						errorInfo.ErrorDescription = theReasonForInvalid.ToString();
 					}
@@ -446,7 +446,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			// validation is always successful.
 			else {
 				if (errorInfo != null) {
-					errorInfo.ErrorState = ErrorState.NoError;
+					errorInfo.ErrorState = ErrorState.Normal;
 					errorInfo.ErrorDescription = null;
 				}
 				return true;

@@ -112,7 +112,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             {
                 throw new System.InvalidOperationException("No event manager available.");
             }
-            Siemens.Automation.Basics.Events.IEvent foundEvent = eventManager.GetEvent(EventName, true, Siemens.Automation.Basics.Events.EventPromoteFlags.UpPromotion);
+            Siemens.Automation.Basics.Events.IEvent foundEvent = eventManager.GetEvent(EventName, true, Siemens.Automation.Basics.Events.EventPromoteFlags.TopMost);
             if (foundEvent != null)
             {
                 // Only when the event is found is the manager stored, so Unregister does nothing
@@ -130,7 +130,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         {
             if ((m_EventManager != null) )
             {
-                Siemens.Automation.Basics.Events.IEvent foundEvent = m_EventManager.GetEvent(EventName, true, Siemens.Automation.Basics.Events.EventPromoteFlags.UpPromotion);
+                Siemens.Automation.Basics.Events.IEvent foundEvent = m_EventManager.GetEvent(EventName, true, Siemens.Automation.Basics.Events.EventPromoteFlags.TopMost);
                 if (foundEvent != null)
                 {
                     // A new delegate over the same method and instance compares equal, so it
