@@ -583,6 +583,7 @@ namespace Siemens.Automation.ObjectFrame
         public object GetService(Type serviceType)
         {
             if (serviceType.IsInstanceOfType(this)) { return this; }
+            if (serviceType == typeof(ITextualReference)) { return IsTRef ? new TextualReference(this) : null; }
             IBusinessLogicObject[] businessLogics;
             lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
             foreach (IBusinessLogicObject businessLogic in businessLogics)
@@ -841,6 +842,21 @@ namespace Siemens.Automation.ObjectFrame
         public IEnumerable<System.Globalization.CultureInfo> GetAllCultures() { return Value.GetAllCultures(); }
         public string GetFormattedText(System.Globalization.CultureInfo culture) { return Value.GetFormattedText(culture); }
         public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }
+    }
+
+    /// <summary>A textual reference: an object that stands for one of its type that is named but not yet found.</summary>
+    public interface ITextualReference
+    {
+        IObjectTypeInfo SubstituteObjectType { get; }
+        string SubstituteObjectSubType { get; }
+    }
+
+    internal class TextualReference : ITextualReference
+    {
+        private readonly CoreObject m_tref;
+        public TextualReference(CoreObject tref) { m_tref = tref; }
+        public IObjectTypeInfo SubstituteObjectType { get { return m_tref.GetObjectType(); } }
+        public string SubstituteObjectSubType { get { return m_tref.Attributes.Get("Subtype") as string; } }
     }
 
     internal class CopyContext : ICopyContext
