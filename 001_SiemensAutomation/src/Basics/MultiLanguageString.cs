@@ -93,6 +93,14 @@ namespace Siemens.Automation.Basics
       }
 
       /// <summary>
+      /// Returns the text in the current UI culture; null stays null.
+      /// </summary>
+      public static explicit operator string(MultiLanguageString text)
+      {
+         return text == null ? null : text.ToString();
+      }
+
+      /// <summary>
       /// Concatenates two texts; a null operand counts as empty.
       /// </summary>
       public static MultiLanguageString operator +(MultiLanguageString text1, MultiLanguageString text2)
