@@ -58,9 +58,59 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
 
 namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.DeltaOnlineLoad
 {
-    /// <summary>Loads changes of an HMI device online (the stand-in has no devices to load to).</summary>
+    public enum DeltaOnlineStatus { Normal, Loading }
+
+    public enum DeltaOnlineLoadOnEventType { NoEvent, OnAddObject, OnDeleteObject }
+
+    public enum DeltaOnlineLoadUserResponse { NotAnswered, Ok, Cancel }
+
+    /// <summary>What a change would load online: the device target, the kind of change and the object.</summary>
+    public class DeltaOnlineLoadParameters
+    {
+        public DeltaOnlineLoadParameters(ICoreObject target, DeltaOnlineLoadOnEventType eventType, object objectToCheck, string referenceText, object changedObject)
+        {
+            Target = target;
+            EventType = eventType;
+            ObjectToCheck = objectToCheck;
+            ReferenceText = referenceText;
+            ChangedObject = changedObject;
+        }
+
+        public ICoreObject Target { get; private set; }
+        public DeltaOnlineLoadOnEventType EventType { get; private set; }
+        public object ObjectToCheck { get; private set; }
+        public string ReferenceText { get; private set; }
+        public object ChangedObject { get; private set; }
+    }
+
+    /// <summary>Loads changes of an HMI device online and asks the user before a change that needs it.</summary>
     public interface IDeltaOnlineLoadService
     {
+        void ServiceState(ICoreObject target, DeltaOnlineStatus status);
+        DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText);
+    }
+
+    /// <summary>
+    /// Keeps the status per device target; devices that are not being loaded online need no consent,
+    /// so the user is asked nothing (NotAnswered).
+    /// </summary>
+    public class DeltaOnlineLoadService : IDeltaOnlineLoadService
+    {
+        private readonly System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus> m_states = new System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus>();
+
+        public void ServiceState(ICoreObject target, DeltaOnlineStatus status) { m_states[target] = status; }
+
+        public DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText)
+        {
+            if (parameters == null) { throw new ArgumentNullException("parameters"); }
+            DeltaOnlineStatus status;
+            if (parameters.Target != null && m_states.TryGetValue(parameters.Target, out status) && status == DeltaOnlineStatus.Loading)
+            {
+                modalText = new MultiLanguageString("The device is being loaded online; the change is refused.");
+                return DeltaOnlineLoadUserResponse.Cancel;
+            }
+            return DeltaOnlineLoadUserResponse.NotAnswered;
+        }
     }
 }
 

@@ -292,6 +292,7 @@ namespace Siemens.Automation.ObjectFrame
             Persistence = persistence;
             if (persistence != null) { persistence.Contexts.Add(this); }
             if (GetService(typeof(ICultureManager)) == null) { AddService(typeof(ICultureManager), new CultureManager()); }
+            if (GetService(typeof(INotificationService)) == null) { AddService(typeof(INotificationService), new NotificationService()); }
         }
 
         /// <summary>Closes the store: it leaves its persistence.</summary>
@@ -732,6 +733,13 @@ namespace Siemens.Automation.ObjectFrame
             var collectionArgs = new CoreObjectCollectionEventArgs(target, add ? CollectionEventReason.ObjectAdded : CollectionEventReason.ObjectRemoved);
             StoreCollection.OnStoreChanged(m_context, this, relationName, collectionArgs);
             m_context.RaiseManagerEvent(this, add ? (Action<CoreObjectManagerEvents>)(e => e.RaiseLinkCreated(new CoreObjectEventArgs(this))) : e => e.RaiseLinkDeleted(new CoreObjectEventArgs(this)));
+            var notifications = m_context.GetService(typeof(INotificationService)) as NotificationService;
+            if (notifications != null)
+            {
+                var changes = new ModelChanges();
+                changes.Add(Id, null, relationName, target);
+                notifications.Notify(this, add ? ModelChangeTypes.LinkChanged : ModelChangeTypes.LinkDeleted, changes);
+            }
         }
 
         public ICoreObjectCollection BackReferences() { return BackReferences(null); }
@@ -872,5 +880,17 @@ namespace Siemens.Automation.ObjectFrame
         public DeleteContext(ICoreObject root) { RootObject = root; }
         public ICoreObject RootObject { get; private set; }
         public bool IsCalledFromUpdateUICommand { get { return false; } }
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The host type of the object that holds the prototypes of a project.</summary>
+    public static class PrototypeHolder
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.PrototypeHolder";
+
+        /// <summary>The id the meta system gives the type (ids follow from type names).</summary>
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
     }
 }

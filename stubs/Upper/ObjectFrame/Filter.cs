@@ -7,6 +7,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.ObjectFrame.Meta;
 
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The order of a sort key.</summary>
+    public enum SortDirection { Ascending, Descending }
+}
+
 namespace Siemens.Automation.ObjectFrame.Filter
 {
     public interface IQueryExpression
@@ -22,8 +28,6 @@ namespace Siemens.Automation.ObjectFrame.Filter
     {
         public object Value { get; set; }
     }
-
-    public enum SortDirection { Ascending, Descending }
 
     public interface ISortCriteria
     {

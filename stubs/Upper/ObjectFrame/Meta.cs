@@ -168,6 +168,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IMetaInfo
     {
         IObjectTypeInfo GetObjectType(string fullName);
+        IObjectTypeInfo GetObjectType(int typeId);
         IAttributeSetInfo GetAttributeSet(string fullName);
         IRelationInfo GetRelation(string fullName);
     }
@@ -311,6 +312,11 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             ObjectTypeInfo info;
             return fullName != null && m_types.TryGetValue(fullName, out info) ? info : null;
+        }
+
+        public IObjectTypeInfo GetObjectType(int typeId)
+        {
+            return m_types.Values.FirstOrDefault(t => t.Id == typeId);
         }
 
         public IAttributeSetInfo GetAttributeSet(string fullName)

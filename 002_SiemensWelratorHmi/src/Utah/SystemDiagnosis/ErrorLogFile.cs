@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Siemens.Automation.Basics;
+using ITrace = Siemens.Automation.CommonTrace.ITrace;
 using Siemens.Automation.CommonTrace.Global;
 using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 using Siemens.Welrator.Hmi.Utah.Common.Base;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Automation.FrameApplication.ObjectPicker;
 using Siemens.Welrator.Hmi.Utah.Common.Services.ApplicableTypes;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services

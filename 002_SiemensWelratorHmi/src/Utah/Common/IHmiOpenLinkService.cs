@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 
-namespace Siemens.Welrator.Hmi.Utah.Common.Services
+namespace Siemens.Welrator.Hmi.Utah.Common
 {
     /// <summary>
     /// Makes and resolves the open links of HMI objects.
