@@ -52,31 +52,31 @@ namespace Siemens.Automation.Basics
         }
 
         [Event(3, Level = EventLevel.Informational, Opcode = EventOpcode.Stop)]
-        public void CreateWorkingContextStop(int id)
+        public void CreateWorkingContextStop(long id)
         {
             WriteEvent(3, id);
         }
 
         [Event(4, Level = EventLevel.Informational, Opcode = EventOpcode.Start)]
-        public void AutoLoadDlcsStart(int id)
+        public void AutoLoadDlcsStart(long id)
         {
             WriteEvent(4, id);
         }
 
         [Event(5, Level = EventLevel.Informational, Opcode = EventOpcode.Stop)]
-        public void AutoLoadDlcsStop(int id)
+        public void AutoLoadDlcsStop(long id)
         {
             WriteEvent(5, id);
         }
 
         [Event(6, Level = EventLevel.Informational, Opcode = EventOpcode.Start)]
-        public void CloseWorkingContextStart(int id)
+        public void CloseWorkingContextStart(long id)
         {
             WriteEvent(6, id);
         }
 
         [Event(7, Level = EventLevel.Informational, Opcode = EventOpcode.Stop)]
-        public void CloseWorkingContextStop(int id)
+        public void CloseWorkingContextStop(long id)
         {
             WriteEvent(7, id);
         }

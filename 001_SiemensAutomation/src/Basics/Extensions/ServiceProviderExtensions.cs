@@ -18,11 +18,12 @@ namespace Siemens.Automation.Basics.Extensions
         }
 
         /// <summary>
-        /// Gets the service of type <typeparamref name="T"/>; false if the provider has none.
+        /// Gets the service of type <typeparamref name="T"/> from <paramref name="serviceProvider"/> if it is an
+        /// <see cref="IServiceProvider"/>, else the object itself if it is a <typeparamref name="T"/>; false if neither.
         /// </summary>
-        public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
+        public static bool TryGetService<T>(this object serviceProvider, out T service) where T : class
         {
-            service = serviceProvider.GetService(typeof(T)) as T;
+            service = (serviceProvider as IServiceProvider)?.GetService(typeof(T)) as T ?? serviceProvider as T;
             return service != null;
         }
     }
