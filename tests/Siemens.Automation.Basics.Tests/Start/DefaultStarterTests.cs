@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using Siemens.Automation.Basics.Bootstrapper;
+using Siemens.Starter;
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.Start
+{
+    // Job 1: the start as Program.Main runs it, with the project folder of the test data.
+    public class DefaultStarterTests
+    {
+        private static readonly string s_SampleProject = Path.GetFullPath(Path.Combine(
+            Path.GetDirectoryName(typeof(DefaultStarterTests).Assembly.Location), "..", "..", "tests", "data", "SampleProject"));
+
+        [Fact]
+        public void TheStartOpensTheProjectAndReportsInitialization()
+        {
+            bool initialized = false;
+            new DefaultStarter().Run(new CommandLineArguments(new[] { "-project=" + s_SampleProject }), () => initialized = true, null);
+            Assert.True(initialized);
+        }
+
+        [Fact]
+        public void AFolderWithoutProjectFailsTheStart()
+        {
+            string empty = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            Assert.Equal(2, Program.Main(new[] { "-project=" + empty }));
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.Start
+{
+    // Job 3: DLCs of the registry (out/Meta/DlcManager) loaded by id, fixed id and interface.
+    public class DlcManagerTests
+    {
+        private const string BulkServiceId = "Siemens.Automation.Basics.BulkService";
+
+        [Fact]
+        public void ADlcIsLoadedByIdFixedIdAndInterface()
+        {
+            using (var started = new StartedContext())
+            {
+                IDlcManager dlcManager = started.Root.DlcManager;
+                IDlc byId = dlcManager.Load(BulkServiceId, true);
+                Assert.IsAssignableFrom<IBulkService>(byId);
+                Assert.Equal(0x000F0001, dlcManager.LookUpFixedServiceId(BulkServiceId).Id);
+                Assert.Same(byId, dlcManager.Load<IBulkService>(dlcManager.LookUpFixedServiceId(BulkServiceId)));
+                Assert.Same(byId, started.Root.DlcResolver.Get<IBulkService>());
+            }
+        }
+
+        [Fact]
+        public void AnUnknownIdIsReportedOrGivesNull()
+        {
+            using (var started = new StartedContext())
+            {
+                Assert.ThrowsAny<DlcManagerException>(() => started.Root.DlcManager.Load("Siemens.Automation.Basics.NoSuchDlc", true));
+                Assert.Null(started.Root.DlcManager.Load("Siemens.Automation.Basics.NoSuchDlc", false));
+            }
+        }
+
+        [Fact]
+        public void AContextSingletonIsSharedInItsContextOnly()
+        {
+            using (var started = new StartedContext())
+            {
+                WorkingContext project = started.OpenChild(WorkingContextEnvironment.Project);
+                IDlc inRoot = started.Root.DlcManager.Load(BulkServiceId, true);
+                Assert.Same(inRoot, started.Root.DlcManager.Load(BulkServiceId, true));
+                Assert.NotSame(inRoot, project.DlcManager.Load(BulkServiceId, true));
+                project.Close();
+            }
+        }
+    }
+}

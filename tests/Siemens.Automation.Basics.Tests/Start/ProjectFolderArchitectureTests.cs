@@ -1,0 +1,33 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Siemens.Automation.Basics.Tests.Start
+{
+    // Job 6: project folders and starter files.
+    public class ProjectFolderArchitectureTests
+    {
+        private static string NewTempFolder() =>
+            Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+        [Fact]
+        public void CreateStructureLaysOutTheProjectFolders()
+        {
+            string project = NewTempFolder();
+            ProjectFolderArchitecture.CreateStructure(project);
+            foreach (string folder in new[] { "System", "IM", "TMP", "AdditionalFiles", "UserFiles", "Logs" })
+            {
+                Assert.True(Directory.Exists(Path.Combine(project, folder)), folder);
+            }
+            Assert.False(Directory.Exists(Path.Combine(NewTempFolder(), "Logs")));
+        }
+
+        [Fact]
+        public void AFolderWithoutStarterFileHoldsNoProject()
+        {
+            string empty = Directory.CreateDirectory(NewTempFolder()).FullName;
+            Assert.Null(StarterFileInfo.FromExistingPath(empty, false));
+            Assert.ThrowsAny<ProjectPathException>(() => StarterFileInfo.FromExistingPath(empty, true));
+        }
+    }
+}
