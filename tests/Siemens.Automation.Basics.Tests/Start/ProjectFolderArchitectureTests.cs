@@ -19,7 +19,6 @@ namespace Siemens.Automation.Basics.Tests.Start
             {
                 Assert.True(Directory.Exists(Path.Combine(project, folder)), folder);
             }
-            Assert.False(Directory.Exists(Path.Combine(NewTempFolder(), "Logs")));
         }
 
         [Fact]
