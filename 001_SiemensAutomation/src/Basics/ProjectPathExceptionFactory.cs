@@ -98,7 +98,7 @@ namespace Siemens.Automation.Basics
                 $"Project name '{name}' is too long",
                 null,
                 ProjectPathErrorCode.ProjectNameTooLong,
-                directoryPath: path, name, pathLength, maxPathLength,
+                path: path, name, pathLength, maxPathLength,
                 name.Length, 94);
         }
 
@@ -112,7 +112,7 @@ namespace Siemens.Automation.Basics
                 $"Directory path '{path}' is too long",
                 null,
                 ProjectPathErrorCode.DirectoryPathTooLong,
-                directoryPath: path, name,
+                path: path, name,
                 path.Length, 143, -1,-1);
         }
 
@@ -126,7 +126,7 @@ namespace Siemens.Automation.Basics
                 $"Project name '{name}' and directory path '{path}' is too long", 
                 null, 
                 ProjectPathErrorCode.DirectoryAndNameTooLong,
-                directoryPath: path, name,
+                path: path, name,
                 path.Length, 
                 143, 
                 name.Length, 

@@ -1,3 +1,4 @@
+using System;
 using Siemens.Automation.ServiceLocator;
 
 namespace Siemens.Automation.Basics.MetaService.MetaReading
@@ -6,7 +7,7 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading
     /// Reads the meta files of a service into one descriptor.
     /// </summary>
     [ImplementedBy("Siemens.Automation.Basics", "Siemens.Automation.Basics.MetaService.MetaReading.Private.MetaReader")]
-    internal interface IMetaReader
+    internal interface IMetaReader : IDisposable
     {
         /// <summary>
         /// Reads and merges all meta files.
