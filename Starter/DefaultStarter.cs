@@ -24,7 +24,7 @@ namespace Siemens.Starter
 
             var contexts = new List<IWorkingContext>();
             // As ThreadFactory.WorkingContextInstaller installs the root context of a thread.
-            var root = new WorkingContext(false, WorkingContextEnvironment.Application, (ApplicationId)"Application", null);
+            var root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
             contexts.Add(root);
             try
             {
@@ -54,7 +54,8 @@ namespace Siemens.Starter
                 for (int i = contexts.Count - 1; i >= 0; --i)
                 {
                     IWorkingContext context = contexts[i];
-                    context.WorkingContextClosedEvent += (sender, e) => Console.WriteLine("{0} context closed", context.WorkingContextEnvironment);
+                    WorkingContextEnvironment environment = context.WorkingContextEnvironment;
+                    context.WorkingContextClosedEvent += (sender, e) => Console.WriteLine("{0} context closed", environment);
                     context.Close();
                 }
             }
@@ -62,11 +63,15 @@ namespace Siemens.Starter
 
         private static string DescribeLoadedDlcs(IWorkingContext context)
         {
-            var dlcs = context.DlcManager.FindCachedDlcs(new DlcLoadFilter())
-                              .Where(dlc => ReferenceEquals(dlc.WorkingContext, context))
-                              .Select(dlc => context.DlcManager.GetMetaInfo(dlc).ServiceId + " (" + dlc.GetType().FullName + ")")
-                              .ToList();
-            return dlcs.Count == 0 ? "no DLCs" : string.Join(", ", dlcs);
+            // The DLCs cached by the context's DlcManager; global singletons live in the root's.
+            var container = (IDlcContainer)context.DlcManager;
+            IEnumerable<DlcInfo> dlcs = container.WorkingContextSingletons.Concat(container.NonSingletons);
+            if (context.ParentWorkingContext == null)
+            {
+                dlcs = container.GlobalSingletons.Concat(dlcs);
+            }
+            List<string> lines = dlcs.Select(dlc => dlc.ServiceId + " (" + dlc.Type.FullName + ")").ToList();
+            return lines.Count == 0 ? "no DLCs" : string.Join(", ", lines);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Siemens.Automation.Basics.Tests.Start
         public StartedContext()
         {
             AssemblyHelper.InitializeAssemblyResolver();
-            Root = new WorkingContext(false, WorkingContextEnvironment.Application, (ApplicationId)"Application", null);
+            Root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
             Root.AutoLoadDlcs();
         }
 

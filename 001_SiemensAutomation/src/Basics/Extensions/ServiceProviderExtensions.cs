@@ -10,11 +10,12 @@ namespace Siemens.Automation.Basics.Extensions
     public static class ServiceProviderExtensions
     {
         /// <summary>
-        /// Gets the service of type <typeparamref name="T"/>, or null if the provider has none.
+        /// Gets the service of type <typeparamref name="T"/> from the provider, else the provider itself if it
+        /// is a <typeparamref name="T"/>; null if neither.
         /// </summary>
         public static T GetService<T>(this IServiceProvider serviceProvider) where T : class
         {
-            return serviceProvider.GetService(typeof(T)) as T;
+            return serviceProvider.GetService(typeof(T)) as T ?? serviceProvider as T;
         }
 
         /// <summary>

@@ -40,7 +40,8 @@ namespace Siemens.Automation.Basics.FileService
         private static IFileService CreateFileService()
         {
             IDynamicAccess installationAccess = new DynamicAccess(PlatformEnvironment.RootDirectory);
-            IDynamicAccess allUsersAccess = new DynamicAccess(PackagingService.Private.PackagingHelper.AllUserDirectory);
+            // The all-users folder is named by a deployment file that is read through this file service.
+            IDynamicAccess allUsersAccess = new DynamicAccess(() => PackagingService.Private.PackagingHelper.AllUserDirectory);
             IDynamicAccess tempAccess = new DynamicAccess(Path.GetTempPath());
             var directoryMapper = new DirectoryMapper(installationAccess, allUsersAccess, tempAccess, DirectoryMapper.CreateMappingCollection());
             return new FileServiceImpl(installationAccess, allUsersAccess, tempAccess, directoryMapper);

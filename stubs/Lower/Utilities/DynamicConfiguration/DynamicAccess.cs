@@ -1,5 +1,5 @@
 // Stand-in for the host's dynamic configuration access (Siemens.Automation.Utilities.DynamicConfiguration):
-// the files of an area below one root folder, on disk. Paths may use '\' (MONO_IOMAP=all maps them);
+// the files of an area below one root folder (fixed, or asked for on first use), on disk. Paths may use '\' (MONO_IOMAP=all maps them);
 // listed paths are relative to the root. There is no file catalog, so an integrity check fails only for a
 // missing folder. Nothing is cached, so invalidating the cache has nothing to drop.
 using System;
@@ -14,12 +14,20 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
 {
     public sealed class DynamicAccess : IDynamicAccess, IDynamicConfiguration
     {
+        private readonly Lazy<string> m_RootDirectory;
+
         public DynamicAccess(string rootDirectory)
+            : this(() => rootDirectory)
         {
-            RootDirectory = Path.GetFullPath(rootDirectory);
         }
 
-        public string RootDirectory { get; }
+        /// <summary>The root is asked for on first use.</summary>
+        public DynamicAccess(Func<string> rootDirectory)
+        {
+            m_RootDirectory = new Lazy<string>(() => Path.GetFullPath(rootDirectory()));
+        }
+
+        public string RootDirectory => m_RootDirectory.Value;
 
         public string GetAbsolutePath(string relativePath) =>
             Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar));
