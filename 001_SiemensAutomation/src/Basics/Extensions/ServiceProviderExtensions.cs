@@ -10,19 +10,21 @@ namespace Siemens.Automation.Basics.Extensions
     public static class ServiceProviderExtensions
     {
         /// <summary>
-        /// Gets the service of type <typeparamref name="T"/>, or null if the provider has none.
+        /// Gets the service of type <typeparamref name="T"/> from the provider, else the provider itself if it
+        /// is a <typeparamref name="T"/>; null if neither.
         /// </summary>
         public static T GetService<T>(this IServiceProvider serviceProvider) where T : class
         {
-            return serviceProvider.GetService(typeof(T)) as T;
+            return serviceProvider.GetService(typeof(T)) as T ?? serviceProvider as T;
         }
 
         /// <summary>
-        /// Gets the service of type <typeparamref name="T"/>; false if the provider has none.
+        /// Gets the service of type <typeparamref name="T"/> from <paramref name="serviceProvider"/> if it is an
+        /// <see cref="IServiceProvider"/>, else the object itself if it is a <typeparamref name="T"/>; false if neither.
         /// </summary>
-        public static bool TryGetService<T>(this IServiceProvider serviceProvider, out T service) where T : class
+        public static bool TryGetService<T>(this object serviceProvider, out T service) where T : class
         {
-            service = serviceProvider.GetService(typeof(T)) as T;
+            service = (serviceProvider as IServiceProvider)?.GetService(typeof(T)) as T ?? serviceProvider as T;
             return service != null;
         }
     }
