@@ -722,7 +722,7 @@ namespace Siemens.Automation.Basics
                 string[] extensions;
                 // The three settings lists are each expected to hold extensions with their leading
                 // dot, because each one is used as "*" + extension.
-                extensions = SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedProjectsExtensionSetting);
+                extensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedProjectsExtensionSetting);
                 foreach (string extension in extensions)
                 {
                     foreach (string file in Directory.GetFiles(projectFolder, "*" + extension))
@@ -736,7 +736,7 @@ namespace Siemens.Automation.Basics
                     }
                 }
 
-                extensions = SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLocalSessionExtensionSetting);
+                extensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLocalSessionExtensionSetting);
                 foreach (string extension in extensions)
                 {
                     foreach (string file in Directory.GetFiles(projectFolder, "*" + extension))
@@ -750,7 +750,7 @@ namespace Siemens.Automation.Basics
                     }
                 }
 
-                extensions = SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLibraryExtensionSetting);
+                extensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLibraryExtensionSetting);
                 foreach (string extension in extensions)
                 {
                     foreach (string file in Directory.GetFiles(projectFolder, "*" + extension))
@@ -766,7 +766,7 @@ namespace Siemens.Automation.Basics
 
                 // The mere presence of a system-library file in the project folder makes the
                 // project count as read-only, whatever its attributes.
-                if (Directory.GetFiles(projectFolder, "*" + SettingsService.InstallationSettings.GetValue<string>(s_SystemLibraryExtensionSetting)).Length != 0)
+                if (Directory.GetFiles(projectFolder, "*" + CommonServices.SettingsService.InstallationSettings.GetValue<string>(s_SystemLibraryExtensionSetting)).Length != 0)
                 {
                     return true;
                 }

@@ -62,22 +62,22 @@ namespace Siemens.Automation.Basics
 
         internal static string[] GetSupportedProjectExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedProjectExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedProjectExtensionsSetting);
         }
 
         internal static string[] GetSupportedLibraryExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLibraryExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLibraryExtensionsSetting);
         }
 
         internal static string[] GetSupportedLocalSessionExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLocalSessionExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedLocalSessionExtensionsSetting);
         }
 
         internal static string[] GetSupportedGlobalLibraryLocalSessionExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedGlobalLibraryLocalSessionExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedGlobalLibraryLocalSessionExtensionsSetting);
         }
 
         internal static Version GetVersionOfLocalSessionExtension(string extension)
@@ -124,11 +124,11 @@ namespace Siemens.Automation.Basics
         {
             if (version == null)
             {
-                return SettingsService.InstallationSettings.GetValue<string>(setting);
+                return CommonServices.SettingsService.InstallationSettings.GetValue<string>(setting);
             }
 
             int versionIndex = GetVersionIndex(version);
-            return SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting)[versionIndex];
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting)[versionIndex];
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Siemens.Automation.Basics
                 throw new ArgumentException("Version is empty", "version");
 
             int versionIndex = GetVersionIndex(version);
-            return SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting)[versionIndex];
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting)[versionIndex];
         }
 
         /// <summary>
@@ -212,18 +212,18 @@ namespace Siemens.Automation.Basics
 
         internal static string[] GetSupportedMultiuserCacheExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedMultiuserCacheExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedMultiuserCacheExtensionsSetting);
         }
 
         internal static string[] GetSupportedMultiuserGlobalLibraryCacheExtensions()
         {
-            return SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedMultiuserGlobalLibraryCacheExtensionsSetting);
+            return CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_SupportedMultiuserGlobalLibraryCacheExtensionsSetting);
         }
 
         private static StringBuilder GetExtensionList(string settingKey, StringBuilder appendToStringBuilder = null)
         {
             StringBuilder extensionList = appendToStringBuilder ?? new StringBuilder();
-            string[] supportedExtensions = SettingsService.InstallationSettings.GetValue<string[]>(settingKey);
+            string[] supportedExtensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(settingKey);
 
             foreach (string supportedExtension in supportedExtensions)
             {
@@ -237,7 +237,7 @@ namespace Siemens.Automation.Basics
 
         private static int GetVersionIndex(Version version)
         {
-            var versionsRelatedToExtensions = SettingsService.InstallationSettings.GetValue<string[]>(s_VersionsRelatedToSupportedExtensionsSetting);
+            var versionsRelatedToExtensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_VersionsRelatedToSupportedExtensionsSetting);
 
             int versionIndex = -1;
             for (int i = 0; i < versionsRelatedToExtensions.Length; i++)
@@ -279,7 +279,7 @@ namespace Siemens.Automation.Basics
         /// </summary>
         private static Version GetVersionByIndexHavingSupportedExtensions(int versionIndex)
         {
-            string[] versionsRelatedToExtensions = SettingsService.InstallationSettings.GetValue<string[]>(s_VersionsRelatedToSupportedExtensionsSetting);
+            string[] versionsRelatedToExtensions = CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s_VersionsRelatedToSupportedExtensionsSetting);
             var versionStringComponents = versionsRelatedToExtensions[versionIndex].Split(new[] { '.' });
 
             int major = int.Parse(versionStringComponents[0]);
@@ -297,7 +297,7 @@ namespace Siemens.Automation.Basics
 
         private static bool IsExtension(string extension, string supportedSetting)
         {
-            foreach (string supportedExtension in SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting))
+            foreach (string supportedExtension in CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(supportedSetting))
             {
                 if (extension == supportedExtension)
                 {
@@ -331,7 +331,7 @@ namespace Siemens.Automation.Basics
             {
                 return new[] { s_SupportedSystemLibraryExtensionsSetting, s_SupportedLibraryExtensionsSetting, s_SupportedProjectExtensionsSetting,
                                s_SupportedLocalSessionExtensionsSetting, s_SupportedMultiuserCacheExtensionsSetting, s_SupportedZipExtensionsSetting, s_SupportedLibraryZipExtensionsSetting }
-                    .SelectMany(s => SettingsService.InstallationSettings.GetValue<string[]>(s))
+                    .SelectMany(s => CommonServices.SettingsService.InstallationSettings.GetValue<string[]>(s))
                     .Select(ExtractExtension);
             }
         }
