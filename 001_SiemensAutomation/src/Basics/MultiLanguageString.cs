@@ -93,6 +93,14 @@ namespace Siemens.Automation.Basics
       }
 
       /// <summary>
+      /// Wraps a serializable multilingual text, read in the culture asked for; null stays null.
+      /// </summary>
+      public static implicit operator MultiLanguageString(MultilingualText text)
+      {
+         return text == null ? null : new MultiLanguageString(text.UniqueId, new MultilingualTextProvider(text));
+      }
+
+      /// <summary>
       /// Returns the text in the current UI culture; null stays null.
       /// </summary>
       public static explicit operator string(MultiLanguageString text)
@@ -108,6 +116,24 @@ namespace Siemens.Automation.Basics
          return new MultiLanguageString(new CompoundConventionalMultilingual(
             (text1 ?? new MultiLanguageString(string.Empty)).m_Implementation,
             (text2 ?? new MultiLanguageString(string.Empty)).m_Implementation));
+      }
+
+      /// <summary>
+      /// Reads a <see cref="MultilingualText"/> as the string of a string provider.
+      /// </summary>
+      private sealed class MultilingualTextProvider : IMultiLanguageStringProvider
+      {
+         private readonly MultilingualText m_Text;
+
+         internal MultilingualTextProvider(MultilingualText text)
+         {
+            m_Text = text;
+         }
+
+         public string GetString(string stringId, CultureInfo culture)
+         {
+            return m_Text.ToString(culture);
+         }
       }
 
       private static object[] Unwrap(object[] parameters)

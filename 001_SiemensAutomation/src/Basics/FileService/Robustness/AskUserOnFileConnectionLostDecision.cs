@@ -28,7 +28,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
                 return RetryActionStrategy.Rethrow;
             }
 
-            if (AskUserForRetryStrategyDecision(caughtException) == FeedbackService.ConfirmationResult.Yes)
+            if (AskUserForRetryStrategyDecision(caughtException) == CommonServices.FeedbackService.ConfirmationResult.Yes)
             {
                 return RetryActionStrategy.Retry;
             }
@@ -36,7 +36,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
             return RetryActionStrategy.Terminate;
         }
 
-        private FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
+        private CommonServices.FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
         {
             IMessageCell retryDecisionMessageCell;
             using (var feedbackContext = m_FeedbackService.DefaultContext.CreateSubcontext())

@@ -34,7 +34,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
 
             // Blocks until the user answers the message box.
             var retryDecision = AskUserForRetryStrategyDecision(caughtException);
-            if (retryDecision == FeedbackService.ConfirmationResult.Yes)
+            if (retryDecision == CommonServices.FeedbackService.ConfirmationResult.Yes)
             {
                 return RetryActionStrategy.Retry;
             }
@@ -43,7 +43,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
             return RetryActionStrategy.Terminate;
         }
 
-        private FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
+        private CommonServices.FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
         {
             // Declared outside the using block so the answer can be read after the subcontext is
             // disposed.

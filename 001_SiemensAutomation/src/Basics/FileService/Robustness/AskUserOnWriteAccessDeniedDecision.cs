@@ -35,7 +35,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
 
             // The user is asked once per failure, so each retry that fails again shows a new box.
             var retryDecision = AskUserForRetryStrategyDecision(caughtException);
-            if (retryDecision == FeedbackService.ConfirmationResult.Yes)
+            if (retryDecision == CommonServices.FeedbackService.ConfirmationResult.Yes)
             {
                 return RetryActionStrategy.Retry;
             }
@@ -47,7 +47,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness
 
         #endregion
 
-        private FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
+        private CommonServices.FeedbackService.ConfirmationResult AskUserForRetryStrategyDecision(FileSystemException caughtException)
         {
             // Kept outside the using block, as the answer is read after the subcontext is
             // disposed.

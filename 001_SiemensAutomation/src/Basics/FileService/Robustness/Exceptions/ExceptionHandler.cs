@@ -50,7 +50,7 @@ namespace Siemens.Automation.Basics.FileService.Robustness.Exceptions
                     return new DeviceRemovedException(expectedPath, message, WinIOErrors.DeviceRemoved, inner);
 
                 case 0x70:
-                    return new DiskFullException(expectedPath, message, WinIOErrors.DiskFull, inner);
+                    return new Recoverable.Win32ErrorCodeExceptions.DiskFullException(expectedPath, message, WinIOErrors.DiskFull, inner);
 
                 case 0x83:
                     return new NegativeSeekException(expectedPath, message, WinIOErrors.NegativeSeek, inner);
