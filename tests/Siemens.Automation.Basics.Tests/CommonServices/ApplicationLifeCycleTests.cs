@@ -11,7 +11,7 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
         public void ThisProcessIsAForegroundProcessUntilStartedAsBackground()
         {
             var detection = (BackgroundDetection)BackgroundDetection.Instance;
-            Assert.False(detection.IsApplicationRunnningAsBackgroundProcess);
+            Assert.False(BackgroundDetection.Instance.IsApplicationRunnningAsBackgroundProcess);
             try
             {
                 detection.StartAsBackgroundProcess();

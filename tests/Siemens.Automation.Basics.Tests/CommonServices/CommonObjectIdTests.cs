@@ -8,12 +8,7 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
     public sealed class CommonObjectIdTests : IDisposable
     {
         private readonly CommonServicesContexts m_Contexts = new CommonServicesContexts();
-        private readonly ICommonObjectIdService m_Service;
-
-        public CommonObjectIdTests()
-        {
-            m_Service = m_Contexts.Load<ICommonObjectIdService>("Siemens.Automation.CommonServices.CommonObjectIdService");
-        }
+        private ICommonObjectIdService Service => m_Contexts.Load<ICommonObjectIdService>("Siemens.Automation.CommonServices.CommonObjectIdService");
 
         public void Dispose() => m_Contexts.Dispose();
 
@@ -22,16 +17,16 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
         {
             var commonObject = new TestCommonObject("Tank1");
 
-            CommonObjectId id = m_Service.GetCommonObjectId(commonObject, CommonObjectIdFormat.Stable);
+            CommonObjectId id = Service.GetCommonObjectId(commonObject, CommonObjectIdFormat.Stable);
 
             Assert.Equal(CommonObjectIdFormat.Stable, id.Format);
-            Assert.Same(commonObject, m_Service.ResolveCommonObjectId(id));
+            Assert.Same(commonObject, Service.ResolveCommonObjectId(id));
         }
 
         [Fact]
         public void IdIsWrittenAndParsedAsTextAndStream()
         {
-            CommonObjectId id = m_Service.GetCommonObjectId(new TestCommonObject("Tank2"), CommonObjectIdFormat.Stable);
+            CommonObjectId id = Service.GetCommonObjectId(new TestCommonObject("Tank2"), CommonObjectIdFormat.Stable);
 
             string text = id.ToString();
             Assert.StartsWith("<COID>", text);
@@ -46,12 +41,12 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
         [Fact]
         public void IdOfAVanishedObjectResolvesToNothing()
         {
-            CommonObjectId id = m_Service.GetCommonObjectId(new TestCommonObject("Gone"), CommonObjectIdFormat.Stable);
+            CommonObjectId id = Service.GetCommonObjectId(new TestCommonObject("Gone"), CommonObjectIdFormat.Stable);
             TestCommonObject.Objects.TryRemove("Gone", out _);
 
-            Assert.False(m_Service.TryResolveCommonObjectId(id, out object resolved));
+            Assert.False(Service.TryResolveCommonObjectId(id, out object resolved));
             Assert.Null(resolved);
-            Assert.Throws<UnresolvableIdException>(() => m_Service.ResolveCommonObjectId(id));
+            Assert.Throws<UnresolvableIdException>(() => Service.ResolveCommonObjectId(id));
         }
 
         [Fact]

@@ -20,15 +20,34 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
 
         internal WorkingContext Context { get; }
 
+        /// <summary>
+        /// Loads the service; if that fails the contexts are closed at once, because xunit does not
+        /// dispose a test class whose constructor throws.
+        /// </summary>
         internal T Load<T>(string serviceId) where T : class
         {
-            return (T)(object)Context.DlcManager.Load(serviceId, true);
+            try
+            {
+                return (T)(object)Context.DlcManager.Load(serviceId, true);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
         }
 
         public void Dispose()
         {
+            if (m_Disposed)
+            {
+                return;
+            }
+            m_Disposed = true;
             Context.Close();
             Root.Close();
         }
+
+        private bool m_Disposed;
     }
 }

@@ -5,6 +5,7 @@ namespace Siemens.Automation.CommonServices.ApplicationLifeCycle.PowerManagement
     using System.Threading;
     using System.Windows.Forms;
     using Basics.Events;
+    using CommonTrace;
     using CommonTrace.TraceIntegrationDotNet;
 
     /// <summary>
