@@ -54,7 +54,7 @@ namespace Siemens.Automation.CommonServices {
         private object[] m_DynamicParameters;
         private bool m_DetailedTextContainsCoreInfo;
         private readonly string[] m_Attributes;
-        private readonly MessageListItem m_MessageListItem;
+        private readonly IMessageListItem m_MessageListItem;
         private readonly List<ILocationNavigatorObserver> m_Observers = new List<ILocationNavigatorObserver>();
 
         // what the message was initialized from, to build the texts again on an update
@@ -199,9 +199,15 @@ namespace Siemens.Automation.CommonServices {
             }
             m_Buttons = buttons == MessageBoxButtons.None ? MessageBoxButtons.Ok : buttons;
             m_ShieldButtons = shieldButtons;
+            // A button list without a default takes its first button; without a selection for an
+            // invisible box, the default.
             if (feedbackData.Buttons.Count > 0) {
-                m_DefaultResult = feedbackData.Buttons.DefaultButton;
-                m_AutoButton = feedbackData.Buttons.SelectionIfInvisibleButton;
+                m_DefaultResult = feedbackData.Buttons.DefaultButton != ConfirmationResult.Undef
+                    ? feedbackData.Buttons.DefaultButton
+                    : feedbackData.Buttons.First().Type;
+                m_AutoButton = feedbackData.Buttons.SelectionIfInvisibleButton != ConfirmationResult.Undef
+                    ? feedbackData.Buttons.SelectionIfInvisibleButton
+                    : m_DefaultResult;
             }
 
             if (parameters != null) {
@@ -478,10 +484,10 @@ namespace Siemens.Automation.CommonServices {
         public string UserInputLabelString => m_UserInputLabel.ToString();
 
         /// <summary>
-        /// The resource id of the button that was pressed, e.g. "Common.CANCEL".
+        /// The resource id of the button that was pressed, e.g. "Common.CANCEL"; null before an answer.
         /// </summary>
         public string Result {
-            get { return m_ConfirmationResult == ConfirmationResult.Undef ? string.Empty : ButtonResourceId((MessageBoxButtons)m_ConfirmationResult); }
+            get { return m_ConfirmationResult == ConfirmationResult.Undef ? null : ButtonResourceId((MessageBoxButtons)m_ConfirmationResult); }
             set {
                 int index = GetButtonIndex(value);
                 m_ConfirmationResult = index < 0 ? ConfirmationResult.Undef : (ConfirmationResult)GetButtonList()[index];

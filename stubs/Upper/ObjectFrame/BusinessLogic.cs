@@ -44,6 +44,13 @@ namespace Siemens.Automation.ObjectFrame.BusinessLogic
         ICoreObject CoreObject { get; set; }
     }
 
+    /// <summary>An object that keeps a business logic object per factory service id.</summary>
+    public interface IBusinessLogicConnector
+    {
+        bool HasBusinessLogic(string serviceId);
+        IBusinessLogicObject GetBusinessLogic(string serviceId);
+    }
+
     public interface IBusinessLogicObjectFactory
     {
         IBusinessLogicObject CreateBusinessLogicObject(ICoreObject coreObject, int serviceCookie);
@@ -104,11 +111,12 @@ namespace Siemens.Automation.ObjectFrame.BusinessLogic
 
     public interface IEventNotification { void OnChangedEvent(ICoreObject obj, ObjectChangedEventArgs eventArg); }
 
-    public interface IBusinessLogicNotification { void OnModelChanged(NotificationType notificationType, ModelChangeTypes modelChangeTypes, IModelChanges modelChanges); }
 }
 
 namespace Siemens.Automation.ObjectFrame.Notification
 {
+    public interface IBusinessLogicNotification { void OnModelChanged(NotificationType notificationType, ModelChangeTypes modelChangeTypes, IModelChanges modelChanges); }
+
     public enum NotificationType { Local, New, Read, Undo, Redo, AfterSave }
 
     [Flags]

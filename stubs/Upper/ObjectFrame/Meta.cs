@@ -95,6 +95,18 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public int GetIndex(string name) { return FindIndex(i => i.Name == name || i.FullName == name); }
     }
 
+    public interface IAttributeSetInfoCollection : IEnumerable<IAttributeSetInfo>
+    {
+        int Count { get; }
+        IAttributeSetInfo this[int index] { get; }
+        IAttributeSetInfo this[string name] { get; }
+    }
+
+    internal class AttributeSetInfoCollection : InfoCollection<IAttributeSetInfo>, IAttributeSetInfoCollection
+    {
+        public AttributeSetInfoCollection(IEnumerable<IAttributeSetInfo> items) : base(items) { }
+    }
+
     public interface IObjectTypeInfoCollection : IEnumerable<IObjectTypeInfo>
     {
         int Count { get; }
@@ -156,6 +168,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IMetaInfo
     {
         IObjectTypeInfo GetObjectType(string fullName);
+        IObjectTypeInfo GetObjectType(int typeId);
         IAttributeSetInfo GetAttributeSet(string fullName);
         IRelationInfo GetRelation(string fullName);
     }
@@ -165,7 +178,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         int Id { get; }
         IObjectTypeInfo BaseType { get; }
         IObjectTypeInfoCollection DirectBaseTypes { get; }
-        InfoCollection<IAttributeSetInfo> AttributeSets { get; }
+        IAttributeSetInfoCollection AttributeSets { get; }
         InfoCollection<IRelationInfo> Relations { get; }
         IBehaviourTypeInfo BehaviourType { get; }
         bool IsTypeOf(IObjectTypeInfo other);
@@ -264,7 +277,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         /// <summary>Registers an object type; it has the core, additional, expando and dynamic sets and the given ones.</summary>
         public IObjectTypeInfo RegisterObjectType(string fullName, IObjectTypeInfo baseType, params string[] attributeSets)
         {
-            var info = new ObjectTypeInfo(this, fullName, m_types.Count + 1, (ObjectTypeInfo)baseType);
+            var info = new ObjectTypeInfo(this, fullName, TypeIdOf(fullName), (ObjectTypeInfo)baseType);
             foreach (string set in new[] { typeof(ICoreAttributes).FullName, typeof(IAdditionalAttributes).FullName, typeof(ICoreExpandoAttributes).FullName, typeof(IDynamicAttributes).FullName }.Concat(attributeSets))
             {
                 AttributeSetInfo setInfo;
@@ -273,6 +286,17 @@ namespace Siemens.Automation.ObjectFrame.Meta
             }
             m_types[fullName] = info;
             return info;
+        }
+
+        /// <summary>The id of a type: a stable hash of its full name, so it is known before the type is registered.</summary>
+        public static int TypeIdOf(string fullName)
+        {
+            unchecked
+            {
+                uint hash = 2166136261;
+                foreach (char c in fullName) { hash = (hash ^ c) * 16777619; }
+                return (int)(hash & 0x7FFFFFFF);
+            }
         }
 
         /// <summary>Registers a relation from one type to another.</summary>
@@ -288,6 +312,11 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             ObjectTypeInfo info;
             return fullName != null && m_types.TryGetValue(fullName, out info) ? info : null;
+        }
+
+        public IObjectTypeInfo GetObjectType(int typeId)
+        {
+            return m_types.Values.FirstOrDefault(t => t.Id == typeId);
         }
 
         public IAttributeSetInfo GetAttributeSet(string fullName)
@@ -326,6 +355,16 @@ namespace Siemens.Automation.ObjectFrame.Meta
         }
 
         internal List<AttributeSetInfo> OwnSets { get; } = new List<AttributeSetInfo>();
+        private readonly List<string> m_ownBusinessLogicServiceIds = new List<string>();
+
+        /// <summary>Declares the factory (by DLC service id) that makes a business logic object for each object of the type.</summary>
+        public void AddBusinessLogic(string serviceId) { m_ownBusinessLogicServiceIds.Add(serviceId); }
+
+        /// <summary>The business logic factories of the type and its base types.</summary>
+        public IEnumerable<string> BusinessLogicServiceIds
+        {
+            get { return (BaseType == null ? Enumerable.Empty<string>() : BaseType.BusinessLogicServiceIds).Concat(m_ownBusinessLogicServiceIds).Distinct(); }
+        }
         internal List<RelationInfo> OwnRelations { get; } = new List<RelationInfo>();
 
         public string FullName { get; private set; }
@@ -339,9 +378,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public IObjectTypeInfoCollection DirectBaseTypes { get { return new ObjectTypeInfoCollection(BaseType == null ? new IObjectTypeInfo[0] : new IObjectTypeInfo[] { BaseType }); } }
         public string ChildrenRelation { get; set; }
 
-        public InfoCollection<IAttributeSetInfo> AttributeSets
+        public IAttributeSetInfoCollection AttributeSets
         {
-            get { return new InfoCollection<IAttributeSetInfo>(OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct()); }
+            get { return new AttributeSetInfoCollection(OwnSets.Cast<IAttributeSetInfo>().Concat(BaseType == null ? Enumerable.Empty<IAttributeSetInfo>() : BaseType.AttributeSets).Distinct()); }
         }
 
         public InfoCollection<IRelationInfo> Relations

@@ -166,7 +166,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				if (workingContext != null) {
 					// The factory is loaded on each access. With no working context this returns
 					// null, so callers that use Context will fail with a NullReferenceException.
-					IHmiObjectFactory hmiObjectFactory = workingContext.DlcManager.Load("Siemens.Simatic.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
+					IHmiObjectFactory hmiObjectFactory = workingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.HmiObjectFactory") as IHmiObjectFactory;
 					if (hmiObjectFactory == null) {
 						throw new InvalidOperationException("No IHmiObjectFactory available.");
 					}
@@ -431,7 +431,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				// return value.
 				bool valid = propertyValid.IsValid(PropertyName, inputValue, out theReasonForInvalid, scenario);
 				if (errorInfo != null) {
-					errorInfo.ErrorState = valid ? ErrorState.NoError : ErrorState.ErrorWithContinue;
+					errorInfo.ErrorState = valid ? ErrorState.Normal : ErrorState.Error;
 					if (theReasonForInvalid != null) {
 						errorInfo.ErrorDescription = theReasonForInvalid.ToString();
 					}
@@ -446,7 +446,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			// validation is always successful.
 			else {
 				if (errorInfo != null) {
-					errorInfo.ErrorState = ErrorState.NoError;
+					errorInfo.ErrorState = ErrorState.Normal;
 					errorInfo.ErrorDescription = null;
 				}
 				return true;

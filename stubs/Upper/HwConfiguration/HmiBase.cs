@@ -1,0 +1,127 @@
+// Stand-in for the hardware configuration's HMI services and model (Siemens.Welrator.HwConfiguration.*):
+// the character restriction service (checks a text against the restrictions it is given), the delta
+// online load service and the HMI application host type.
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction
+{
+    /// <summary>The restrictions a text is checked against.</summary>
+    public class CharacterRestrictionsObject
+    {
+        public int MinTextLength { get; set; }
+        public int MaxTextLength { get; set; }
+        public string DeadCharacters { get; set; }
+        public string[] DeadWords { get; set; }
+        public string RegularExpression { get; set; }
+    }
+
+    public class CharacterRestrictionParameters
+    {
+        public ICoreObject CoreObject { get; set; }
+        public string PropertyName { get; set; }
+        public string ValueToValidate { get; set; }
+        public bool GiveReason { get; set; }
+        public CharacterRestrictionsObject CharacterRestrictionObject { get; set; }
+    }
+
+    public interface ICharacterRestrictionService
+    {
+        bool CheckCharacterRestrictions(CharacterRestrictionParameters parameters, out MultiLanguageString reason);
+    }
+
+    /// <summary>Checks length, dead characters and words, and the regular expression.</summary>
+    public class CharacterRestrictionService : ICharacterRestrictionService
+    {
+        public bool CheckCharacterRestrictions(CharacterRestrictionParameters parameters, out MultiLanguageString reason)
+        {
+            if (parameters == null) { throw new ArgumentNullException("parameters"); }
+            reason = null;
+            string text = parameters.ValueToValidate ?? string.Empty;
+            CharacterRestrictionsObject restrictions = parameters.CharacterRestrictionObject;
+            if (restrictions == null) { return true; }
+            string problem = null;
+            if (restrictions.MinTextLength > 0 && text.Length < restrictions.MinTextLength) { problem = "The text is shorter than " + restrictions.MinTextLength + " characters."; }
+            else if (restrictions.MaxTextLength > 0 && text.Length > restrictions.MaxTextLength) { problem = "The text is longer than " + restrictions.MaxTextLength + " characters."; }
+            else if (!string.IsNullOrEmpty(restrictions.DeadCharacters) && text.IndexOfAny(restrictions.DeadCharacters.ToCharArray()) >= 0) { problem = "The text contains characters that are not allowed: " + restrictions.DeadCharacters; }
+            else if (restrictions.DeadWords != null && restrictions.DeadWords.Any(w => string.Equals(w, text, StringComparison.OrdinalIgnoreCase))) { problem = "The text is a reserved word."; }
+            else if (!string.IsNullOrEmpty(restrictions.RegularExpression) && !Regex.IsMatch(text, restrictions.RegularExpression)) { problem = "The text does not have the required form."; }
+            if (problem != null && parameters.GiveReason) { reason = new MultiLanguageString(problem); }
+            return problem == null;
+        }
+    }
+}
+
+namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.DeltaOnlineLoad
+{
+    public enum DeltaOnlineStatus { Normal, Loading }
+
+    public enum DeltaOnlineLoadOnEventType { NoEvent, OnAddObject, OnDeleteObject }
+
+    public enum DeltaOnlineLoadUserResponse { NotAnswered, Ok, Cancel }
+
+    /// <summary>What a change would load online: the device target, the kind of change and the object.</summary>
+    public class DeltaOnlineLoadParameters
+    {
+        public DeltaOnlineLoadParameters(ICoreObject target, DeltaOnlineLoadOnEventType eventType, object objectToCheck, string referenceText, object changedObject)
+        {
+            Target = target;
+            EventType = eventType;
+            ObjectToCheck = objectToCheck;
+            ReferenceText = referenceText;
+            ChangedObject = changedObject;
+        }
+
+        public ICoreObject Target { get; private set; }
+        public DeltaOnlineLoadOnEventType EventType { get; private set; }
+        public object ObjectToCheck { get; private set; }
+        public string ReferenceText { get; private set; }
+        public object ChangedObject { get; private set; }
+    }
+
+    /// <summary>Loads changes of an HMI device online and asks the user before a change that needs it.</summary>
+    public interface IDeltaOnlineLoadService
+    {
+        void ServiceState(ICoreObject target, DeltaOnlineStatus status);
+        DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText);
+    }
+
+    /// <summary>
+    /// Keeps the status per device target; devices that are not being loaded online need no consent,
+    /// so the user is asked nothing (NotAnswered).
+    /// </summary>
+    public class DeltaOnlineLoadService : IDeltaOnlineLoadService
+    {
+        private readonly System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus> m_states = new System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus>();
+
+        public void ServiceState(ICoreObject target, DeltaOnlineStatus status) { m_states[target] = status; }
+
+        public DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText)
+        {
+            if (parameters == null) { throw new ArgumentNullException("parameters"); }
+            DeltaOnlineStatus status;
+            if (parameters.Target != null && m_states.TryGetValue(parameters.Target, out status) && status == DeltaOnlineStatus.Loading)
+            {
+                modalText = new MultiLanguageString("The device is being loaded online; the change is refused.");
+                return DeltaOnlineLoadUserResponse.Cancel;
+            }
+            return DeltaOnlineLoadUserResponse.NotAnswered;
+        }
+    }
+}
+
+namespace Siemens.Welrator.HwConfiguration.Hmi.Model
+{
+    /// <summary>The host type of an HMI application (the target of an HMI device).</summary>
+    public static class HmiApplicationData
+    {
+        public const string FullName = "Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData";
+
+        /// <summary>The id the meta system gives the type (ids follow from type names).</summary>
+        public static readonly int TypeId = MetaSystem.TypeIdOf(FullName);
+    }
+}
