@@ -216,29 +216,25 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         #endregion
 
         #region Events
-        /// <summary>Adds a listener to a named event of the object's events.</summary>
+        /// <summary>Adds a listener to a named event of the object's events (such as "ObjectChangedEvent").</summary>
         public virtual void AddEventListener(IContext context, string eventName, Delegate listener)
         {
-            ObjectEvents events = GetObjectEvents();
-            if (events != null)
+            IHmiObjectEvents events = GetHmiBaseObject() as IHmiObjectEvents;
+            System.Reflection.EventInfo eventInfo = events == null ? null : typeof(IHmiObjectEvents).GetEvent(eventName);
+            if (eventInfo != null)
             {
-                events.AddListener(eventName, listener);
+                eventInfo.AddEventHandler(events, listener);
             }
         }
 
         public virtual void RemoveEventListener(IContext context, string eventName, Delegate listener)
         {
-            ObjectEvents events = GetObjectEvents();
-            if (events != null)
+            IHmiObjectEvents events = GetHmiBaseObject() as IHmiObjectEvents;
+            System.Reflection.EventInfo eventInfo = events == null ? null : typeof(IHmiObjectEvents).GetEvent(eventName);
+            if (eventInfo != null)
             {
-                events.RemoveListener(eventName, listener);
+                eventInfo.RemoveEventHandler(events, listener);
             }
-        }
-
-        private ObjectEvents GetObjectEvents()
-        {
-            HmiObject hmiObject = GetHmiBaseObject() as HmiObject;
-            return hmiObject == null ? null : hmiObject.GetObjectEvents() as ObjectEvents;
         }
         #endregion
 
