@@ -125,6 +125,79 @@ namespace Siemens.Automation.ObjectFrame
         public CopyParams(ICoreObject target) { Target = target; Sources = new List<ICoreObject>(); }
         public ICoreObject Target { get; private set; }
         public IList<ICoreObject> Sources { get; private set; }
+
+        /// <summary>Resolves name conflicts of the copies in the target; none means names are made unique.</summary>
+        public CopyMoveConflictResolver ConflictResolver { get; set; }
+
+        /// <summary>True if the user interface is updated while the copy runs.</summary>
+        public bool UpdateUI { get; set; }
+
+        public void Add(ICoreObject source) { Sources.Add(source); }
+
+        public void Add(ICoreObject[] sources) { foreach (ICoreObject source in sources) { Sources.Add(source); } }
+
+        /// <summary>Adds the sources; the relations name what of them is copied along (the store copies all).</summary>
+        public void Add(ICoreObject source, IRelationInfo[] relations) { Sources.Add(source); }
+
+        public void Add(ICoreObject[] sources, IRelationInfo relation) { Add(sources); }
+
+        /// <summary>Adds the sources; the prefix names the types whose business logic takes part (the store calls all).</summary>
+        public void Add(ICoreObject[] sources, string typeNamePrefix) { Add(sources); }
+    }
+
+    /// <summary>How a name conflict is resolved when objects are copied or moved.</summary>
+    public enum ConflictResolution { NotDefined, Automatic, Rename, Replace, Skip }
+
+    /// <summary>An object whose copy has the name of an object that is there already.</summary>
+    public class ConflictObjectInfo
+    {
+        public ConflictObjectInfo(ICoreObject source, ICoreObject existing) { Source = source; Existing = existing; }
+        public ICoreObject Source { get; private set; }
+        public ICoreObject Existing { get; private set; }
+        public ConflictResolution ConflictResolution { get; set; }
+    }
+
+    public class ConflictObjectInfoCollection : List<ConflictObjectInfo>
+    {
+    }
+
+    /// <summary>Decides how each conflict is resolved.</summary>
+    public interface ICopyMoveConflictResolver
+    {
+        void ResolveConflicts(ConflictObjectInfoCollection conflictInfos);
+    }
+
+    /// <summary>Resolves the conflicts of a copy with one resolution for all, or by asking a resolver.</summary>
+    public class CopyMoveConflictResolver
+    {
+        private readonly ConflictResolution m_resolution;
+        private readonly ICopyMoveConflictResolver m_resolver;
+
+        public CopyMoveConflictResolver(ICoreContext context, ConflictResolution resolution) { m_resolution = resolution; }
+
+        public CopyMoveConflictResolver(ICoreContext context, ICopyMoveConflictResolver resolver) { m_resolver = resolver; m_resolution = ConflictResolution.NotDefined; }
+
+        public void Resolve(ConflictObjectInfoCollection conflicts)
+        {
+            if (m_resolver != null) { m_resolver.ResolveConflicts(conflicts); return; }
+            foreach (ConflictObjectInfo conflict in conflicts) { conflict.ConflictResolution = m_resolution; }
+        }
+    }
+
+    /// <summary>The host type of text objects and its relations.</summary>
+    public static class CoreText
+    {
+        public const string FullName = Meta.MetaSystem.CoreTextTypeName;
+
+        /// <summary>The objects a text refers to (its fields).</summary>
+        public const string References = "References";
+    }
+
+    /// <summary>The attribute set of a text category.</summary>
+    public interface ICoreTextCategory : IAttributeSet
+    {
+        bool IsFormatted { get; set; }
+        bool IsSystemText { get; set; }
     }
 
     public interface ICoreObject : IServiceProvider
@@ -161,7 +234,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject GetLinkedObject(RelationId relationId);
         ICoreObject GetLinkedObject(string relationName, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(RelationId relationId, GetLinkedObjectsFlags flags);
-        void AddLink(string relationName, ICoreObject target);
+        int AddLink(string relationName, ICoreObject target);
         void RemoveLink(string relationName, ICoreObject target);
         ICoreObjectCollection BackReferences();
         ICoreObjectCollection BackReferences(BackReferenceParams parameters);
@@ -218,6 +291,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags);
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags, bool loadAll);
         IQueryExpression CreateQuery(string query);
+        IQueryEnumerator GetQueryEnumerator(IQueryExpression query);
         IQueryExpression CreateObjectQuery(ObjectReferenceExpression selection, Iterator[] iterators, FilterCondition filter, SortCondition sort);
         void MoveObjects(ICoreObject[] objects, ICoreObject newParent);
     }
@@ -437,6 +511,11 @@ namespace Siemens.Automation.ObjectFrame
         }
 
         public IQueryExpression CreateQuery(string query) { return QueryParser.Parse(query, this); }
+
+        public IQueryEnumerator GetQueryEnumerator(IQueryExpression query)
+        {
+            return new QueryEnumerator(query.Evaluate(Objects).ToList());
+        }
 
         public IQueryExpression CreateObjectQuery(ObjectReferenceExpression selection, Iterator[] iterators, FilterCondition filter, SortCondition sort)
         {
@@ -710,10 +789,12 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObject GetLinkedObject(RelationId relationId, GetLinkedObjectsFlags flags) { return GetLinkedObject(RelationName(relationId), flags); }
 
-        public void AddLink(string relationName, ICoreObject target)
+        /// <summary>Links the target; gives its position in the relation.</summary>
+        public int AddLink(string relationName, ICoreObject target)
         {
             if (target == null) { throw new ArgumentNullException("target"); }
             ChangeLink(relationName, (CoreObject)target, true);
+            return Links(relationName).IndexOf((CoreObject)target);
         }
 
         public void RemoveLink(string relationName, ICoreObject target)

@@ -15,6 +15,25 @@ namespace Siemens.Automation.ObjectFrame
 
 namespace Siemens.Automation.ObjectFrame.Filter
 {
+    /// <summary>Walks the result of a query page by page (the store holds it in memory).</summary>
+    public interface IQueryEnumerator : System.Collections.IEnumerator
+    {
+        LoadParams LoadParams { get; set; }
+        int PageSize { get; set; }
+    }
+
+    internal class QueryEnumerator : IQueryEnumerator
+    {
+        private readonly List<ICoreObject> m_result;
+        private int m_index = -1;
+        public QueryEnumerator(List<ICoreObject> result) { m_result = result; }
+        public LoadParams LoadParams { get; set; }
+        public int PageSize { get; set; }
+        public object Current { get { return m_result[m_index]; } }
+        public bool MoveNext() { return ++m_index < m_result.Count; }
+        public void Reset() { m_index = -1; }
+    }
+
     public interface IQueryExpression
     {
         IList<ICoreObject> StartObjects { get; set; }
@@ -166,6 +185,69 @@ namespace Siemens.Automation.ObjectFrame.Filter
             ICoreObject bound = m_iterator == null ? selected : m_iterator.Bind(selected, selection);
             var set = bound == null ? null : bound.GetAttributeSet(m_attributeSet, false) as IGenericAttributeSet;
             return set == null ? null : set.GetAttribute(m_attribute);
+        }
+    }
+
+    /// <summary>The object an attribute of the bound object refers to (such as its Target).</summary>
+    public class PropertyLinkReferenceExpression : FilterExpression
+    {
+        private readonly AttributeReferenceExpression m_attribute;
+
+        public PropertyLinkReferenceExpression(ICoreContext coreContext, Type attributeSetType, string attributeName, Iterator iterator)
+        {
+            m_attribute = new AttributeReferenceExpression(attributeSetType.FullName, attributeName, iterator);
+        }
+
+        internal override object Value(ICoreObject selected, Iterator selection) { return m_attribute.Value(selected, selection) as ICoreObject; }
+    }
+
+    /// <summary>An element of a structured attribute (the attribute holds the elements by name).</summary>
+    public class ElementReferenceExpression : FilterExpression
+    {
+        private readonly AttributeReferenceExpression m_attribute;
+        private readonly IList<IElementInfo> m_elements;
+
+        public ElementReferenceExpression(IAttributeInfo attributeInfo, IList<IElementInfo> elements, Iterator iterator)
+        {
+            m_attribute = new AttributeReferenceExpression(attributeInfo, iterator);
+            m_elements = elements;
+        }
+
+        internal override object Value(ICoreObject selected, Iterator selection)
+        {
+            object value = m_attribute.Value(selected, selection);
+            foreach (IElementInfo element in m_elements)
+            {
+                var structure = value as System.Collections.IDictionary;
+                value = structure == null ? null : structure[element.Name];
+            }
+            return value;
+        }
+    }
+
+    /// <summary>The default text of the text object a relation iterator leads to.</summary>
+    public class CoreTextReferenceExpression : FilterExpression
+    {
+        private readonly RelationIterator m_iterator;
+        public CoreTextReferenceExpression(RelationIterator iterator) { m_iterator = iterator; }
+
+        internal override object Value(ICoreObject selected, Iterator selection)
+        {
+            var text = m_iterator.Bind(selected, selection) as ICoreText;
+            return text == null ? null : text.Text;
+        }
+    }
+
+    /// <summary>The default text of a text attribute (a CoreTextAttribute value).</summary>
+    public class CoreTextAttributeReferenceExpression : FilterExpression
+    {
+        private readonly AttributeReferenceExpression m_attribute;
+        public CoreTextAttributeReferenceExpression(IAttributeInfo attributeInfo, Iterator iterator) { m_attribute = new AttributeReferenceExpression(attributeInfo, iterator); }
+
+        internal override object Value(ICoreObject selected, Iterator selection)
+        {
+            var text = m_attribute.Value(selected, selection) as CoreTextAttribute;
+            return text == null ? null : text.DefaultText;
         }
     }
 

@@ -249,6 +249,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
             RegisterAttributeSet(typeof(IAdditionalAttributes).FullName, true);
             RegisterAttributeSet(typeof(ICoreExpandoAttributes).FullName, true);
             RegisterAttributeSet(typeof(IDynamicAttributes).FullName, true);
+            RegisterAttributeSet(typeof(ICoreTextCategory));
             RegisterObjectType(CoreTextTypeName, null);
             TextualReferenceType = (ObjectTypeInfo)RegisterObjectType("Siemens.Automation.ObjectFrame.TextualReference", null);
         }

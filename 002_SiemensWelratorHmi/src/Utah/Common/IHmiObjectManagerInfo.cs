@@ -1,5 +1,6 @@
 using System;
 
+using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 
