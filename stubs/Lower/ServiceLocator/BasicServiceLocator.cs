@@ -1,5 +1,6 @@
 // Stand-in for Siemens.Automation.ServiceLocator.BasicServiceLocator of the host's service locator:
-// creates the class that [ImplementedBy(assembly, type)] on the requested interface names.
+// creates the class that [ImplementedBy(assembly, type)] on the requested interface names. Of the given
+// arguments, the locator passes as many leading ones as the class's widest fitting constructor takes.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -24,7 +25,33 @@ namespace Siemens.Automation.ServiceLocator
                                     .FirstOrDefault(a => string.Equals(a.GetName().Name, attribute.AssemblyName, StringComparison.OrdinalIgnoreCase))
                                 ?? Assembly.Load(attribute.AssemblyName);
             Type type = assembly.GetType(attribute.TypeName, true);
-            return (T)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+            args = args ?? new object[0];
+            ConstructorInfo constructor = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(c => Fits(c.GetParameters(), args))
+                .OrderByDescending(c => c.GetParameters().Length)
+                .FirstOrDefault();
+            if (constructor == null)
+            {
+                throw new MissingMethodException($"{type.FullName} has no constructor that takes the given {args.Length} arguments.");
+            }
+            return (T)constructor.Invoke(args.Take(constructor.GetParameters().Length).ToArray());
+        }
+
+        private static bool Fits(ParameterInfo[] parameters, object[] args)
+        {
+            if (parameters.Length > args.Length)
+            {
+                return false;
+            }
+            for (int i = 0; i < parameters.Length; i++)
+            {
+                Type parameterType = parameters[i].ParameterType;
+                if (args[i] == null ? parameterType.IsValueType : !parameterType.IsInstanceOfType(args[i]))
+                {
+                    return false;
+                }
+            }
+            return true;
         }
     }
 }
