@@ -110,6 +110,7 @@ namespace Siemens.Automation.ObjectFrame
     /// <summary>An object that stands for another one in one instance of a type (the stand-in creates none).</summary>
     public interface IInstanceSpecificCoreObject
     {
+        ICoreObject CoreObject { get; }
     }
 
     public interface ISimulatedCoreObject
@@ -291,6 +292,7 @@ namespace Siemens.Automation.ObjectFrame
             Persistence = persistence;
             if (persistence != null) { persistence.Contexts.Add(this); }
             if (GetService(typeof(ICultureManager)) == null) { AddService(typeof(ICultureManager), new CultureManager()); }
+            if (GetService(typeof(INotificationService)) == null) { AddService(typeof(INotificationService), new NotificationService()); }
         }
 
         /// <summary>Closes the store: it leaves its persistence.</summary>
@@ -582,6 +584,7 @@ namespace Siemens.Automation.ObjectFrame
         public object GetService(Type serviceType)
         {
             if (serviceType.IsInstanceOfType(this)) { return this; }
+            if (serviceType == typeof(ITextualReference)) { return IsTRef ? new TextualReference(this) : null; }
             IBusinessLogicObject[] businessLogics;
             lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
             foreach (IBusinessLogicObject businessLogic in businessLogics)
@@ -730,6 +733,13 @@ namespace Siemens.Automation.ObjectFrame
             var collectionArgs = new CoreObjectCollectionEventArgs(target, add ? CollectionEventReason.ObjectAdded : CollectionEventReason.ObjectRemoved);
             StoreCollection.OnStoreChanged(m_context, this, relationName, collectionArgs);
             m_context.RaiseManagerEvent(this, add ? (Action<CoreObjectManagerEvents>)(e => e.RaiseLinkCreated(new CoreObjectEventArgs(this))) : e => e.RaiseLinkDeleted(new CoreObjectEventArgs(this)));
+            var notifications = m_context.GetService(typeof(INotificationService)) as NotificationService;
+            if (notifications != null)
+            {
+                var changes = new ModelChanges();
+                changes.Add(Id, null, relationName, target);
+                notifications.Notify(this, add ? ModelChangeTypes.LinkChanged : ModelChangeTypes.LinkDeleted, changes);
+            }
         }
 
         public ICoreObjectCollection BackReferences() { return BackReferences(null); }
@@ -842,6 +852,21 @@ namespace Siemens.Automation.ObjectFrame
         public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }
     }
 
+    /// <summary>A textual reference: an object that stands for one of its type that is named but not yet found.</summary>
+    public interface ITextualReference
+    {
+        IObjectTypeInfo SubstituteObjectType { get; }
+        string SubstituteObjectSubType { get; }
+    }
+
+    internal class TextualReference : ITextualReference
+    {
+        private readonly CoreObject m_tref;
+        public TextualReference(CoreObject tref) { m_tref = tref; }
+        public IObjectTypeInfo SubstituteObjectType { get { return m_tref.GetObjectType(); } }
+        public string SubstituteObjectSubType { get { return m_tref.Attributes.Get("Subtype") as string; } }
+    }
+
     internal class CopyContext : ICopyContext
     {
         private readonly ICoreObject m_source;
@@ -855,5 +880,17 @@ namespace Siemens.Automation.ObjectFrame
         public DeleteContext(ICoreObject root) { RootObject = root; }
         public ICoreObject RootObject { get; private set; }
         public bool IsCalledFromUpdateUICommand { get { return false; } }
+    }
+}
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The host type of the object that holds the prototypes of a project.</summary>
+    public static class PrototypeHolder
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.PrototypeHolder";
+
+        /// <summary>The id the meta system gives the type (ids follow from type names).</summary>
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
     }
 }
