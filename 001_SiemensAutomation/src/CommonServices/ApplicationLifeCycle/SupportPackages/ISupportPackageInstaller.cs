@@ -2,7 +2,6 @@ namespace Siemens.Automation.CommonServices.ApplicationLifeCycle.SupportPackages
     using System;
 
     using Siemens.Automation.CommonTrace;
-    using Siemens.Automation.Configuration;
     using Siemens.Automation.ComponentContracts;
     using Siemens.Automation.Basics.Browsing;
 
