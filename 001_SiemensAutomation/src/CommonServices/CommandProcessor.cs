@@ -17,7 +17,8 @@ namespace Siemens.Automation.CommonServices
     /// A command goes to the first responsible target: the one given with the command, then the
     /// targets registered through <see cref="ICommandRouter"/> (most specific routing level first,
     /// each only for the ids of its filter), then the dedicated frame application and object frame
-    /// targets, then the undo manager (for "Common.Undo" and "Common.Redo").</para>
+    /// targets, then the command target DLCs of the registry (among them the undo manager, for
+    /// "Common.Undo" and "Common.Redo").</para>
     /// <para>
     /// Before the target runs, the access control of the context is asked; a denied command and a
     /// data changing command under read-only access are blocked. An undoable command runs in a
@@ -591,11 +592,35 @@ namespace Siemens.Automation.CommonServices
                     return entry.Target;
                 }
             }
-            foreach (ICommandTarget dedicated in new[] { DedicatedFrameApplicationTarget, DedicatedObjectFrameTarget, LoadUndoManager() as ICommandTarget })
+            foreach (ICommandTarget dedicated in new[] { DedicatedFrameApplicationTarget, DedicatedObjectFrameTarget })
             {
                 if (dedicated != null && dedicated.IsResponsible(command))
                 {
                     return dedicated;
+                }
+            }
+            return FindTargetDlc(command);
+        }
+
+        /// <summary>
+        /// The first command target among the DLCs that the registry enters for <see cref="ICommandTarget"/>
+        /// (the undo manager is one of them) that is responsible for the command.
+        /// </summary>
+        private ICommandTarget FindTargetDlc(ICommand command)
+        {
+            if (m_WorkingContext == null)
+            {
+                return null;
+            }
+            IDlcManager dlcManager = m_WorkingContext.DlcManager;
+            DlcLoadFilter filter = new DlcLoadFilter();
+            filter.InterfaceIds = new[] { typeof(ICommandTarget).FullName };
+            foreach (IDlcMetaInfo dlcMetaInfo in dlcManager.FindDlcMetaInfos(filter))
+            {
+                ICommandTarget target = dlcManager.Load(dlcMetaInfo.ServiceId, false) as ICommandTarget;
+                if (target != null && target.IsResponsible(command))
+                {
+                    return target;
                 }
             }
             return null;

@@ -130,6 +130,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 
         #region IIndependentFormatter
 
+        /// <summary>
+        /// Adds the object as selected object below its view parent (added first if it is not yet in).
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, IClipboardFormattable viewSpecificParent, string option)
         {
             int? sourceObjectId;
@@ -137,12 +140,18 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             Add(sourceObject, viewSpecificParent, option, out sourceObjectId, out viewSpecificParentId);
         }
 
+        /// <summary>
+        /// Adds the object as selected object below the view parent of the given id.
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, int viewSpecificParentId, string option)
         {
             int? sourceObjectId;
             Add(sourceObject, viewSpecificParentId, option, out sourceObjectId);
         }
 
+        /// <summary>
+        /// Adds the object as selected object below its view parent and returns both ids.
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, IClipboardFormattable viewSpecificParent, string option, out int? sourceObjectId, out int? viewSpecificParentId)
         {
             viewSpecificParentId = null;
@@ -155,22 +164,34 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             sourceObjectId = AddEntry(sourceObject, ClipboardObjectRoles.SelectedObject, option, viewSpecificParentId).Id;
         }
 
+        /// <summary>
+        /// Adds the object as selected object below the view parent of the given id and returns its id.
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, int viewSpecificParentId, string option, out int? sourceObjectId)
         {
             sourceObjectId = AddEntry(sourceObject, ClipboardObjectRoles.SelectedObject, option, viewSpecificParentId).Id;
         }
 
+        /// <summary>
+        /// Adds the object in the given roles.
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, ClipboardObjectRoles roles, string option)
         {
             int? sourceObjectId;
             Add(sourceObject, roles, option, out sourceObjectId);
         }
 
+        /// <summary>
+        /// Adds the object in the given roles and returns its id.
+        /// </summary>
         public void Add(IClipboardFormattable sourceObject, ClipboardObjectRoles roles, string option, out int? sourceObjectId)
         {
             sourceObjectId = AddEntry(sourceObject, roles, option, null).Id;
         }
 
+        /// <summary>
+        /// Replaces the description of the object with the given id by prebuilt raw data.
+        /// </summary>
         public void InsertRaw(int sourceObjectId, string rawData)
         {
             CheckWritable();
@@ -183,6 +204,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             Store();
         }
 
+        /// <summary>
+        /// Inserts the object under the given id with prebuilt raw data instead of rendering it.
+        /// </summary>
         public void InsertRaw(int sourceObjectId, IClipboardFormattable sourceObject, ClipboardObjectRoles roles, string option, int? parentId)
         {
             CheckWritable();
@@ -195,6 +219,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             Store();
         }
 
+        /// <summary>
+        /// The object with the given id, or null.
+        /// </summary>
         public ITargetClipboardObject GetClipboardObject(int id)
         {
             foreach (ITargetClipboardObject clipboardObject in GetClipboardObjects())
@@ -207,17 +234,26 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             return null;
         }
 
+        /// <summary>
+        /// All objects, in the order they were added.
+        /// </summary>
         public ITargetClipboardObjectList GetClipboardObjects()
         {
             return CreateTargetObjects(entry => true);
         }
 
+        /// <summary>
+        /// The objects whose type the filter accepts.
+        /// </summary>
         public ITargetClipboardObjectList GetClipboardObjects(ClipboardTypeDescriptorFilterCallback filter)
         {
             IClipboardTypeDescriptorCollection descriptors = ClipboardTypeDescriptors;
             return CreateTargetObjects(entry => filter(Descriptor(descriptors, entry.Type)));
         }
 
+        /// <summary>
+        /// The objects whose roles the filter accepts.
+        /// </summary>
         public ITargetClipboardObjectList GetClipboardObjects(ClipboardObjectRoleFilterCallback filter)
         {
             return CreateTargetObjects(entry => filter(entry.Roles));
@@ -242,6 +278,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             get { return null; }
         }
 
+        /// <summary>
+        /// The scope path of the copied objects, as the source set it.
+        /// </summary>
         public ObjectScopePath SourceScopePath
         {
             get { return m_SourceScopePath; }
@@ -270,6 +309,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             }
         }
 
+        /// <summary>
+        /// Ok, or the error met when the container was read.
+        /// </summary>
         public IndependentFormatterStates State
         {
             get { return m_State; }
@@ -289,6 +331,9 @@ namespace Siemens.Automation.CommonServices.ClipboardService
             }
         }
 
+        /// <summary>
+        /// The formatter itself, which reads only this format.
+        /// </summary>
         public IIndependentFormatterReadAccess GetVersionIndependentReadAccess()
         {
             return this;
