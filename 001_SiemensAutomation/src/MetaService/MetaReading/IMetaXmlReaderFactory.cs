@@ -8,7 +8,7 @@ namespace Siemens.Automation.MetaService.MetaReading
     /// Resolved through the named implementation type; the relative file name identifies the
     /// stream's source.
     /// </summary>
-    [ImplementedBy("Siemens.Automation.MetaService.Impl", "Siemens.Automation.MetaService.MetaReading.MetaXmlReaderFactory")]
+    [ImplementedBy("Siemens.Automation.Basics", "Siemens.Automation.MetaService.MetaReading.MetaXmlReaderFactory")]
     internal interface IMetaXmlReaderFactory
     {
         XmlReader CreateXmlReader(Stream metaStream, XmlReaderSettings xmlReaderSettings, string relativeFileName);
