@@ -10,6 +10,8 @@ namespace Siemens.Automation.Basics.Tests.Feedback
 {
     // The feedback service as the program loads it, with the messages of out/Meta/FeedbackService
     // and a message box of the host that records what it shows and presses the default button.
+    // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
+    [Collection("Installation")]
     public class FeedbackServiceTests : IDisposable
     {
         private const string c_ImportService = "Siemens.Automation.FrameApplication.SettingsEditor.SettingsPages.ImportSettings";

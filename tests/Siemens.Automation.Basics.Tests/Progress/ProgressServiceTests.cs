@@ -7,6 +7,8 @@ namespace Siemens.Automation.Basics.Tests.Progress
 {
     // The progress service as the program loads it, and its root scope with a consumer that
     // records what a progress dialog would show.
+    // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
+    [Collection("Installation")]
     public class ProgressServiceTests : IDisposable
     {
         private readonly WorkingContext m_Context;

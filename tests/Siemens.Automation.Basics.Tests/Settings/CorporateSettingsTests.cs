@@ -8,6 +8,8 @@ namespace Siemens.Automation.Basics.Tests.Settings
 {
     // Corporate settings read from the folder that the setting CorporateSettingsStorageLocation
     // names, through the corporate settings DLC as the program loads it.
+    // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
+    [Collection("Installation")]
     public class CorporateSettingsTests : IDisposable
     {
         private readonly WorkingContext m_Context;
@@ -38,7 +40,7 @@ namespace Siemens.Automation.Basics.Tests.Settings
             settings.SetValue("General/Application/CorporateSettingsStorageLocation", m_Folder);
             try
             {
-                var corporate = (ICorporateSettings)m_Context.DlcManager.Load("Siemens.Automation.CommonServices.SettingsService.CorporateSettings", true);
+                var corporate = m_Context.DlcResolver.Get<ICorporateSettings>();
                 corporate.ImportCorporateSettings();
 
                 Assert.Equal(new[] { @"\\server\libraries" }, settings.GetValue<string[]>("General/Application/Library/Corporate/LibraryPathList"));

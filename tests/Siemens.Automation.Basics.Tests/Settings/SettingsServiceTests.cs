@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
+using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.CommonServices.SettingsService.Private;
 using Siemens.Automation.CommonServices.SettingsService.Tooling;
@@ -11,6 +12,8 @@ namespace Siemens.Automation.Basics.Tests.Settings
 {
     // The settings service as the program loads it from the DLC registry, with the setting
     // definitions of out/Meta/Settings (tests/data adds the Tests/... settings).
+    // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
+    [Collection("Installation")]
     public class SettingsServiceTests : IDisposable
     {
         private const string c_ServiceId = "Siemens.Automation.CommonServices.SettingsService";
@@ -34,6 +37,8 @@ namespace Siemens.Automation.Basics.Tests.Settings
         }
 
         private ISettingsService Service => (ISettingsService)m_Context.DlcManager.Load(c_ServiceId, true);
+
+        private ISettingsServiceToolingExtension Tooling => ((IServiceProvider)Service).GetService<ISettingsServiceToolingExtension>();
 
         [Fact]
         public void AChangedSettingRaisesItsEventAndIsReadBackAfterTheServiceIsReloaded()
@@ -73,7 +78,7 @@ namespace Siemens.Automation.Basics.Tests.Settings
             Service.SetValue("Tests/Number", 42);
 
             ((ISettingsPersistence)Service).ExportSettingsToFile(file, new NodeFilter { SettingScopes = TreeSettingScopes.User, HasDefault = false, NodeTypes = TreeNodeTypes.Setting });
-            SettingTree imported = ((ISettingsServiceToolingExtension)Service).GetSettingTree(file);
+            SettingTree imported = Tooling.GetSettingTree(file);
 
             Assert.Equal(42, ((SettingTreeNode)imported.Lookup("Tests/Number")).Value);
             Service.ResetSettings("Tests/Number");
@@ -96,7 +101,7 @@ namespace Siemens.Automation.Basics.Tests.Settings
         [Fact]
         public void ASettingsFileThatFailsItsSchemaIsRejected()
         {
-            var tree = ((ISettingsServiceToolingExtension)Service).SettingTree;
+            var tree = Tooling.SettingTree;
             var bad = "<Settings xmlns=\"http://www.siemens.com/Automation/2009/SettingsData\"><Setting name=\"Number\"><Colour>1</Colour></Setting></Settings>";
 
             Assert.Throws<SettingsMetaException>(() =>
@@ -115,7 +120,7 @@ namespace Siemens.Automation.Basics.Tests.Settings
             }
 
             Assert.False(ExportImportSettingsFileHandler.CheckIfImportedSettingsFileisCorrupt(file));
-            Assert.Throws<IOException>(() => ((ISettingsServiceToolingExtension)Service).GetSettingTree(file));
+            Assert.Throws<IOException>(() => Tooling.GetSettingTree(file));
         }
     }
 }
