@@ -4,8 +4,8 @@ using System.Xml;
 namespace Siemens.Automation.MetaService.MetaReading
 {
     /// <summary>
-    /// Creates the XML readers for meta files; the relative file name becomes the base URI of the
-    /// reader, so errors name the meta file.
+    /// Creates the validating readers of the meta files; the relative file name is the base URI, so
+    /// validation messages name the file.
     /// </summary>
     internal sealed class MetaXmlReaderFactory : IMetaXmlReaderFactory
     {
