@@ -25,7 +25,8 @@ namespace Siemens.Automation.Basics
         public bool Directory_Exists(string dir) { return Directory.Exists(dir); }
         public string[] Directory_GetFiles(string path, string searchPattern) { return Directory.GetFiles(path, searchPattern); }
         public string[] Directory_GetFileSystemEntries(string path, string searchPattern) { return Directory.GetFileSystemEntries(path, searchPattern); }
-        public string[] Directory_GetFiles(string path, string searchPattern, SearchOption searchOption) { return Directory.GetFiles(path, searchPattern, searchOption); }
+        // An empty pattern matches no file (as on the .NET Framework; Mono would reject it).
+        public string[] Directory_GetFiles(string path, string searchPattern, SearchOption searchOption) { return searchPattern.Length == 0 ? new string[0] : Directory.GetFiles(path, searchPattern, searchOption); }
         public string[] Directory_GetDirectories(string parentDirectoryPath, string name) { return Directory.GetDirectories(parentDirectoryPath, name); }
         public void Directory_Delete(string directory, bool recursive) { Directory.Delete(directory, recursive); }
         public void Directory_Create(string directory) { Directory.CreateDirectory(directory); }

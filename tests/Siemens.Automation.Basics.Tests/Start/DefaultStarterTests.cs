@@ -9,8 +9,11 @@ namespace Siemens.Automation.Basics.Tests.Start
     // Job 1: the start as Program.Main runs it, with the project folder of the test data.
     public class DefaultStarterTests
     {
-        private static readonly string s_SampleProject = Path.GetFullPath(Path.Combine(
-            Path.GetDirectoryName(typeof(DefaultStarterTests).Assembly.Location), "..", "..", "tests", "data", "SampleProject"));
+        // Paths are handed over as the code expects them, with '\' separators (MONO_IOMAP=all maps them).
+        private static string CodePath(string path) => path.Replace('/', '\\');
+
+        private static readonly string s_SampleProject = CodePath(Path.GetFullPath(Path.Combine(
+            Path.GetDirectoryName(typeof(DefaultStarterTests).Assembly.Location), "..", "..", "tests", "data", "SampleProject")));
 
         [Fact]
         public void TheStartOpensTheProjectAndReportsInitialization()
@@ -24,7 +27,7 @@ namespace Siemens.Automation.Basics.Tests.Start
         public void AFolderWithoutProjectFailsTheStart()
         {
             string empty = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-            Assert.Equal(2, Program.Main(new[] { "-project=" + empty }));
+            Assert.Equal(2, Program.Main(new[] { "-project=" + CodePath(empty) }));
         }
     }
 }

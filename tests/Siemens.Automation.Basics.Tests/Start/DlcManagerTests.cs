@@ -36,11 +36,11 @@ namespace Siemens.Automation.Basics.Tests.Start
         {
             using (var started = new StartedContext())
             {
-                WorkingContext project = started.OpenChild(WorkingContextEnvironment.Project);
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
                 IDlc inRoot = started.Root.DlcManager.Load(BulkServiceId, true);
                 Assert.Same(inRoot, started.Root.DlcManager.Load(BulkServiceId, true));
-                Assert.NotSame(inRoot, project.DlcManager.Load(BulkServiceId, true));
-                project.Close();
+                Assert.NotSame(inRoot, library.DlcManager.Load(BulkServiceId, true));
+                library.Close();
             }
         }
     }

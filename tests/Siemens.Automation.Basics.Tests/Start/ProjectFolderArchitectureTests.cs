@@ -24,7 +24,7 @@ namespace Siemens.Automation.Basics.Tests.Start
         [Fact]
         public void AFolderWithoutStarterFileHoldsNoProject()
         {
-            string empty = Directory.CreateDirectory(NewTempFolder()).FullName;
+            string empty = Directory.CreateDirectory(NewTempFolder()).FullName.Replace('/', '\\');
             Assert.Null(StarterFileInfo.FromExistingPath(empty, false));
             Assert.ThrowsAny<ProjectPathException>(() => StarterFileInfo.FromExistingPath(empty, true));
         }

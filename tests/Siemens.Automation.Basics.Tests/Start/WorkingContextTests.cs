@@ -13,10 +13,10 @@ namespace Siemens.Automation.Basics.Tests.Start
             {
                 var service = new object();
                 started.Root.AddService(typeof(StartedContext), service);
-                WorkingContext project = started.OpenChild(WorkingContextEnvironment.Project);
-                Assert.Same(service, project.GetService(typeof(StartedContext)));
-                Assert.Null(project.GetService(typeof(StartedContext), false));
-                project.Close();
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
+                Assert.Same(service, library.GetService(typeof(StartedContext)));
+                Assert.Null(library.GetService(typeof(StartedContext), false));
+                library.Close();
             }
         }
 
@@ -25,11 +25,11 @@ namespace Siemens.Automation.Basics.Tests.Start
         {
             using (var started = new StartedContext())
             {
-                WorkingContext project = started.OpenChild(WorkingContextEnvironment.Project);
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
                 var service = new object();
-                project.AddService(typeof(StartedContext), service, true);
+                library.AddService(typeof(StartedContext), service, true);
                 Assert.Same(service, started.Root.GetService(typeof(StartedContext), false));
-                project.Close();
+                library.Close();
             }
         }
 
@@ -38,13 +38,13 @@ namespace Siemens.Automation.Basics.Tests.Start
         {
             using (var started = new StartedContext())
             {
-                WorkingContext project = started.OpenChild(WorkingContextEnvironment.Project);
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
                 var events = new List<string>();
-                project.WorkingContextClosingEvent += (s, e) => events.Add("closing");
-                project.WorkingContextClosedEvent += (s, e) => events.Add("closed");
-                Assert.True(project.Close());
+                library.WorkingContextClosingEvent += (s, e) => events.Add("closing");
+                library.WorkingContextClosedEvent += (s, e) => events.Add("closed");
+                Assert.True(library.Close());
                 Assert.Equal(new[] { "closing", "closed" }, events);
-                Assert.ThrowsAny<System.Exception>(() => project.Close());
+                Assert.ThrowsAny<System.Exception>(() => library.Close());
             }
         }
     }

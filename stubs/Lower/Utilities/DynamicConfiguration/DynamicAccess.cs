@@ -30,7 +30,31 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         public string RootDirectory => m_RootDirectory.Value;
 
         public string GetAbsolutePath(string relativePath) =>
-            Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar));
+            ResolveCase(Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar)));
+
+        // The code names installation paths as on Windows, where case does not matter ("meta\Global"
+        // for Meta/Global): a missing part of the path is matched against the existing entries
+        // without regard to case; a part that matches nothing is kept as given.
+        private string ResolveCase(string path)
+        {
+            string root = RootDirectory;
+            if (File.Exists(path) || Directory.Exists(path) || !path.StartsWith(root, StringComparison.Ordinal))
+            {
+                return path;
+            }
+            string current = root;
+            foreach (string part in path.Substring(root.Length).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string next = Path.Combine(current, part);
+                if (!File.Exists(next) && !Directory.Exists(next) && Directory.Exists(current))
+                {
+                    next = Directory.EnumerateFileSystemEntries(current)
+                                    .FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) ?? next;
+                }
+                current = next;
+            }
+            return current;
+        }
 
         private string Relative(string absolutePath) =>
             absolutePath.Substring(RootDirectory.Length).TrimStart(Path.DirectorySeparatorChar);

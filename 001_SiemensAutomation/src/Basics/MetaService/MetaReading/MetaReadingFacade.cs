@@ -29,9 +29,9 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading
             Siemens.Automation.MetaService.MetaXmlResolver xmlResolver,
             IMetaXmlReaderFactory metaXmlReaderFactory)
         {
-            // The array order must match the reader constructor the locator picks: access,
-            // settings, resolver, factory.
-            return BasicServiceLocator.CreateInstance<IMetaReader>(new object[] { metaAccess, readerSettings, xmlResolver, metaXmlReaderFactory });
+            // The reader takes the access and the settings; it sets up its own resolver and XML
+            // readers.
+            return BasicServiceLocator.CreateInstance<IMetaReader>(new object[] { metaAccess, readerSettings });
         }
     }
 }
