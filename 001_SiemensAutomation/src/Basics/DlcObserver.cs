@@ -1,4 +1,5 @@
 using System.Globalization;
+using Siemens.Automation.CommonTrace;
 using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 
 namespace Siemens.Automation.Basics
@@ -11,7 +12,7 @@ namespace Siemens.Automation.Basics
       /// <summary>
       /// Trace object used for runtime error and debug information. Never null.
       /// </summary>
-      private static readonly ITrace s_Trace = TraceIntegrationDotNet.TraceManager.Instance.CreateTracer("Siemens.Automation.Basics.LifeCycleManagement");
+      private static readonly ITrace s_Trace = TraceManager.Instance.CreateTracer("Siemens.Automation.Basics.LifeCycleManagement");
       
       void IDlcObserver.DlcInstanceCreated(IDlcMetaInfo dlcMetaInfo, IDlc dlc)
       {
