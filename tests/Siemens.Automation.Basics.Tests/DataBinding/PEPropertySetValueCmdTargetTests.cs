@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Tests.Browsing;
-using Siemens.Automation.Basics.Tests.CommonServices;
 using Siemens.Automation.CommonServices;
 using Xunit;
 
@@ -10,23 +9,31 @@ namespace Siemens.Automation.Basics.Tests.DataBinding
 {
     public sealed class PEPropertySetValueCmdTargetTests : System.IDisposable
     {
-        private readonly CommonServicesContexts m_Contexts = new CommonServicesContexts();
+        // The contexts as the start creates them: the root context and a persistence context below it.
+        private readonly WorkingContext m_Root = new WorkingContext(false, WorkingContextEnvironment.Application, (ApplicationId)"Application", null);
+        private readonly WorkingContext m_Context;
         private readonly ICommandProcessor m_Processor;
         private readonly ICommandTarget m_Target;
 
         public PEPropertySetValueCmdTargetTests()
         {
-            m_Processor = m_Contexts.Load<ICommandProcessor>("Siemens.Automation.CommonServices.CommandProcessor");
-            m_Target = m_Contexts.Load<ICommandTarget>("Siemens.Automation.Basics.DataBinding.PEPropertySetValueCmdTarget");
+            m_Root.AutoLoadDlcs();
+            m_Context = new WorkingContext(m_Root, WorkingContextEnvironment.Persistence, null);
+            m_Processor = (ICommandProcessor)m_Context.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor", true);
+            m_Target = (ICommandTarget)m_Context.DlcManager.Load("Siemens.Automation.Basics.DataBinding.PEPropertySetValueCmdTarget", true);
         }
 
-        public void Dispose() => m_Contexts.Dispose();
+        public void Dispose()
+        {
+            m_Context.Close();
+            m_Root.Close();
+        }
 
         private ICommand Create(string id, IList objects, NameObjectCollection arguments) =>
             m_Processor.CreateCommand(id, objects, arguments, m_Target);
 
         [Fact]
-        public void SetPropertyCommandsWriteThroughTheProcessorAndDescribeThemselves()
+        public void SetPropertyCommandsWriteThroughAdaptersAndDescribeThemselves()
         {
             var a = new TestBrowsable("a", 1);
             var b = new TestBrowsable("b", 2);
@@ -34,11 +41,11 @@ namespace Siemens.Automation.Basics.Tests.DataBinding
             properties.Add("Properties", new Dictionary<string, object> { { "Size", 5 } });
             ICommand setProperties = Create("Common.SetProperties", new[] { a, b }, properties);
 
-            Assert.Equal(CommandReturnCodes.Handled, m_Processor.Execute(setProperties).CommandResult.ReturnCode);
+            Assert.Equal(CommandReturnCodes.Handled, m_Target.Execute(setProperties).ReturnCode);
             Assert.Equal(5, ((IPropertyContainer)b)["Size"].PropertyValue);
 
             ICommand setProperty = Create("Common.SetProperty", new[] { a }, new PEPropertySetValueCmdArgsCollection(((IPropertyContainer)a)["Name"], "c"));
-            Assert.Equal(CommandReturnCodes.Handled, m_Processor.Execute(setProperty).CommandResult.ReturnCode);
+            Assert.Equal(CommandReturnCodes.Handled, m_Target.Execute(setProperty).ReturnCode);
             Assert.Equal("c", a.ToString());
 
             m_Target.GetDescription(setProperties, out var simple, out _, out _);
