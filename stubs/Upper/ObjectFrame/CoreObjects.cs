@@ -65,7 +65,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         None = 0, IgnoreVersionFiltering = 1, DoNotRaiseSecurityException = 2, Cached = 4, FaultTolerant = 8, Reloaded = 16,
         Virtual = 32, SupportCollabDeleted = 64, ReferencingLinks = 128, CompileName = 256, ConfiguredObjects = 512,
-        ReturnDirect = 1024, ReturnNoPrototype = 2048
+        ReturnDirect = 1024, ReturnNoPrototype = 2048, All = 4096
     }
 
     public enum CollectionFlag { None, Normal, Dynamic, Shared, OwnedObjects, HardLinkCollection, AllInHierarchy }

@@ -38,6 +38,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
     {
         IList<ICoreObject> StartObjects { get; set; }
         IDictionary<string, QueryParameter> Parameters { get; }
+        FilterExpression Filter { get; }
+        IList<Iterator> Iterators { get; }
         bool MatchesFilter(ICoreObject coreObject);
         IEnumerable<ICoreObject> Evaluate(IEnumerable<ICoreObject> objects);
     }
@@ -430,7 +432,12 @@ namespace Siemens.Automation.ObjectFrame.Filter
             m_selection = selection == null ? (iterators != null && iterators.Length > 0 ? iterators[0] : null) : selection.Iterator;
             m_filter = filter;
             m_sort = sort;
+            Iterators = new List<Iterator>(iterators ?? new Iterator[0]);
         }
+
+        public FilterExpression Filter { get { return m_filter == null ? null : m_filter.Expression; } }
+
+        public IList<Iterator> Iterators { get; private set; }
 
         public IList<ICoreObject> StartObjects { get; set; }
 

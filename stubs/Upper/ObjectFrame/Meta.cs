@@ -181,6 +181,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         IAttributeSetInfoCollection AttributeSets { get; }
         InfoCollection<IRelationInfo> Relations { get; }
         IBehaviourTypeInfo BehaviourType { get; }
+        IMetaInfo MetaInfo { get; }
+        bool DefinesCluster { get; }
         bool IsTypeOf(IObjectTypeInfo other);
         bool IsTypeOf(string fullName);
         bool CanDeepLinkTo(IObjectTypeInfo target);
@@ -375,6 +377,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         IObjectTypeInfo IObjectTypeInfo.BaseType { get { return BaseType; } }
         public IBehaviourTypeInfo BehaviourType { get; } = new BehaviourTypeInfo();
         public bool IsClusterOwner { get; set; }
+        public bool DefinesCluster { get { return IsClusterOwner; } }
+        public IMetaInfo MetaInfo { get { return m_meta; } }
 
         public IObjectTypeInfoCollection DirectBaseTypes { get { return new ObjectTypeInfoCollection(BaseType == null ? new IObjectTypeInfo[0] : new IObjectTypeInfo[] { BaseType }); } }
         public string ChildrenRelation { get; set; }

@@ -74,6 +74,7 @@ namespace Siemens.Automation.ObjectFrame.NameService
         NameServiceResult IsValidValue(ICoreContext context, ICoreObject scope, IObjectTypeInfo type, IAttributeInfo attribute, object value);
         bool IsAttributeManaged(IAttributeInfo attribute, IObjectTypeInfo type);
         ICoreObject[] Lookup(ICoreContext context, ICoreObject scope, IAttributeInfo attribute, object value, IObjectTypeInfo[] types);
+        NameServiceResult SetUniqueValue(ICoreObject coreObject, string attributeFullName, object value, bool ignoreCase, TRefBehaviour trefBehaviour);
     }
 
     /// <summary>The name service: a value is unique when no other object of the type below the scope has it.</summary>
@@ -124,6 +125,25 @@ namespace Siemens.Automation.ObjectFrame.NameService
             ICoreObject scope = trefBehaviour == TRefBehaviour.TREF_CHECK_UNIQUE_WITHIN_PARENT ? coreObject.GetParent() : coreObject.GetTarget();
             bool taken = Lookup(coreObject.Context, scope, attribute, value, new[] { coreObject.GetObjectType() }, ignoreCase).Any(o => o != coreObject);
             return new NameServiceResult(taken ? ReturnCode.NOT_UNIQUE : ReturnCode.OK);
+        }
+
+        /// <summary>Writes the value; a text value already taken by a sibling of the same type gets a number appended ("Name_1", "Name_2" ...).</summary>
+        public NameServiceResult SetUniqueValue(ICoreObject coreObject, string attributeFullName, object value, bool ignoreCase, TRefBehaviour trefBehaviour)
+        {
+            if (coreObject == null) { throw new ArgumentNullException("coreObject"); }
+            int dot = attributeFullName.LastIndexOf('.');
+            string setName = attributeFullName.Substring(0, dot);
+            string name = attributeFullName.Substring(dot + 1);
+            var set = (IGenericAttributeSet)coreObject.GetAttributeSet(setName, true);
+            ICoreObject scope = trefBehaviour == TRefBehaviour.TREF_CHECK_UNIQUE_WITHIN_PARENT ? coreObject.GetParent() : coreObject.GetTarget();
+            IObjectTypeInfo type = coreObject.GetObjectType();
+            Func<object, bool> taken = candidate => Below(coreObject.Context, scope).Any(o => o != coreObject && o.IsTypeOf(type)
+                && Same((o.GetAttributeSet(setName, false) as IGenericAttributeSet) == null ? null : ((IGenericAttributeSet)o.GetAttributeSet(setName, false)).GetAttribute(name), candidate, ignoreCase));
+            object unique = value;
+            string text = value as string;
+            for (int i = 1; text != null && taken(unique); i++) { unique = text + "_" + i.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+            set.SetAttribute(name, unique);
+            return new NameServiceResult(Equals(unique, value) ? ReturnCode.OK : ReturnCode.NOT_UNIQUE);
         }
 
         public bool IsAttributeManaged(IAttributeInfo attribute, IObjectTypeInfo type)
