@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
 using Siemens.Automation.ObjectFrame.Events;

@@ -135,12 +135,12 @@ namespace Siemens.Welrator.Hmi.BL.Common.Base
         /// </summary>
         /// <remarks>
         /// The CanUnload method is called during shutdown and dlc release. It
-        /// should return <see cref="PreDetachResults.Okay"/> is the component can be
-        /// safely removed. It should return <see cref="PreDetachResults.IsBusy"/> otherwise.
+        /// should return <see cref="PreDetachResults.CanClose"/> is the component can be
+        /// safely removed. It should return <see cref="PreDetachResults.OperationPending"/> otherwise.
         /// </remarks>
         protected virtual PreDetachResults OnCanUnload()
         {
-            return PreDetachResults.Okay;
+            return PreDetachResults.CanClose;
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.CommonServices;
 using System;
 using System.Collections.Generic;
@@ -99,13 +100,13 @@ namespace Siemens.Welrator.Hmi.Common.Base.Openness
         /// <summary>
         /// Gets the arguments that are used to translate this user defined exception.
         /// </summary>
-        public override IEnumerable<Automation.Basics.MultilingualText> MessageParameters
+        public override IEnumerable<Automation.Basics.Multilingual.MultilingualText> MessageParameters
         {
             get
             {
                 // The message text is the only translation parameter and is converted implicitly
                 // to MultilingualText.
-                return new List<Automation.Basics.MultilingualText>() { (Automation.Basics.MultilingualText) this.Message };
+                return new List<Automation.Basics.Multilingual.MultilingualText>() { (Automation.Basics.Multilingual.MultilingualText) this.Message };
             }
         }
         #endregion

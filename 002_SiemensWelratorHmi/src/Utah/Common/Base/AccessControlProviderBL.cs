@@ -24,7 +24,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
       {
          get
          {
-            return PreDetachResults.Ok;
+            return PreDetachResults.CanClose;
          }
       }
 

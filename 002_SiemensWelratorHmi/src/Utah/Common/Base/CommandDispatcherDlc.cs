@@ -99,7 +99,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             get 
             { 
                 // This dispatcher never vetoes unloading.
-                return PreDetachResults.Ok ;
+                return PreDetachResults.CanClose ;
             }
         }
 

@@ -116,7 +116,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get
             {
-                return PreDetachResults.CanUnload;
+                return PreDetachResults.CanClose;
             }
         }
 

@@ -27,7 +27,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         PreDetachResults IDlc.CanUnload =>
-            PreDetachResults.PreDetachCompleted;
+            PreDetachResults.CanClose;
 
         string IDlc.ClassName =>
             base.GetType().FullName;

@@ -905,7 +905,7 @@ public abstract partial class HmiObject : IDeviceProvider,
         return false;
     }
 
-    protected internal virtual bool DoGetAggregatedBrowsableName(IAggregatedBrowsable aggregatedBrowsable, out Siemens.Automation.Basics.MultilingualText browsableName)
+    protected internal virtual bool DoGetAggregatedBrowsableName(IAggregatedBrowsable aggregatedBrowsable, out Siemens.Automation.Basics.Multilingual.MultilingualText browsableName)
     {
         browsableName = null;
         return false;

@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 // The factory holds no state that would block unloading, so it always reports that
                 // it can be unloaded.
-                return PreDetachResults.Ok;
+                return PreDetachResults.CanClose;
             }
         }
 

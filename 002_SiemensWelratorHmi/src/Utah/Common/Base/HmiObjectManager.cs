@@ -1801,13 +1801,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         #region Name checking
         
         public bool ValidateName(ICoreObject refObject, string hmiTypeName, string subTypeName, string valueToValidate,
-            bool checkNameUnique, out Siemens.Automation.Basics.MultilingualText invalidReason)
+            bool checkNameUnique, out Siemens.Automation.Basics.Multilingual.MultilingualText invalidReason)
         {
             return ValidateNameWithState(refObject, hmiTypeName, subTypeName, valueToValidate, checkNameUnique, out invalidReason) == ValidateState.Success;
         }
 
         public ValidateState ValidateNameWithState(ICoreObject refObject, string hmiTypeName, string subTypeName, string valueToValidate,
-            bool checkNameUnique, out Siemens.Automation.Basics.MultilingualText invalidReason)
+            bool checkNameUnique, out Siemens.Automation.Basics.Multilingual.MultilingualText invalidReason)
         {
             if (null == refObject)
                 throw new ArgumentNullException(nameof(refObject));
@@ -1843,7 +1843,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return returnState;
         }
 
-        private ValidateState CheckCharacterRestrictions(string valueToValidate, IHmiObject refObject, string subTypeName, out Siemens.Automation.Basics.MultilingualText invalidReason)
+        private ValidateState CheckCharacterRestrictions(string valueToValidate, IHmiObject refObject, string subTypeName, out Siemens.Automation.Basics.Multilingual.MultilingualText invalidReason)
         {
             invalidReason = null;
             ValidateState returnState = ValidateState.Success;
@@ -1881,7 +1881,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return returnState;
         }
 
-        private ValidateState IsValidName(string valueToValidate, IHmiObject refObject, bool checkNameUnique, out Siemens.Automation.Basics.MultilingualText invalidReason)
+        private ValidateState IsValidName(string valueToValidate, IHmiObject refObject, bool checkNameUnique, out Siemens.Automation.Basics.Multilingual.MultilingualText invalidReason)
         {
             invalidReason = null;
             ValidateState returnState = ValidateState.Success;

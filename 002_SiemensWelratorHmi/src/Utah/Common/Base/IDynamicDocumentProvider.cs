@@ -2,7 +2,7 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.SearchReplace.BL;
 using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
 using System.Collections.Generic;
-using MultilingualText = Siemens.Automation.Basics.MultilingualText;
+using MultilingualText = Siemens.Automation.Basics.Multilingual.MultilingualText;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.Basics;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base 

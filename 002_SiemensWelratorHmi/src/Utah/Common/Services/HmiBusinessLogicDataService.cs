@@ -73,7 +73,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         /// </summary>
         public PreDetachResults CanUnload
         {
-            get { return PreDetachResults.Ok; }
+            get { return PreDetachResults.CanClose; }
         }
 
         /// <summary>

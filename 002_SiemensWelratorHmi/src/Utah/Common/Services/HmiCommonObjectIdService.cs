@@ -69,7 +69,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         PreDetachResults IDlc.CanUnload
         {
-            get { return PreDetachResults.Ok; }
+            get { return PreDetachResults.CanClose; }
         }
 
         void IDlc.Detach()

@@ -74,7 +74,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 		{
 			get
 			{
-				return PreDetachResults.CanDetach;
+				return PreDetachResults.CanClose;
 			}
 		}
 

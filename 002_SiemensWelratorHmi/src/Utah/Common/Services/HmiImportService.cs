@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using System.Collections.Generic;
 using System;
 using Siemens.Welrator.Hmi.Utah.Common.Base;

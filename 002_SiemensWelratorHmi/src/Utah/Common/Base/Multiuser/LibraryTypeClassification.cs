@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 

@@ -1,3 +1,4 @@
+using Siemens.Automation.Basics.Multilingual;
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Databinding.Validation
 {
     using System;

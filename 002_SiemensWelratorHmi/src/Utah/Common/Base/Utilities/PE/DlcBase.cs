@@ -100,7 +100,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE
 
         protected virtual PreDetachResults DoCanUnload()
         {
-            return PreDetachResults.Ok;
+            return PreDetachResults.CanClose;
         }
 
         public abstract object DoGetService(Type serviceType);
