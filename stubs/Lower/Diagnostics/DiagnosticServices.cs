@@ -11,9 +11,16 @@ namespace Siemens.Automation.Diagnostics.Client
             return false;
         }
 
-        public static void GenerateCrashReport(Exception exception)
+        public static bool GenerateCrashReport(Exception exception)
         {
             Console.Error.WriteLine("Crash report: " + exception);
+            return true;
+        }
+
+        public static bool GenerateCrashReport(Exception exception, string reason)
+        {
+            Console.Error.WriteLine("Crash report (" + reason + "): " + exception);
+            return true;
         }
     }
 }

@@ -51,6 +51,14 @@ namespace Siemens.Automation.Basics.Multilingual
       }
 
       /// <summary>
+      /// The multilingual URI of the text (<see cref="GetUri"/>).
+      /// </summary>
+      public string Uri
+      {
+         get { return GetUri(); }
+      }
+
+      /// <summary>
       /// Returns the text in the given culture.
       /// </summary>
       public string ToString(CultureInfo culture)

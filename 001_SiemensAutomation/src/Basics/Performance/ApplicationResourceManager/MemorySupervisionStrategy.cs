@@ -2,7 +2,6 @@ namespace Siemens.Automation.Basics.Performance.ApplicationResourceManager
 {
     using System;
     using Siemens.Automation.ComponentContracts;
-    using Siemens.Automation.Diagnostics.CommonTrace.DotNetIntegration;
 
     /// <summary>
     /// Supervision strategy that reports memory pressure as a percentage for the threshold

@@ -1,6 +1,7 @@
 using System;
 using Siemens.Automation.Basics.Activation;
 using Siemens.Automation.ComponentContracts;
+using Siemens.Automation.CommonTrace;
 using Siemens.Automation.CommonTrace.TraceIntegrationDotNet;
 using log4net;
 
