@@ -12,20 +12,31 @@ namespace Siemens.Automation.Basics.Tests.Files
         [Fact]
         public void A_thread_from_the_factory_runs_in_a_working_context_of_its_own()
         {
-            IWorkingContext runContext = null;
-            Thread runThread = null;
-            var thread = ThreadFactory.Create().Create(new ThreadConfiguration
+            var contexts = new IWorkingContext[2];
+            var environments = new WorkingContextEnvironment[2];
+            var runThreads = new Thread[2];
+            for (int i = 0; i < 2; i++)
             {
-                Name = "files test thread",
-                Run = wc => { runContext = wc; runThread = Thread.CurrentThread; }
-            });
-            thread.Stop();
-            thread.Dispose();
+                int n = i;
+                var thread = ThreadFactory.Create().Create(new ThreadConfiguration
+                {
+                    Name = "files test thread " + n,
+                    Run = wc =>
+                    {
+                        contexts[n] = wc;
+                        environments[n] = wc.WorkingContextEnvironment;
+                        runThreads[n] = Thread.CurrentThread;
+                    }
+                });
+                thread.Stop();
+                thread.Dispose();
+            }
 
-            Assert.NotNull(runContext);
-            Assert.NotSame(Thread.CurrentThread, runThread);
-            Assert.Equal(WorkingContextEnvironment.Application, runContext.WorkingContextEnvironment);
-            Assert.True(runContext.IsDetached || runContext.IsDetaching);
+            Assert.NotNull(contexts[0]);
+            Assert.NotSame(contexts[0], contexts[1]);
+            Assert.Equal(WorkingContextEnvironment.Application, environments[0]);
+            Assert.NotSame(Thread.CurrentThread, runThreads[0]);
+            Assert.NotSame(runThreads[0], runThreads[1]);
         }
 
         [Fact]

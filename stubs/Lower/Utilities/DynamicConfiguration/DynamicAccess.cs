@@ -30,7 +30,26 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         public string RootDirectory => m_RootDirectory.Value;
 
         public string GetAbsolutePath(string relativePath) =>
-            Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar));
+            MatchCase(Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar)));
+
+        /// <summary>
+        /// The code names its folders in any case (meta\Global, Meta\DlcManager), as on Windows: below
+        /// the root, a part of the path that does not exist as written takes the case of the entry
+        /// that exists under another case.
+        /// </summary>
+        private string MatchCase(string path)
+        {
+            string result = RootDirectory;
+            foreach (string part in path.Substring(RootDirectory.Length).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string exact = Path.Combine(result, part);
+                string match = Directory.Exists(result) && !File.Exists(exact) && !Directory.Exists(exact)
+                    ? Directory.EnumerateFileSystemEntries(result).FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase))
+                    : null;
+                result = match ?? exact;
+            }
+            return result;
+        }
 
         private string Relative(string absolutePath) =>
             absolutePath.Substring(RootDirectory.Length).TrimStart(Path.DirectorySeparatorChar);
@@ -87,6 +106,8 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         public void DeleteDirectory(string relativePath) => Directory.Delete(GetAbsolutePath(relativePath), true);
         public void RenameDirectory(string relativePath, string newRelativePath) => Directory.Move(GetAbsolutePath(relativePath), GetAbsolutePath(newRelativePath));
         public void MoveDirectory(string relativePath, string destinationRelativePath) => Directory.Move(GetAbsolutePath(relativePath), GetAbsolutePath(destinationRelativePath));
+
+        public void CopyFile(string sourceRelativePath, string destinationRelativePath, bool overwrite) => File.Copy(GetAbsolutePath(sourceRelativePath), GetAbsolutePath(destinationRelativePath), overwrite);
 
         public void CopyDirectory(string relativePath, string destinationRelativePath, bool overwrite)
         {

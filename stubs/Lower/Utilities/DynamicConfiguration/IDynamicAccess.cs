@@ -34,6 +34,7 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         void DeleteDirectory(string relativePath);
         void RenameDirectory(string relativePath, string newRelativePath);
         void MoveDirectory(string relativePath, string destinationRelativePath);
+        void CopyFile(string sourceRelativePath, string destinationRelativePath, bool overwrite);
         void CopyDirectory(string relativePath, string destinationRelativePath, bool overwrite);
         void InvalidateCache();
         void InvalidateCache(string relativePath);

@@ -318,9 +318,9 @@ namespace Siemens.Automation.Basics.FileService.Private
             if (sourceFilePath.Strategy != destinationFilePath.Strategy)
                 throw new InvalidOperationException("It is not allowed to CopyFile a file in to different locations.");
 
-            // A file copy is delegated to the access's directory copy with the same arguments.
+            // A file copy is delegated to the access's file copy with the same arguments.
             IDynamicAccess access = GetAccess(sourceFilePath);
-            access.CopyDirectory(sourceFilePath.RelativePath, destinationFilePath.RelativePath, overwrite);
+            access.CopyFile(sourceFilePath.RelativePath, destinationFilePath.RelativePath, overwrite);
         }
 
         void IFileService.CreateDirectory(FilePath path)
