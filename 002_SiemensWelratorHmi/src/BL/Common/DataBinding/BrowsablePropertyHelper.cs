@@ -1,6 +1,5 @@
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Automation.Basics.Diagnostics;
 using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Welrator.Hmi.BL.Common.DataBinding

@@ -3,7 +3,6 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Siemens.Automation.Basics.Diagnostics;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 {
