@@ -112,6 +112,8 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         public void RenameDirectory(string relativePath, string newRelativePath) => Directory.Move(GetAbsolutePath(relativePath), GetAbsolutePath(newRelativePath));
         public void MoveDirectory(string relativePath, string destinationRelativePath) => Directory.Move(GetAbsolutePath(relativePath), GetAbsolutePath(destinationRelativePath));
 
+        public void CopyFile(string sourceRelativePath, string destinationRelativePath, bool overwrite) => File.Copy(GetAbsolutePath(sourceRelativePath), GetAbsolutePath(destinationRelativePath), overwrite);
+
         public void CopyDirectory(string relativePath, string destinationRelativePath, bool overwrite)
         {
             string source = GetAbsolutePath(relativePath);
