@@ -30,25 +30,30 @@ namespace Siemens.Automation.Utilities.DynamicConfiguration
         public string RootDirectory => m_RootDirectory.Value;
 
         public string GetAbsolutePath(string relativePath) =>
-            MatchCase(Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar)));
+            ResolveCase(Path.Combine(RootDirectory, (relativePath ?? string.Empty).Replace('\\', Path.DirectorySeparatorChar).TrimStart(Path.DirectorySeparatorChar)));
 
-        /// <summary>
-        /// The code names its folders in any case (meta\Global, Meta\DlcManager), as on Windows: below
-        /// the root, a part of the path that does not exist as written takes the case of the entry
-        /// that exists under another case.
-        /// </summary>
-        private string MatchCase(string path)
+        // The code names installation paths as on Windows, where case does not matter ("meta\Global"
+        // for Meta/Global): a missing part of the path is matched against the existing entries
+        // without regard to case; a part that matches nothing is kept as given.
+        private string ResolveCase(string path)
         {
-            string result = RootDirectory;
-            foreach (string part in path.Substring(RootDirectory.Length).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+            string root = RootDirectory;
+            if (File.Exists(path) || Directory.Exists(path) || !path.StartsWith(root, StringComparison.Ordinal))
             {
-                string exact = Path.Combine(result, part);
-                string match = Directory.Exists(result) && !File.Exists(exact) && !Directory.Exists(exact)
-                    ? Directory.EnumerateFileSystemEntries(result).FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase))
-                    : null;
-                result = match ?? exact;
+                return path;
             }
-            return result;
+            string current = root;
+            foreach (string part in path.Substring(root.Length).Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string next = Path.Combine(current, part);
+                if (!File.Exists(next) && !Directory.Exists(next) && Directory.Exists(current))
+                {
+                    next = Directory.EnumerateFileSystemEntries(current)
+                                    .FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) ?? next;
+                }
+                current = next;
+            }
+            return current;
         }
 
         private string Relative(string absolutePath) =>
