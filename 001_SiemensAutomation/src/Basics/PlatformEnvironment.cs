@@ -29,17 +29,17 @@ public static class PlatformEnvironment
             // The root is the parent of the folder holding this assembly; GetParent returns null
             // at a drive root, and reading FullName then throws.
             return Directory.GetParent (directoryBin).FullName;
-        });
+        }, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Cached value of the current BIN directory.
     /// </summary>
-    private static readonly Lazy<string> s_BinDirectoryPath = Lazy.Create (() => PlatformUtilities.GetAssemblyDirectory (Assembly.GetExecutingAssembly ()));
+    private static readonly Lazy<string> s_BinDirectoryPath = Lazy.Create (() => PlatformUtilities.GetAssemblyDirectory (Assembly.GetExecutingAssembly ()), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Cached value of the current META directory.
     /// </summary>
-    private static readonly Lazy<string> s_MetaDirectoryPath = Lazy.Create (() => Path.Combine (RootDirectory, @"Meta" + Path.DirectorySeparatorChar));
+    private static readonly Lazy<string> s_MetaDirectoryPath = Lazy.Create (() => Path.Combine (RootDirectory, @"Meta" + Path.DirectorySeparatorChar), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Obtains the path to the WIN32 directory.
@@ -62,32 +62,32 @@ public static class PlatformEnvironment
     /// <summary>
     /// Cached path to the WIN32 directory.
     /// </summary>
-    private static readonly Lazy<string> s_Win32RootDirectoryPath = Lazy.Create (GetWin32RootDirectoryPath);
+    private static readonly Lazy<string> s_Win32RootDirectoryPath = Lazy.Create (GetWin32RootDirectoryPath, System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Cached current user applicaion data path.
     /// </summary>
-    private static readonly Lazy<string> s_CurrentUserApplicationDataPath = Lazy.Create (() => Path.Combine (s_DeploymentGlobalFile.Value.GetPath ("PersonalAppDataPath"), Edition));
+    private static readonly Lazy<string> s_CurrentUserApplicationDataPath = Lazy.Create (() => Path.Combine (s_DeploymentGlobalFile.Value.GetPath ("PersonalAppDataPath"), Edition), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Cached common application data path.
     /// </summary>
-    private static readonly Lazy<string> s_CommonApplicationDataPath = Lazy.Create (() => Path.Combine (s_DeploymentGlobalFile.Value.GetPath ("CommonAppDataPath"), Edition));
+    private static readonly Lazy<string> s_CommonApplicationDataPath = Lazy.Create (() => Path.Combine (s_DeploymentGlobalFile.Value.GetPath ("CommonAppDataPath"), Edition), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Cached value of the current edition.
     /// </summary>
-    private static readonly Lazy<string> s_Edition = Lazy.Create (() => GetDeploymentSetting ("EDITION"));
+    private static readonly Lazy<string> s_Edition = Lazy.Create (() => GetDeploymentSetting ("EDITION"), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Deployment settings file with settings of the current installation (from Automation-Settings-DeploymentIdentifier.xml).
     /// </summary>
-    private static readonly Lazy<DeploymentFile> s_DeploymentSettingsFile = Lazy.Create (() => DeploymentFileFactory.CreateDeploymentFile ("Automation-Settings-DeploymentIdentifier.xml"));
+    private static readonly Lazy<DeploymentFile> s_DeploymentSettingsFile = Lazy.Create (() => DeploymentFileFactory.CreateDeploymentFile ("Automation-Settings-DeploymentIdentifier.xml"), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Deployment file with the global settings (from Automation-Global-DeploymentIdentifier.xml).
     /// </summary>
-    private static readonly Lazy<DeploymentFile> s_DeploymentGlobalFile = Lazy.Create (() => DeploymentFileFactory.CreateDeploymentFile (s_AutomationGlobalDeploymentidentifierXml));
+    private static readonly Lazy<DeploymentFile> s_DeploymentGlobalFile = Lazy.Create (() => DeploymentFileFactory.CreateDeploymentFile (s_AutomationGlobalDeploymentidentifierXml), System.Threading.LazyThreadSafetyMode.ExecutionAndPublication);
 
     /// <summary>
     /// Gets root directory of the current installation (&lt;[Installation directory]&gt;).
