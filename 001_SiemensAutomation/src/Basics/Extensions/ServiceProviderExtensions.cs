@@ -10,12 +10,12 @@ namespace Siemens.Automation.Basics.Extensions
     public static class ServiceProviderExtensions
     {
         /// <summary>
-        /// Gets the service of type <typeparamref name="T"/> from the provider, else the provider itself if it
-        /// is a <typeparamref name="T"/>; null if neither.
+        /// Gets the service of type <typeparamref name="T"/> from <paramref name="serviceProvider"/> if it is an
+        /// <see cref="IServiceProvider"/>, else the object itself if it is a <typeparamref name="T"/>; null if neither.
         /// </summary>
-        public static T GetService<T>(this IServiceProvider serviceProvider) where T : class
+        public static T GetService<T>(this object serviceProvider) where T : class
         {
-            return serviceProvider.GetService(typeof(T)) as T ?? serviceProvider as T;
+            return (serviceProvider as IServiceProvider)?.GetService(typeof(T)) as T ?? serviceProvider as T;
         }
 
         /// <summary>
