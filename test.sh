@@ -9,6 +9,7 @@ runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.
 [ -n "$runner" ] || { echo "xunit.runner.console 2.9.3 not restored" >&2; exit 1; }
 rc=0
 for dll in out/bin/*.Tests.dll; do
-  xvfb-run -a mono "$runner" "$dll" -noshadow || rc=1
+  # One test at a time: the code keeps one working context per thread and process-wide registries.
+  xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none || rc=1
 done
 exit $rc
