@@ -4,19 +4,11 @@ using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using System.Drawing.Design;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Resource;
-using Siemens.Automation.BasicsUI;
-using Siemens.Automation.ObjectFrame.BusinessLogic.Resource;
 using Siemens.Automation.Basics;
-using Siemens.Automation.OpnsBasics.Resource;
 using Siemens.Automation.ObjectFrame;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.ObjectFrame.Resources;
-using Siemens.Welrator.Hwcn.Utah;
-using Siemens.Automation.Multiuser.Workflow;
-using Siemens.Automation.DomainServices.StructureProvider;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -366,9 +366,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             return commonObjectIdService.GetRelativeCommonObjectId(
                 browsable,
-                CommonObjectIdFormat.RelativeObjectId | 
-                CommonObjectIdFormat.Detailed | 
-                CommonObjectIdFormat.ForPlant, 
+                CommonObjectIdFormat.ExtendedWithPrefixDetection, 
                 baseObject);
         }
 

@@ -12,7 +12,6 @@ using Siemens.Welrator.Hmi.Utah.Common;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Session;
 using Siemens.Welrator.Hmi.Utah.Project;
-using Siemens.Welrator.Hmi.HmiSessionBase;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {
@@ -220,7 +219,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 return null;
             }
 
-            return InfoPool.Instance.GetHmiTypeFullName(this.Softlink.GetBrowsableType().TypeName, null);
+            return InfoPool.Instance.GetHmiTypeFullName(this.Softlink.GetBrowsableType().TypeName, (IContext)null);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using Siemens.Automation.CommonServices.GenericBrowser.Extensions;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.HmiSessionBase;
 using Siemens.Welrator.Hmi.Utah.Project;
 using System;
 
