@@ -6,6 +6,7 @@ namespace Siemens.Automation.Basics.Tests.Start
     public class DlcManagerTests
     {
         private const string BulkServiceId = "Siemens.Automation.Basics.BulkService";
+        private const string ApplicationSingletonId = "Siemens.Automation.Basics.Performance.ApplicationResourceManager.GarbageCollectionReaction";
 
         [Fact]
         public void ADlcIsLoadedByIdFixedIdAndInterface()
@@ -40,6 +41,17 @@ namespace Siemens.Automation.Basics.Tests.Start
                 IDlc inRoot = started.Root.DlcManager.Load(BulkServiceId, true);
                 Assert.Same(inRoot, started.Root.DlcManager.Load(BulkServiceId, true));
                 Assert.NotSame(inRoot, library.DlcManager.Load(BulkServiceId, true));
+                library.Close();
+            }
+        }
+
+        [Fact]
+        public void AnApplicationSingletonIsSharedByAllContexts()
+        {
+            using (var started = new StartedContext())
+            {
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
+                Assert.Same(started.Root.DlcManager.Load(ApplicationSingletonId, true), library.DlcManager.Load(ApplicationSingletonId, true));
                 library.Close();
             }
         }

@@ -1,44 +1,41 @@
 using System.IO;
-using System.Reflection;
+using System.Linq;
 using System.Xml.Linq;
-using System.Xml.Schema;
 using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // The DLC registry that the start reads (out/Meta/DlcManager/*.xml) against the schema that
-    // DlcMetaXmlWrench loads from the assembly.
+    // The DLC registry that the start reads (out/Meta/DlcManager/*.xml), through the reader the DlcManager
+    // uses, which validates each file against the embedded schema.
     public class DlcRegistrySchemaTests
     {
-        private static XmlSchemaSet LoadSchema()
-        {
-            var assembly = typeof(WorkingContextEnvironment).Assembly;
-            var set = new XmlSchemaSet();
-            set.Add(XmlSchema.Read(assembly.GetManifestResourceStream("Siemens.Automation.Basics.Automation-Basics-DlcMetaInfo-v1.0.xsd"), null));
-            return set;
-        }
+        private static string RegistryFile(string name) =>
+            Path.Combine(Path.GetDirectoryName(typeof(DlcRegistrySchemaTests).Assembly.Location), "..", "Meta", "DlcManager", name);
 
-        private static string RegistryFolder =>
-            Path.Combine(Path.GetDirectoryName(typeof(DlcRegistrySchemaTests).Assembly.Location), "..", "Meta", "DlcManager");
+        private static IDlcMetaInfoInternal[] Read(Stream stream) =>
+            ((IDlcMetaInfoReader)new DlcMetaInfoXmlReader()).ReadDlcMetaInfos(stream).ToArray();
 
         [Fact]
-        public void TheInstalledRegistryFilesAreValid()
+        public void TheInstalledRegistryIsReadWithItsFixedIds()
         {
-            string[] files = Directory.GetFiles(RegistryFolder, "*.xml");
-            Assert.NotEmpty(files);
-            foreach (string file in files)
+            using (Stream stream = File.OpenRead(RegistryFile("Basics.Core.xml")))
             {
-                XDocument.Load(file).Validate(LoadSchema(), null);
+                IDlcMetaInfo bulkService = Read(stream).Single(i => i.ServiceId == "Siemens.Automation.Basics.BulkService");
+                Assert.Equal(new FixedServiceId(0x000F0001), bulkService.FixedServiceId);
+                Assert.Equal(DlcMode.SingletonContext, bulkService.Mode);
             }
         }
 
         [Fact]
-        public void AnUnknownModeFailsTheSchema()
+        public void AFileThatFailsTheSchemaIsReported()
         {
-            XDocument document = XDocument.Load(Directory.GetFiles(RegistryFolder, "*.xml")[0]);
+            XDocument document = XDocument.Load(RegistryFile("Basics.Core.xml"));
             XNamespace ns = document.Root.GetDefaultNamespace();
-            document.Root.Element(ns + "DlcMetaInfo").Element(ns + "ServiceId").AddAfterSelf(new XElement(ns + "Mode", "Sometimes"));
-            Assert.Throws<XmlSchemaValidationException>(() => document.Validate(LoadSchema(), null));
+            document.Root.Element(ns + "DlcMetaInfo").Element(ns + "Mode").Value = "Sometimes";
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            Assert.Throws<DlcManagerException>(() => Read(stream));
         }
     }
 }
