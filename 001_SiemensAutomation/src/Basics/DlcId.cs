@@ -36,13 +36,5 @@ namespace Siemens.Automation.Basics
         {
             get { return m_Version; }
         }
-
-        /// <summary>
-        /// The id as "ServiceId/Version".
-        /// </summary>
-        public override string ToString()
-        {
-            return string.Format("{0}/{1}", m_ServiceId, m_Version);
-        }
     }
 }

@@ -9,7 +9,7 @@ namespace Siemens.Automation.Basics
     /// </summary>
     [PublicUse]
     [Serializable]
-    public sealed class DlcVersion : IComparable<DlcVersion>, IComparable
+    public sealed class DlcVersion : IComparable<DlcVersion>
     {
         private readonly int m_Major;
         private readonly int m_Minor;
@@ -57,11 +57,6 @@ namespace Siemens.Automation.Basics
             if (result == 0) result = m_Build.CompareTo(other.m_Build);
             if (result == 0) result = m_Revision.CompareTo(other.m_Revision);
             return result;
-        }
-
-        int IComparable.CompareTo(object obj)
-        {
-            return CompareTo(obj as DlcVersion);
         }
 
         /// <summary>

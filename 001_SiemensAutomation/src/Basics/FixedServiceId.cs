@@ -52,12 +52,6 @@ namespace Siemens.Automation.Basics
             return m_Id;
         }
 
-        /// <summary>The id as hex, e.g. 0x000F0012.</summary>
-        public override string ToString()
-        {
-            return string.Format("0x{0:X8}", m_Id);
-        }
-
         /// <summary>Equality by numeric id.</summary>
         public static bool operator ==(FixedServiceId left, FixedServiceId right)
         {
