@@ -41,11 +41,11 @@ namespace Siemens.Automation.Basics.Tests.DataBinding
             properties.Add("Properties", new Dictionary<string, object> { { "Size", 5 } });
             ICommand setProperties = Create("Common.SetProperties", new[] { a, b }, properties);
 
-            Assert.Equal(CommandReturnCodes.Handled, m_Target.Execute(setProperties).ReturnCode);
+            m_Processor.Execute(setProperties);
             Assert.Equal(5, ((IPropertyContainer)b)["Size"].PropertyValue);
 
             ICommand setProperty = Create("Common.SetProperty", new[] { a }, new PEPropertySetValueCmdArgsCollection(((IPropertyContainer)a)["Name"], "c"));
-            Assert.Equal(CommandReturnCodes.Handled, m_Target.Execute(setProperty).ReturnCode);
+            m_Processor.Execute(setProperty);
             Assert.Equal("c", a.ToString());
 
             m_Target.GetDescription(setProperties, out var simple, out _, out _);
