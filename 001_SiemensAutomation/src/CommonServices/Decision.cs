@@ -749,6 +749,8 @@ namespace Siemens.Automation.CommonServices
 						default:
 							throw new DecisionTableException($"unknown sensor type attribute: '{parameterType}'.");
 					}
+					// ReadInnerXml has already moved past the element.
+					continue;
 				}
 
 				if (reader.NodeType != XmlNodeType.EndElement ||

@@ -10,7 +10,7 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
             "<Decision>" +
             "<Sensors>" +
             "<Sensor Number=\"1\" Name=\"Door\" Type=\"bool\"><Success>true</Success></Sensor>" +
-            "<Sensor Number=\"2\" Name=\"Mode\" Type=\"string\"><Success>Auto</Success></Sensor>" +
+            "<Sensor Number=\"2\" Name=\"Mode\" Type=\"string\"><Success>Auto</Success><Success>Semi</Success></Sensor>" +
             "</Sensors>" +
             "<Logic><ValidState><SensorState Number=\"1\" State=\"true\"/><SensorState Number=\"2\" State=\"true\"/></ValidState></Logic>" +
             "</Decision>";
@@ -38,6 +38,8 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
 
             Assert.False(m_Table.Evaluate(decision));
             mode.Input = "Auto";
+            Assert.True(m_Table.Evaluate(decision));
+            mode.Input = "Semi";
             Assert.True(m_Table.Evaluate(decision));
             door.Input = false;
             Assert.False(m_Table.Evaluate(decision));
