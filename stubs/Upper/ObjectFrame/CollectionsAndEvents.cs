@@ -12,7 +12,13 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Automation.ObjectFrame
 {
-    public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents
+    /// <summary>The collection's changes, delivered once they are complete: each record is one change event.</summary>
+    public interface ICoreObjectCollectionDelayedEvents
+    {
+        event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
+    }
+
+    public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents, ICoreObjectCollectionDelayedEvents
     {
         new bool IsReadOnly { get; }
         int PageSize { get; set; }
@@ -110,6 +116,7 @@ namespace Siemens.Automation.ObjectFrame
         public object SyncRoot { get { return this; } }
 
         public event CollectionChangedEventHandler CollectionChangedEvent;
+        public event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
         public event CoreObjectEventHandler ObjectCreatedEvent { add { m_events.ObjectCreatedEvent += value; } remove { m_events.ObjectCreatedEvent -= value; } }
         public event CoreObjectEventHandler ObjectDeletedEvent { add { m_events.ObjectDeletedEvent += value; } remove { m_events.ObjectDeletedEvent -= value; } }
         public event ObjectChangedEventHandler ObjectChangedEvent { add { m_events.ObjectChangedEvent += value; } remove { m_events.ObjectChangedEvent -= value; } }
@@ -134,6 +141,11 @@ namespace Siemens.Automation.ObjectFrame
                 if (handler != null && collection.m_suspended == 0 && (collection.m_relation != null || collection.Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
                 {
                     handler(collection, new CoreObjectCollectionChangedEventArgs(new[] { args }));
+                }
+                var delayed = collection.DelayedCollectionChangedEvent;
+                if (delayed != null && collection.m_suspended == 0)
+                {
+                    delayed(collection, new Siemens.Automation.Basics.Events.RecordEventArgs(collection, new CoreObjectCollectionChangedEventArgs(new[] { args })));
                 }
             }
         }

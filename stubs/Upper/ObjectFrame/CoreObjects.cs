@@ -198,6 +198,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         bool IsFormatted { get; set; }
         bool IsSystemText { get; set; }
+        bool IsMultiLine { get; set; }
     }
 
     public interface ICoreObject : IServiceProvider
@@ -205,6 +206,8 @@ namespace Siemens.Automation.ObjectFrame
         ObjectId Id { get; }
         ICoreContext Context { get; }
         ICorePersistence Persistence { get; }
+        /// <summary>The working context of the object's store.</summary>
+        Siemens.Automation.Basics.IWorkingContext WorkingContext { get; }
         bool IsTRef { get; }
         bool IsCreating { get; }
         bool IsDeleting { get; }
