@@ -82,6 +82,26 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>A live collection: every read evaluates its source over the store again.</summary>
+    /// <summary>The objects one object links by one relation.</summary>
+    public interface ICoreLinkCollection : ICoreObjectCollection
+    {
+        IRelationInfo RelationInfo { get; }
+    }
+
+    /// <summary>A live collection of the objects linked by one relation.</summary>
+    internal sealed class StoreLinkCollection : StoreCollection, ICoreLinkCollection
+    {
+        private readonly IRelationInfo m_relationInfo;
+
+        public StoreLinkCollection(CoreContext context, CoreObject owner, string relation, Func<IEnumerable<ICoreObject>> source)
+            : base(context, owner, relation, null, source)
+        {
+            m_relationInfo = owner.GetObjectType().GetRelation(relation);
+        }
+
+        public IRelationInfo RelationInfo { get { return m_relationInfo; } }
+    }
+
     internal class StoreCollection : ICoreObjectCollection
     {
         private static readonly List<WeakReference> s_live = new List<WeakReference>();

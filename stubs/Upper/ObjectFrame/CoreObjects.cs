@@ -755,7 +755,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
-            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
+            return new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
         public ICoreObjectCollection GetLinkedObjects(RelationId relationId) { return GetLinkedObjects(RelationName(relationId)); }
@@ -764,7 +764,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
-            return m_type.GetRelation(relationName) == null ? null : new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
+            return m_type.GetRelation(relationName) == null ? null : new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return TryGetLinkedObjects(RelationName(relationId), flags); }
@@ -772,7 +772,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { return null; }
-            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
+            return new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
