@@ -12,7 +12,13 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Automation.ObjectFrame
 {
-    public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents
+    /// <summary>The collection's changes, delivered once they are complete: each record is one change event.</summary>
+    public interface ICoreObjectCollectionDelayedEvents
+    {
+        event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
+    }
+
+    public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents, ICoreObjectCollectionDelayedEvents
     {
         new bool IsReadOnly { get; }
         int PageSize { get; set; }
@@ -76,6 +82,26 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>A live collection: every read evaluates its source over the store again.</summary>
+    /// <summary>The objects one object links by one relation.</summary>
+    public interface ICoreLinkCollection : ICoreObjectCollection
+    {
+        IRelationInfo RelationInfo { get; }
+    }
+
+    /// <summary>A live collection of the objects linked by one relation.</summary>
+    internal sealed class StoreLinkCollection : StoreCollection, ICoreLinkCollection
+    {
+        private readonly IRelationInfo m_relationInfo;
+
+        public StoreLinkCollection(CoreContext context, CoreObject owner, string relation, Func<IEnumerable<ICoreObject>> source)
+            : base(context, owner, relation, null, source)
+        {
+            m_relationInfo = owner.GetObjectType().GetRelation(relation);
+        }
+
+        public IRelationInfo RelationInfo { get { return m_relationInfo; } }
+    }
+
     internal class StoreCollection : ICoreObjectCollection
     {
         private static readonly List<WeakReference> s_live = new List<WeakReference>();
@@ -110,6 +136,7 @@ namespace Siemens.Automation.ObjectFrame
         public object SyncRoot { get { return this; } }
 
         public event CollectionChangedEventHandler CollectionChangedEvent;
+        public event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
         public event CoreObjectEventHandler ObjectCreatedEvent { add { m_events.ObjectCreatedEvent += value; } remove { m_events.ObjectCreatedEvent -= value; } }
         public event CoreObjectEventHandler ObjectDeletedEvent { add { m_events.ObjectDeletedEvent += value; } remove { m_events.ObjectDeletedEvent -= value; } }
         public event ObjectChangedEventHandler ObjectChangedEvent { add { m_events.ObjectChangedEvent += value; } remove { m_events.ObjectChangedEvent -= value; } }
@@ -134,6 +161,11 @@ namespace Siemens.Automation.ObjectFrame
                 if (handler != null && collection.m_suspended == 0 && (collection.m_relation != null || collection.Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
                 {
                     handler(collection, new CoreObjectCollectionChangedEventArgs(new[] { args }));
+                }
+                var delayed = collection.DelayedCollectionChangedEvent;
+                if (delayed != null && collection.m_suspended == 0)
+                {
+                    delayed(collection, new Siemens.Automation.Basics.Events.RecordEventArgs(collection, new CoreObjectCollectionChangedEventArgs(new[] { args })));
                 }
             }
         }

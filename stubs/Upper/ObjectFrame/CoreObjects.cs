@@ -198,6 +198,7 @@ namespace Siemens.Automation.ObjectFrame
     {
         bool IsFormatted { get; set; }
         bool IsSystemText { get; set; }
+        bool IsMultiLine { get; set; }
     }
 
     public interface ICoreObject : IServiceProvider
@@ -205,6 +206,8 @@ namespace Siemens.Automation.ObjectFrame
         ObjectId Id { get; }
         ICoreContext Context { get; }
         ICorePersistence Persistence { get; }
+        /// <summary>The working context of the object's store.</summary>
+        Siemens.Automation.Basics.IWorkingContext WorkingContext { get; }
         bool IsTRef { get; }
         bool IsCreating { get; }
         bool IsDeleting { get; }
@@ -752,7 +755,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection GetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
-            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
+            return new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
         public ICoreObjectCollection GetLinkedObjects(RelationId relationId) { return GetLinkedObjects(RelationName(relationId)); }
@@ -761,7 +764,7 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
-            return m_type.GetRelation(relationName) == null ? null : new StoreCollection(m_context, this, relationName, null, () => Linked(relationName));
+            return m_type.GetRelation(relationName) == null ? null : new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return TryGetLinkedObjects(RelationName(relationId), flags); }
@@ -769,7 +772,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { return null; }
-            return new StoreCollection(m_context, this, relationName, null, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
+            return new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName).Where(o => restrictionTypeInfos == null || restrictionTypeInfos.Any(o.IsTypeOf)));
         }
 
         public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
