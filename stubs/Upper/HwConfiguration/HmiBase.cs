@@ -10,6 +10,15 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction
 {
+    /// <summary>The user's restrictions of a text property: its greatest length and whether it may hold several lines.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Class)]
+    public class UserRestrictionsAttribute : System.Attribute
+    {
+        public int MaxTextLength { get; set; }
+
+        public bool IsMultiline { get; set; }
+    }
+
     /// <summary>The restrictions a text is checked against.</summary>
     public class CharacterRestrictionsObject
     {

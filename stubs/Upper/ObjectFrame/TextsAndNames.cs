@@ -162,3 +162,18 @@ namespace Siemens.Automation.ObjectFrame.NameService
         }
     }
 }
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The texts of a host text object per culture, with its default culture and text.</summary>
+    public interface ICoreTextDataAccess
+    {
+        System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> GetAllCultures();
+
+        string this[System.Globalization.CultureInfo culture] { get; }
+
+        System.Globalization.CultureInfo DefaultCulture { get; }
+
+        string DefaultText { get; }
+    }
+}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 
 namespace Siemens.Welrator.Hmi.Utah.Common
 {

@@ -1,6 +1,5 @@
 using System;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.Device.DeviceDlc;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 
 

@@ -1,7 +1,5 @@
 using System;
 
-using Siemens.Automation.CommonServices.Events;
-using Siemens.Automation.FrameApplication.Interfaces;
 using Siemens.Automation.ObjectFrame.Events;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -2,8 +2,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Resources;
-using Siemens.Automation.FrameApplication.Actions.Interfaces;
-using Siemens.Automation.FrameApplication.Actions;
 #endregion
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -3,46 +3,26 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using com.siemens.simatic.hmi.packagedescriptionml;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
-using Siemens.Welrator.Hmi.Utah.Common.Core;
-using Siemens.Welrator.Hmi.Utah.Common.Expressions;
-using Siemens.Welrator.Hmi.Utah.Common.Expressions.BL;
-using Siemens.Welrator.Hmi.Utah.Common.Expressions.Descriptors;
-using Siemens.Welrator.Hmi.Utah.Common.Expressions.OLinkSupport;
-using Siemens.Welrator.Hmi.Utah.Common.Fonts;
-using Siemens.Welrator.Hmi.Utah.Common.IndentityAuthorization;
-using Siemens.Welrator.Hmi.Utah.Common.Manager;
 using Siemens.Welrator.Hmi.Utah.Common.Localize;
-using Siemens.Welrator.Hmi.Utah.Common.ProjectNavigator;
-using Siemens.Welrator.Hmi.Utah.Common.References;
-using Siemens.Welrator.Hmi.Utah.Common.Replacement;
-using Siemens.Welrator.Hmi.Utah.Common.Selection;
-using Siemens.Welrator.Hmi.Utah.Common.Servicing;
-using Siemens.Welrator.Hmi.Utah.Common.Simatic;
-using Siemens.Welrator.Hmi.Utah.Common.UsageLocator;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
-using Siemens.Welrator.Hmi.Utah.Common.Base.State;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
 using System.Reflection;
 using System.ComponentModel;
 using System.Globalization;
 using System.Security;
-using Siemens.Automation.UI.Controls;
 
 
 #region Using to optimize ...
 
 using PropertyDescriptorLocalizer = Siemens.Welrator.Hmi.Utah.Common.Localize.PropertyDescriptorLocalizer;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Layers;
 
 #endregion
 

@@ -7,28 +7,15 @@ using System.Reflection;
 using System.Security.Permissions;
 using System.Xml.Serialization;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Welrator.Hmi.Utah.Multiuser;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
 using Siemens.Welrator.Hmi.Utah.Common.Utils;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Win32;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Reflection;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Attributes;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Windows.ExceptionHandling;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
-using Siemens.Welrator.HmiObjectManager.Automation.HMI;
-using Siemens.Welrator.HmiObjectManager.ChangeLayer;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Notification;
-using Siemens.Automation.ObjectFrame.Search;
-using Siemens.Automation.Basics.DataModel;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.Basics.Interpretation;
-using Siemens.Automation.DataExchange;
-using Siemens.Automation.DomainServices.Interfaces;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -9,16 +9,12 @@ using Siemens.Automation.Basics.DataBinding;
 using System.Reflection;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
 using System.Collections;
-using Siemens.Welrator.Hmi.Utah.Device.Navigation;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
-using Siemens.Automation.Basics.CopyAndPaste;
 using Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Dynamics;
-using Siemens.Welrator.Hmi.Utah.Common.GlobalEvent;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base {
     /// <summary>

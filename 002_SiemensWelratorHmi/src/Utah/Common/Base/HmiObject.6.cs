@@ -2,42 +2,23 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base;
 
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.Basics.Container;
-using Siemens.Automation.Basics.DataAccess;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.Library;
-using Siemens.Automation.CommonServices.Library.Logging;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
-using Siemens.Automation.ObjectFrame.Configuration;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.SearchReplace.BL;
 using Siemens.Automation.ObjectFrame.Notification;
-using Siemens.Automation.ObjectFrame.ResourcePool;
-using Siemens.Welrator.AlarmServices.Interfaces;
 using Siemens.Welrator.Hmi.BL.Common;
 using Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration;
-using Siemens.Welrator.Hmi.BL.Support;
-using Siemens.Welrator.Hmi.Common.GlobalSearch.Interfaces;
-using Siemens.Welrator.Hmi.Device.DeviceDlc;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Alarming;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Navigation;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Scope;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
-using Siemens.Welrator.Hmi.Utah.Common.Library.Provider;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Diagnostic;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Win32;
 using Siemens.Welrator.Hmi.Utah.Device;
-using Siemens.Welrator.Hmi.Utah.Globalization;
-using Siemens.Welrator.Hwcn.Interface;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.DeltaOnlineLoad;
-using Siemens.Welrator.PlugIns.SearchUsage.Search.DomainService;
-using Siemens.Welrator.PlugIns.Tooltip.BL;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -126,19 +107,19 @@ public abstract partial class HmiObject : IDeviceProvider,
 
     #region IObjectChangedHook
 
-    void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs eventArg)
+    void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs eventArg)
     {
         // A single-event change is wrapped in a one-element array so subclasses only need to
         // override the array form.
-        this.DoObjectChanged(changedObject, new ObjectChangedEventArgs[] { eventArg });
+        this.DoObjectChanged(changedObject, new Automation.ObjectFrame.Events.ObjectChangedEventArgs[] { eventArg });
     }
 
-    void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs[] eventArgs)
+    void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs[] eventArgs)
     {
         this.DoObjectChanged(changedObject, eventArgs);
     }
 
-    protected virtual void DoObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs[] eventArgs)
+    protected virtual void DoObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs[] eventArgs)
     {
     }
 

@@ -1,18 +1,12 @@
 using Siemens.Automation.FrameApplication;
-using Siemens.Automation.FrameApplication.Common;
-using Siemens.Automation.FrameApplication.Common.Events;
-using Siemens.Automation.Opns.Types;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Annotations;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Notification;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Resources;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
 using System;
 using System.ComponentModel;
 using System.Linq;
+using Siemens.Automation.SearchReplace.BL;
 
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -2,20 +2,14 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Collections.Generic;
-using Siemens.Automation.Basics.Helpers;
 using System.Reflection;
 
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Welrator.Hmi.Utah.PE;
 
-using Siemens.Welrator.Hmi.Global.Resources.CommonResources;
-using Siemens.Welrator.Hmi.BaseControls;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.IOAccessAdOpcNetDa_1_0;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
-using Siemens.Welrator.Hmi.TRefLayerBuilder;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -5,7 +5,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     using System.Collections;
     using Siemens.Welrator.Hmi.Utah;
     using System.Collections.Generic;
-    using Siemens.Welrator.Hmi.Device.DeviceDLC;
 
     #region class ObjectIteratorState
 	/// <summary>

@@ -12,7 +12,6 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 using Siemens.Automation.Basics.Events;
 using Siemens.Automation.DomainServices.FolderService;
-using Siemens.Automation.ObjectFrame.Meta.RuleManager;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.CommonServices.CommonObjectIdService.Provider;
 using Siemens.Automation.ObjectFrame.Events;
@@ -21,18 +20,15 @@ using Siemens.Automation.ObjectFrame.NameService;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base.Databinding.Validation;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Reflection;
 using Siemens.Welrator.Hmi.Utah.Common.Localize;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Device;
-using Siemens.Welrator.Hmi.Utah.DeviceTypes.Resources;
 using Siemens.Welrator.Hmi.Utah.Dynamics;
 using Siemens.Welrator.Hmi.Utah.Project;
 using Siemens.Welrator.HwConfiguration.Hmi.Model;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
-using Siemens.Welrator.Hmi.Utah.Device.Dlc;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

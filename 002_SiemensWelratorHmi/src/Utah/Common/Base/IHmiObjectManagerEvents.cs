@@ -1,10 +1,10 @@
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {
     /// <summary>
-    /// Told when an object was inserted next to another one.
+    /// Marks what raises the object events of a manager (created, renamed, changed, deleted and their
+    /// delayed forms); no caller reaches them through this interface.
     /// </summary>
     public interface IHmiObjectManagerEvents
     {
-        void ObjectInserted(IHmiObject anchorObject, bool directionFlag, IHmiObject newObject);
     }
 }

@@ -6,5 +6,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     public interface IImportEventDistributor
     {
         void AddImportEventDistributor(IContext eventDistributor);
+
+        /// <summary>Passes an import event (start, end, ...) on to the registered contexts.</summary>
+        void HandleImportEvent(string eventName);
     }
 }

@@ -1,5 +1,3 @@
-using Siemens.Automation.Basics.Serialization;
-using Siemens.Automation.DatabaseServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

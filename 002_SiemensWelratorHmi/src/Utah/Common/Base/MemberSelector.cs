@@ -4,14 +4,10 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.Filter;
-using Siemens.Welrator.Hmi.Common.Utils;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.CommonServices.Library.Core;
-using Siemens.Automation.ReleaseManagement.Meta;
-using Siemens.Automation.ReleaseManagement;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -7,11 +7,7 @@ using System.Xml;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
-using Siemens.Automation.CommonServices.Menu;
-using Siemens.Automation.CommonServices.Toolbar;
 using Siemens.Automation.Multiuser;
-using Siemens.Welrator.Hmi.Utah.Common.Types;
-using Siemens.Welrator.Hmi.Utah.Common.Resources;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Common.Base.ApplicableTypes;
 

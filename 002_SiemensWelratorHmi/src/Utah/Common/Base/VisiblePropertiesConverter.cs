@@ -392,7 +392,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         private readonly Int16 m_TypeID;
 		  // associated navigation model object (NaviMO)  
-        private readonly Siemens.Welrator.Hmi.Utah.Common.IHmiObject m_AssociatedHmiObject;
+        private readonly Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject m_AssociatedHmiObject;
         /// <summary>
         /// The object returned by WriteId. The two short constructors set it to the associated
         /// object, and the full constructor requires it to be an IBusinessLogicManagedObject or an
@@ -419,7 +419,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
         private BusinessLogicManagedObject() { }
 
-        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.IHmiObject associatedHmiObject)
+        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject associatedHmiObject)
         {
             if (associatedHmiObject == null)
             {
@@ -433,7 +433,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
 
-        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.IHmiObject associatedHmiObject, int index)
+        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject associatedHmiObject, int index)
         {
             if (associatedHmiObject == null)
             {
@@ -450,7 +450,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
 
-        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.IHmiObject associatedHmiObject, Object parent, int optionalIndex, String optionalString, bool extendedState)
+        public BusinessLogicManagedObject(Int16 blmoTypeId, Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject associatedHmiObject, Object parent, int optionalIndex, String optionalString, bool extendedState)
         {
             if (associatedHmiObject == null)
             {
@@ -463,7 +463,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
 
 	    if (!(parent is IBusinessLogicManagedObject)
-            && !(parent is Siemens.Welrator.Hmi.Utah.Common.IHmiObject))
+            && !(parent is Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject))
             {
                 throw new ArgumentException("Parent of BLMO has to be of type IBusinessLogicManagedObject or IHmiObject");
             }
@@ -815,7 +815,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return ((IHmiOpenLinkSupport)(object)this.HmiParent).GetHmiPropertyForBrowsableRelation(relation);
         }
 
-        object IHmiOpenLinkSupport.GetProperty(string propertyName, out Utah.Common.PropertyResults propertyResult)
+        object IHmiOpenLinkSupport.GetProperty(string propertyName, out Utah.Common.Base.PropertyResults propertyResult)
         {
             return this.DoGetProperty(propertyName, out propertyResult);
         }
@@ -823,20 +823,20 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>
         /// A missing property gives PropertyNotExist with a null value rather than an exception.
         /// </summary>
-        protected virtual object DoGetProperty(string propertyName, out Utah.Common.PropertyResults propertyResult)
+        protected virtual object DoGetProperty(string propertyName, out Utah.Common.Base.PropertyResults propertyResult)
         {
             System.ComponentModel.PropertyDescriptor pd = this.DoGetPropertyDescriptor(propertyName);
             if (pd == null)
             {
-                propertyResult = Utah.Common.PropertyResults.PropertyNotExist;
+                propertyResult = Utah.Common.Base.PropertyResults.PropertyNotExist;
                 return null;
             }
 
-            propertyResult = Utah.Common.PropertyResults.Successfull;
+            propertyResult = Utah.Common.Base.PropertyResults.Successfull;
             return pd.GetValue(this);
         }
 
-        Utah.Common.PropertyResults IHmiOpenLinkSupport.SetProperty(string propertyName, object propertyValue)
+        Utah.Common.Base.PropertyResults IHmiOpenLinkSupport.SetProperty(string propertyName, object propertyValue)
         {
             return this.DoSetProperty(propertyName, propertyValue);
         }
@@ -845,24 +845,24 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// The value is set through the descriptor, so for a forwarded property the value lands on
         /// the parent.
         /// </summary>
-        protected virtual Utah.Common.PropertyResults DoSetProperty(string propertyName, object propertyValue)
+        protected virtual Utah.Common.Base.PropertyResults DoSetProperty(string propertyName, object propertyValue)
         {
             System.ComponentModel.PropertyDescriptor pd = this.DoGetPropertyDescriptor(propertyName);
             if (pd == null)
             {
-                return Utah.Common.PropertyResults.PropertyNotExist;
+                return Utah.Common.Base.PropertyResults.PropertyNotExist;
             }
 
             pd.SetValue(this, propertyValue);
-            return Utah.Common.PropertyResults.Successfull;
+            return Utah.Common.Base.PropertyResults.Successfull;
         }
 
-        bool IHmiOpenLinkSupport.CanWrite(string propertyName, object valueToValidate, bool noUserInteraction, out HmiMultiLanguageString invalidReason, Utah.Common.ValidationScenario validationScenario)
+        bool IHmiOpenLinkSupport.CanWrite(string propertyName, object valueToValidate, bool noUserInteraction, out HmiMultiLanguageString invalidReason, Utah.Common.Base.ValidationScenario validationScenario)
         {
             return this.DoCanWrite(propertyName, valueToValidate, noUserInteraction, out invalidReason, validationScenario);
         }
 
-        protected virtual bool DoCanWrite(string propertyName, object valueToValidate, bool noUserInteraction, out HmiMultiLanguageString invalidReason, Utah.Common.ValidationScenario validationScenario)
+        protected virtual bool DoCanWrite(string propertyName, object valueToValidate, bool noUserInteraction, out HmiMultiLanguageString invalidReason, Utah.Common.Base.ValidationScenario validationScenario)
         {
             return ((IHmiOpenLinkSupport)(object)this.HmiParent).CanWrite(propertyName, valueToValidate, noUserInteraction, out invalidReason, validationScenario);
         }
@@ -1043,7 +1043,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         private readonly System.Collections.Generic.IDictionary<string, NodePoolInfo> s_CachedNodePoolInfos = new System.Collections.Generic.Dictionary<string, NodePoolInfo>();
 
-        public NodePoolInfo GetNodePoolInfo(Siemens.Welrator.Hmi.Utah.Common.IHmiObject modelObject)
+        public NodePoolInfo GetNodePoolInfo(Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject modelObject)
         {
             if (modelObject == null)
             {

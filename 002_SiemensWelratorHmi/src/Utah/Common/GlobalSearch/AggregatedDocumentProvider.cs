@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.SearchReplace.BL;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 using static Siemens.Automation.Basics.MultilingualTextFactory;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.GlobalSearch

@@ -3,11 +3,8 @@ using System.Reflection;
 
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.CommonUtility;
-using Siemens.Welrator.Hmi.Utah.Common.Dlc;
 using System;
 using System.ComponentModel;
-using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

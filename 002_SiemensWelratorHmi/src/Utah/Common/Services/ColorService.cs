@@ -8,10 +8,6 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Device;
-using Siemens.Welrator.Hmi.Utah.Hmi;
-using Siemens.Welrator.Hmi.Utah.GraphX;
-using Siemens.Welrator.Hmi.Utah.GraphX.Commands;
-using Siemens.Welrator.Hmi.Utah.Common.Helper;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.ComponentModel;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.PublicInterface.Attributes;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.PublicInterface.Attributes;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

@@ -7,10 +7,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
     using Siemens.Automation.Basics.Browsing;
     using Siemens.Automation.CommonServices;
     using Siemens.Automation.CommonServices.ClipboardService;
-    using Siemens.Welrator.Hmi.Utah.Base;
     using Siemens.Welrator.Hmi.Utah.Common.Base;
-    using Siemens.Automation.CommonServices.Persistency;
-    using S = Siemens.Welrator.Hmi.Utah.SystemDiagnosis.Strings;
     using Siemens.Automation.DomainServices;
     using Siemens.Welrator.Hmi.Utah.Services;
     using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;

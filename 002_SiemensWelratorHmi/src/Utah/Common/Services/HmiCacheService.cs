@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.Versioning;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.CachedDeviceProperties;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Automation.CommonServices.ApplicationResourceLimits;
 using System.Windows.Forms;

@@ -7,13 +7,9 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 
 using Siemens.Automation.CommonServices;
-using Siemens.Automation.CommonServices.Library.CommonObjectId;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
-using Siemens.Automation.FeatureCatalog.Services;
-using Siemens.Automation.Multiuser.Workflow.Permission.WorkingContext;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.Openness.ObjectModel.DataExchange;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
