@@ -295,6 +295,15 @@ namespace Siemens.Automation.ObjectFrame.Events
         public ICoreObject CoreObject { get { return Object; } }
     }
 
+    /// <summary>A new object; Copied tells whether it is the copy of another one.</summary>
+    [Serializable]
+    public class ObjectCreatedEventArgs : CoreObjectEventArgs
+    {
+        public ObjectCreatedEventArgs(ICoreObject created, bool copied) : base(created) { Copied = copied; }
+
+        public bool Copied { get; private set; }
+    }
+
     [Serializable]
     public class ObjectChangedEventArgs : CoreObjectEventArgs
     {

@@ -461,7 +461,7 @@ namespace Siemens.Automation.ObjectFrame
             return tref;
         }
 
-        internal CoreObject Create(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams, bool isTRef, string subType)
+        internal CoreObject Create(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams, bool isTRef, string subType, bool copied = false)
         {
             if (typeInfo == null) { throw new ArgumentNullException("typeInfo"); }
             var created = typeInfo.IsTypeOf(MetaSystem.CoreTextTypeName) ? new CoreTextObject(this, (ObjectTypeInfo)typeInfo) : new CoreObject(this, (ObjectTypeInfo)typeInfo, isTRef);
@@ -480,7 +480,7 @@ namespace Siemens.Automation.ObjectFrame
             created.CreateBusinessLogic();
             foreach (IInitializeHook hook in created.Hooks<IInitializeHook>()) { hook.OnInitialize(created, new InitializeParams(createParams)); }
             created.IsCreating = false;
-            RaiseManagerEvent(created, e => e.RaiseCreated(new CoreObjectEventArgs(created)));
+            RaiseManagerEvent(created, e => e.RaiseCreated(new ObjectCreatedEventArgs(created, copied)));
             if (parent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)parent, "Children", new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded)); }
             StoreCollection.OnStoreChanged(this, null, null, new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded));
             return created;
@@ -883,7 +883,7 @@ namespace Siemens.Automation.ObjectFrame
             {
                 if (!hook.OnCanCopy(Siemens.Automation.ObjectFrame.Meta.Action.Copy, this, newParent, copyContext)) { throw new InvalidOperationException("Object " + Id + " may not be copied."); }
             }
-            CoreObject copy = m_context.Create(m_type, null, null, IsTRef, null);
+            CoreObject copy = m_context.Create(m_type, null, null, IsTRef, null, true);
             foreach (string name in Attributes.Names.Where(n => n != "Parent").ToList()) { copy.Attributes.Set(name, Attributes.Get(name)); }
             foreach (var link in m_links) { copy.Links(link.Key).AddRange(link.Value); }
             copy.SetParent(newParent);
