@@ -453,6 +453,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Utilities
             XmlSchemaSet xmlSchemaSet = new XmlSchemaSet();
             xmlSchemaSet.Add(m_xmlSchema);
             xmlSettings.Schemas = xmlSchemaSet;
+            xmlSettings.ValidationType = ValidationType.Schema;
             // Every validation error or warning throws, so reading stops at the first problem.
             xmlSettings.ValidationEventHandler += OnValidatingXml;
             // Warnings are also reported, so they throw too.
