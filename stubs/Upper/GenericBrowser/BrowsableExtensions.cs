@@ -17,6 +17,15 @@ namespace Siemens.Automation.CommonServices.GenericBrowser.Extensions
             return provider == null ? null : provider.GetService(typeof(T)) as T;
         }
 
+        /// <summary>The service of the given type the browsable offers (the browsable itself when it is one), or null.</summary>
+        public static object GetService(this IBrowsable browsable, Type serviceType)
+        {
+            if (browsable == null) { throw new ArgumentNullException("browsable"); }
+            if (serviceType != null && serviceType.IsInstanceOfType(browsable)) { return browsable; }
+            var provider = browsable as IServiceProvider;
+            return provider == null ? null : provider.GetService(serviceType);
+        }
+
         /// <summary>The objects related by the named relations, filtered and sorted, as a snapshot.</summary>
         public static IBrowsableCollection GetRelatedObjects(this IBrowsable browsable, string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter)
         {

@@ -12,11 +12,21 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
 {
     /// <summary>The user's restrictions of a text property: its greatest length and whether it may hold several lines.</summary>
     [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Class)]
-    public class UserRestrictionsAttribute : System.Attribute
+    public class UserRestrictionsAttribute : Siemens.Welrator.Hmi.Utah.Globalization.FormattedText.HmiTextCharacterRestrictionAttribute
     {
         public int MaxTextLength { get; set; }
 
         public bool IsMultiline { get; set; }
+    }
+
+    /// <summary>How the character restrictions compare letters.</summary>
+    [Flags]
+    public enum CharacterRestrictionFlags
+    {
+        None = 0,
+        CaseSensitiveRegExp = 1,
+        CaseSensitiveAllowedDeadChars = 2,
+        CaseSensitiveDeadWords = 4
     }
 
     /// <summary>The restrictions a text is checked against.</summary>
@@ -27,6 +37,12 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
         public string DeadCharacters { get; set; }
         public string[] DeadWords { get; set; }
         public string RegularExpression { get; set; }
+        public CharacterRestrictionFlags CRFlags { get; set; }
+        /// <summary>The allowed character sets, as the HMI part names them (kept, not evaluated here).</summary>
+        public object AllowedCharacterSets { get; set; }
+        /// <summary>The predefined regular expression format, as the HMI part names it (kept, not evaluated here).</summary>
+        public object RegularExpressionFormat { get; set; }
+        public string TargetOS { get; set; }
     }
 
     public class CharacterRestrictionParameters
@@ -56,9 +72,9 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
             string problem = null;
             if (restrictions.MinTextLength > 0 && text.Length < restrictions.MinTextLength) { problem = "The text is shorter than " + restrictions.MinTextLength + " characters."; }
             else if (restrictions.MaxTextLength > 0 && text.Length > restrictions.MaxTextLength) { problem = "The text is longer than " + restrictions.MaxTextLength + " characters."; }
-            else if (!string.IsNullOrEmpty(restrictions.DeadCharacters) && text.IndexOfAny(restrictions.DeadCharacters.ToCharArray()) >= 0) { problem = "The text contains characters that are not allowed: " + restrictions.DeadCharacters; }
-            else if (restrictions.DeadWords != null && restrictions.DeadWords.Any(w => string.Equals(w, text, StringComparison.OrdinalIgnoreCase))) { problem = "The text is a reserved word."; }
-            else if (!string.IsNullOrEmpty(restrictions.RegularExpression) && !Regex.IsMatch(text, restrictions.RegularExpression)) { problem = "The text does not have the required form."; }
+            else if (!string.IsNullOrEmpty(restrictions.DeadCharacters) && ((restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveAllowedDeadChars) != 0 ? text.IndexOfAny(restrictions.DeadCharacters.ToCharArray()) >= 0 : text.ToUpperInvariant().IndexOfAny(restrictions.DeadCharacters.ToUpperInvariant().ToCharArray()) >= 0)) { problem = "The text contains characters that are not allowed: " + restrictions.DeadCharacters; }
+            else if (restrictions.DeadWords != null && restrictions.DeadWords.Any(w => string.Equals(w, text, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveDeadWords) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))) { problem = "The text is a reserved word."; }
+            else if (!string.IsNullOrEmpty(restrictions.RegularExpression) && !Regex.IsMatch(text, restrictions.RegularExpression, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveRegExp) != 0 ? RegexOptions.None : RegexOptions.IgnoreCase)) { problem = "The text does not have the required form."; }
             if (problem != null && parameters.GiveReason) { reason = new MultiLanguageString(problem); }
             return problem == null;
         }

@@ -11,7 +11,6 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.ObjectFrame;
 
 using Siemens.Welrator.Hmi.Utah.Common.Services;
-using Siemens.Welrator.Hmi.Utah.Common.Services.AppTypeService;
 
 
 

@@ -2,9 +2,6 @@ using System;
 
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.ObjectFrame.PersistenceSupport;
-using Siemens.Automation.ReleaseManagement.Filter;
-using Siemens.Automation.ReleaseManagement.Selector;
 using Siemens.Welrator.Hmi.Utah.Common.Session;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 
 using Siemens.Welrator.Hmi.Utah.Device;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Targets;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

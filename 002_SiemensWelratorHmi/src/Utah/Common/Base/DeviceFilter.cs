@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Internal;
 using System.Reflection;
 using System.Globalization;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Siemens.Automation.DomainServices.Interfaces;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

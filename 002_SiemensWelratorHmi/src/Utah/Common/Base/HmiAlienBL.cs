@@ -2,7 +2,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {
     using Siemens.Automation.ObjectFrame;
     using Siemens.Automation.ObjectFrame.BusinessLogic;
-    using Siemens.Welrator.Hmi.Utah.Common.Core;
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;

@@ -13,7 +13,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         #region Fields
         private HmiObjectHandle m_Handle;
         private IHmiObject m_Object;
-        private readonly CoreObjectEventArgs m_CoreArgs;
+        private CoreObjectEventArgs m_CoreArgs;
         private readonly IHmiObject m_Device;
         #endregion
 
@@ -32,6 +32,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             m_Object = obj;
             m_CoreArgs = coreArgs;
+        }
+
+        /// <summary>A copy of other event arguments, for passing an event on.</summary>
+        public HmiObjectEventArgs(HmiObjectEventArgs other)
+        {
+            if (other == null) { throw new ArgumentNullException("other"); }
+            m_Handle = other.m_Handle;
+            m_Object = other.m_Object;
+            m_CoreArgs = other.m_CoreArgs;
+            m_Device = other.m_Device;
         }
 
         public HmiObjectEventArgs(CoreObjectEventArgs coreArgs) : this(coreArgs, null) { }
@@ -86,6 +96,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         public CoreObjectEventArgs CoreArgs
         {
             get { return m_CoreArgs; }
+            set { m_CoreArgs = value; }
         }
 
         /// <summary>True if the object was created while an undo or redo ran.</summary>

@@ -10,8 +10,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// </summary>
     public interface IHmiObjectCollection : IList, IDisposable
     {
-        bool Dynamic { get; }
-
         IHmiObjectMemberSelector MemberSelector { get; set; }
 
         new IHmiObject this[int index] { get; }
@@ -19,8 +17,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         IHmiObject this[HmiObjectHandle handle] { get; }
 
         int PageSize { get; set; }
-
-        ILoadParams LoadParams { get; }
 
         Type HmiType { get; }
 

@@ -5,13 +5,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// <summary>
     /// A list of HMI object handles.
     /// </summary>
-    public interface IHmiObjectHandleList : ICollection
+    public interface IHmiObjectHandleList : IList
     {
-        bool IsFixedSize { get; }
-
-        bool IsReadOnly { get; }
-
-        HmiObjectHandle this[int index] { get; set; }
+        new HmiObjectHandle this[int index] { get; set; }
 
         int Add(HmiObjectHandle value);
 
@@ -20,10 +16,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         void Insert(int index, HmiObjectHandle value);
 
         void Remove(HmiObjectHandle value);
-
-        void RemoveAt(int index);
-
-        void Clear();
 
         bool Contains(HmiObjectHandle value);
 

@@ -5,11 +5,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 	/// <summary>
 	/// Provides services by type or by type name and takes services added at run time.
 	/// </summary>
-	public interface IHmiServiceProvider
+	public interface IHmiServiceProvider : IServiceProvider
 	{
 		object GetService(string serviceTypeName);
-
-		object GetService(Type serviceType);
 
 		[Obsolete("Do not use this method! Please contact architect of subsystem CommonBase!")]
 		void AddServiceDynamic(Type serviceType, object serviceInstance);

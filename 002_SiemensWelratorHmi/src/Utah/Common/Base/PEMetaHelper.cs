@@ -1,7 +1,5 @@
 using System;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.Multiuser.ResourceRepository;
-using Siemens.Automation.Utilities.ComponentModel;
 using Siemens.Welrator.Hmi.Common;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

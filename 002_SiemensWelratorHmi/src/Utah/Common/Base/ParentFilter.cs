@@ -9,7 +9,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
    using Siemens.Automation.ObjectFrame;
    using Siemens.Automation.ObjectFrame.Meta;
 
-   using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
    #endregion
 

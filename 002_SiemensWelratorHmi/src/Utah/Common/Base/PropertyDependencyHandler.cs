@@ -7,9 +7,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Utilities;
 
-using Siemens.Welrator.Hmi.Displayobjects;
-using Siemens.Welrator.Hmi.Utah.Common.Metadata;
-using Siemens.Welrator.Hmi.Utah.DataBinding;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

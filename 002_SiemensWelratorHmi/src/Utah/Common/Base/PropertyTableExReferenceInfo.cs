@@ -3,7 +3,6 @@ using System.Linq;
 using Siemens.Automation.ObjectFrame.Meta;
 using System.ComponentModel;
 
-using Siemens.Automation.Basics.Log;
 using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

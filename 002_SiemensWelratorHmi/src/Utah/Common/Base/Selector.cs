@@ -3,7 +3,6 @@ using System.Resources;
 
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.ObjectFrame.Meta.Collections;
 using Siemens.Automation.ObjectFrame.Filter;
 using System;
 using System.Collections;

@@ -12,15 +12,11 @@ using System.Drawing;
 using System.Drawing.Design;
 
 using Siemens.Automation.Basics;
-using Siemens.Automation.ObjectFrame.Constants;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.ObjectFrame.ObjectModel;
 using Siemens.Automation.Utilities;
 using Siemens.Welrator.Hmi.Global;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers;
-using Siemens.Welrator.Hmi.Utah.Communication.RuntimeConnection.Mapper;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Win32;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 

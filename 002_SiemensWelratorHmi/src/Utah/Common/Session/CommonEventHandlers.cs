@@ -1,6 +1,7 @@
 using System;
 
 using Siemens.Automation.Basics.Events;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Session
 {

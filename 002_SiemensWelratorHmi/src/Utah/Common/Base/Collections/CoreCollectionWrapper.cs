@@ -2,11 +2,6 @@ using System;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.ObjectFrame.Utilities;
-using Siemens.Welrator.Hmi.Framework.Security;
-using Siemens.Welrator.Hmi.Framework.Security.Interface;
-using Siemens.Welrator.Hmi.Framework.Security.Settings.Interface;
-using Siemens.Welrator.Hmi.HmiObject;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.Framework.Utils;
 using Siemens.Automation.ObjectFrame.Filter;
-using Siemens.Welrator.Hmi.HmiObject;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

@@ -1,6 +1,5 @@
 using System;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.HmiObject;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

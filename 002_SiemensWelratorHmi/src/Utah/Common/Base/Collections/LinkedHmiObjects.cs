@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {
@@ -780,7 +779,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 		/// </summary>
 		/// <param name="coreObject">The core object to resolve.</param>
 		/// <returns>The resolved HmiObject, or the referenced inner object if there is one.</returns>
-		public Siemens.Welrator.Hmi.Utah.Common.Base.Library.IHmiObject ResolveHmiObject(Siemens.Automation.ObjectFrame.ICoreObject coreObject)
+		public Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject ResolveHmiObject(Siemens.Automation.ObjectFrame.ICoreObject coreObject)
 		{
 			// The base resolver must be non-null; the constructor does not check it.
 			var hmiObject = this.m_BaseResolver.ResolveHmiObject(coreObject);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
-using Siemens.Welrator.Hmi.Utah.Common.Base.ObjectFramework;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

@@ -3,13 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Siemens.Automation.Basics.Events;
-using Siemens.Automation.Basics.Session;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;
 
-using Siemens.Welrator.Hmi.Utah.Common.Base.Basics;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 #pragma warning disable 0067
 #pragma warning disable 0618

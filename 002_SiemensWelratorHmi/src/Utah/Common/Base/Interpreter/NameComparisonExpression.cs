@@ -1,5 +1,3 @@
-using Siemens.Welrator.Hmi.Utah.Common.Attributes;
-using Siemens.Automation.Utilities.Diagnostics;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 {

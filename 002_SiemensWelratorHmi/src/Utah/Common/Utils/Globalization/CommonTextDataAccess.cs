@@ -1,6 +1,5 @@
 using System;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.CommonServices.Library.Interfaces;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Globalization;

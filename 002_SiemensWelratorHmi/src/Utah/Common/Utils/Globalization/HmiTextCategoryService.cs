@@ -11,8 +11,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 	using Siemens.Welrator.Hmi.Utah.Common.Base;
 	using Siemens.Welrator.Hmi.Utah.Common.Services;
 	using Siemens.Welrator.Hmi.Utah.Device;
-	using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
-	using Siemens.Welrator.Hmi.Global.Globalization;
 
 	/// <summary>
 	/// Helper class for text categories.

@@ -1,14 +1,12 @@
 using System;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using System.Collections.Generic;
 using Siemens.Automation.CommonServices.ReleaseManagement;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.Basics;
-using Siemens.Automation.Basics.Attribute;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Globalization;
-using Siemens.Automation.Basics.FormattedText.Compression;
-using Siemens.Welrator.Hmi.Utah.Globalization.HmiRuntimeTextCategory;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using Siemens.Automation.ObjectFrame.NameService;
 

@@ -1,15 +1,13 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.Basics.FormattedText.Compression;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.NameService;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Automation.CommonServices.ReleaseManagement;
-using Siemens.Welrator.Hmi.Utah.Common.Device;
 using Siemens.Welrator.Hmi.Utah.Globalization;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
-using Siemens.Welrator.Hmi.Utah.Globalization.HmiRuntimeTextCategory;
 using System;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
-using Siemens.Welrator.Hmi.Utah.Common.PublicInterface.Attributes;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE.BindingEx;
 #endregion
 namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 {

@@ -1,5 +1,4 @@
 #region Using
-using Siemens.Welrator.Hmi.Utah.Common.PublicInterface.Attributes;
 
 #endregion
 

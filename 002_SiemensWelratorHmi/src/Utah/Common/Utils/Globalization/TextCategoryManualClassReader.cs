@@ -4,7 +4,6 @@ using System.Reflection;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 using Siemens.Welrator.Hmi.Utah.Device;
-using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using System.Linq;
 

@@ -1,6 +1,7 @@
 namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 {
 using System;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using System.Collections.Generic;
 using System.Globalization;
 using Siemens.Automation.Basics;
@@ -13,7 +14,6 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Utilities;
-using BasicsExtensions = Siemens.Automation.Basics.Extensions.BasicsExtensions;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Device;
