@@ -38,7 +38,7 @@ namespace Siemens.Automation.ObjectFrame
     public interface ICoreAttributes : IAttributeSet
     {
         string Name { get; set; }
-        string Comment { get; set; }
+        CoreTextAttribute Comment { get; set; }
         string Author { get; set; }
         string Subtype { get; set; }
         ICoreObject Parent { get; set; }

@@ -307,7 +307,7 @@ namespace Siemens.Automation.ObjectFrame.Events
     [Serializable]
     public class ObjectChangedEventArgs : CoreObjectEventArgs
     {
-        public ObjectChangedEventArgs(ICoreObject changed, string attributeSet, string attribute, object oldValue, object newValue)
+        public ObjectChangedEventArgs(ICoreObject changed, IAttributeSetInfo attributeSet, string attribute, object oldValue, object newValue)
             : base(changed)
         {
             AttributeSet = attributeSet;
@@ -316,7 +316,8 @@ namespace Siemens.Automation.ObjectFrame.Events
             NewValue = newValue;
         }
 
-        public string AttributeSet { get; private set; }
+        /// <summary>The attribute set the changed attribute belongs to.</summary>
+        public IAttributeSetInfo AttributeSet { get; private set; }
         public string Attribute { get; private set; }
         public object OldValue { get; private set; }
         public object NewValue { get; private set; }
@@ -325,7 +326,7 @@ namespace Siemens.Automation.ObjectFrame.Events
     [Serializable]
     public class ObjectChangingEventArgs : ObjectChangedEventArgs
     {
-        public ObjectChangingEventArgs(ICoreObject changing, string attributeSet, string attribute, object oldValue, object newValue)
+        public ObjectChangingEventArgs(ICoreObject changing, IAttributeSetInfo attributeSet, string attribute, object oldValue, object newValue)
             : base(changing, attributeSet, attribute, oldValue, newValue) { }
     }
 

@@ -229,6 +229,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetLinkedObjects(string relationName, GetLinkedObjectsFlags flags);
         ICoreObjectCollection GetLinkedObjects(RelationId relationId);
         ICoreObjectCollection GetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
+        ICoreObjectCollection GetLinkedObjects(RelationId relationId, IObjectTypeInfo restrictionTypeInfo, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
@@ -762,6 +763,13 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection GetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return GetLinkedObjects(RelationName(relationId), flags); }
 
+        public ICoreObjectCollection GetLinkedObjects(RelationId relationId, IObjectTypeInfo restrictionTypeInfo, GetLinkedObjectsFlags flags)
+        {
+            string relationName = RelationName(relationId);
+            if (m_type.GetRelation(relationName) == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
+            return new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName).Where(o => restrictionTypeInfo == null || o.IsTypeOf(restrictionTypeInfo)));
+        }
+
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags)
         {
             return m_type.GetRelation(relationName) == null ? null : new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
@@ -892,17 +900,23 @@ namespace Siemens.Automation.ObjectFrame
             return copy;
         }
 
+        /// <summary>The meta info of an attribute set of this object's type, by its full name.</summary>
+        private IAttributeSetInfo AttributeSetInfoOf(string attributeSet)
+        {
+            return m_type.AttributeSets.FirstOrDefault(set => set.FullName == attributeSet) ?? m_context.Meta.GetAttributeSet(attributeSet);
+        }
+
         /// <summary>Called by the attribute store before and after a value changes.</summary>
         internal void OnAttributeChanging(string attributeSet, string name, object oldValue, object newValue)
         {
-            var args = new ObjectChangingEventArgs(this, attributeSet, name, oldValue, newValue);
+            var args = new ObjectChangingEventArgs(this, AttributeSetInfoOf(attributeSet), name, oldValue, newValue);
             foreach (IObjectChangingHook hook in Hooks<IObjectChangingHook>()) { hook.OnObjectChanging(this, args); }
         }
 
         internal void OnAttributeChanged(string attributeSet, string name, object oldValue, object newValue)
         {
             if (IsCreating) { return; }
-            var args = new ObjectChangedEventArgs(this, attributeSet, name, oldValue, newValue);
+            var args = new ObjectChangedEventArgs(this, AttributeSetInfoOf(attributeSet), name, oldValue, newValue);
             foreach (IObjectChangedHook hook in Hooks<IObjectChangedHook>()) { hook.OnObjectChanged(this, args); }
             foreach (IEventNotification hook in Hooks<IEventNotification>()) { hook.OnChangedEvent(this, args); }
             var handler = ObjectChangedEvent;

@@ -157,6 +157,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public RelationId(int value) { m_value = value; }
         public int Value { get { return m_value; } }
         public static readonly RelationId Null = new RelationId(0);
+        /// <summary>Relation ids are numbers; the code passes them as ints too.</summary>
+        public static implicit operator RelationId(int value) { return new RelationId(value); }
         public bool Equals(RelationId other) { return m_value == other.m_value; }
         public override bool Equals(object obj) { return obj is RelationId && Equals((RelationId)obj); }
         public override int GetHashCode() { return m_value; }
@@ -227,11 +229,13 @@ namespace Siemens.Automation.ObjectFrame.Meta
     {
         string Name { get; }
         ConstraintType ConstraintType { get; }
-        object Value { get; }
+        /// <summary>The constraint's value as the meta text gives it (a number for Min, Max and Length).</summary>
+        string Value { get; }
     }
 
-    public interface IConstraintInfoCollection : IEnumerable<KeyValuePair<string, IConstraintInfo>>
+    public interface IConstraintInfoCollection : IEnumerable<IConstraintInfo>
     {
+        IConstraintInfo this[string name] { get; }
         int Count { get; }
         bool ContainsKey(string name);
         bool TryGetValue(string name, out IConstraintInfo constraint);
@@ -496,6 +500,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public class ConstraintInfoCollection : Dictionary<string, IConstraintInfo>, IConstraintInfoCollection
     {
         public int GetIndex(string name) { return Keys.ToList().IndexOf(name); }
+
+        IEnumerator<IConstraintInfo> IEnumerable<IConstraintInfo>.GetEnumerator() { return Values.GetEnumerator(); }
     }
 
     public class RelationInfo : IRelationInfo

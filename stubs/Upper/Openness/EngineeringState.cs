@@ -12,6 +12,12 @@ namespace Siemens.Automation.Openness.State
         bool ExportMode { get; }
     }
 
+    /// <summary>The export mode of the engineering state (the host keeps it apart from the other modes).</summary>
+    public interface IEngineeringMode
+    {
+        bool ExportMode { get; }
+    }
+
     public interface IMapperState
     {
         bool IsCustomActionActive { get; }
@@ -19,7 +25,7 @@ namespace Siemens.Automation.Openness.State
         bool IsDeleteActionActive { get; }
     }
 
-    public class EngineeringState : IEngineeringState, IMapperState
+    public class EngineeringState : IEngineeringState, IMapperState, IEngineeringMode
     {
         public bool MigrationMode { get; set; }
         public bool ExternalApplicationMode { get; set; }

@@ -10,7 +10,22 @@ namespace Siemens.Automation.Basics.DataBinding
     	/// <summary>
 	    /// Gets a value indicating the reason of the change.
 	    /// </summary>
-	    public PropertyChangedReason PropertyChangedReason { get; private set; }
+	    public PropertyChangedReason PropertyChangedReason { get; set; }
+
+	    /// <summary>
+	    /// Gets or sets the error state of the property after the change; null if it has none.
+	    /// </summary>
+	    public IErrorInfo ErrorInfo { get; set; }
+
+	    /// <summary>
+	    /// Gets or sets a value indicating whether the controls showing the property update their state.
+	    /// </summary>
+	    public bool UpdateControlState { get; set; }
+
+	    /// <summary>
+	    /// Gets a value indicating whether the error state of the property changed too.
+	    /// </summary>
+	    public bool ErrorStateChanged { get; private set; }
 
 	    /// <summary>
         /// Initializes a new instance for a change whose reason is not known.
@@ -25,9 +40,19 @@ namespace Siemens.Automation.Basics.DataBinding
 		/// </summary>
         public PropertyAdapterUpdateEventArgs( PropertyChangedReason propertyChangedReason ) 
 	    {
-		    // The private setter fixes the reason once the object is built. Flags combine, so
+		    // Flags combine, so
 		    // PromptTextChanged | UnitTextChanged gives 0x18; test bits, not equality.
 		    PropertyChangedReason = propertyChangedReason;
+	    }
+
+	    /// <summary>
+        /// Initializes a new instance for a change, saying whether controls update their state and whether the error state changed.
+		/// </summary>
+        public PropertyAdapterUpdateEventArgs(PropertyChangedReason propertyChangedReason, bool updateControlState, bool errorStateChanged)
+            : this(propertyChangedReason)
+	    {
+		    UpdateControlState = updateControlState;
+		    ErrorStateChanged = errorStateChanged;
 	    }
     }
 }

@@ -49,6 +49,16 @@ namespace Siemens.Automation.Basics.DataBinding
         /// To be used by instances of classes implementing the INumericInputServices to indicate changes in the numericInput behavior
         /// </summary>
         NumericInputChanged = 0x00000002 | 0x00000010,
+
+        /// <summary>
+        /// The value (content) of the property changed.
+        /// </summary>
+        ContentChanged = 0x00000020,
+
+        /// <summary>
+        /// A change whose meaning the raising adapter defines.
+        /// </summary>
+        UserDefined = 0x00000040,
 		
 	}
 }

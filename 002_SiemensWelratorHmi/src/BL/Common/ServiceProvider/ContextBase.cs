@@ -1260,7 +1260,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
                 var cultureChangedEvent = EventManager.GetEvent("CultureChangedGlobal", false, EventPromoteFlags.This);
                 if (cultureChangedEvent != null)
                 {
-                    cultureChangedEvent.Targets(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));
+                    cultureChangedEvent.Targets.Invoke(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));
                 }
             }
         }
@@ -1279,7 +1279,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
             var cultureChangedEvent = EventManager.GetEvent("CultureChanged", false, EventPromoteFlags.This);
             if (cultureChangedEvent != null)
             {
-                cultureChangedEvent.Targets(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));
+                cultureChangedEvent.Targets.Invoke(this, new HmiObjectEventArgs(HmiObjectHandle.Empty));
             }
         }
 

@@ -82,8 +82,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
            
             bool retval = true;
-            // Unknown environment, a null context or a missing core context all count as fitting.
-            if (appInfo.Environment != ApplicableTypes.EnvironmentType.Unknown && (context != null) && (context.PeCoreContext != null))
+            // No particular environment (AllEnvironments), a null context or a missing core context all count as fitting.
+            if (appInfo.Environment != ApplicableTypes.EnvironmentType.AllEnvironments && (context != null) && (context.PeCoreContext != null))
             {
                 var argumentEnv = context.PeCoreContext.EnvironmentType;
                 // Any other environment value keeps the result true.
@@ -108,7 +108,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         public bool IsEnvironmentDependent
         {
-            get { return m_Environment != ApplicableTypes.EnvironmentType.Unknown; }
+            get { return m_Environment != ApplicableTypes.EnvironmentType.AllEnvironments; }
         }
 
         /// <summary>

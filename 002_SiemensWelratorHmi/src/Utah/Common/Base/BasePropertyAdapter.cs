@@ -323,8 +323,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             // NoTarget is accepted, so finding no handler for Common.SetProperty does not throw.
             // Every other non-Ok code throws InvalidOperationException.
-            if ((command.CommandResult.ReturnCode != CommandReturnCodes.Ok) &&
-                (command.CommandResult.ReturnCode != CommandReturnCodes.NoTarget))
+            if ((command.CommandResult.ReturnCode != CommandReturnCodes.Handled) &&
+                (command.CommandResult.ReturnCode != CommandReturnCodes.NotHandled))
             {
                 throw new InvalidOperationException("Error executing Common.SetProperty");
             }

@@ -14,6 +14,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>The host object type the selection iterates over.</summary>
         IObjectTypeInfo PeObjectType { get; }
 
+        /// <summary>How the selected members are sorted.</summary>
+        MemberSelectorSortCriteria SortCriteria { get; set; }
+
         void AddFilter(IMemberSelectorFilter filter);
 
         void OnMemberSelectorChanged(MemberSelectorChangedFlags flags);

@@ -37,7 +37,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		{
 			// Two notices are raised: first a full refresh without control state, then a
 			// user-defined one that also updates control state.
-			OnPropertyChanged(null, false, PropertyChangedReason.AllFlagsPlusAll);
+			OnPropertyChanged(null, false, PropertyChangedReason.All);
 			OnPropertyChanged(null, true, PropertyChangedReason.UserDefined);
 		}
 
@@ -47,7 +47,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			// Events that arrive after the last listener is gone are ignored.
 			if (IsListenerConnected && IsAffected(propertyName))
 			{
-				OnPropertyChanged(null, false, PropertyChangedReason.AllFlagsPlusAll);
+				OnPropertyChanged(null, false, PropertyChangedReason.All);
 				OnPropertyChanged(null, true, PropertyChangedReason.UserDefined);
 			}
 		}

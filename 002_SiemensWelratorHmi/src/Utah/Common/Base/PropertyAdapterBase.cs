@@ -112,7 +112,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 					CommandResult result = Context.ExecuteInTransaction(transactionName, () => {
 							DoSetPropertyValue(processedValue);
-							return new CommandResult(CommandReturnCodes.Successful, null);
+							return new CommandResult(CommandReturnCodes.Handled, null);
 						},
 						WorkedOnObjects(), false, commandProcessingStrategy);
 

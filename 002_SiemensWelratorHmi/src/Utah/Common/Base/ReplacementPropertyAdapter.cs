@@ -61,7 +61,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             // forget this info, if nobody is listening:
             if (IsListenerConnected)
             {
-                OnPropertyChanged(null, false, PropertyChangedReason.Undefined);
+                OnPropertyChanged(null, false, PropertyChangedReason.UnKnown);
             }
         }
 

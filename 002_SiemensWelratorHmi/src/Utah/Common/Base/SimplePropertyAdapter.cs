@@ -76,7 +76,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 this.SetValueWithoutCommand(value);
                 if (this.m_propertyChanged != null)
                 {
-                    PropertyAdapterUpdateEventArgs args = new PropertyAdapterUpdateEventArgs(PropertyChangedReason.Undefined, true, false);
+                    PropertyAdapterUpdateEventArgs args = new PropertyAdapterUpdateEventArgs(PropertyChangedReason.UnKnown, true, false);
                     this.m_propertyChanged(this, args);
                 }
             }

@@ -157,7 +157,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <returns></returns>
         private static MultiLanguageString GetMultiLanguageString(StringResourceID stringResourceID)
         {
-            if (stringResourceID != StringResourceID.None)
+            if (stringResourceID != StringResourceID.NoMessageTextFound)
             {
                 return GetMultiLanguageString(ResourceIDToString(stringResourceID));
             }
@@ -275,7 +275,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <returns>Resource string as string implementation.</returns>
         public static string GetString(StringResourceID stringResourceID, object[] args)
         {
-            // This text is returned for every ID without a case below, StringResourceID.None
+            // This text is returned for every ID without a case below, StringResourceID.NoMessageTextFound
             // included.
             string string_for_ID = "There is no string for ID: " + stringResourceID;
             string sParameters = null;

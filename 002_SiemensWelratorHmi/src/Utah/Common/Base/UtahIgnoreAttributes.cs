@@ -1499,7 +1499,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             // True only if all bits of TagDynamic are set. The same full-mask test is used for
             // each flag below.
-            get { return ((int)SupportedDynamicTypes.TagDynamic == (((int)m_SupportedDynamicTypes) & ((int)SupportedDynamicTypes.TagDynamic))); }
+            get { return ((int)SupportedDynamicTypes.Tag == (((int)m_SupportedDynamicTypes) & ((int)SupportedDynamicTypes.Tag))); }
         }
 
         /// <summary>

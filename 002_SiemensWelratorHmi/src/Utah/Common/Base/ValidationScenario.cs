@@ -33,6 +33,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		/// ConsistencyCheck is 0x800 and OpennessAPI is 0x1000.
 		/// </summary>
 		ConsistencyCheck = 2048,
-		OpennessAPI = 4096
+		OpennessAPI = 4096,
+
+		/// <summary>
+		/// The object is validated for being added to a widget.
+		/// </summary>
+		AddToWidget = 8192
 	}
 }

@@ -211,7 +211,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         // errors still abort the read.
                         readerSettings.ValidationFlags |= System.Xml.Schema.XmlSchemaValidationFlags.ReportValidationWarnings;
 
-                        var settingsFolder = FilePath.CreateFilePath(FileServiceStrategy.Data, s_SettingsFolder);
+                        var settingsFolder = FilePath.CreateFilePath(FileServiceStrategy.Installation, s_SettingsFolder);
                         // With no settings folder no infos are loaded, but the service still
                         // counts as initialised.
                         if (FileServiceFacade.FileService.ExistsDirectory(settingsFolder))
@@ -295,7 +295,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 object opLayoutState = ((ILayoutInfo)valueKey.Value).LayoutState;
                 if (opLayoutState != null)
                 {
-                    var layout = new LayoutState(valueKey.Key.TypeName, opLayoutState, isObjectPickerState: true)
+                    var layout = new LayoutState(valueKey.Key.TypeName, opLayoutState, isOpState: true)
                     {
                         Size = valueKey.Value.ObjectPickerState.ContainerSize,
                         TreeWidth = valueKey.Value.ObjectPickerState.TreeWidth,

@@ -206,11 +206,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 		/// </summary>
 		public virtual TargetUndoBehavior GetUndoBehavior(ICommand command)
 		{
-			// With UndoRequired false, None is returned, so the target object is not undone along
+			// With UndoRequired false, IgnoreUndo is returned, so the target object is not undone along
 			// with the command.
-			TargetUndoBehavior tub = TargetUndoBehavior.None;
+			TargetUndoBehavior tub = TargetUndoBehavior.IgnoreUndo;
 			if (undoRequired)
-				tub = TargetUndoBehavior.TargetUndoAndExecute; 
+				tub = TargetUndoBehavior.CanUndo; 
 			return tub;
 		}
 

@@ -81,7 +81,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Eventing
         {
             // CoreArgs is null when the three-argument constructor was used, so the created args
             // may carry no core event data.
-            return new ObjectChangedEventArgs(this.InstanceProxy, this.s_PropertyName, this.s_OldValue, this.CoreArgs);
+            return new Base.ObjectChangedEventArgs(this.InstanceProxy, this.s_PropertyName, this.s_OldValue, this.CoreArgs);
         }
     }
 }

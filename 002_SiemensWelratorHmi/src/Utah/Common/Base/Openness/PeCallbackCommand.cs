@@ -114,7 +114,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
                         {
                             // Only RecoverableException is turned into a failed result; any other
                             // exception propagates to the command processor.
-                            commandResult.ReturnCode = CommandReturnCodes.Failed;
+                            commandResult.ReturnCode = CommandReturnCodes.Error;
                             commandResult.Exception = exception;
                             commandResult.ReturnValue = null;
                         }

@@ -212,10 +212,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 				command.Arguments = new PEPropertySetValueCmdArgsCollection(this, value);
 				command.CommandObjects = new List<object>() { PropertyOwner };
 				s_CommandProcessor.Execute(command);
-				if (command.CommandResult.ReturnCode != CommandReturnCodes.Success)
+				if (command.CommandResult.ReturnCode != CommandReturnCodes.Handled)
 				{
 					// no error shown, if command were aborted by user
-					if (command.CommandResult.ReturnCode != CommandReturnCodes.Aborted)
+					if (command.CommandResult.ReturnCode != CommandReturnCodes.ErrorAbort)
 					{			
 						throw new InvalidOperationException("Error executing " + "Common.SetProperty");
 					}
