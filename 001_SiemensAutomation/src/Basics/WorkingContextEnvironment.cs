@@ -26,10 +26,15 @@ namespace Siemens.Automation.Basics
         Library,
 
         /// <summary>
-        /// MiniProject is 3 by position. LibraryElement and Persistence are pinned to 5 and 6, so 4
-        /// is unused, and existing numbers must stay as they are when members are added.
+        /// MiniProject is 3 by position. IL is 4, LibraryElement and Persistence are pinned to 5 and 6,
+        /// and existing numbers must stay as they are when members are added.
         /// </summary>
         MiniProject,
+
+        /// <summary>
+        /// The environment of the intermediate (IL) working context.
+        /// </summary>
+        IL = 4,
 
         /// <summary>
         /// Context that manages a single library element, ConnectionData does not 

@@ -245,6 +245,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection ForwardReferences(BackReferenceParams parameters);
         bool IsTypeOf(Type type);
         bool IsTypeOf(IObjectTypeInfo typeInfo);
+        bool IsTypeOf(string typeFullName);
         void Delete();
         ICoreCluster LoadCluster(LoadParams loadParams);
         ICoreCluster LoadExtendedCluster(LoadParams loadParams, IObjectTypeInfo[] extendedObjectTypes);
@@ -290,6 +291,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject CreatePrototype(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams);
         ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo);
         ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo, string subType);
+        ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo);
         ICoreObjectManagerEvents GetObjectManagerEvents(IObjectTypeInfo typeInfo);
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query);
         ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags);
@@ -316,8 +318,33 @@ namespace Siemens.Automation.ObjectFrame
         public string Subtype { get; set; }
         public bool MakeUnique { get; set; }
         public bool Transient { get; set; }
-        public IDictionary<string, object> Initializer { get; set; }
+        /// <summary>
+        /// Initial attribute values: "AttributeSet.Attribute" to value, or an attribute set (its type or
+        /// full name) to a dictionary of attribute name to value.
+        /// </summary>
+        public System.Collections.IDictionary Initializer { get; set; }
         public object CustomInitializer { get; set; }
+
+        /// <summary>The initial values as "AttributeSet.Attribute" to value.</summary>
+        internal IDictionary<string, object> FlatInitializer()
+        {
+            if (Initializer == null) { return null; }
+            var flat = new Dictionary<string, object>(StringComparer.Ordinal);
+            foreach (System.Collections.DictionaryEntry entry in Initializer)
+            {
+                var inner = entry.Value as System.Collections.IDictionary;
+                if (inner != null)
+                {
+                    string set = entry.Key is Type ? ((Type)entry.Key).FullName : Convert.ToString(entry.Key, System.Globalization.CultureInfo.InvariantCulture);
+                    foreach (System.Collections.DictionaryEntry attribute in inner) { flat[set + "." + attribute.Key] = attribute.Value; }
+                }
+                else
+                {
+                    flat[Convert.ToString(entry.Key, System.Globalization.CultureInfo.InvariantCulture)] = entry.Value;
+                }
+            }
+            return flat;
+        }
         public RelationId ChildRelationId { get; set; }
         public string ParentToChildPropertyLinkAttributeSet { get; set; }
         public string ParentToChildPropertyLinkAttribute { get; set; }
@@ -451,6 +478,11 @@ namespace Siemens.Automation.ObjectFrame
             return Create(typeInfo, parent, createParams, false, null);
         }
 
+        public ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo)
+        {
+            return CreateTextualReference(name, parent, typeInfo, null);
+        }
+
         public ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo)
         {
             return CreateTextualReference(referencedObjectName, parent, typeInfo, null);
@@ -475,7 +507,7 @@ namespace Siemens.Automation.ObjectFrame
             if (full != null) { created.IsTransient = full.Transient; }
             if (full != null && full.Initializer != null)
             {
-                foreach (var initial in full.Initializer) { created.Attributes.Set(initial.Key.Substring(initial.Key.LastIndexOf('.') + 1), initial.Value); }
+                foreach (var initial in full.FlatInitializer()) { created.Attributes.Set(initial.Key.Substring(initial.Key.LastIndexOf('.') + 1), initial.Value); }
             }
             if (parent != null) { created.SetParent((CoreObject)parent); }
             created.CreateBusinessLogic();
@@ -563,7 +595,7 @@ namespace Siemens.Automation.ObjectFrame
         public InitializeParams(ICreateParams createParams) { CreateParams = createParams; }
         public ICreateParams CreateParams { get; private set; }
         public object CustomInitializer { get { var full = CreateParams as CreateParams; return full == null ? null : full.CustomInitializer; } }
-        public IDictionary<string, object> FlatInitializer { get { var full = CreateParams as CreateParams; return full == null ? null : full.Initializer; } }
+        public IDictionary<string, object> FlatInitializer { get { var full = CreateParams as CreateParams; return full == null ? null : full.FlatInitializer(); } }
         public bool IsAttributeProcessed(string attribute) { return m_processed.Contains(attribute); }
         public void MarkAttributeProcessed(string attribute) { m_processed.Add(attribute); }
     }
@@ -850,6 +882,8 @@ namespace Siemens.Automation.ObjectFrame
 
         public bool IsTypeOf(IObjectTypeInfo typeInfo) { return typeInfo != null && m_type.IsTypeOf(typeInfo.FullName); }
 
+        public bool IsTypeOf(string typeFullName) { return typeFullName != null && m_type.IsTypeOf(typeFullName); }
+
         public void Delete()
         {
             if (IsDeleted || IsDeleting) { return; }
@@ -990,5 +1024,12 @@ namespace Siemens.Automation.ObjectFrame
 
         /// <summary>The id the meta system gives the type (ids follow from type names).</summary>
         public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+    }
+
+    /// <summary>The host type that holds prototype holders, and its relation to them.</summary>
+    public static class PrototypeHolderContainer
+    {
+        /// <summary>The relation from a container to its prototype holders.</summary>
+        public const string PrototypeHolder = "PrototypeHolder";
     }
 }

@@ -384,7 +384,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             if (null == anchorObject)
                 throw new ArgumentNullException(nameof(anchorObject));
 
-            if (anchorObject.IsDeleted)
+            if (anchorObject is IHmiObjectState && ((IHmiObjectState)anchorObject).IsDeleted)
                 throw new ArgumentException("The given anchorObject is deleted!");
 
             IHmiObject defaultParent = GetDefaultParent(anchorObject.Handle, subType);

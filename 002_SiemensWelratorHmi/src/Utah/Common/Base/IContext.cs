@@ -177,19 +177,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>
         /// Resolves the base HMI object of a core object within the given device.
         /// </summary>
-        T GetHmiBaseObject<T>(ICoreObject coreObject, IHmiObject device);
+        T GetHmiBaseObject<T>(ICoreObject coreObject, IHmiObject device = null);
 
         /// <summary>
         /// Resolves through a softlink; device may be left null.
         /// </summary>
         T GetHmiBaseObject<T>(HmiSoftlink softlink, IHmiObject device = null);
 
-        T GetHmiObject<T>(ICoreObject coreObject, IHmiObject device);
+        T GetHmiObject<T>(ICoreObject coreObject, IHmiObject device = null);
 
         /// <summary>
         /// Returns a handle to the object instead of the object itself.
         /// </summary>
-        HmiObjectHandle GetHandle(ICoreObject coreObject, IHmiObject device);
+        HmiObjectHandle GetHandle(ICoreObject coreObject, IHmiObject device = null);
 
         HmiSoftlinkHandle GetHandle(HmiSoftlink softlink, IHmiObject device);
 

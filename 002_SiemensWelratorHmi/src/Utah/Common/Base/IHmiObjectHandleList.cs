@@ -13,6 +13,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
         void AddRange(IHmiObjectHandleList coll);
 
+        void AddRange(HmiObjectHandle[] handles);
+
         void Insert(int index, HmiObjectHandle value);
 
         void Remove(HmiObjectHandle value);

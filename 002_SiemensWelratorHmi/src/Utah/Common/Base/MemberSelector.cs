@@ -95,7 +95,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         /// <param name="filter1">Filter to select specific objects.</param>
         /// <param name="sorterString">Specifies the order of the Objects.</param>
-        public MemberSelector(IMemberSelectorFilter filter1, string sorterString)
+        public MemberSelector(IMemberSelectorFilter filter1, string sorterString = null)
             :
             this(new IMemberSelectorFilter[] { filter1 }, sorterString)
         {

@@ -16,9 +16,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         void Add(Type subType, string key, object value);
 
+        void Add(Type subType, DeviceId deviceId, string key, object value);
+
         bool Remove(string key);
 
         bool Remove(Type subType, string key);
+
+        bool Remove(Type subType, DeviceId deviceId, string key);
 
         void Clear();
 
@@ -26,8 +30,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         object GetCachedObject(Type subType, string key);
 
+        object GetCachedObject(Type subType, DeviceId deviceId, string key);
+
         bool TryGetCachedObject(string key, out object value);
 
         bool TryGetCachedObject(Type subType, string key, out object value);
+
+        bool TryGetCachedObject(Type subType, DeviceId deviceId, string key, out object value);
     }
 }
