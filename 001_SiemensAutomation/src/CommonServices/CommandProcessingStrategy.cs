@@ -20,6 +20,16 @@ namespace Siemens.Automation.CommonServices
         /// <summary>
         /// Displaying of a ReturnedException has to be done manually by the command caller.
         /// </summary>
-        CallerHandlesReturnedException  = 0x0001
+        CallerHandlesReturnedException  = 0x0001,
+
+        /// <summary>
+        /// The command runs only in the IFrame (the frame of an active external application).
+        /// </summary>
+        OnlyInIFrame                    = 0x0002,
+
+        /// <summary>
+        /// The command runs only in the PFrame (the frame of the program itself).
+        /// </summary>
+        OnlyInPFrame                    = 0x0004
     }
 }

@@ -34,7 +34,7 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
     {
         public int MinTextLength { get; set; }
         public int MaxTextLength { get; set; }
-        public string DeadCharacters { get; set; }
+        public char[] DeadCharacters { get; set; }
         public string[] DeadWords { get; set; }
         public string RegularExpression { get; set; }
         public CharacterRestrictionFlags CRFlags { get; set; }
@@ -72,7 +72,7 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
             string problem = null;
             if (restrictions.MinTextLength > 0 && text.Length < restrictions.MinTextLength) { problem = "The text is shorter than " + restrictions.MinTextLength + " characters."; }
             else if (restrictions.MaxTextLength > 0 && text.Length > restrictions.MaxTextLength) { problem = "The text is longer than " + restrictions.MaxTextLength + " characters."; }
-            else if (!string.IsNullOrEmpty(restrictions.DeadCharacters) && ((restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveAllowedDeadChars) != 0 ? text.IndexOfAny(restrictions.DeadCharacters.ToCharArray()) >= 0 : text.ToUpperInvariant().IndexOfAny(restrictions.DeadCharacters.ToUpperInvariant().ToCharArray()) >= 0)) { problem = "The text contains characters that are not allowed: " + restrictions.DeadCharacters; }
+            else if (restrictions.DeadCharacters != null && restrictions.DeadCharacters.Length > 0 && ((restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveAllowedDeadChars) != 0 ? text.IndexOfAny(restrictions.DeadCharacters) >= 0 : text.ToUpperInvariant().IndexOfAny(new string(restrictions.DeadCharacters).ToUpperInvariant().ToCharArray()) >= 0)) { problem = "The text contains characters that are not allowed: " + new string(restrictions.DeadCharacters); }
             else if (restrictions.DeadWords != null && restrictions.DeadWords.Any(w => string.Equals(w, text, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveDeadWords) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))) { problem = "The text is a reserved word."; }
             else if (!string.IsNullOrEmpty(restrictions.RegularExpression) && !Regex.IsMatch(text, restrictions.RegularExpression, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveRegExp) != 0 ? RegexOptions.None : RegexOptions.IgnoreCase)) { problem = "The text does not have the required form."; }
             if (problem != null && parameters.GiveReason) { reason = new MultiLanguageString(problem); }

@@ -15,3 +15,38 @@ namespace Siemens.Automation.Multiuser.AutoMark
         public ICommand CurrentActiveCommand { get; set; }
     }
 }
+
+namespace Siemens.Automation.Multiuser.AutoMark
+{
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+
+    /// <summary>
+    /// What a command auto-marks: the objects it lists itself, and whether the command inspector may
+    /// add the objects it finds.
+    /// </summary>
+    public static class AutoMarkCommandExtensions
+    {
+        private sealed class AutoMarkState
+        {
+            public bool InspectionDisabled;
+            public readonly List<object> Objects = new List<object>();
+        }
+
+        private static readonly ConditionalWeakTable<ICommand, AutoMarkState> s_states = new ConditionalWeakTable<ICommand, AutoMarkState>();
+
+        public static void DisableCommandInspection(ICommand command)
+        {
+            if (command == null) { throw new System.ArgumentNullException("command"); }
+            s_states.GetOrCreateValue(command).InspectionDisabled = true;
+        }
+
+        public static void AddAutomarkObjects(ICommand command, IEnumerable<object> objects)
+        {
+            if (command == null) { throw new System.ArgumentNullException("command"); }
+            if (objects == null) { return; }
+            var state = s_states.GetOrCreateValue(command);
+            lock (state.Objects) { state.Objects.AddRange(objects); }
+        }
+    }
+}

@@ -1026,6 +1026,22 @@ namespace Siemens.Automation.ObjectFrame
         public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
     }
 
+    /// <summary>The host type of the targets (devices) of a project, and its relation to their text categories.</summary>
+    public static class CoreTarget
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.CoreTarget";
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+        public static readonly RelationId TextCategories = Meta.MetaSystem.RelationIdOf(FullName + ".TextCategories");
+    }
+
+    /// <summary>The host type of the data containers of a project, and its relation to their categories.</summary>
+    public static class CoreDataContainer
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.CoreDataContainer";
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+        public static readonly RelationId Categories = Meta.MetaSystem.RelationIdOf(FullName + ".Categories");
+    }
+
     /// <summary>The host type that holds prototype holders, and its relation to them.</summary>
     public static class PrototypeHolderContainer
     {

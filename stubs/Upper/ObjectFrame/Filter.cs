@@ -53,6 +53,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
     public interface ISortCriteria
     {
         FilterExpression Expression { get; }
+        /// <summary>The iterator the sort key is read from; null if the key reads the selected object.</summary>
+        Iterator Iterator { get; }
         SortDirection Direction { get; }
     }
 
@@ -182,6 +184,9 @@ namespace Siemens.Automation.ObjectFrame.Filter
             m_iterator = iterator;
         }
 
+        /// <summary>The iterator whose object the attribute is read from; null: the selected object.</summary>
+        public Iterator Iterator { get { return m_iterator; } }
+
         internal override object Value(ICoreObject selected, Iterator selection)
         {
             ICoreObject bound = m_iterator == null ? selected : m_iterator.Bind(selected, selection);
@@ -241,14 +246,14 @@ namespace Siemens.Automation.ObjectFrame.Filter
     }
 
     /// <summary>The default text of a text attribute (a CoreTextAttribute value).</summary>
-    public class CoreTextAttributeReferenceExpression : FilterExpression
+    /// <summary>A text attribute of the bound object, compared and sorted by its default text.</summary>
+    public class CoreTextAttributeReferenceExpression : AttributeReferenceExpression
     {
-        private readonly AttributeReferenceExpression m_attribute;
-        public CoreTextAttributeReferenceExpression(IAttributeInfo attributeInfo, Iterator iterator) { m_attribute = new AttributeReferenceExpression(attributeInfo, iterator); }
+        public CoreTextAttributeReferenceExpression(IAttributeInfo attributeInfo, Iterator iterator) : base(attributeInfo, iterator) { }
 
         internal override object Value(ICoreObject selected, Iterator selection)
         {
-            var text = m_attribute.Value(selected, selection) as CoreTextAttribute;
+            var text = base.Value(selected, selection) as CoreTextAttribute;
             return text == null ? null : text.DefaultText;
         }
     }
@@ -404,6 +409,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
             public SortCriteria(FilterExpression expression, SortDirection direction) { Expression = expression; Direction = direction; }
             public FilterExpression Expression { get; private set; }
             public SortDirection Direction { get; private set; }
+            public Iterator Iterator { get { var attribute = Expression as AttributeReferenceExpression; return attribute == null ? null : attribute.Iterator; } }
         }
 
         internal IEnumerable<ICoreObject> Apply(IEnumerable<ICoreObject> objects, Iterator selection)

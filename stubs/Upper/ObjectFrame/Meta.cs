@@ -306,10 +306,16 @@ namespace Siemens.Automation.ObjectFrame.Meta
             }
         }
 
+        /// <summary>The id of a relation: a stable hash of its full name (type full name, '.', relation name), so it is known before the relation is registered.</summary>
+        public static RelationId RelationIdOf(string fullName)
+        {
+            return new RelationId(TypeIdOf(fullName));
+        }
+
         /// <summary>Registers a relation from one type to another.</summary>
         public IRelationInfo RegisterRelation(IObjectTypeInfo source, string name, IObjectTypeInfo target, Cardinality cardinality, RelationRole role)
         {
-            var relation = new RelationInfo(new RelationId(m_relations.Count + 1), name, source.FullName + "." + name, target, cardinality, role);
+            var relation = new RelationInfo(RelationIdOf(source.FullName + "." + name), name, source.FullName + "." + name, target, cardinality, role);
             m_relations.Add(relation);
             ((ObjectTypeInfo)source).OwnRelations.Add(relation);
             return relation;

@@ -11,6 +11,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 	using Siemens.Automation.Basics;
 	using Siemens.Automation.Basics.FileService;
 	using Siemens.Welrator.Hmi.Global.Common.Services;
+	using Siemens.Welrator.Hmi.Utah.Common.Base.Threading;
 	using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 
 	/// <summary>

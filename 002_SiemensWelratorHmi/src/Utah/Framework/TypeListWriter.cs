@@ -6,6 +6,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
 	using Siemens.Automation.Basics;
 	using Siemens.Automation.Basics.FileService;
 	using Siemens.Welrator.Hmi.Global.Common.Services;
+	using Siemens.Welrator.Hmi.Utah.Common.Base.Threading;
 
 	/// <summary>
 	/// Writes the type list into the configuration cache file.

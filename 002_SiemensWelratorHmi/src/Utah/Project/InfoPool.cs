@@ -8,6 +8,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.Utilities;
 using Siemens.Welrator.Hmi.Global.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Common;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Threading;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 using System;
 using System.Collections;
@@ -364,7 +365,7 @@ namespace Siemens.Welrator.Hmi.Utah.Project
             s_InfoPoolInstance.CreateDefaultSettings(Path.Combine(managerSettingsPath, "DefaultSettings.xml"));
 
             foreach (string file in FileServiceFacade.FileService.GetAllFiles
-                        (managerSettingsPath, "Settings*.xml", ApplicationConfiguration.GetFilesOptions.None))
+                        (managerSettingsPath, "Settings*.xml", Siemens.Automation.Utilities.ApplicationConfiguration.GetFilesOptions.None))
             {
                 SecureXmlDocument doc = new SecureXmlDocument();
 
@@ -407,7 +408,7 @@ namespace Siemens.Welrator.Hmi.Utah.Project
                             if (null == TypeResolver.Resolve(hmiTypeFullName))
                             {
                                 ErrorLogFile.AddMessage(s_InfoPoolInstance, MessageLevels.Error,
-                                                        "InfoPool: Error in '" + file + "': The type [" + hmiTypeFullName + "] doesn't exist!");
+                                                        "InfoPool: Error in '" + file + "': The type [" + hmiTypeFullName + "] doesn't exist!", "ReadManagerSettingsXml");
                             }
 
                             foreach (XmlNode childNode in managerNode.ChildNodes)

@@ -168,7 +168,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             PropertyLinkReferenceExpression reference = new PropertyLinkReferenceExpression(manager.Context.PeCoreContext, typeof(ICoreAttributes), "Target", iterator);
             // With no device the query asks for Target equal to ObjectId.Null, which keeps only
             // objects with no target.
-            ConstantExpression constant = new ConstantExpression(this.Device != null ? this.Device.Target.Id : ObjectId.Null);
+            Siemens.Automation.ObjectFrame.Filter.ConstantExpression constant = new Siemens.Automation.ObjectFrame.Filter.ConstantExpression(this.Device != null ? this.Device.Target.Id : ObjectId.Null);
             return new EqualExpression(reference, constant);
         }
         public IList<Iterator> GetIterators(IHmiObjects manager, Iterator iterator)

@@ -1,4 +1,5 @@
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Common.Session;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -439,7 +439,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             Iterator iteratorToUse = iterators[0];
             ObjectReferenceExpression selection = new ObjectReferenceExpression(iteratorToUse, null);
 
-            SortCondition sortCondition = new SortCondition();
+            Siemens.Automation.ObjectFrame.Filter.SortCondition sortCondition = new Siemens.Automation.ObjectFrame.Filter.SortCondition();
             if (false == String.IsNullOrEmpty(this.m_SortCriteria.SorterString))
             {
                 this.SorterInterpreter.FillSortConditions(sortCondition, manager, iterators);
@@ -696,7 +696,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 // When sorting goes through other iterators, this condition requires
                 // ISTREF(selection) = false, which limits the result to objects that are not
                 // references.
-                FilterExpression istRefExpr = new EqualExpression(FunctionExpression.CreateISTREF(iteratorToUse), new ConstantExpression(false));
+                FilterExpression istRefExpr = new EqualExpression(FunctionExpression.CreateISTREF(iteratorToUse), new Siemens.Automation.ObjectFrame.Filter.ConstantExpression(false));
                 if (null == filter)
                 {
                     filter = istRefExpr;

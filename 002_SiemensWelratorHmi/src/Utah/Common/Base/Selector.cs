@@ -436,7 +436,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			if (additionalFilters != null && 0 < additionalFilters.Count)
 				filters.AddRange(additionalFilters as IEnumerable<IMemberSelectorFilter>);
 
-            return new MemberSelector(filters, sorterString);
+            return new MemberSelector((IList<IMemberSelectorFilter>)filters, sorterString);
         }
         #endregion
     }

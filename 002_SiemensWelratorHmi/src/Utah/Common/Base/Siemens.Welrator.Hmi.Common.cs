@@ -504,7 +504,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
       }
 
       // return this object, if it is used as a static proxy in engineering.
-      if (HmiObjectManagerProxyType.StaticProxy == m_Manager.ManagerInfo.ProxyType)
+      if (ProxyTypes.Type == m_Manager.ManagerInfo.ProxyType)
       {
         instanceProxy = this;
         return true;

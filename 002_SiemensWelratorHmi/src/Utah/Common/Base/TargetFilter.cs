@@ -36,7 +36,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		/// </summary>
 		/// <param name="o">An object from which the start core object is taken.</param>
         public TargetFilter(object o)
-            : base(null, null)
+            : base((IList<ICoreObject>)null, (string)null)
         {
             m_FilterId = Guid.NewGuid();
 

@@ -1032,7 +1032,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             if (isNegativeSign == false)
             {
-                message = new HmiMultiLanguageString(StringResource.GetString(StringResourceID.WrongFormatForType, compatibleType));
+                message = new HmiMultiLanguageString(StringResource.GetString(StringResourceID.WrongFormatForType, new object[] { compatibleType }));
             }
         }
 

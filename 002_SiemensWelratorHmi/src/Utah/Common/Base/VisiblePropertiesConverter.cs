@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Common.Session;
 
 /// <summary>
 ///  Converter that displays the properties of interests.
@@ -230,7 +231,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                                     // Empty.
                                     if (modelObject != null)
                                     {
-                                        HmiObjectHandle parent = container1.GetNearestParent(modelObject, null);
+                                        HmiObjectHandle parent = container1.GetNearestParent(modelObject, (string)null);
                                         IHmiObject textualReference = container1.CreateTextualReference(parent, referencedObjectName, null);
                                         if (textualReference == null)
                                         {
