@@ -53,3 +53,35 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Devices
         public const string FullName = "Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Devices.HmiModuleDeviceData";
     }
 }
+
+namespace Siemens.Automation.DomainModel
+{
+    public static class FolderData
+    {
+        public const string FullName = "Siemens.Automation.DomainModel.FolderData";
+        public static readonly int TypeId = MetaSystem.TypeIdOf(FullName);
+    }
+}
+
+// Stand-in for the HMI device DLC attributes (Siemens.Welrator.Hmi.Utah.Device.Dlc.Common): a property of a
+// device proxy whose value is read from another property of the referenced device.
+namespace Siemens.Welrator.Hmi.Utah.Device.Dlc.Common
+{
+    [System.AttributeUsage(System.AttributeTargets.Property)]
+    public class DeviceTReferenceAttribute : System.Attribute
+    {
+        public DeviceTReferenceAttribute(string referencedPropertyName) { ReferencedPropertyName = referencedPropertyName; }
+
+        public string ReferencedPropertyName { get; private set; }
+    }
+}
+
+// Stand-in for the library import state (Siemens.Automation.CommonServices.Library.ILibraryImportActiveStateProvider):
+// whether a library import runs.
+namespace Siemens.Automation.CommonServices.Library
+{
+    public interface ILibraryImportActiveStateProvider
+    {
+        bool IsImportActive { get; }
+    }
+}

@@ -86,3 +86,18 @@ namespace Siemens.Welrator.Hmi.Utah.Globalization.Dlc
         System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> ProjectLanguages { get; }
     }
 }
+
+// Stand-in for the HMI text data access configuration (Siemens.Welrator.Hmi.Utah.Globalization.TextDataAccessConfiguration):
+// which relation of an object holds the text object of a text property.
+namespace Siemens.Welrator.Hmi.Utah.Globalization
+{
+    public static class TextDataAccessConfiguration
+    {
+        /// <summary>The relation that holds the text of a property: the relation named like the property.</summary>
+        public static string GetRelationNameByPropertyName(string propertyName, int objectTypeId)
+        {
+            if (string.IsNullOrEmpty(propertyName)) { throw new System.ArgumentNullException("propertyName"); }
+            return propertyName;
+        }
+    }
+}

@@ -19,6 +19,12 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
         public bool IsMultiline { get; set; }
     }
 
+    /// <summary>The character restrictions of a property of a device proxy (name, text fields).</summary>
+    [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Class)]
+    public class CharacterRestrictionAttribute : UserRestrictionsAttribute
+    {
+    }
+
     /// <summary>How the character restrictions compare letters.</summary>
     [Flags]
     public enum CharacterRestrictionFlags

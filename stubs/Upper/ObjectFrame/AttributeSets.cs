@@ -247,3 +247,11 @@ namespace Siemens.Automation.ObjectFrame
         }
     }
 }
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>The attribute set that holds the dynamic links (tags, scripts) of an object.</summary>
+    public interface IDynamicLinkAttributes : IAttributeSet
+    {
+    }
+}

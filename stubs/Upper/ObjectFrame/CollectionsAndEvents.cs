@@ -16,6 +16,14 @@ namespace Siemens.Automation.ObjectFrame
     public interface ICoreObjectCollectionDelayedEvents
     {
         event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
+
+        /// <summary>Makes the collection raise its delayed events when the named event of the event manager fires.</summary>
+        void ConnectToEvent(string eventName);
+
+        void DisconnectFromEvent(string eventName);
+
+        /// <summary>Milliseconds the delayed events wait (the stand-in store raises them at once).</summary>
+        int DelayTime { get; set; }
     }
 
     public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents, ICoreObjectCollectionDelayedEvents
@@ -28,7 +36,7 @@ namespace Siemens.Automation.ObjectFrame
         FilterCondition Filter { get; }
         SortCondition Sort { get; }
         IObjectTypeInfo Type { get; }
-        new ICoreObject this[int index] { get; }
+        new ICoreObject this[int index] { get; set; }
         ICoreObject this[ObjectId id] { get; }
         ICoreObject this[object key] { get; }
         int Add(IAttributeSet value);
@@ -137,6 +145,10 @@ namespace Siemens.Automation.ObjectFrame
 
         public event CollectionChangedEventHandler CollectionChangedEvent;
         public event Siemens.Automation.Basics.Events.RecordDelayEventHandler DelayedCollectionChangedEvent;
+        private readonly HashSet<string> m_connectedEvents = new HashSet<string>(StringComparer.Ordinal);
+        public void ConnectToEvent(string eventName) { lock (m_connectedEvents) { m_connectedEvents.Add(eventName); } }
+        public void DisconnectFromEvent(string eventName) { lock (m_connectedEvents) { m_connectedEvents.Remove(eventName); } }
+        public int DelayTime { get; set; }
         public event CoreObjectEventHandler ObjectCreatedEvent { add { m_events.ObjectCreatedEvent += value; } remove { m_events.ObjectCreatedEvent -= value; } }
         public event CoreObjectEventHandler ObjectDeletedEvent { add { m_events.ObjectDeletedEvent += value; } remove { m_events.ObjectDeletedEvent -= value; } }
         public event ObjectChangedEventHandler ObjectChangedEvent { add { m_events.ObjectChangedEvent += value; } remove { m_events.ObjectChangedEvent -= value; } }
@@ -182,7 +194,7 @@ namespace Siemens.Automation.ObjectFrame
         private List<ICoreObject> Items { get { return m_source().ToList(); } }
 
         public int Count { get { return Items.Count; } }
-        public ICoreObject this[int index] { get { return Items[index]; } }
+        public ICoreObject this[int index] { get { return Items[index]; } set { ((IList)this)[index] = value; } }
         object IList.this[int index] { get { return this[index]; } set { throw new NotSupportedException("Set the link instead."); } }
         public ICoreObject this[ObjectId id] { get { return Items.FirstOrDefault(o => o.Id == id); } }
         public ICoreObject this[object key] { get { return Find(key); } }

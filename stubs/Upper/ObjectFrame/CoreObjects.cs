@@ -88,7 +88,7 @@ namespace Siemens.Automation.ObjectFrame
         public bool ExtendedLoad { get; set; }
         public int ClusterDepth { get; set; }
         public IList<IAttributeSetInfo> AttributeSets { get; } = new List<IAttributeSetInfo>();
-        public IList<IRelationInfo> Relations { get; } = new List<IRelationInfo>();
+        public PreloadRelationInfoCollection Relations { get; } = new PreloadRelationInfoCollection();
         public IList<IObjectTypeInfo> ClusterObjectTypes { get; } = new List<IObjectTypeInfo>();
         public IList<IAttributeSetInfo> ClusterAttributeSets { get; } = new List<IAttributeSetInfo>();
         public IList<IRelationInfo> ClusterRelations { get; } = new List<IRelationInfo>();
@@ -107,10 +107,30 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject[] Objects { get; private set; }
     }
 
+    /// <summary>The relations whose objects are loaded together with a collection.</summary>
+    public interface IPreloadRelationInfoCollection
+    {
+        void Add(IRelationInfo relationInfo);
+    }
+
+    /// <summary>The relations a load takes along.</summary>
+    public class PreloadRelationInfoCollection : List<IRelationInfo>, IPreloadRelationInfoCollection
+    {
+    }
+
     /// <summary>An object that stands for another one in one instance of a type (the stand-in creates none).</summary>
     public interface IInstanceSpecificCoreObject
     {
         ICoreObject CoreObject { get; }
+
+        /// <summary>The instance the object stands in.</summary>
+        ICoreObject CoreInstance { get; }
+    }
+
+    /// <summary>A collection of instance-specific objects, told when an object was inserted next to another one.</summary>
+    public interface IInstanceSpecificCoreObjectCollection
+    {
+        void ObjectInserted(ICoreObject anchorObject, bool directionFlag, ICoreObject newObject);
     }
 
     public interface ISimulatedCoreObject

@@ -184,7 +184,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 // The parent filter limits results to objects whose parent is this object's
                 // handle.
-                Siemens.Automation.ReleaseManagement.Filter.IMemberSelectorFilter parentFilter = new ParentFilter(o.Handle);
+                IMemberSelectorFilter parentFilter = new ParentFilter(o.Handle);
                 var filter = new MemberSelector(parentFilter);
                 if (!noDefaultExcludes)
                 {

@@ -5,6 +5,7 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices.Library;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Globalization;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;

@@ -639,9 +639,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get
             {
-                if (CoreObject is Library.ISimulatedCoreObject)
+                if (CoreObject is ISimulatedCoreObject)
                 {
-                    return Context.GetHandle(((Library.ISimulatedCoreObject)CoreObject).CoreObject, null);
+                    return Context.GetHandle(((ISimulatedCoreObject)CoreObject).CoreObject, null);
                 }
                 return null;
             }
@@ -656,19 +656,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get
             {
-                if (CoreObject is Library.ISimulatedCoreObject)
+                if (CoreObject is ISimulatedCoreObject)
                 {
-                    return Context.GetHandle(((Library.ISimulatedCoreObject)CoreObject).CoreInstance,
+                    return Context.GetHandle(((ISimulatedCoreObject)CoreObject).CoreInstance,
                                              null);
                 }
                 // Added returning of core parent because in Parent below we return a custom parent object. Custom
                 //  objects can also give access to underlying instances. We need the core parent to determine what
                 //  it is and if it is an instance, give access to the underlying simulated instance     
                 var dummy = Parent; // must be so to update m_Parent - no compile warning
-                if (m_Parent is Library.ISimulatedCoreObject)
+                if (m_Parent is ISimulatedCoreObject)
                 {
                     //return a handle to our parent instance
-                    return HmiObjectConstants.GetHandleFromCoreObject(((Library.ISimulatedCoreObject)m_Parent).CoreInstance, null);
+                    return HmiObjectConstants.GetHandleFromCoreObject(((ISimulatedCoreObject)m_Parent).CoreInstance, null);
                 }
                 return null;
             }

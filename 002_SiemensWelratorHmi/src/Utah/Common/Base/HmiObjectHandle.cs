@@ -10,7 +10,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// they refer to the same host object; all empty handles are equal.
     /// </summary>
     [Serializable]
-    public abstract class HmiObjectHandle : IHmiObjectHandle
+    public abstract class HmiObjectHandle : IHmiObjectHandle, Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject
     {
         #region Fields
         [NonSerialized]
@@ -75,6 +75,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get { return DoGetCoreObject(); }
             protected set { m_CoreObject = value; }
+        }
+
+        /// <summary>The handle is the business logic object the handle factory gives the host store.</summary>
+        ICoreObject Siemens.Automation.ObjectFrame.BusinessLogic.IBusinessLogicObject.CoreObject
+        {
+            get { return CoreObject; }
+            set { m_CoreObject = value; }
         }
 
         /// <summary>The host object as held, without creating it.</summary>

@@ -5,5 +5,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// </summary>
     public interface IHmiSettingsService
     {
+        /// <summary>The host object the HMI settings hang below.</summary>
+        Siemens.Automation.ObjectFrame.ICoreObject SettingsObject { get; }
     }
 }

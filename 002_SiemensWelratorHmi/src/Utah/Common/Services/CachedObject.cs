@@ -4,6 +4,7 @@ using System.Reflection;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using System;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 using System.ComponentModel;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services

@@ -392,7 +392,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                 // Only core collections implementing IInstanceSpecificCoreObjectCollection are
                 // told about the insertion, and for others the call does nothing. A null anchor is
                 // passed on as a null core object.
-                var hmiObjectCollection = CoreCollection as Siemens.Welrator.Hmi.Utah.Common.Base.Library.IInstanceSpecificCoreObjectCollection;
+                var hmiObjectCollection = CoreCollection as Siemens.Automation.ObjectFrame.IInstanceSpecificCoreObjectCollection;
                 if (hmiObjectCollection != null)
                 {
                     hmiObjectCollection.ObjectInserted(anchorObject != null ? anchorObject.CoreObject : null, directionFlag, newObject.CoreObject);            

@@ -1050,7 +1050,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         /// <summary>
         /// Occurs when the object has changed.
         /// </summary>
-        public event ObjectChangedEventHandler ObjectChangedEvent
+        public event Siemens.Automation.ObjectFrame.Events.ObjectChangedEventHandler ObjectChangedEvent
         {
             add
             {
