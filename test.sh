@@ -8,7 +8,7 @@ dotnet build Siemens.sln -nologo -v q || exit 1
 runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe -path '*net47*' | sort | tail -1)"
 [ -n "$runner" ] || { echo "xunit.runner.console 2.9.3 not restored" >&2; exit 1; }
 rc=0
-for dll in out/bin/*.Tests.dll; do
+for dll in out/test/bin/*.Tests.dll; do
   # One test at a time: the code keeps one working context per thread and process-wide registries.
   xvfb-run -a mono "$runner" "$dll" -noshadow -parallel none || rc=1
 done

@@ -9,11 +9,11 @@ namespace Siemens.Automation.Basics.Tests.Start
     // Job 1: the start as Program.Main runs it, with the project folder of the test data.
     public class DefaultStarterTests
     {
-        // Paths are handed over as the code expects them, with '\' separators (MONO_IOMAP=all maps them).
+        // Paths are handed over as the code expects them, with '\' separators; the sample project is the copy in the tests' install tree.
         private static string CodePath(string path) => path.Replace('/', '\\');
 
         private static readonly string s_SampleProject = CodePath(Path.GetFullPath(Path.Combine(
-            Path.GetDirectoryName(typeof(DefaultStarterTests).Assembly.Location), "..", "..", "tests", "data", "SampleProject")));
+            Path.GetDirectoryName(typeof(DefaultStarterTests).Assembly.Location), "..", "SampleProject")));
 
         [Fact]
         public void TheStartOpensTheProjectAndReportsInitialization()
