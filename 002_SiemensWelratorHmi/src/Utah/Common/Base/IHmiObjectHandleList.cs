@@ -5,25 +5,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// <summary>
     /// A list of HMI object handles.
     /// </summary>
-    public interface IHmiObjectHandleList : ICollection
+    public interface IHmiObjectHandleList : IList
     {
-        bool IsFixedSize { get; }
-
-        bool IsReadOnly { get; }
-
-        HmiObjectHandle this[int index] { get; set; }
+        new HmiObjectHandle this[int index] { get; set; }
 
         int Add(HmiObjectHandle value);
 
         void AddRange(IHmiObjectHandleList coll);
 
+        void AddRange(HmiObjectHandle[] handles);
+
         void Insert(int index, HmiObjectHandle value);
 
         void Remove(HmiObjectHandle value);
-
-        void RemoveAt(int index);
-
-        void Clear();
 
         bool Contains(HmiObjectHandle value);
 

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Globalization;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
-using Siemens.Welrator.Hmi.Utah.Common.PublicInterface.Attributes;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE.BindingEx;
 #endregion
 namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 {
@@ -214,10 +212,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 				command.Arguments = new PEPropertySetValueCmdArgsCollection(this, value);
 				command.CommandObjects = new List<object>() { PropertyOwner };
 				s_CommandProcessor.Execute(command);
-				if (command.CommandResult.ReturnCode != CommandReturnCodes.Success)
+				if (command.CommandResult.ReturnCode != CommandReturnCodes.Handled)
 				{
 					// no error shown, if command were aborted by user
-					if (command.CommandResult.ReturnCode != CommandReturnCodes.Aborted)
+					if (command.CommandResult.ReturnCode != CommandReturnCodes.ErrorAbort)
 					{			
 						throw new InvalidOperationException("Error executing " + "Common.SetProperty");
 					}
