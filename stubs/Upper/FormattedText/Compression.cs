@@ -5,7 +5,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
-using Siemens.Automation.Basics.FormattedText.Model;
+using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 
 namespace Siemens.Automation.Basics.FormattedText.Compression
 {

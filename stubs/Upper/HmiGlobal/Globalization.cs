@@ -93,11 +93,97 @@ namespace Siemens.Welrator.Hmi.Utah.Globalization
 {
     public static class TextDataAccessConfiguration
     {
+        /// <summary>The fixed text attributes whose texts were moved to expando relations (none in this store).</summary>
+        public static readonly System.Collections.Generic.ICollection<string> FixedAttributesMovedToExpando = new System.Collections.ObjectModel.ReadOnlyCollection<string>(new string[0]);
+
         /// <summary>The relation that holds the text of a property: the relation named like the property.</summary>
         public static string GetRelationNameByPropertyName(string propertyName, int objectTypeId)
         {
             if (string.IsNullOrEmpty(propertyName)) { throw new System.ArgumentNullException("propertyName"); }
             return propertyName;
+        }
+    }
+}
+
+namespace Siemens.Welrator.Hmi.Utah.Globalization
+{
+    /// <summary>The host type of the HMI text data objects.</summary>
+    public static class HmiTextData
+    {
+        public const string FullName = "Siemens.Welrator.Hmi.Utah.Globalization.HmiTextData";
+        public static readonly int TypeId = Siemens.Automation.ObjectFrame.Meta.MetaSystem.TypeIdOf(FullName);
+    }
+}
+
+namespace Siemens.Welrator.Hmi.Utah.Globalization.Dlc
+{
+    /// <summary>The DLC of the project languages: the languages the project's texts are kept in.</summary>
+    public class LanguageDlc : ILanguageDlc
+    {
+        private readonly System.Collections.Generic.List<System.Globalization.CultureInfo> m_languages = new System.Collections.Generic.List<System.Globalization.CultureInfo> { System.Globalization.CultureInfo.CurrentUICulture };
+
+        public System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> ProjectLanguages { get { return m_languages; } }
+    }
+}
+
+// Stand-in for the HMI's manual text category class of comments (Siemens.Welrator.Hmi.Utah.Globalization.HMICommentTC):
+// the settings of the comment text category that the text category reader takes by reflection.
+namespace Siemens.Welrator.Hmi.Utah.Globalization
+{
+    [Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction.UserRestrictions(IsMultiline = true)]
+    public class HMICommentTC
+    {
+        public static bool IsFormatted { get { return false; } }
+
+        public static bool IsCapitalLetters { get { return false; } }
+
+        public static short MaxFieldInfoCount { get { return 0; } }
+
+        public static string FontStyles { get { return string.Empty; } }
+
+        public static string FieldInfos { get { return string.Empty; } }
+    }
+}
+
+// Stand-in for the HMI global text checks (Siemens.Welrator.Hmi.Global.Globalization.RuntimeTextCheckHelper).
+namespace Siemens.Welrator.Hmi.Global.Globalization
+{
+    public static class RuntimeTextCheckHelper
+    {
+        /// <summary>True for the runtime text category ("HMIRuntimeTC").</summary>
+        public static bool IsRuntimeTextCategory(string categoryName, string categorySubtype)
+        {
+            return string.Equals(categoryName, "HMIRuntimeTC", System.StringComparison.Ordinal);
+        }
+    }
+}
+
+// Stand-in for the HMI device DLC helpers (Siemens.Welrator.Hmi.Utah.Device.Dlc.Common.DlcCommon): the manual
+// classes of a device (types found by full name among the loaded assemblies) and the device proxy type of a
+// device object (its host type).
+namespace Siemens.Welrator.Hmi.Utah.Device.Dlc.Common
+{
+    using System;
+    using System.Linq;
+    using Siemens.Automation.ObjectFrame;
+
+    public static class DlcCommon
+    {
+        public static Type GetManualClass(this ICoreObject device, string manualClassFullName)
+        {
+            if (device == null) { throw new ArgumentNullException("device"); }
+            if (string.IsNullOrEmpty(manualClassFullName)) { return null; }
+            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(manualClassFullName, false)).FirstOrDefault(t => t != null);
+        }
+
+        public static string GetResolvedDeviceProxyType(ICoreObject device, bool throwOnError)
+        {
+            if (device == null)
+            {
+                if (throwOnError) { throw new ArgumentNullException("device"); }
+                return null;
+            }
+            return device.GetObjectType().FullName;
         }
     }
 }

@@ -31,6 +31,8 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject Category { get; set; }
         string Text { get; set; }
         string FormattedDefaultText { get; set; }
+        /// <summary>The plain text in a culture.</summary>
+        string this[System.Globalization.CultureInfo culture] { get; set; }
         IEnumerable<System.Globalization.CultureInfo> GetAllCultures();
         string GetFormattedText(System.Globalization.CultureInfo culture);
         void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText);

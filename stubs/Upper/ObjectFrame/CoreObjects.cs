@@ -999,6 +999,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject Category { get { return Attributes.Get("Category") as ICoreObject; } set { Attributes.Set("Category", value); } }
         public string Text { get { return Value.DefaultText; } set { Value.DefaultText = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
         public string FormattedDefaultText { get { return Value.DefaultFormattedText; } set { Value.DefaultFormattedText = value; OnAttributeChanged("ICoreText", "FormattedDefaultText", null, value); } }
+        public string this[System.Globalization.CultureInfo culture] { get { return Value[culture]; } set { Value[culture] = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
         public IEnumerable<System.Globalization.CultureInfo> GetAllCultures() { return Value.GetAllCultures(); }
         public string GetFormattedText(System.Globalization.CultureInfo culture) { return Value.GetFormattedText(culture); }
         public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }

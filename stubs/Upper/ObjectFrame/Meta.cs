@@ -236,6 +236,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IConstraintInfoCollection : IEnumerable<IConstraintInfo>
     {
         IConstraintInfo this[string name] { get; }
+        IConstraintInfo this[int index] { get; }
         int Count { get; }
         bool ContainsKey(string name);
         bool TryGetValue(string name, out IConstraintInfo constraint);
@@ -508,6 +509,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public int GetIndex(string name) { return Keys.ToList().IndexOf(name); }
 
         IEnumerator<IConstraintInfo> IEnumerable<IConstraintInfo>.GetEnumerator() { return Values.GetEnumerator(); }
+
+        IConstraintInfo IConstraintInfoCollection.this[int index] { get { return Values.ElementAt(index); } }
     }
 
     public class RelationInfo : IRelationInfo

@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <param name="container">The container.</param>
         /// <param name="instance">The instance to get.</param>
         /// <param name="propertyDescriptor">Property accocaite with this instance.</param>
-        public HmiTypeDescriptorContext(IServiceProvider serviceProvider, IContainer container, object instance, PropertyDescriptor propertyDescriptor)
+        public HmiTypeDescriptorContext(IServiceProvider serviceProvider, IContainer container, object instance, PropertyDescriptor propertyDescriptor = null)
         {
             this.serviceProvider = serviceProvider;
             this.container = container;

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
+using Siemens.Welrator.Hmi.Utah.Globalization;
+using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
@@ -24,7 +27,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 
         private const char s_FieldInfoParameterSeparator = ',';
 
-        private const string s_ManualClassNamePrefix = "Siemens.Simatic.Hmi.Utah.Globalization.";
+        private const string s_ManualClassNamePrefix = "Siemens.Welrator.Hmi.Utah.Globalization.";
 
         #endregion
 

@@ -634,7 +634,7 @@ public class TtpCoreTextImplementation : ITtpImplementation, ITransparentTextPro
         m_propertyContainer = tempPropertyContainer;
 
         IBrowsableCollection categories = m_browsable.GetRelatedObjects(new[] {"Category"}, null, null, null,
-                                                                        BrowsableCollectionBehavior.None);
+                                                                        BrowsableCollectionBehavior.Snapshot);
 
         // The wrapped text must have exactly one category. Zero categories also throws here.
         if (categories.Count != 1)
