@@ -88,7 +88,7 @@ namespace Siemens.Automation.ObjectFrame
         public bool ExtendedLoad { get; set; }
         public int ClusterDepth { get; set; }
         public IList<IAttributeSetInfo> AttributeSets { get; } = new List<IAttributeSetInfo>();
-        public IList<IRelationInfo> Relations { get; } = new List<IRelationInfo>();
+        public PreloadRelationInfoCollection Relations { get; } = new PreloadRelationInfoCollection();
         public IList<IObjectTypeInfo> ClusterObjectTypes { get; } = new List<IObjectTypeInfo>();
         public IList<IAttributeSetInfo> ClusterAttributeSets { get; } = new List<IAttributeSetInfo>();
         public IList<IRelationInfo> ClusterRelations { get; } = new List<IRelationInfo>();
@@ -107,10 +107,30 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject[] Objects { get; private set; }
     }
 
+    /// <summary>The relations whose objects are loaded together with a collection.</summary>
+    public interface IPreloadRelationInfoCollection
+    {
+        void Add(IRelationInfo relationInfo);
+    }
+
+    /// <summary>The relations a load takes along.</summary>
+    public class PreloadRelationInfoCollection : List<IRelationInfo>, IPreloadRelationInfoCollection
+    {
+    }
+
     /// <summary>An object that stands for another one in one instance of a type (the stand-in creates none).</summary>
     public interface IInstanceSpecificCoreObject
     {
         ICoreObject CoreObject { get; }
+
+        /// <summary>The instance the object stands in.</summary>
+        ICoreObject CoreInstance { get; }
+    }
+
+    /// <summary>A collection of instance-specific objects, told when an object was inserted next to another one.</summary>
+    public interface IInstanceSpecificCoreObjectCollection
+    {
+        void ObjectInserted(ICoreObject anchorObject, bool directionFlag, ICoreObject newObject);
     }
 
     public interface ISimulatedCoreObject
@@ -979,6 +999,7 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject Category { get { return Attributes.Get("Category") as ICoreObject; } set { Attributes.Set("Category", value); } }
         public string Text { get { return Value.DefaultText; } set { Value.DefaultText = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
         public string FormattedDefaultText { get { return Value.DefaultFormattedText; } set { Value.DefaultFormattedText = value; OnAttributeChanged("ICoreText", "FormattedDefaultText", null, value); } }
+        public string this[System.Globalization.CultureInfo culture] { get { return Value[culture]; } set { Value[culture] = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
         public IEnumerable<System.Globalization.CultureInfo> GetAllCultures() { return Value.GetAllCultures(); }
         public string GetFormattedText(System.Globalization.CultureInfo culture) { return Value.GetFormattedText(culture); }
         public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }
@@ -1024,6 +1045,22 @@ namespace Siemens.Automation.ObjectFrame
 
         /// <summary>The id the meta system gives the type (ids follow from type names).</summary>
         public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+    }
+
+    /// <summary>The host type of the targets (devices) of a project, and its relation to their text categories.</summary>
+    public static class CoreTarget
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.CoreTarget";
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+        public static readonly RelationId TextCategories = Meta.MetaSystem.RelationIdOf(FullName + ".TextCategories");
+    }
+
+    /// <summary>The host type of the data containers of a project, and its relation to their categories.</summary>
+    public static class CoreDataContainer
+    {
+        public const string FullName = "Siemens.Automation.ObjectFrame.CoreDataContainer";
+        public static readonly int TypeId = Meta.MetaSystem.TypeIdOf(FullName);
+        public static readonly RelationId Categories = Meta.MetaSystem.RelationIdOf(FullName + ".Categories");
     }
 
     /// <summary>The host type that holds prototype holders, and its relation to them.</summary>

@@ -236,6 +236,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IConstraintInfoCollection : IEnumerable<IConstraintInfo>
     {
         IConstraintInfo this[string name] { get; }
+        IConstraintInfo this[int index] { get; }
         int Count { get; }
         bool ContainsKey(string name);
         bool TryGetValue(string name, out IConstraintInfo constraint);
@@ -306,10 +307,16 @@ namespace Siemens.Automation.ObjectFrame.Meta
             }
         }
 
+        /// <summary>The id of a relation: a stable hash of its full name (type full name, '.', relation name), so it is known before the relation is registered.</summary>
+        public static RelationId RelationIdOf(string fullName)
+        {
+            return new RelationId(TypeIdOf(fullName));
+        }
+
         /// <summary>Registers a relation from one type to another.</summary>
         public IRelationInfo RegisterRelation(IObjectTypeInfo source, string name, IObjectTypeInfo target, Cardinality cardinality, RelationRole role)
         {
-            var relation = new RelationInfo(new RelationId(m_relations.Count + 1), name, source.FullName + "." + name, target, cardinality, role);
+            var relation = new RelationInfo(RelationIdOf(source.FullName + "." + name), name, source.FullName + "." + name, target, cardinality, role);
             m_relations.Add(relation);
             ((ObjectTypeInfo)source).OwnRelations.Add(relation);
             return relation;
@@ -502,6 +509,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public int GetIndex(string name) { return Keys.ToList().IndexOf(name); }
 
         IEnumerator<IConstraintInfo> IEnumerable<IConstraintInfo>.GetEnumerator() { return Values.GetEnumerator(); }
+
+        IConstraintInfo IConstraintInfoCollection.this[int index] { get { return Values.ElementAt(index); } }
     }
 
     public class RelationInfo : IRelationInfo
