@@ -65,3 +65,13 @@ namespace Siemens.Automation.ObjectFrame
     {
     }
 }
+
+namespace Siemens.Welrator.HwConfiguration.Hmi.Model
+{
+    /// <summary>The host type of the hardware configuration's devices, and its relation to their device items.</summary>
+    public static class DeviceData
+    {
+        public const string FullName = "Siemens.Welrator.HwConfiguration.Hmi.Model.DeviceData";
+        public static readonly Siemens.Automation.ObjectFrame.Meta.RelationId DeviceItems = Siemens.Automation.ObjectFrame.Meta.MetaSystem.RelationIdOf(FullName + ".DeviceItems");
+    }
+}

@@ -196,16 +196,12 @@ namespace Siemens.Automation.ObjectFrame.Filter
     }
 
     /// <summary>The object an attribute of the bound object refers to (such as its Target).</summary>
-    public class PropertyLinkReferenceExpression : FilterExpression
+    public class PropertyLinkReferenceExpression : AttributeReferenceExpression
     {
-        private readonly AttributeReferenceExpression m_attribute;
-
         public PropertyLinkReferenceExpression(ICoreContext coreContext, Type attributeSetType, string attributeName, Iterator iterator)
-        {
-            m_attribute = new AttributeReferenceExpression(attributeSetType.FullName, attributeName, iterator);
-        }
+            : base(attributeSetType.FullName, attributeName, iterator) { }
 
-        internal override object Value(ICoreObject selected, Iterator selection) { return m_attribute.Value(selected, selection) as ICoreObject; }
+        internal override object Value(ICoreObject selected, Iterator selection) { return base.Value(selected, selection) as ICoreObject; }
     }
 
     /// <summary>An element of a structured attribute (the attribute holds the elements by name).</summary>

@@ -7,7 +7,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Internal;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

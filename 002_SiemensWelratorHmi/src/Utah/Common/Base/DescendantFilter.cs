@@ -3,7 +3,6 @@ using Siemens.Automation.ObjectFrame;
 using System.Collections;
 using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame.Filter;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Internal;
 using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

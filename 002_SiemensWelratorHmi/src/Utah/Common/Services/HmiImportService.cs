@@ -5,6 +5,8 @@ using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.Openness.State;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Modules.ScreenModules;
+using Siemens.Welrator.Hmi.Utah.Tag;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.Hmi.Utah.Project;
 
@@ -460,7 +462,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
       }
 
       // Only offline working contexts with an active import are recorded; others return false.
-      if (eventDistributor.IsImportActive && eventDistributor.PeWorkingContext.WorkingContextEnvironment == WorkingContextEnvironment.Offline)
+      if (eventDistributor.IsImportActive && eventDistributor.PeWorkingContext.WorkingContextEnvironment == WorkingContextEnvironment.Project)
       {
         if (m_ImportEventDistributors == null)
         {
@@ -553,14 +555,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
       {
         Cancelable = true,
         Caption = (MultilingualText)(string)new MultiLanguageString("Finalizing...."),
-        ProgressType = ProgressType.Simple
+        ProgressType = ProgressType.Finite
       };
 
       using (ICascadedProgress cascadedProgress = progressService.BeginCascadedProgress(beginCascadedProgessParameters))
       {
         using (cascadedProgress.ExecutePhase(new ProgressPhase() { Percent = 100 }))
         {
-          using (IProgress progress = progressService.BeginProgress(new BeginProgressParameters { Cancelable = true, ProgressType = ProgressType.Simple, Steps = 100, }))
+          using (IProgress progress = progressService.BeginProgress(new BeginProgressParameters { Cancelable = true, ProgressType = ProgressType.Finite, Steps = 100, }))
           {
             // Must run before HandleImportEvent, which fails in OpenSubLevel if the level list is
             // not set up.

@@ -122,8 +122,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 {
                     return new EmptyCollection(manager);
                 }
-                IMemberSelectorFilter filter = new AndFilter(
-                    new List<IMemberSelectorFilter>()
+                IMemberSelectorFilter filter = new Siemens.Welrator.Hmi.Utah.Common.Base.AndFilter(
+                    (IList<IMemberSelectorFilter>)new List<IMemberSelectorFilter>()
                     {
                         new DescendantFilter(list)
                     }
@@ -147,8 +147,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             {
                 // Objects count as modified when their ModifiedTime is at or after the import
                 // start, so an object touched in the very start instant is included.
-                IMemberSelectorFilter filter = new AndFilter(
-                    new List<IMemberSelectorFilter>()
+                IMemberSelectorFilter filter = new Siemens.Welrator.Hmi.Utah.Common.Base.AndFilter(
+                    (IList<IMemberSelectorFilter>)new List<IMemberSelectorFilter>()
                     {
                         GetModifiedTimeFilter()
                     }
