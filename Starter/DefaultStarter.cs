@@ -70,7 +70,9 @@ namespace Siemens.Starter
             {
                 dlcs = container.GlobalSingletons.Concat(dlcs);
             }
-            List<string> lines = dlcs.Select(dlc => dlc.ServiceId + " (" + dlc.Type.FullName + ")").ToList();
+            // A DLC that describes itself (its ToString is its own) is described after its name.
+            List<string> lines = dlcs.Select(dlc => dlc.ServiceId + " (" + dlc.Type.FullName + ")"
+                + (dlc.Dlc != null && dlc.Type.GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object) ? ": " + dlc.Dlc : string.Empty)).ToList();
             return lines.Count == 0 ? "no DLCs" : string.Join(", ", lines);
         }
     }
