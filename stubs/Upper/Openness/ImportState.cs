@@ -28,6 +28,13 @@ namespace Siemens.Automation.Openness.ObjectModel.DataExchange
 
         private static readonly ConditionalWeakTable<IWorkingContext, ImportState> s_states = new ConditionalWeakTable<IWorkingContext, ImportState>();
 
+        /// <param name="shared">True: the one state of the working context; false: a state of its own.</param>
+        public static IImportState CreateImportStateInstance(IWorkingContext workingContext, bool shared)
+        {
+            if (workingContext == null) { throw new System.ArgumentNullException("workingContext"); }
+            return shared ? s_states.GetValue(workingContext, w => new ImportState()) : new ImportState();
+        }
+
         public static IImportState CreateImportStateInstance(IWorkingContext workingContext)
         {
             if (workingContext == null) { throw new System.ArgumentNullException("workingContext"); }

@@ -50,6 +50,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return handle == null || handle.IsEmpty;
         }
 
+        /// <summary>True if the handle is null or empty.</summary>
+        public static bool IsNullOrEmpty(IHmiObjectHandle handle)
+        {
+            return handle == null || handle.IsEmpty;
+        }
+
         public static bool operator ==(HmiObjectHandle left, HmiObjectHandle right)
         {
             if (ReferenceEquals(left, right))

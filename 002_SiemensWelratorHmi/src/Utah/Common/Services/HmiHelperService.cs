@@ -9,6 +9,7 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.Openness.ObjectModel.DataExchange;
 using Siemens.Automation.ObjectFrame.Meta;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -935,7 +936,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // Ids of unknown object type can only be resolved relative to a persistence, so the
             // project context's persistence is used as the base. All other kinds go through
             // absolute resolution.
-            if (commonObjectId.Kind == CommonObjectId.IdKind.UnknownObjectType)
+            if (commonObjectId.Kind == CommonObjectIdKind.Relative)
             {
                 ICoreContext projectContext = workingContext.DlcResolver.Get<ICoreContext>();
 
