@@ -13,6 +13,11 @@ namespace Siemens.Automation.Basics
         Modified,
         MassChange,
         ChildChange,
-        ItemModified
+        ItemModified,
+
+        /// <summary>
+        /// The list was registered again: everything cached from it is out of date.
+        /// </summary>
+        ReRegister
     }
 }

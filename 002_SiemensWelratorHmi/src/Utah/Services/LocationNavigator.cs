@@ -191,7 +191,7 @@ namespace Siemens.Welrator.Hmi.Utah.Services
       {
         IFeedbackService feedbackService = (IFeedbackService)workingContext.DlcManager.Load("Siemens.Automation.CommonServices.FeedbackService");
         if (feedbackService != null)
-          feedbackService.DefaultContext.Log("HmiCommonFeedback", "CannotGotoObject", DisplayStrategy.Normal, new MessageCellParameters((ILocationNavigator)null, (object[])null));
+          feedbackService.DefaultContext.Log("HmiCommonFeedback", "CannotGotoObject", DisplayStrategy.Default, new MessageCellParameters((ILocationNavigator)null, (object[])null));
         return;
       }
 

@@ -372,8 +372,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // unchanged.
             if (prefixedMessageText != null)
             {
-                newMessageText.Append(prefixedMessageText);
-                newMessageText.Append(messageText);
+                newMessageText = newMessageText + prefixedMessageText;
+                newMessageText = newMessageText + messageText;
                 prefixedMessageText = newMessageText;
             }
             else
@@ -716,25 +716,25 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         /// <returns>foundation output levels</returns>
         private MessageClass ConvertMessageOuputLevelsToMessageClass(MessageOutputLevels level)
         {
-            // Information maps to Debug and Success maps to Info; levels not listed fall back to
-            // Debug.
-            MessageClass messageClass = MessageClass.Debug;
+            // Information, Success and Information_ForceFlush map to the classes of the same name; levels not listed fall back to
+            // Information.
+            MessageClass messageClass = MessageClass.Information;
             switch (level)
             {
                 case (MessageOutputLevels.Error):
                     messageClass = MessageClass.Error;
                     break;
                 case (MessageOutputLevels.Information):
-                    messageClass = MessageClass.Debug;
+                    messageClass = MessageClass.Information;
                     break;
                 case (MessageOutputLevels.Success):
-                    messageClass = MessageClass.Info;
+                    messageClass = MessageClass.Success;
                     break;
                 case (MessageOutputLevels.Warning):
                     messageClass = MessageClass.Warning;
                     break;
                 case (MessageOutputLevels.Information_ForceFlush):
-                    messageClass = MessageClass.Operational;
+                    messageClass = MessageClass.Information_ForceFlush;
                     break;
                 default:
 
@@ -940,7 +940,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         {
             // Deletions or a re-registration can invalidate cached cells, so the whole cache is
             // dropped and cells are fetched again from the factory.
-            if (args.Reason == ListChangedReason.ItemDeleted || args.Reason == ListChangedReason.ReRegister)
+            if (args.Reason == ListChangedReason.Deleted || args.Reason == ListChangedReason.ReRegister)
             {
                 m_MessageCellDictionary.Clear();
             }
