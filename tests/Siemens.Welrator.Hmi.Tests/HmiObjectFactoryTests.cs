@@ -1,0 +1,41 @@
+using System.Linq;
+using Siemens.Automation.Basics;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Services;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests
+{
+    // Job 32: the start opens a project context below the application context; its auto-loaded HMI object
+    // factory brings up the HMI manager context, whose provider serves the configured services.
+    public class HmiObjectFactoryTests
+    {
+        [Fact]
+        public void TheProjectContextBringsUpTheManagerContextWithItsServices()
+        {
+            AssemblyHelper.InitializeAssemblyResolver();
+            var root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
+            var project = new WorkingContext(root, WorkingContextEnvironment.Project, null);
+            try
+            {
+                root.AutoLoadDlcs();
+                project.AutoLoadDlcs();
+                // The factory the project context loaded itself (SingletonNever: a new Load would make another).
+                var factory = (IHmiObjectFactory)project.DlcManager.FindCachedDlcs(
+                    new DlcLoadFilter { ServiceIds = new[] { HmiObjectConstants.hmiObjectFactoryId } }).Single();
+                IHmiServiceProvider provider = factory.ManagerContext;
+
+                object cache = provider.GetService(typeof(IHmiCacheService));
+                Assert.IsAssignableFrom<IHmiCacheService>(cache);
+                // A short name is the full name below the HMI namespace, as TypeResolver expands it.
+                Assert.Same(cache, provider.GetService(".Common.Services.IHmiCacheService"));
+                Assert.IsAssignableFrom<IManagerHost>(provider.GetService(".Common.Base.IManagerHost"));
+            }
+            finally
+            {
+                project.Close();
+                root.Close();
+            }
+        }
+    }
+}
