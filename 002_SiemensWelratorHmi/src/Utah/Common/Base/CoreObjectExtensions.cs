@@ -57,6 +57,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return HmiObjectConstants.GetCoreObjectFromObject(value, throwOnError);
         }
 
+        /// <summary>The HMI object behind an object compatible with a handle.</summary>
+        public static IHmiObject GetHmiObjectFromObject(this object value)
+        {
+            return HmiObjectConstants.GetHmiObjectFromObject(value);
+        }
+
         /// <summary>The HMI device a host object belongs to.</summary>
         public static IHmiObject GetHmiDeviceFromCoreObject(this ICoreObject coreObject)
         {
