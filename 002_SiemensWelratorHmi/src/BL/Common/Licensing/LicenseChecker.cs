@@ -90,7 +90,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Licensing
             {
                 // With no validator the check fails and a modal error is logged; this needs the
                 // feedback service, or it throws.
-                this.FeedbackService.DefaultContext.Log(LicensingFeedbackId, "Licensing.CriticalError.LicenseValidatorText", DisplayStrategy.Modal, null);
+                this.FeedbackService.DefaultContext.Log(LicensingFeedbackId, "Licensing.CriticalError.LicenseValidatorText", DisplayStrategy.MessageBoxSysModal, null);
             }
             else
             {
@@ -142,7 +142,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Licensing
                 ProductName, LicensingHelper.GetRealEditionName(sender as string)
             });
 
-            FeedbackService.DefaultContext.Log(LicensingFeedbackId, "Licensing.CriticalError.Text", DisplayStrategy.Modal, messageCellParameters);
+            FeedbackService.DefaultContext.Log(LicensingFeedbackId, "Licensing.CriticalError.Text", DisplayStrategy.MessageBoxSysModal, messageCellParameters);
 
         }
         #endregion

@@ -1,0 +1,47 @@
+// Stand-in for the host's licence validator: the interface ILicenseValidator and the DLC
+// "Siemens.Simatic.Hmi.Utah.Common.Utils.LicenseValidator" that LicenseChecker loads. No licence
+// is installed here, so the validator ALWAYS REFUSES: it has no key, no bypass and no setting that
+// lets a check pass.
+using System;
+using Siemens.Automation.Basics;
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>Checks the licence of an object; takes one subscriber for its error event.</summary>
+    public interface ILicenseValidator
+    {
+        string LicenseValidatorSubscriber { get; set; }
+        event EventHandler LicensingError;
+        bool CheckLicense(ICoreObject objectToCheck, bool showError);
+    }
+
+    /// <summary>The licence validator DLC; it refuses every check.</summary>
+    public sealed class LicenseValidator : ILicenseValidator, IDlc
+    {
+        public const string ServiceId = "Siemens.Simatic.Hmi.Utah.Common.Utils.LicenseValidator";
+
+        public string LicenseValidatorSubscriber { get; set; }
+        public event EventHandler LicensingError { add { } remove { } }
+
+        /// <summary>Always false: no licence is installed.</summary>
+        public bool CheckLicense(ICoreObject objectToCheck, bool showError)
+        {
+            return false;
+        }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName { get { return GetType().FullName; } }
+        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { WorkingContext = null; }
+        public IDlc Clone(IWorkingContext workingContext) { return null; }
+    }
+}
