@@ -3,9 +3,7 @@ using System.IO;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Ope;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-using Siemens.Welrator.Hmi.Utah.Common.TypeAdapters;
 
 namespace Siemens.Welrator.Hmi.BL.Common.Security
 {
