@@ -160,7 +160,7 @@ namespace Siemens.Welrator.Hmi.Global.Globalization
 
 // Stand-in for the HMI device DLC helpers (Siemens.Welrator.Hmi.Utah.Device.Dlc.Common.DlcCommon): the manual
 // classes of a device (types found by full name among the loaded assemblies) and the device proxy type of a
-// device object (its host type).
+// device object (its host type), and a property value of the device proxy (a stored attribute).
 namespace Siemens.Welrator.Hmi.Utah.Device.Dlc.Common
 {
     using System;
@@ -184,6 +184,16 @@ namespace Siemens.Welrator.Hmi.Utah.Device.Dlc.Common
                 return null;
             }
             return device.GetObjectType().FullName;
+        }
+
+        /// <summary>The value of a property of the object's device proxy: the stored attribute of that name.</summary>
+        public static object GetPropertyValue(ICoreObject device, string propertyName)
+        {
+            if (device == null) { throw new ArgumentNullException("device"); }
+            var coreObject = device as CoreObject;
+            if (coreObject == null || string.IsNullOrEmpty(propertyName)) { return null; }
+            string name = coreObject.Attributes.Names.FirstOrDefault(n => n == propertyName || n.EndsWith("." + propertyName, StringComparison.Ordinal));
+            return name == null ? null : coreObject.Attributes.Get(name);
         }
     }
 }
