@@ -1,4 +1,4 @@
-/* Stand-in for the native "Siemens.Simatic.Hmi.Common.Utils.TextsAndFonts.dll" functions that
+/* Stand-in for the native "Siemens.Welrator.Hmi.Common.Utils.TextsAndFonts.dll" functions that
  * XorPasswordProvider P/Invokes: EncryptData picks two seeds and XORs the data (len 32-bit words) in
  * place with a key stream drawn from them; DecryptData XORs again with the same seeds, which restores
  * the data. Mapped with the dllmap entry of Siemens.Welrator.Hmi.Common.dll.config. */

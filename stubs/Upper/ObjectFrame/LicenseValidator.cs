@@ -1,5 +1,5 @@
 // Stand-in for the host's licence validator: the interface ILicenseValidator and the DLC
-// "Siemens.Simatic.Hmi.Utah.Common.Utils.LicenseValidator" that LicenseChecker loads. No licence
+// "Siemens.Welrator.Hmi.Utah.Common.Utils.LicenseValidator" that LicenseChecker loads. No licence
 // is installed here, so the validator ALWAYS REFUSES: it has no key, no bypass and no setting that
 // lets a check pass.
 using System;
@@ -18,7 +18,7 @@ namespace Siemens.Automation.ObjectFrame
     /// <summary>The licence validator DLC; it refuses every check.</summary>
     public sealed class LicenseValidator : ILicenseValidator, IDlc
     {
-        public const string ServiceId = "Siemens.Simatic.Hmi.Utah.Common.Utils.LicenseValidator";
+        public const string ServiceId = "Siemens.Welrator.Hmi.Utah.Common.Utils.LicenseValidator";
 
         public string LicenseValidatorSubscriber { get; set; }
         public event EventHandler LicensingError { add { } remove { } }

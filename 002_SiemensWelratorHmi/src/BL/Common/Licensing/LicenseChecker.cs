@@ -82,7 +82,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Licensing
             // The validator is loaded once per checker and kept until Dispose.
             if (this.licenseValidator == null && null != this.workingContext && this.workingContext.DlcManager != null)
             {
-                var dlc = this.workingContext.DlcManager.Load("Siemens.Simatic.Hmi.Utah.Common.Utils.LicenseValidator");
+                var dlc = this.workingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Utils.LicenseValidator");
                 this.licenseValidator = dlc as ILicenseValidator;
             }
 

@@ -86,10 +86,10 @@ namespace Siemens.Welrator.Hmi.BL.Common.Security
 
         #region DLL imports
 
-        [DllImport("Siemens.Simatic.Hmi.Common.Utils.TextsAndFonts.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("Siemens.Welrator.Hmi.Common.Utils.TextsAndFonts.dll", CallingConvention = CallingConvention.Cdecl)]
         private extern static bool EncryptData(IntPtr data, int len, out int s1, out int s2);
 
-        [DllImport("Siemens.Simatic.Hmi.Common.Utils.TextsAndFonts.dll", CallingConvention = CallingConvention.Cdecl)]
+        [DllImport("Siemens.Welrator.Hmi.Common.Utils.TextsAndFonts.dll", CallingConvention = CallingConvention.Cdecl)]
         private extern static bool DecryptData(IntPtr data, int len, int s1, int s2);
 
         #endregion
