@@ -362,7 +362,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     {
                         // A core object that is not IClipboardFormattable is passed on as null.
                         IClipboardFormattable formattable = m_rootObjectInfos[i].Handle.CoreObject as IClipboardFormattable;
-                        clipboardUtility.AddFormattable(formattable, ClipboardObjectRoles.NonCommitted);
+                        clipboardUtility.AddFormattable(formattable, ClipboardObjectRoles.SelectedObject);
                     }
 
                     // Formats already set on the local data object, such as copy mode and custom
