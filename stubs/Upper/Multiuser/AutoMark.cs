@@ -48,5 +48,12 @@ namespace Siemens.Automation.Multiuser.AutoMark
             var state = s_states.GetOrCreateValue(command);
             lock (state.Objects) { state.Objects.AddRange(objects); }
         }
+
+        public static void AddAutomarkObject(this ICommand command, object obj)
+        {
+            if (command == null) { throw new System.ArgumentNullException("command"); }
+            var state = s_states.GetOrCreateValue(command);
+            lock (state.Objects) { state.Objects.Add(obj); }
+        }
     }
 }

@@ -151,6 +151,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return InfoPool.Instance.GetHmiTypeFullName(coreTypeFullName, m_ManagerContext.PeCoreContext);
         }
 
+        public string GetHmiTypeFullName(int coreTypeId)
+        {
+            IObjectTypeInfo coreType = m_ManagerContext == null || m_ManagerContext.PeMeta == null ? null : m_ManagerContext.PeMeta.GetObjectType(coreTypeId);
+            return coreType == null ? null : GetHmiTypeFullName(coreType.FullName);
+        }
+
         public Type GetHmiType(IObjectTypeInfo coreType)
         {
             string hmiTypeFullName = coreType == null ? null : GetHmiTypeFullName(coreType.FullName);

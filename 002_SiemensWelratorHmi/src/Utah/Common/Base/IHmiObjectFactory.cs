@@ -17,6 +17,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>Full name of the HMI type of a host type; null if it has none.</summary>
         string GetHmiTypeFullName(string coreTypeFullName);
 
+        /// <summary>Full name of the HMI type of the host type with the meta id; null if it has none.</summary>
+        string GetHmiTypeFullName(int coreTypeId);
+
         /// <summary>The HMI type of a host type; null if it has none.</summary>
         Type GetHmiType(IObjectTypeInfo coreType);
 

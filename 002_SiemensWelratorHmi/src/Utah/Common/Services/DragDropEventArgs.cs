@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Automation.Multiuser.Workflow;
 using WinForms = System.Windows.Forms;
 
 
@@ -128,7 +127,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // cursor feedback. The same call fills m_canDropObjects through its out parameter, so
             // CanDropObjects always matches the last SetTarget.
             DragEventArgs.Effect = base.DetermineDragDropEffect(m_target, propertyName,
-                                                    Merger.GetRootObjectInfosDeviceSpecific(target, null),
+                                                    Merger.GetRootObjectInfosDeviceSpecific(target, (Type)null),
                                                     out m_canDropObjects);
         }
 

@@ -1,3 +1,7 @@
+using System.Windows.Forms;
+
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {
     /// <summary>
@@ -6,5 +10,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
     /// </summary>
     public interface IMergerPluginSelector
     {
+        /// <summary>True if a plugin of this selector can take the data for the target.</summary>
+        bool CanHandle(IDataObject dataObject, IContext targetContext, string target);
+
+        /// <summary>Creates the plugin for the data and operation; null if this selector has none for it.</summary>
+        IMergerPlugin CreateInstance(IDataObject dataObject, IContext targetContext, string operation);
     }
 }

@@ -2657,7 +2657,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                                 string hmiType = GetHmiTypeFromClipboardType(coreType, out hmiCoreType, out subType);
                                 if (hmiType != null)
                                 {
-                                    int count = clipboardType.GetInstanceCount(ClipboardObjectRoles.Primary);
+                                    int count = clipboardType.GetInstanceCount(ClipboardObjectRoles.SelectedObject);
                                     for (int i = 0; i < count; i++)
                                     {
                                         CrossProcessHandle crossHandle = new CrossProcessHandle(hmiType, hmiCoreType, subType, index);

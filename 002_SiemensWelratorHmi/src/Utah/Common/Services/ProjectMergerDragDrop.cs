@@ -6,9 +6,7 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonTrace;
 using Siemens.Automation.Multiuser.AutoMark;
 using Siemens.Automation.FrameApplication.ControlCommandRouting;
-using Siemens.Automation.ReleaseManagement;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Util;
 using System.ComponentModel;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
@@ -148,7 +146,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 			// Three slots hold the longest candidate list (Move, Copy, Link). Unused slots stay
 			// None.
 			DragDropEffects[] array = new DragDropEffects[3];
-			bool flag = IsDifferentTargetProject() || IsDifferentDevice(targetHandle, GetRootObjectInfosDeviceSpecific(targetHandle, null));
+			bool flag = IsDifferentTargetProject() || IsDifferentDevice(targetHandle, GetRootObjectInfosDeviceSpecific(targetHandle, (Type)null));
 			if (!SetEffectFromKeyState(keyState, array))
 			{
 				if (flag)
@@ -585,7 +583,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 							args.Effect = DragDropEffects.Link;
 						}
 						control.Focus();
-						targetHandles = DropObjects(target, propertyName, GetRootObjectInfosDeviceSpecific(target, null), args.Effect, canDropObjects);
+						targetHandles = DropObjects(target, propertyName, GetRootObjectInfosDeviceSpecific(target, (Type)null), args.Effect, canDropObjects);
 					}
 				}
 			}
