@@ -22,7 +22,7 @@ namespace Siemens.Automation.ObjectFrame
     public interface IDeleteContext
     {
         ICoreObject RootObject { get; }
-        bool IsCalledFromUpdateUICommand { get; }
+        bool IsCalledFromUpdateUICommand();
     }
 
     /// <summary>A text object of the store: a default text and its category, formatted texts by culture.</summary>

@@ -1032,7 +1032,8 @@ namespace Siemens.Automation.ObjectFrame
     {
         public DeleteContext(ICoreObject root) { RootObject = root; }
         public ICoreObject RootObject { get; private set; }
-        public bool IsCalledFromUpdateUICommand { get { return false; } }
+        // This store has no user interface, so no delete comes from a UI update command.
+        public bool IsCalledFromUpdateUICommand() { return false; }
     }
 }
 

@@ -640,7 +640,7 @@ public abstract partial class HmiObject : IDeviceProvider,
         global::Siemens.Welrator.Hmi.Utah.Device.DeltaOnlineEvents eventType;
 
         // Deletes issued from an update-UI command never prompt the user.
-        if (deleteContext.IsCalledFromUpdateUICommand)
+        if (deleteContext.IsCalledFromUpdateUICommand())
         {
             return true;
         }
