@@ -59,6 +59,11 @@ namespace Siemens.Automation.Basics.DataBinding
         /// A change whose meaning the raising adapter defines.
         /// </summary>
         UserDefined = 0x00000040,
+
+        /// <summary>
+        /// The property's read-only or enabled state has changed.
+        /// </summary>
+        ReadOnly = 0x00000080,
 		
 	}
 }

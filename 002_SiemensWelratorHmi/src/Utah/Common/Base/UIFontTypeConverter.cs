@@ -1,5 +1,6 @@
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {
+	using Siemens.Welrator.Hmi.Utah.Common.Utils;
 	using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 	using System;
 	using System.ComponentModel;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Text;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Utils
 {
