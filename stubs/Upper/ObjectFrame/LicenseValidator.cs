@@ -7,7 +7,7 @@ using Siemens.Automation.Basics;
 
 namespace Siemens.Automation.ObjectFrame
 {
-    /// <summary>Checks the licence of an object; takes one subscriber for its error event.</summary>
+    /// <summary>Checks the licence of an object; takes one subscriber for its error event, raised when a refused check is to show its error.</summary>
     public interface ILicenseValidator
     {
         string LicenseValidatorSubscriber { get; set; }
@@ -21,11 +21,17 @@ namespace Siemens.Automation.ObjectFrame
         public const string ServiceId = "Siemens.Welrator.Hmi.Utah.Common.Utils.LicenseValidator";
 
         public string LicenseValidatorSubscriber { get; set; }
-        public event EventHandler LicensingError { add { } remove { } }
+        public event EventHandler LicensingError;
 
-        /// <summary>Always false: no licence is installed.</summary>
+        /// <summary>
+        /// Always false: no licence is installed. Asked to show the error, it raises LicensingError;
+        /// the sender is the edition of the missing licence, and as no licence of any edition is
+        /// installed, it names none (an empty string).
+        /// </summary>
         public bool CheckLicense(ICoreObject objectToCheck, bool showError)
         {
+            EventHandler handler = LicensingError;
+            if (showError && handler != null) { handler(string.Empty, EventArgs.Empty); }
             return false;
         }
 
