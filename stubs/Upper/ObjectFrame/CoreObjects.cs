@@ -800,6 +800,12 @@ namespace Siemens.Automation.ObjectFrame
             }
             if (relationName == "Target") { var target = GetTarget(); return target == null ? new ICoreObject[0] : new[] { target }; }
             if (relationName == "Environment") { return m_context.EnvironmentRootObject == null ? new ICoreObject[0] : new[] { m_context.EnvironmentRootObject }; }
+            IRelationInfo relation = m_type.GetRelation(relationName);
+            if (relation != null && relation.TargetType != null && (relation.Role & RelationRole.OwnerChildren) != 0)
+            {
+                // A composition holds the children of its target type, and what was linked into it.
+                return m_context.Objects.Where(o => o.GetParent() == this && o.IsTypeOf(relation.TargetType)).Concat(Links(relationName).Where(o => !o.IsDeleted)).Distinct();
+            }
             return Links(relationName).Where(o => !o.IsDeleted);
         }
 

@@ -67,7 +67,7 @@ namespace Siemens.Automation.ObjectFrame
             if (persistence == null) { throw new InvalidOperationException("No core persistence for " + workingContext.WorkingContextEnvironment); }
             Open(EnvironmentTypeOf(workingContext.WorkingContextEnvironment), null, persistence);
             BusinessLogicFactoryResolver = serviceId => workingContext.DlcManager.Load(serviceId) as IBusinessLogicObjectFactory;
-            var rootType = MetaSystem.GetObjectType(EnvironmentRootTypeName) ?? MetaSystem.RegisterObjectType(EnvironmentRootTypeName, null);
+            var rootType = MetaSystem.GetObjectType(EnvironmentRootTypeName) ?? MetaSystem.RegisterObjectType(EnvironmentRootTypeName, MetaSystem.GetObjectType(CoreDataContainer.FullName));
             EnvironmentRootObject = CreateInstance(rootType, null);
             return true;
         }
