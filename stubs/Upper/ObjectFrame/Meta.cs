@@ -1,7 +1,7 @@
 // Stand-in for the host object model's meta system (Siemens.Automation.ObjectFrame.Meta): object types,
 // attribute sets, attributes, relations and constraints. Types are known only from what registers them
-// (MetaSystem.RegisterObjectType / RegisterAttributeSet), and the text category types the HMI asks for;
-// an unknown name has no type.
+// (MetaSystem.RegisterObjectType / RegisterAttributeSet), and the host types the HMI asks for
+// (HmiHostTypes); an unknown name has no type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -260,22 +260,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
             RegisterAttributeSet(typeof(ICoreTextCategory));
             RegisterObjectType(CoreTextTypeName, null);
             TextualReferenceType = (ObjectTypeInfo)RegisterObjectType("Siemens.Automation.ObjectFrame.TextualReference", null);
-            IObjectTypeInfo category = RegisterObjectType(TextCategoryTypeName, null, typeof(ICoreTextCategory).FullName);
-            foreach (string categoryType in s_TextCategoryTypeNames) { RegisterObjectType(categoryType, category); }
-            RegisterRelation(RegisterObjectType(CoreDataContainer.FullName, null), "Categories", category, Cardinality.Many, RelationRole.OwnerChildren);
-            RegisterRelation(RegisterObjectType(CoreTarget.FullName, null), "TextCategories", category, Cardinality.Many, RelationRole.OwnerChildren);
+            HmiHostTypes.Register(this);
         }
-
-        /// <summary>The base type of text categories; the project (CoreDataContainer) and each device (CoreTarget) hold theirs as children.</summary>
-        public const string TextCategoryTypeName = "Siemens.Automation.ObjectFrame.CoreTextCategory";
-
-        /// <summary>The text category types that the HMI asks the store for (HmiTextCategoryService.GetCategoryNames).</summary>
-        private static readonly string[] s_TextCategoryTypeNames =
-        {
-            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_comment", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_runtime",
-            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_system_event", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_screen",
-            "Siemens.Simatic.AlarmServices.ObjectFrame.Private.AlarmTextCategory"
-        };
 
         internal ObjectTypeInfo TextualReferenceType { get; private set; }
 

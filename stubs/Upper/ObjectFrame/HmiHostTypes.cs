@@ -1,0 +1,48 @@
+// Stand-in for the host object model's meta of the types that the HMI code asks the store for by name:
+// the text categories (HmiTextCategoryService.GetCategoryNames) held by the project (CoreDataContainer)
+// and by each target (CoreTarget), and the HMI device (HmiDeviceData: device attributes, the device
+// proxy's password provider name, the cryptography business logic) reached from its HMI application.
+using Siemens.Automation.ObjectFrame.Meta;
+
+namespace Siemens.Automation.ObjectFrame
+{
+    /// <summary>Registers the HMI's host types with each meta system.</summary>
+    public static class HmiHostTypes
+    {
+        /// <summary>The base type of text categories.</summary>
+        public const string TextCategoryTypeName = "Siemens.Automation.ObjectFrame.CoreTextCategory";
+
+        /// <summary>The host type of HMI devices.</summary>
+        public const string DeviceTypeName = "Siemens.Welrator.Hmi.Utah.Device.HmiDeviceData";
+
+        /// <summary>The device attribute set: the device's certificate and the password provider its proxy names.</summary>
+        public const string DeviceAttributesName = "Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceAttributes";
+
+        /// <summary>The host type of HMI applications, the targets of HMI devices.</summary>
+        public const string ApplicationTypeName = "Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData";
+
+        /// <summary>The business logic factory (DLC id) that gives devices their password handling.</summary>
+        public const string CryptographyFactoryId = "Siemens.Welrator.Hmi.BL.Common.Security.HmiCryptographyBusinessLogicFactory";
+
+        private static readonly string[] s_TextCategoryTypeNames =
+        {
+            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_comment", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_runtime",
+            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_system_event", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_screen",
+            "Siemens.Simatic.AlarmServices.ObjectFrame.Private.AlarmTextCategory"
+        };
+
+        internal static void Register(MetaSystem meta)
+        {
+            IObjectTypeInfo category = meta.RegisterObjectType(TextCategoryTypeName, null, typeof(ICoreTextCategory).FullName);
+            foreach (string categoryType in s_TextCategoryTypeNames) { meta.RegisterObjectType(categoryType, category); }
+            meta.RegisterRelation(meta.RegisterObjectType(CoreDataContainer.FullName, null), "Categories", category, Cardinality.Many, RelationRole.OwnerChildren);
+            IObjectTypeInfo target = meta.RegisterObjectType(CoreTarget.FullName, null);
+            meta.RegisterRelation(target, "TextCategories", category, Cardinality.Many, RelationRole.OwnerChildren);
+
+            meta.RegisterAttributeSet(DeviceAttributesName, false, "Certificate", "PasswordEncryptionProvider");
+            var device = (ObjectTypeInfo)meta.RegisterObjectType(DeviceTypeName, null, DeviceAttributesName);
+            device.AddBusinessLogic(CryptographyFactoryId);
+            meta.RegisterRelation(meta.RegisterObjectType(ApplicationTypeName, target), "HmiDevice", device, Cardinality.One, RelationRole.Referencing);
+        }
+    }
+}
