@@ -83,13 +83,18 @@ namespace Siemens.Automation.ObjectFrame
         public override int GetHashCode() { return m_data.Length; }
     }
 
+    /// <summary>
+    /// An array attribute value; typed arrays derive from it, reach its elements through Items and give
+    /// the typed indexer (with its setter) that their callers use (ListDataAccessor).
+    /// </summary>
     [Serializable]
     public class CoreArray : IEnumerable
     {
-        private readonly object[] m_items;
-        public CoreArray(Array items) { m_items = items == null ? new object[0] : items.Cast<object>().ToArray(); }
-        public int Length { get { return m_items.Length; } }
-        public object this[int index] { get { return m_items[index]; } }
+        private readonly List<object> m_items;
+        public CoreArray() { m_items = new List<object>(); }
+        public CoreArray(Array items) { m_items = items == null ? new List<object>() : items.Cast<object>().ToList(); }
+        public int Length { get { return m_items.Count; } }
+        protected IList<object> Items { get { return m_items; } }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 
