@@ -757,10 +757,11 @@ namespace Siemens.Automation.ObjectFrame
                 return null;
             }
             object set;
-            if (!m_typedSets.TryGetValue(name, out set))
+            // A set first asked for by name is generic; asked for by an interface later, it is served typed.
+            if (!m_typedSets.TryGetValue(name, out set) || (type != null && !type.IsInstanceOfType(set)))
             {
                 set = AttributeSetProxy.Create(this, info, type ?? info.InterfaceType);
-                m_typedSets.Add(name, set);
+                m_typedSets[name] = set;
             }
             return set;
         }

@@ -1,14 +1,16 @@
 using System;
+using System.IO;
 using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.BL.Common.Security;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Security
 {
     // Job 48: a device of the project's store has the password handling of its business logic (the
     // cryptography factory its host type names); a password set on it is stored encrypted with the
-    // provider that the device names, and read back in plain text.
+    // provider that the device names (XOR, or its PKCS#12 certificate), and read back in plain text.
     public class DevicePasswordTests : IDisposable
     {
         private const string c_DeviceAttributes = "Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceAttributes";
@@ -56,6 +58,30 @@ namespace Siemens.Welrator.Hmi.Tests.Security
             string plain;
             Assert.Equal(CryptographyResults.Succeeded, cryptography.GetPlainPassword(out plain, null, false));
             Assert.Equal("Secret7", plain);
+        }
+
+        [Fact]
+        public void APasswordSetOnADeviceWithACertificateIsReadBackWithItsTransportPasswordOnly()
+        {
+            ICoreObject device = CreateDevice("Siemens.Welrator.Hmi.BL.Common.Security.Pkcs12PasswordProvider");
+            string certificate = Path.Combine(Path.GetDirectoryName(typeof(DevicePasswordTests).Assembly.Location), "..", "Security", "HmiDevice.p12");
+            ((IGenericAttributeSet)device.GetAttributeSet(c_DeviceAttributes)).SetAttribute("Certificate", new CoreBlob(File.ReadAllBytes(certificate)));
+            ICoreObject application = m_Store.CreateInstance("Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData", m_Store.EnvironmentRootObject);
+            application.AddLink("HmiDevice", device);
+            device.GetAttributeSet<ICoreAttributes>().Target = application;
+            IHmiCryptographyBusinessLogicObject cryptography = Cryptography(device);
+
+            Assert.Equal(CryptographyResults.Succeeded, cryptography.SetPassword("Secret7"));
+            bool valid;
+            HmiMultiLanguageString reason;
+            Assert.Equal(CryptographyResults.Succeeded, cryptography.ValidatePassword(out valid, out reason));
+            Assert.True(valid);
+            Assert.False(cryptography.CanDecryptWithoutTransportPassword());
+            string plain;
+            Assert.Equal(CryptographyResults.Succeeded, cryptography.GetPlainPassword(out plain, "transport", false));
+            Assert.Equal("Secret7", plain);
+            Assert.Equal(CryptographyResults.Error, cryptography.GetPlainPassword(out plain, "wrong", false));
+            Assert.Null(plain);
         }
 
         [Fact]

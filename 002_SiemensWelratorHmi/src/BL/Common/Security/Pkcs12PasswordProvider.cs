@@ -124,7 +124,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Security
 
         private Pkcs12Certificate GetCertificate(IGenericAttributeSet attributeSet)
         {
-            ICoreObject device = attributeSet.CoreObject.GetTarget().GetCoreDeviceFromTarget();
+            ICoreObject device = HmiObjectConstants.GetCoreDeviceFromTarget(attributeSet.CoreObject.GetTarget());
             if (device == null)
             {
                 throw new InvalidOperationException("It is not possible to determine the corresponding device.");
