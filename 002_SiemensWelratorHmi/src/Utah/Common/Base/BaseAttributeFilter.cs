@@ -218,17 +218,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                             break;
                         case ArithmeticOperation.LT:
                             // compareResult is attribute compared with constant; LT keeps objects
-                            // where that is positive, which means attribute greater than constant.
-                            result = (0 < compareResult);
-                            break;
-                        case ArithmeticOperation.LTE:
-                            result = (0 <= compareResult);
-                            break;
-                        case ArithmeticOperation.GT:
+                            // where that is negative, which means attribute less than constant.
                             result = (0 > compareResult);
                             break;
-                        case ArithmeticOperation.GTE:
+                        case ArithmeticOperation.LTE:
                             result = (0 >= compareResult);
+                            break;
+                        case ArithmeticOperation.GT:
+                            result = (0 < compareResult);
+                            break;
+                        case ArithmeticOperation.GTE:
+                            result = (0 <= compareResult);
                             break;
                         default:
                             throw new InvalidOperationException("Invalid operation '" + this.TheOperation + "'.");

@@ -91,8 +91,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
       }
 
       /// <summary>
-      /// The tokenizer is created lazily with operator and quote delimiters and whitespace
-      /// separators. A null filter string never contains any token.
+      /// The tokenizer is created lazily over the filter string, with operator and quote delimiters
+      /// and whitespace separators. A null filter string never contains any token.
       /// </summary>
       public bool Contains(string token)
       {
@@ -100,7 +100,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
          {
             if (this.filterTokenizer == null)
             {
-               this.filterTokenizer = new Tokenizer("=<>!()'", "\t\n ");
+               this.filterTokenizer = new Tokenizer(this.filterString, "=<>!()'", "\t\n ");
             }
             return this.filterTokenizer.Contains(token);
          }
