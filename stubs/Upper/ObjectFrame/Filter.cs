@@ -344,7 +344,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
         internal override object Value(ICoreObject selected, Iterator selection) { return !IsTrue(m_operand.Value(selected, selection)); }
     }
 
-    /// <summary>The functions the queries call: ISTREF(object) and COMPARE(a, b) (ordinal, case-insensitive).</summary>
+    /// <summary>The functions the queries call: ISTREF(object), COMPARE(a, b) (ordinal, case-insensitive) and
+    /// LIKE(value, pattern, caseSensitive) ('%' any run, '_' one character, '[...]' one of a set).</summary>
     public class FunctionExpression : FilterExpression
     {
         private readonly string m_name;
@@ -358,9 +359,11 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
         public static FunctionExpression Create(string name, FilterExpression[] arguments)
         {
-            if (name != "COMPARE" && name != "ISTREF") { throw new ArgumentException("Unknown query function " + name); }
+            if (name != "COMPARE" && name != "ISTREF" && name != "LIKE") { throw new ArgumentException("Unknown query function " + name); }
             return new FunctionExpression(name, arguments);
         }
+
+        public static FunctionExpression Create(string name, IList<FilterExpression> arguments) { return Create(name, arguments.ToArray()); }
 
         public static FunctionExpression CreateISTREF(Iterator iterator) { return new FunctionExpression("ISTREF", new FilterExpression[] { new ObjectReferenceExpression(iterator, null) }); }
 
@@ -371,6 +374,13 @@ namespace Siemens.Automation.ObjectFrame.Filter
             {
                 var coreObject = values[0] as ICoreObject;
                 return coreObject != null && coreObject.IsTRef;
+            }
+            if (m_name == "LIKE")
+            {
+                string pattern = System.Text.RegularExpressions.Regex.Replace(Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture),
+                    @"%|_|\[[^\]]*\]|[^%_\[]+|\[", m => m.Value == "%" ? ".*" : m.Value == "_" ? "." : m.Value.Length > 1 && m.Value[0] == '[' ? m.Value : System.Text.RegularExpressions.Regex.Escape(m.Value));
+                var options = IsTrue(values[2]) ? System.Text.RegularExpressions.RegexOptions.Singleline : System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase;
+                return System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), "^(?:" + pattern + ")$", options);
             }
             return string.Compare(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
         }

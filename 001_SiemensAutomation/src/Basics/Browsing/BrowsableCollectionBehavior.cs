@@ -22,6 +22,10 @@ namespace Siemens.Automation.Basics.Browsing
         /// <summary>
         /// A container presents the elements of all its collections as one flat list.
         /// </summary>
-        Flat
+        Flat,
+        /// <summary>
+        /// A snapshot of the related objects in which an object that is reached more than once is held once.
+        /// </summary>
+        FilterDoubled
     }
 }

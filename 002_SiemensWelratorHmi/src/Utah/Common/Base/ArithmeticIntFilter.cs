@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
-using Filter = Siemens.Automation.ObjectFrame.Filter;
+using ObjectFrameFilter = Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.Basics.Browsing;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
@@ -150,7 +150,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <param name="iterator">The iterator to use.</param>
         /// <returns>The filter expression or <code>null</code> if no criterion is to query.</returns>
         // ___________________________________________________________________
-        public Filter.FilterExpression GetFilterExpression(IHmiObjects manager, Filter.Iterator iterator)
+        public ObjectFrameFilter.FilterExpression GetFilterExpression(IHmiObjects manager, ObjectFrameFilter.Iterator iterator)
         {
             if (null == manager)
             {
@@ -159,29 +159,29 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             // The manager's core context is needed to resolve the attribute reference, so a null
             // manager is rejected first.
-            var attributeExp = new Filter.AttributeReferenceExpression(manager.Context.PeCoreContext, AttributeSetType, PropertyName, iterator);
-            var constExp = new Filter.ConstantExpression(IntValue);
+            var attributeExp = new ObjectFrameFilter.AttributeReferenceExpression(manager.Context.PeCoreContext, AttributeSetType, PropertyName, iterator);
+            var constExp = new ObjectFrameFilter.ConstantExpression(IntValue);
 
-            Filter.FilterExpression Expression = null;
+            ObjectFrameFilter.FilterExpression Expression = null;
 
             // An operation value with no matching case returns null, which means there is no
             // criterion to query.
             switch (operation)
             {
                 case ArithmeticOperation.EQ:
-                    Expression = new Filter.EqualExpression(attributeExp, constExp);
+                    Expression = new ObjectFrameFilter.EqualExpression(attributeExp, constExp);
                     break;
                 case ArithmeticOperation.LT:
-                    Expression = new Filter.LessThanExpression(attributeExp, constExp);
+                    Expression = new ObjectFrameFilter.LessThanExpression(attributeExp, constExp);
                     break;
                 case ArithmeticOperation.LTE:
-                    Expression = new Filter.LessThanOrEqualExpression(attributeExp, constExp);
+                    Expression = new ObjectFrameFilter.LessThanOrEqualExpression(attributeExp, constExp);
                     break;
                 case ArithmeticOperation.GT:
-                    Expression = new Filter.GreaterThanExpression(attributeExp, constExp);
+                    Expression = new ObjectFrameFilter.GreaterThanExpression(attributeExp, constExp);
                     break;
                 case ArithmeticOperation.GTE:
-                    Expression = new Filter.GreaterThanOrEqualExpression(attributeExp, constExp);
+                    Expression = new ObjectFrameFilter.GreaterThanOrEqualExpression(attributeExp, constExp);
                     break;
             }
 
@@ -195,7 +195,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <param name="iterator">The current iterator</param>
         /// <returns>A list of iterators or <code>null</code> if no iterators are used.</returns>
         // ___________________________________________________________________
-        public IList<Filter.Iterator> GetIterators(IHmiObjects manager, Filter.Iterator iterator)
+        public IList<ObjectFrameFilter.Iterator> GetIterators(IHmiObjects manager, ObjectFrameFilter.Iterator iterator)
         {
             return null;
         }
@@ -255,9 +255,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                 if (null != compareValue)
                 {
-                    // The sign of result is read in the reverse sense: a positive value satisfies
-                    // LT and a negative value satisfies GT, and the switch below depends on this
-                    // order.
+                    // result is the attribute compared with the constant: a negative value
+                    // satisfies LT and a positive value satisfies GT, as in the filter
+                    // expression.
                     int result = BaseAttributeFilter.CompareValues(attributeValue, compareValue, false);
 
                     switch (operation)
@@ -266,16 +266,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                             success = (result == 0);
                             break;
                         case ArithmeticOperation.LT:
-                            success = (result > 0);
-                            break;
-                        case ArithmeticOperation.LTE:
-                            success = (result >= 0);
-                            break;
-                        case ArithmeticOperation.GT:
                             success = (result < 0);
                             break;
-                        case ArithmeticOperation.GTE:
+                        case ArithmeticOperation.LTE:
                             success = (result <= 0);
+                            break;
+                        case ArithmeticOperation.GT:
+                            success = (result > 0);
+                            break;
+                        case ArithmeticOperation.GTE:
+                            success = (result >= 0);
                             break;
                         default:
                             throw new InvalidOperationException(string.Format("Invalid operation '{0}'.", operation));

@@ -3,7 +3,6 @@ using System.Collections;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Internal;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

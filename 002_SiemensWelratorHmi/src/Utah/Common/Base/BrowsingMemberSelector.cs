@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Filter;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Internal;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter;
 using Description=System.ComponentModel.DescriptionAttribute;
 using Siemens.Automation.Basics.DataBinding;

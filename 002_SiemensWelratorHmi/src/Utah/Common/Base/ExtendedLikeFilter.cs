@@ -1,6 +1,5 @@
 using System;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Automation.DomainServices.Generic;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

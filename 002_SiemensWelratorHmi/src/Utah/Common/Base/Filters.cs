@@ -8,7 +8,6 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.ObjectFrame.Meta.Collections;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.Basics.Extensions;
-using Siemens.Automation.DomainServices.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 

@@ -1,5 +1,4 @@
 using System;
-using Siemens.Automation.UI.Controls.Design;
 using Siemens.Automation.Basics.Browsing;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
