@@ -28,7 +28,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.DataBinding
             // The object must also be a service provider that offers a property container. A
             // missing property or a value of the wrong type makes the cast throw.
             IPropertyContainer container = (IPropertyContainer)((System.IServiceProvider)browsable).GetService(typeof(IPropertyContainer));
-            IProperty p = container[propertyName];
+            IPropertyAdapter p = container[propertyName];
             return (T)p.PropertyValue;
         }
     }

@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using Siemens.Automation.Basics.Helpers;
-using Siemens.Welrator.Hmi.Global.Resources.CommonResources;
-using Siemens.Welrator.Hmi.Utah.PE;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -199,7 +199,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                         commandResult = this.CommitToProperty(newValue, ref convertedValue);
                     }
 
-                    if (commandResult.ReturnCode == CommandReturnCodes.Ok)
+                    if (commandResult.ReturnCode == CommandReturnCodes.Handled)
                     {
                         valCommitResult.ValueCommitted = true;
                     }
@@ -306,7 +306,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                 if (result == PropertyResults.Successfull)
                 {
-                    commandResult.ReturnCode = CommandReturnCodes.Ok;
+                    commandResult.ReturnCode = CommandReturnCodes.Handled;
                     commandResult.ReturnValue = newValue;
                     return;
                 }
@@ -338,7 +338,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 // On the descriptor path, an exception from SetValue is thrown to the caller; it
                 // is not turned into an error result.
                 property.SetValue(hmiObjectOrComponent, newValue);
-                commandResult.ReturnCode = CommandReturnCodes.Ok;
+                commandResult.ReturnCode = CommandReturnCodes.Handled;
             }
             else
             {
@@ -1465,9 +1465,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             MultiLanguageString ts = CreateTransactionName();
 
             if ((null != changedObjects) && (changedObjects.Count > 0))
-                return new CommandResult(CommandReturnCodes.Ok, new TransactionCommandReturnValueWithChangedObjects(ts, changedObjects));
+                return new CommandResult(CommandReturnCodes.Handled, new TransactionCommandReturnValueWithChangedObjects(ts, changedObjects));
 
-            return new CommandResult(CommandReturnCodes.Ok, ts);
+            return new CommandResult(CommandReturnCodes.Handled, ts);
         }
 
         private bool DoConversionForEachObject(object convertedValue)

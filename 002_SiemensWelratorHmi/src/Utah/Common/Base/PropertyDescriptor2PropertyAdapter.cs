@@ -132,7 +132,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		private void HandlePropertyChanged(object sender, EventArgs args)
 		{
-			OnPropertyChanged(null, false, PropertyChangedReason.AllFlagsPlusAll);
+			OnPropertyChanged(null, false, PropertyChangedReason.All);
 		}
 
 	}

@@ -4,7 +4,6 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using System.Reflection;
 using System.ComponentModel;
-using Siemens.Automation.Basics.Exceptions;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

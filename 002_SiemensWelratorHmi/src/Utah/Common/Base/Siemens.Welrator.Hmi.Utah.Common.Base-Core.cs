@@ -142,6 +142,25 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
         }
 
+        /// <summary>
+        /// Constructor of a limit without constant and tag.
+        /// </summary>
+        /// <param name="limitType">LimitType</param>
+        public Limit(LimitType limitType)
+            : this(limitType, null, null)
+        {
+        }
+
+        /// <summary>
+        /// Constructor of a limit without tag.
+        /// </summary>
+        /// <param name="limitType">LimitType</param>
+        /// <param name="constant">Constant, if LimitType is LimitType.Constant</param>
+        public Limit(LimitType limitType, string constant)
+            : this(limitType, constant, null)
+        {
+        }
+
         #region convenience ----------- 
         /// <summary>
         /// Sets 'Constant' with provided value.

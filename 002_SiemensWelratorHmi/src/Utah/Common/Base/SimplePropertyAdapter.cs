@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Reflection;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.DataBinding;
-using Siemens.Automation.Basics.Exceptions;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -1,4 +1,3 @@
-using Siemens.Automation.Basics.DataBinding.DataSource;
 using System;
 using System.Collections;
 using System.Collections.Generic;

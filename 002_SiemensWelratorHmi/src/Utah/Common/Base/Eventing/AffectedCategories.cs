@@ -9,6 +9,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Eventing
 	[Flags]
 	public enum AffectedCategories
 	{
+		None = 0x0000,
 		Property = 0x0001,
 		Es2Rt = 0x0002,
 		All = 0x0003,

@@ -264,7 +264,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser
         {
             // A non-zero masked value means the CompilerChange bit is set, even when other bits
             // are set as well.
-            return (affectedCategory & AffectedCategories.CompilerChange) > AffectedCategories.None;
+            return (affectedCategory & AffectedCategories.Es2Rt) > AffectedCategories.None;
         }
 
         private IChangeHookRegisterService ChangeHookRegisterService
