@@ -4,7 +4,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 {
     /// <summary>
     /// Literal operand. The converted value is cached for each requested result type and is
-    /// converted again only when that type changes.
+    /// converted again when that type changes or no value is cached yet (also for no type).
     /// </summary>
     class ConstantExpression : ExpressionBase
     {
@@ -20,7 +20,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 
         public override object Evaluate(Type resultType, IHmiObject target)
         {
-            if (m_targetType != resultType)
+            if (m_targetType != resultType || null == m_value)
             {
                 m_value = base.Evaluate(resultType, target);
                 m_targetType = resultType;
