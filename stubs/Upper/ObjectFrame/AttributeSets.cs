@@ -119,6 +119,7 @@ namespace Siemens.Automation.ObjectFrame
             if (Equals(old, value) && m_values.ContainsKey(name)) { return; }
             m_owner.OnAttributeChanging(attributeSet, name, old, value);
             m_values[name] = value;
+            m_owner.RecordUndo(attributeSet, name, old);
             m_owner.OnAttributeChanged(attributeSet, name, old, value);
         }
     }
