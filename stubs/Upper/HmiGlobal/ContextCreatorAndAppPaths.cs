@@ -18,7 +18,7 @@ namespace Siemens.Welrator.Hmi.Global.Common.Services
         void CloseTypeResolver();
     }
 
-    /// <summary>The HMI's folders, as install-relative paths (strategy Installation) and as absolute paths.</summary>
+    /// <summary>The HMI's folders, as install-relative paths (strategy Installation and plain), as the installation file service takes them.</summary>
     public sealed class AppPaths
     {
         private static readonly AppPaths s_instance = new AppPaths();
@@ -49,11 +49,11 @@ namespace Siemens.Welrator.Hmi.Global.Common.Services
             get { return FilePath.CreateFilePath(FileServiceStrategy.Installation, Path.GetFileName(Path.GetDirectoryName(typeof(AppPaths).Assembly.Location))); }
         }
 
-        /// <summary>The absolute folder of an id; it is created when missing.</summary>
+        /// <summary>The folder of an id, relative to the install root; it is created when missing.</summary>
         public string GetSubdirectory(string folderId)
         {
-            string path = Path.Combine(RootDirectory, RelativeFolder(folderId));
-            Directory.CreateDirectory(path);
+            string path = RelativeFolder(folderId);
+            Directory.CreateDirectory(Path.Combine(RootDirectory, path));
             return path;
         }
 
@@ -81,7 +81,7 @@ namespace Siemens.Welrator.Hmi.Global.Common.Services
         {
             foreach (string folderId in s_cacheFolders)
             {
-                foreach (string file in Directory.GetFiles(GetSubdirectory(folderId)))
+                foreach (string file in Directory.GetFiles(Path.Combine(RootDirectory, GetSubdirectory(folderId))))
                 {
                     File.Delete(file);
                 }
