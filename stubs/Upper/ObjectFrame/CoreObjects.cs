@@ -716,18 +716,33 @@ namespace Siemens.Automation.ObjectFrame
             foreach (T global in m_context.GlobalHooks.OfType<T>()) { yield return global; }
         }
 
+        /// <summary>The services this thread is asking the business logic objects for, per object.</summary>
+        [ThreadStatic]
+        private static HashSet<Tuple<CoreObject, Type>> s_asking;
+
         public object GetService(Type serviceType)
         {
             if (serviceType.IsInstanceOfType(this)) { return this; }
             if (serviceType == typeof(ITextualReference)) { return IsTRef ? new TextualReference(this) : null; }
             IBusinessLogicObject[] businessLogics;
             lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
-            foreach (IBusinessLogicObject businessLogic in businessLogics)
+            // A business logic object may hand a service it does not know back to its object: that
+            // question is already being asked, so it is not asked again.
+            var asking = Tuple.Create(this, serviceType);
+            if (s_asking == null) { s_asking = new HashSet<Tuple<CoreObject, Type>>(); }
+            if (s_asking.Add(asking))
             {
-                if (serviceType.IsInstanceOfType(businessLogic)) { return businessLogic; }
-                var provider = businessLogic as IServiceProvider;
-                object service = provider == null ? null : provider.GetService(serviceType);
-                if (service != null) { return service; }
+                try
+                {
+                    foreach (IBusinessLogicObject businessLogic in businessLogics)
+                    {
+                        if (serviceType.IsInstanceOfType(businessLogic)) { return businessLogic; }
+                        var provider = businessLogic as IServiceProvider;
+                        object service = provider == null ? null : provider.GetService(serviceType);
+                        if (service != null) { return service; }
+                    }
+                }
+                finally { s_asking.Remove(asking); }
             }
             return m_context.GetService(serviceType);
         }
