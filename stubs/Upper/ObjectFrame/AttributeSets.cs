@@ -108,7 +108,10 @@ namespace Siemens.Automation.ObjectFrame
         public object Get(string name)
         {
             object value;
-            return m_values.TryGetValue(name, out value) ? value : null;
+            if (m_values.TryGetValue(name, out value)) { return value; }
+            // Every object has its comment: a multilingual text, empty until a text is set in it.
+            if (name == "Comment") { value = new CoreTextAttribute(); m_values.Add(name, value); }
+            return value;
         }
 
         public void Set(string name, object value) { Set(null, name, value); }

@@ -67,9 +67,19 @@ namespace Siemens.Automation.ObjectFrame
             if (persistence == null) { throw new InvalidOperationException("No core persistence for " + workingContext.WorkingContextEnvironment); }
             Open(EnvironmentTypeOf(workingContext.WorkingContextEnvironment), null, persistence);
             BusinessLogicFactoryResolver = serviceId => workingContext.DlcManager.Load(serviceId) as IBusinessLogicObjectFactory;
-            var rootType = MetaSystem.GetObjectType(EnvironmentRootTypeName) ?? MetaSystem.RegisterObjectType(EnvironmentRootTypeName, null);
+            var rootType = MetaSystem.GetObjectType(EnvironmentRootTypeName) ?? RegisterEnvironmentRootType();
             EnvironmentRootObject = CreateInstance(rootType, null);
             return true;
+        }
+
+        /// <summary>The environment root is a data container: its children are its (text) categories too.</summary>
+        private Siemens.Automation.ObjectFrame.Meta.IObjectTypeInfo RegisterEnvironmentRootType()
+        {
+            Siemens.Automation.ObjectFrame.Meta.IObjectTypeInfo container = MetaSystem.GetObjectType(CoreDataContainer.FullName) ?? MetaSystem.RegisterObjectType(CoreDataContainer.FullName, null);
+            if (container.GetRelation("Categories") == null) { MetaSystem.RegisterRelation(container, "Categories", null, Siemens.Automation.ObjectFrame.Meta.Cardinality.Many, Siemens.Automation.ObjectFrame.Meta.RelationRole.OwnerChildren); }
+            var rootType = (Siemens.Automation.ObjectFrame.Meta.ObjectTypeInfo)MetaSystem.RegisterObjectType(EnvironmentRootTypeName, container);
+            rootType.ChildrenRelation = "Categories";
+            return rootType;
         }
 
         private static EnvironmentType EnvironmentTypeOf(WorkingContextEnvironment environment)

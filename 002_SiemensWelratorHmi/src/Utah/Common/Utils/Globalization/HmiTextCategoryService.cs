@@ -498,7 +498,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					categoryName = "HMI comment";
 					if (peCoreContext != null)
 					{
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.Hmi.Utah.Globalization.HMI_comment");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Globalization.HMI_comment");
 					}
 
 					break;
@@ -507,7 +507,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					categoryName = "Alarm";
 					if (peCoreContext != null)
 					{
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.AlarmServices.ObjectFrame.Private.AlarmTextCategory");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.AlarmServices.ObjectFrame.Private.AlarmTextCategory");
 					}
 
 					break;
@@ -516,7 +516,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					categoryName = "HMI runtime";
 					if (peCoreContext != null)
 					{
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.Hmi.Utah.Globalization.HMI_runtime");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Globalization.HMI_runtime");
 					}
 
 					break;
@@ -525,7 +525,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					categoryName = "HMI sytem event";
 					if (peCoreContext != null)
 					{
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.Hmi.Utah.Globalization.HMI_system_event");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Globalization.HMI_system_event");
 					}
 
 					break;
@@ -534,7 +534,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					categoryName = "HMI screen";
 					if (peCoreContext != null)
 					{
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.Hmi.Utah.Globalization.HMI_screen");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Globalization.HMI_screen");
 					}
 
 					break;
@@ -545,7 +545,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 					{
 						// The IL screen category uses the same object type as the screen category.
 						// Only its core name differs.
-						info = peCoreContext.Meta.GetObjectType("Siemens.Simatic.Hmi.Utah.Globalization.HMI_screen");
+						info = peCoreContext.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Globalization.HMI_screen");
 					}
 
 					break;
