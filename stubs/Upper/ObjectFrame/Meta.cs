@@ -282,11 +282,11 @@ namespace Siemens.Automation.ObjectFrame.Meta
             return info;
         }
 
-        /// <summary>Registers an object type; it has the core, additional, expando and dynamic sets and the given ones.</summary>
+        /// <summary>Registers an object type; it has the core, additional and expando sets and the given ones (the dynamic set only where given).</summary>
         public IObjectTypeInfo RegisterObjectType(string fullName, IObjectTypeInfo baseType, params string[] attributeSets)
         {
             var info = new ObjectTypeInfo(this, fullName, TypeIdOf(fullName), (ObjectTypeInfo)baseType);
-            foreach (string set in new[] { typeof(ICoreAttributes).FullName, typeof(IAdditionalAttributes).FullName, typeof(ICoreExpandoAttributes).FullName, typeof(IDynamicAttributes).FullName }.Concat(attributeSets))
+            foreach (string set in new[] { typeof(ICoreAttributes).FullName, typeof(IAdditionalAttributes).FullName, typeof(ICoreExpandoAttributes).FullName }.Concat(attributeSets))
             {
                 AttributeSetInfo setInfo;
                 if (!m_sets.TryGetValue(set, out setInfo)) { throw new ArgumentException("Unknown attribute set " + set); }
