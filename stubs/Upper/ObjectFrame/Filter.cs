@@ -344,7 +344,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
         internal override object Value(ICoreObject selected, Iterator selection) { return !IsTrue(m_operand.Value(selected, selection)); }
     }
 
-    /// <summary>The functions the queries call: ISTREF(object) and COMPARE(a, b) (ordinal, case-insensitive).</summary>
+    /// <summary>The functions the queries call: ISTREF(object) and COMPARE(a, b[, caseSensitive]): true where the texts are equal (ordinal; case-insensitive unless the third argument is true).</summary>
     public class FunctionExpression : FilterExpression
     {
         private readonly string m_name;
@@ -372,7 +372,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
                 var coreObject = values[0] as ICoreObject;
                 return coreObject != null && coreObject.IsTRef;
             }
-            return string.Compare(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
+            bool caseSensitive = values.Length > 2 && IsTrue(values[2]);
+            return string.Equals(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture), caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
         }
     }
 
