@@ -269,16 +269,17 @@ namespace Siemens.Automation.ObjectFrame.Meta
         /// <summary>Registers an attribute set; an open set takes any attribute name.</summary>
         public IAttributeSetInfo RegisterAttributeSet(string fullName, bool isOpen, params string[] attributeNames)
         {
-            var info = new AttributeSetInfo(fullName, isOpen, attributeNames);
+            var info = new AttributeSetInfo(fullName, isOpen, attributeNames) { MetaSystem = this };
             m_sets[fullName] = info;
             return info;
         }
 
-        /// <summary>Registers an attribute set described by an interface: its properties are the attributes.</summary>
+        /// <summary>Registers an attribute set described by an interface: its properties are the attributes (those without a setter read-only).</summary>
         public IAttributeSetInfo RegisterAttributeSet(Type attributeSetInterface)
         {
             var info = (AttributeSetInfo)RegisterAttributeSet(attributeSetInterface.FullName, false, attributeSetInterface.GetProperties().Select(p => p.Name).ToArray());
             info.InterfaceType = attributeSetInterface;
+            foreach (var property in attributeSetInterface.GetProperties().Where(p => !p.CanWrite)) { info.SetWritable(property.Name, false); }
             return info;
         }
 
@@ -343,6 +344,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         {
             return m_relations.FirstOrDefault(r => r.FullName == fullName || r.Name == fullName);
         }
+
+        /// <summary>The relations registered with the store.</summary>
+        internal IEnumerable<RelationInfo> Relations { get { return m_relations; } }
 
         internal string RelationName(RelationId id)
         {
@@ -447,6 +451,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     {
         public string Name { get { return FullName.Substring(FullName.LastIndexOf('.') + 1); } }
         private readonly Dictionary<string, object> m_defaults = new Dictionary<string, object>(StringComparer.Ordinal);
+        private readonly HashSet<string> m_readOnly = new HashSet<string>(StringComparer.Ordinal);
 
         internal AttributeSetInfo(string fullName, bool isOpen, string[] attributeNames)
         {
@@ -460,11 +465,17 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public bool IsExpando { get { return IsOpen; } }
         internal List<string> AttributeNames { get; private set; }
         internal Type InterfaceType { get; set; }
+        internal MetaSystem MetaSystem { get; set; }
 
         public InfoCollection<IAttributeInfo> Attributes
         {
             get { return new InfoCollection<IAttributeInfo>(AttributeNames.Select(n => (IAttributeInfo)new AttributeInfo(this, n))); }
         }
+
+        /// <summary>Registers whether an attribute may be written (all may, unless registered otherwise).</summary>
+        public void SetWritable(string name, bool writable) { if (writable) { m_readOnly.Remove(name); } else { m_readOnly.Add(name); } }
+
+        internal bool IsWritable(string name) { return !m_readOnly.Contains(name); }
 
         /// <summary>Sets the value an attribute reads before anything was stored.</summary>
         public void SetDefault(string name, object value) { m_defaults[name] = value; }
@@ -491,11 +502,18 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public Type Type { get { object value = m_set.DefaultValue(Name); return value == null ? typeof(object) : value.GetType(); } }
         public IDataTypeInfo DataType { get { return new DataTypeInfo(DataTypeOf(Type)); } }
         public IAttributeSetInfo AttributeSet { get { return m_set; } }
-        public bool IsWritable { get { return true; } }
+        public bool IsWritable { get { return m_set.IsWritable(Name); } }
         public object DefaultValue { get { return m_set.DefaultValue(Name); } }
         public IConstraintInfoCollection Constraints { get { return new ConstraintInfoCollection(); } }
-        public IList<IRelationInfo> Relations { get { return new List<IRelationInfo>(); } }
-        public IRelationInfo GetRelationTo(IObjectTypeInfo target) { return null; }
+
+        /// <summary>The registered relations that hold their targets in this attribute (RelationInfo.Attribute).</summary>
+        public IList<IRelationInfo> Relations
+        {
+            get { return m_set.MetaSystem == null ? new List<IRelationInfo>() : m_set.MetaSystem.Relations.Where(r => r.Attribute != null && r.Attribute.FullName == FullName).Cast<IRelationInfo>().ToList(); }
+        }
+
+        /// <summary>The relation of this attribute whose target type the given type is (or derives from).</summary>
+        public IRelationInfo GetRelationTo(IObjectTypeInfo target) { return Relations.FirstOrDefault(r => target != null && target.IsTypeOf(r.TargetType)); }
 
         private static DataType DataTypeOf(Type type)
         {
