@@ -164,10 +164,13 @@ namespace Siemens.Automation.ObjectFrame
             get { lock (s_live) { return s_live.Select(w => w.Target as StoreCollection).Where(c => c != null).ToArray(); } }
         }
 
-        /// <summary>Tells the live collections of the store about a change of their members.</summary>
+        /// <summary>
+        /// Tells the live collections of the store about a change of their members: those of the owner's
+        /// relation, or (owner and relation null) the queries over the whole store.
+        /// </summary>
         internal static void OnStoreChanged(CoreContext context, CoreObject owner, string relation, CoreObjectCollectionEventArgs args)
         {
-            foreach (StoreCollection collection in Live.Where(c => c.m_context == context && (c.m_relation == null || (c.m_owner == owner && c.m_relation == relation))))
+            foreach (StoreCollection collection in Live.Where(c => c.m_context == context && c.m_owner == owner && c.m_relation == relation))
             {
                 var handler = collection.CollectionChangedEvent;
                 if (handler != null && collection.m_suspended == 0 && (collection.m_relation != null || collection.Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
