@@ -1,4 +1,6 @@
+using System;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Xunit;
@@ -7,7 +9,7 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
 {
     // Job 33: host objects of a type whose business logic is the HMI object factory come back as HMI
     // objects, made by the manager of their HMI type (the unknown type's for a host type the HMI names
-    // no type for), with a handle.
+    // no type for), with a handle; their properties, name, comment and deletion go to the host object.
     public class HmiObjectTests
     {
         [Fact]
@@ -32,6 +34,91 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
                 }
                 Assert.Equal("Second", project.HmiObject(second).Name);
             }
+        }
+
+        [Fact]
+        public void APropertyIsSetReadBackAndValidated()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                ICoreObject coreObject = project.CreateObject(type, "First");
+                project.CreateObject(type, "Second");
+                IHmiObject hmiObject = project.HmiObject(coreObject);
+
+                Assert.Equal(PropertyResults.Successfull, ((IPropertyAccess)hmiObject).SetProperty("Name", "Renamed"));
+                PropertyResults result;
+                Assert.Equal("Renamed", ((IPropertyAccess)hmiObject).GetProperty("Name", out result));
+                Assert.Equal(PropertyResults.Successfull, result);
+                Assert.Equal("Renamed", coreObject.GetAttributeSet<ICoreAttributes>().Name);
+
+                // The stored value is valid; the name of another object of the type is not.
+                Assert.True(((IPropertyValid)hmiObject).IsValid("Name"));
+                Assert.False(((IPropertyValid)hmiObject).IsValid("Name", "Second"));
+            }
+        }
+
+        [Fact]
+        public void ARenameChangesTheHostNameAndRaisesRenamed()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
+                IHmiObject hmiObject = project.HmiObject(coreObject);
+                string oldName = null;
+                ((IHmiObjectEvents)hmiObject).ObjectRenamedEvent += (sender, e) => oldName = e.OldName;
+
+                hmiObject.Name = "Renamed";
+
+                Assert.Equal("Renamed", coreObject.GetAttributeSet<ICoreAttributes>().Name);
+                Assert.Equal("First", oldName);
+            }
+        }
+
+        [Fact]
+        public void ACommentIsKeptInTheHostObjectsCommentText()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
+                IHmiObject hmiObject = project.HmiObject(coreObject);
+                Assert.True(string.IsNullOrEmpty(hmiObject.Comment));
+
+                hmiObject.Comment = "A note";
+
+                Assert.Equal("A note", hmiObject.Comment);
+                Assert.Equal("A note", coreObject.GetAttributeSet<ICoreAttributes>().Comment[project.Context.CultureManager.EditingCulture]);
+            }
+        }
+
+        [Fact]
+        public void ADeleteRaisesDeletedUnlessAHookRefusesIt()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
+                IHmiObject hmiObject = project.HmiObject(coreObject);
+                int deleted = 0;
+                ((IHmiObjectEvents)hmiObject).ObjectDeletedEvent += (sender, e) => deleted++;
+
+                var refusing = new RefusingHook();
+                project.Store.GlobalHooks.Add(refusing);
+                Assert.ThrowsAny<Exception>(() => hmiObject.Delete());
+                Assert.False(coreObject.IsDeleted);
+                Assert.Equal(0, deleted);
+
+                project.Store.GlobalHooks.Remove(refusing);
+                hmiObject.Delete();
+                Assert.True(coreObject.IsDeleted);
+                Assert.True(((IHmiObjectState)hmiObject).IsDeleted);
+                Assert.Equal(1, deleted);
+            }
+        }
+
+        /// <summary>A host hook that refuses every delete.</summary>
+        private class RefusingHook : ICanDeleteHook
+        {
+            public bool OnCanDelete(ICoreObject objectToDelete, IDeleteContext deleteContext) { return false; }
         }
     }
 }

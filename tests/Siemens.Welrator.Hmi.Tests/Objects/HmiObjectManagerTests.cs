@@ -1,0 +1,46 @@
+using Siemens.Automation.Basics.Multilingual;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Databinding.Validation;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests.Objects
+{
+    // Job 34: the manager of an HMI type finds its objects by name and checks the names given to them.
+    public class HmiObjectManagerTests
+    {
+        [Fact]
+        public void TheManagerFindsAnObjectByName()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                project.CreateObject(type, "First");
+                ICoreObject second = project.CreateObject(type, "Second");
+                IHmiObjects manager = project.Factory.GetManager(type);
+
+                Assert.Same(second, manager.GetHmiObject("second").CoreObject);
+                Assert.Null(manager.GetHmiObject("Third"));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyNameAndANameAlreadyTakenAreRefused()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                ICoreObject first = project.CreateObject(type, "First");
+                project.CreateObject(type, "Second");
+                var manager = (HmiObjectManager)project.Factory.GetManager(type);
+                string hmiType = manager.HmiType.FullName;
+                MultilingualText reason;
+
+                Assert.Equal(ValidateState.ValueIsEmpty, manager.ValidateNameWithState(first, hmiType, null, "", true, out reason));
+                Assert.Equal(ValidateState.ValueIsNotUnique, manager.ValidateNameWithState(first, hmiType, null, "Second", true, out reason));
+                Assert.Equal(ValidateState.Success, manager.ValidateNameWithState(first, hmiType, null, "Third", true, out reason));
+            }
+        }
+    }
+}
