@@ -26,6 +26,19 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
         }
 
         [Fact]
+        public void TheManagerGivesTheDefaultNameOfItsType()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                IHmiObject hmiObject = project.HmiObject(project.CreateObject(type, "First"));
+                var manager = (HmiObjectManager)project.Factory.GetManager(type);
+
+                Assert.Equal("Unknown object", manager.GetDefaultName(hmiObject));
+            }
+        }
+
+        [Fact]
         public void AnEmptyNameAndANameAlreadyTakenAreRefused()
         {
             using (var project = new ProjectContext())

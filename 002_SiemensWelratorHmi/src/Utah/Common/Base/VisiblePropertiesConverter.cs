@@ -1108,7 +1108,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 // The resources are loaded from this named assembly whenever a resource container
                 // is given. Loading fails if that assembly cannot be found.
-                System.Reflection.Assembly assembly = System.Reflection.Assembly.Load("Siemens.Simatic.Hmi.Global");
+                System.Reflection.Assembly assembly = System.Reflection.Assembly.Load("Siemens.Welrator.Hmi.Global");
                 string resourceContainer = null;
 
                 object resourceContainerObject;
