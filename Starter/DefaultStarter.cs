@@ -70,9 +70,7 @@ namespace Siemens.Starter
             {
                 dlcs = container.GlobalSingletons.Concat(dlcs);
             }
-            // A DLC that describes itself (its ToString is its own) is described after its name.
-            List<string> lines = dlcs.Select(dlc => dlc.ServiceId + " (" + dlc.Type.FullName + ")"
-                + (dlc.Dlc != null && dlc.Type.GetMethod("ToString", Type.EmptyTypes).DeclaringType != typeof(object) ? ": " + dlc.Dlc : string.Empty)).ToList();
+            List<string> lines = dlcs.Select(dlc => dlc.ServiceId + " (" + dlc.Type.FullName + ")").ToList();
             return lines.Count == 0 ? "no DLCs" : string.Join(", ", lines);
         }
     }

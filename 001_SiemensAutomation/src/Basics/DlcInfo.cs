@@ -12,7 +12,6 @@ namespace Siemens.Automation.Basics
       private readonly string m_ServiceId;
       private readonly string m_ClassName;
       private readonly Type m_Type;
-      private readonly IDlc m_Dlc;
 
       public DlcInfo(IDlcMetaInfo metaInfo, IDlc dlc)
       {
@@ -21,7 +20,6 @@ namespace Siemens.Automation.Basics
          m_ServiceId = metaInfo == null ? string.Empty : metaInfo.ServiceId;
          m_ClassName = dlc.ClassName;
          m_Type = dlc.GetType();
-         m_Dlc = dlc;
       }
 
       public int Id
@@ -42,14 +40,6 @@ namespace Siemens.Automation.Basics
       public Type Type
       {
          get { return m_Type; }
-      }
-
-      /// <summary>
-      /// The DLC itself.
-      /// </summary>
-      public IDlc Dlc
-      {
-         get { return m_Dlc; }
       }
    }
 }

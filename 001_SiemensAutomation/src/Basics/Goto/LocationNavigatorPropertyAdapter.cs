@@ -144,7 +144,10 @@ namespace Siemens.Automation.Basics.Goto
         private void LocationNavigatorChanged(object sender, EventArgs e)
         {
             // Reason All, since a navigator change says nothing about which part changed.
-            var eventArgs = new PropertyAdapterUpdateEventArgs(PropertyChangedReason.All);
+            var eventArgs = new PropertyAdapterUpdateEventArgs
+                {
+                    PropertyChangedReason = PropertyChangedReason.All
+                };
             // Not null-checked; safe only while this handler is subscribed, which happens only
             // while at least one handler is present.
             PropertyAdapterPropertyChanged(this, eventArgs);

@@ -1,9 +1,9 @@
-using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.DomainModel;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.GraphX;
 using Siemens.Welrator.Hmi.Utah.Modules.ScreenModules;
 using Siemens.Welrator.Hmi.Utah.Tag;
-using Siemens.Welrator.Hmi.Utah.Common.Base;
 
 namespace Siemens.Welrator.Hmi.Utah.Framework
 {

@@ -15,8 +15,8 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading
 
         internal static IMetaReader GetMetaReader(IMetaAccess metaAccess, IMetaReaderSettings readerSettings)
         {
-            // The default overload installs IgnoringResolver, so readers made here never process
-            // DTDs.
+            // The resolver and reader factory made here are not passed on: the reader sets up its
+            // own IgnoringResolver for its schemas and reads with secure settings that process no DTDs.
             return GetMetaReader(metaAccess, readerSettings,
                 new IgnoringResolver(),
                 BasicServiceLocator.CreateInstance<IMetaXmlReaderFactory>());

@@ -9,10 +9,10 @@ using System.Reflection;
 
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
-using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame.NameService;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.Hmi.Utah.Common.Base;

@@ -11,7 +11,6 @@ using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Multiuser;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.SearchReplace.BL;
-using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.Notification;

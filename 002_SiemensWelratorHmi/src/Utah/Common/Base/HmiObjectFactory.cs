@@ -103,39 +103,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
         #endregion
 
-        /// <summary>
-        /// Describes the HMI context of the factory: its kind and the configured services of its
-        /// environment, each found through the context by its service id.
-        /// </summary>
-        public override string ToString()
-        {
-            ContextBase context = m_ManagerContext;
-            if (context == null)
-            {
-                return base.ToString();
-            }
-
-            var configurationManager = context.LoadDlc("Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration.ServiceConfigurationManager") as Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration.IServiceConfigurationManager;
-            var configuration = new ContextConfiguration(Siemens.Welrator.Hmi.Common.ConfigurationType.Service, context.ContextTargetType, context.PeWorkingContext.Scope, Siemens.Welrator.Hmi.Common.LayerToRunInType.BL);
-            var services = new List<string>();
-            foreach (var entry in (configurationManager == null ? null : configurationManager.GetConfigurationEntries(configuration)) ?? Enumerable.Empty<Siemens.Welrator.Hmi.Common.ClassConfigurationType>())
-            {
-                foreach (string serviceId in entry.ServiceList == null || entry.ServiceList.ServiceId == null ? new string[0] : entry.ServiceList.ServiceId)
-                {
-                    string name = serviceId.Substring(serviceId.LastIndexOf('.') + 1);
-                    try
-                    {
-                        services.Add(name + (((IHmiServiceProvider)context).GetService(serviceId) == null ? " (not found)" : ""));
-                    }
-                    catch (Exception exception)
-                    {
-                        services.Add(name + " (fails: " + exception.Message + ")");
-                    }
-                }
-            }
-            return string.Format("HMI {0} ({1}) with services: {2}", context is PersistenceContext ? "persistence context" : "manager context", context.ContextTargetType, services.Count == 0 ? "none" : string.Join(", ", services));
-        }
-
         #region IHmiObjectFactory
         public IContext ManagerContext
         {

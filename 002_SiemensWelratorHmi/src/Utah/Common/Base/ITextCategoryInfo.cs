@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using Siemens.Welrator.Hmi.Utah.Device;
+using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -22,11 +22,11 @@ using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.Library;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.HwConfiguration.Hmi.Model;
 using Siemens.Welrator.AlarmServices.Interfaces;
 using Siemens.Welrator.AlarmServices.Interfaces.AlarmClasses;
-using Siemens.Welrator.HwConfiguration.Model;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Devices;
-using Siemens.Welrator.HwConfiguration.Hmi.Model;
+using Siemens.Welrator.HwConfiguration.Model;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Device;
 

@@ -4,8 +4,8 @@ using System.Reflection;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using System;
-using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 using System.ComponentModel;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

@@ -9,8 +9,8 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.CommonObjectIdService;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.Openness.ObjectModel.DataExchange;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.Openness.ObjectModel.DataExchange;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;

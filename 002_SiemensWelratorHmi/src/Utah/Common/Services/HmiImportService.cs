@@ -5,10 +5,10 @@ using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Automation.CommonServices.ProgressService;
 using Siemens.Automation.Openness.State;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.Utah.Modules.ScreenModules;
-using Siemens.Welrator.Hmi.Utah.Tag;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.Hmi.Utah.Project;
+using Siemens.Welrator.Hmi.Utah.Modules.ScreenModules;
+using Siemens.Welrator.Hmi.Utah.Tag;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.DomainModel;
+using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Common.Interfaces;

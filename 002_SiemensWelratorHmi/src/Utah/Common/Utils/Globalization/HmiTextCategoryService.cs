@@ -6,13 +6,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 	using System.Globalization;
 	using System.Reflection;
 	using Siemens.Automation.ObjectFrame;
-	using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
-	using Siemens.Welrator.Hmi.Global.Globalization;
 	using Siemens.Automation.ObjectFrame.Meta;
 	using Siemens.Automation.ObjectFrame.NameService;
 	using Siemens.Welrator.Hmi.Utah.Common.Base;
 	using Siemens.Welrator.Hmi.Utah.Common.Services;
 	using Siemens.Welrator.Hmi.Utah.Device;
+	using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
+	using Siemens.Welrator.Hmi.Global.Globalization;
 
 	/// <summary>
 	/// Helper class for text categories.

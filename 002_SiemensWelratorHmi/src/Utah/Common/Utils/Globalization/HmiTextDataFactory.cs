@@ -1,5 +1,4 @@
 using System;
-using Siemens.Automation.Basics.FormattedText.Compression;
 using System.Collections.Generic;
 using Siemens.Automation.CommonServices.ReleaseManagement;
 using Siemens.Automation.ObjectFrame;
@@ -7,6 +6,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.Basics;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Globalization;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using Siemens.Automation.ObjectFrame.NameService;
 

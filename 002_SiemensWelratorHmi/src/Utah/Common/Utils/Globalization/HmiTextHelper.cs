@@ -1,10 +1,10 @@
 using System;
-using Siemens.Automation.Basics.FormattedText.Compression;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.NameService;

@@ -1,5 +1,6 @@
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.Basics.FormattedText.Compression;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.NameService;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -7,7 +8,6 @@ using Siemens.Automation.CommonServices.ReleaseManagement;
 using Siemens.Welrator.Hmi.Utah.Globalization;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using System;
-using Siemens.Automation.Basics.FormattedText.Compression;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

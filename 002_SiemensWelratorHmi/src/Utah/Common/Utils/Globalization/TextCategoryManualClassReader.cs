@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
+using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 using Siemens.Welrator.Hmi.Utah.Globalization;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 using Siemens.Welrator.Hmi.Utah.Device;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc.Common;
 using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using System.Linq;
 
