@@ -312,7 +312,7 @@ namespace Siemens.Automation.Basics.DataBinding
             }
             if (serviceType == typeof(IPropertyValidateValue))
             {
-                return (IPropertyValidateValue)this;
+                return this as IPropertyValidateValue;
             }
 
             return null;
