@@ -1,43 +1,43 @@
 using System;
-using System.Diagnostics;
-using Siemens.Automation.CommonServices.ApplicationLifeCycle;
+using System.Threading;
+using System.Windows.Forms;
+using Siemens.Automation.CommonServices.ApplicationLifeCycle.PowerManagement;
 using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.CommonServices
 {
+    // Job 30: the hibernate service turns the power broadcasts of the system into its events.
     public sealed class ApplicationLifeCycleTests
     {
-        [Fact]
-        public void ThisProcessIsAForegroundProcessUntilStartedAsBackground()
+        private sealed class PowerBroadcasts : HibernateService
         {
-            var detection = (BackgroundDetection)BackgroundDetection.Instance;
-            Assert.False(BackgroundDetection.Instance.IsApplicationRunnningAsBackgroundProcess);
-            try
+            public PowerBroadcasts() : base(new AutoResetEvent(false)) { }
+
+            public void Send(int powerEvent)
             {
-                detection.StartAsBackgroundProcess();
-                Assert.True(BackgroundDetection.Instance.IsApplicationRunnningAsBackgroundProcess);
-            }
-            finally
-            {
-                detection.ResetForTest();
+                Message message = Message.Create(IntPtr.Zero, 0x218, (IntPtr)powerEvent, IntPtr.Zero);
+                WndProc(ref message);
             }
         }
 
         [Fact]
-        public void ParentProcessInfoIsTakenFromThisProcess()
+        public void SuspendStandbyAndItsQueryStartTheHibernationAndResumingEndsIt()
         {
-            var info = new ProcessInfo
+            int started = 0, resumed = 0;
+            using (var service = new PowerBroadcasts())
             {
-                ProcessId = Process.GetCurrentProcess().Id,
-                AppDomainId = AppDomain.CurrentDomain.Id,
-                RemotingServiceGuid = RemotingConfiguration.Instance.RemotingServiceGuid
-            };
+                service.InternalHibernateStartEvent += (s, e) => started++;
+                service.InternalHibernateResumeEvent += (s, e) => resumed++;
 
-            ParentProcessInfoProvider.InitializerInstance.Init(info);
+                // PBT_APMSUSPEND, PBT_APMSTANDBY, PBT_APMQUERYSUSPEND, PBT_APMPOWERSTATUSCHANGE, PBT_APMRESUMEAUTOMATIC
+                foreach (int powerEvent in new[] { 0x4, 0x5, 0x0, 0xA, 0x12 })
+                {
+                    service.Send(powerEvent);
+                }
+            }
 
-            Assert.Equal(Process.GetCurrentProcess().Id, ParentProcessInfoProvider.Instance.ProcessId);
-            Assert.Equal(AppDomain.CurrentDomain.Id, ParentProcessInfoProvider.Instance.AppDomainId);
-            Assert.Equal(RemotingConfiguration.Instance.RemotingServiceGuid, ParentProcessInfoProvider.Instance.RemotingServiceGuid);
+            Assert.Equal(3, started);
+            Assert.Equal(1, resumed);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Siemens.Automation.Basics.Tests.Images
         public void Icons_AreScaledFromTheirPlaceholders()
         {
             Icon icon = IconsProvider.ICO_PE_AddElement;
-            Icon wide = IconsProvider.ICO_PE_Industrial_Copilot;
+            Icon wide = IconsProvider.GetScaledIconForHDPI(Icons.ICO_PE_gTbHelp, new Size(27, 16));
 
             Assert.Equal(Icons.ICO_PE_AddElement.Size, icon.Size);
             Assert.Equal(16, wide.Height);
