@@ -344,7 +344,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
         internal override object Value(ICoreObject selected, Iterator selection) { return !IsTrue(m_operand.Value(selected, selection)); }
     }
 
-    /// <summary>The functions the queries call: ISTREF(object), COMPARE(a, b) (ordinal, case-insensitive) and
+    /// <summary>The functions the queries call: ISTREF(object), COMPARE(a, b[, caseSensitive]): true where the texts are equal (ordinal; case-insensitive unless the third argument is true), and
     /// LIKE(value, pattern, caseSensitive) ('%' any run, '_' one character, '[...]' one of a set).</summary>
     public class FunctionExpression : FilterExpression
     {
@@ -382,7 +382,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
                 var options = IsTrue(values[2]) ? System.Text.RegularExpressions.RegexOptions.Singleline : System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase;
                 return System.Text.RegularExpressions.Regex.IsMatch(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), "^(?:" + pattern + ")$", options);
             }
-            return string.Compare(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
+            bool caseSensitive = values.Length > 2 && IsTrue(values[2]);
+            return string.Equals(Convert.ToString(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(values[1], System.Globalization.CultureInfo.InvariantCulture), caseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
         }
     }
 
