@@ -4,7 +4,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 {
     /// <summary>
     /// Literal operand. The converted value is cached for each requested result type and is
-    /// converted again when that type changes or no value is cached yet (also for no type).
+    /// converted again only when that type changes.
     /// </summary>
     class ConstantExpression : ExpressionBase
     {
@@ -20,7 +20,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 
         public override object Evaluate(Type resultType, IHmiObject target)
         {
-            if (m_targetType != resultType || null == m_value)
+            // With no type to convert to (the other operand has no value), NULL is null and any
+            // other constant is its text; the cache below starts with no type and holds no value.
+            if (null == resultType)
+            {
+                return 0 == String.Compare(token.Value, "NULL", true, System.Globalization.CultureInfo.InvariantCulture) ? null : token.Value;
+            }
+            if (m_targetType != resultType)
             {
                 m_value = base.Evaluate(resultType, target);
                 m_targetType = resultType;
