@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter;
 using Xunit;
@@ -24,6 +26,40 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             sorter.SetSorter("Type.Name ASC, Name DESC");
             Assert.Throws<ArgumentException>(() => sorter.SetSorter("Name ASC,"));
             Assert.Throws<ArgumentException>(() => sorter.SetSorter("Name UP"));
+        }
+
+        [Fact]
+        public void AFilterTextSelectsObjectsByLikeNotAndNull()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Filters.Valve");
+                IHmiObject[] objects = new[] { "Motor_1", "Motor_2", "Pump_1" }.Select(n => project.HmiObject(project.CreateObject(type, n))).ToArray();
+                objects[1].Comment = "spare";
+
+                Assert.Equal(new[] { "Motor_1" }, Matching(objects, "Name LIKE 'Mot%' AND NOT (Name = 'Motor_2')"));
+                Assert.Equal(new[] { "Motor_1", "Pump_1" }, Matching(objects, "Comment IS NULL"));
+            }
+        }
+
+        [Fact]
+        public void AnUnknownMemberMatchesNoObject()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Filters.Tank");
+                IHmiObject[] objects = new[] { "Motor_1", "Pump_1" }.Select(n => project.HmiObject(project.CreateObject(type, n))).ToArray();
+
+                Assert.Empty(Matching(objects, "Widthx = 'Motor_1'"));
+            }
+        }
+
+        private static string[] Matching(IHmiObject[] objects, string filterText)
+        {
+#pragma warning disable 618 // StringFilter is how a member selector takes a filter text
+            var selector = new MemberSelector(new StringFilter(filterText));
+#pragma warning restore 618
+            return objects.Where(selector.MatchesFilter).Select(o => o.Name).ToArray();
         }
 
         [Fact]

@@ -1,0 +1,32 @@
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests.Filters
+{
+    // Job 40: the property grid's connector reads a property of an HMI object, writes a new value as one
+    // command of the context's command processor, and that command is undone by the undo command.
+    public class PropertyConnectorTests
+    {
+        [Fact]
+        public void APropertyIsReadCommittedAsACommandAndUndone()
+        {
+            using (var project = new ProjectContext())
+            {
+                IHmiObject motor = project.HmiObject(project.CreateObject(project.RegisterType("Test.Filters.Drive"), "Motor_1"));
+                var connector = new PropertyConnector(new UITypeAdapter(null, project.Context, motor, "Name"));
+                Assert.Equal("Motor_1", connector.Value);
+
+                ValidationAndCommitStatus status = connector.CommitChanges("Motor_2");
+
+                Assert.True(status.ValueCommitted);
+                Assert.Equal("Motor_2", motor.Name);
+                Assert.Equal("Motor_2", connector.Value);
+                var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
+                Assert.Equal(CommandReturnCodes.Handled, processor.Execute(processor.CreateCommand("Common.Undo")).CommandResult.ReturnCode);
+                Assert.Equal("Motor_1", motor.Name);
+            }
+        }
+    }
+}
