@@ -1,3 +1,4 @@
+using System.Globalization;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -27,6 +28,19 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
                 Assert.Equal(CommandReturnCodes.Handled, processor.Execute(processor.CreateCommand("Common.Undo")).CommandResult.ReturnCode);
                 Assert.Equal("Motor_1", motor.Name);
             }
+        }
+
+        [Fact]
+        public void ALimitConstantIsEnteredInTheUsersCultureAndStoredInvariant()
+        {
+            var converter = new LimitConstantTypeConverter();
+            CultureInfo german = CultureInfo.GetCultureInfo("de-DE");
+
+            var limit = (Limit)converter.ConvertFrom(null, german, "1,5");
+            Assert.Equal(LimitType.Constant, limit.LimitType);
+            Assert.Equal("1.5", limit.Constant);
+            Assert.Equal("1,5", converter.ConvertTo(null, german, limit, typeof(string)));
+            Assert.Equal(LimitType.Unset, ((Limit)converter.ConvertFrom(null, german, null)).LimitType);
         }
     }
 }
