@@ -31,8 +31,10 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
         }
 
         [Fact]
-        public void ALimitConstantIsEnteredInTheUsersCultureAndStoredInvariant()
+        public void ALimitsConvertersAreFoundAndAConstantIsEnteredInTheUsersCulture()
         {
+            // The converter a limit names for the property grid is found by its name.
+            Assert.IsType<HmiMultiTypeConverter>(System.ComponentModel.TypeDescriptor.GetConverter(typeof(Limit)));
             var converter = new LimitConstantTypeConverter();
             CultureInfo german = CultureInfo.GetCultureInfo("de-DE");
 
