@@ -38,5 +38,11 @@ namespace Siemens.Automation.CommonServices.GenericBrowser.Extensions
         {
             return GetRelatedObjects(browsable, relationNames, filter, null);
         }
+
+        /// <summary>The objects related by the named relations, as a snapshot.</summary>
+        public static IBrowsableCollection GetRelatedObjects(this IBrowsable browsable, string[] relationNames)
+        {
+            return GetRelatedObjects(browsable, relationNames, null, null);
+        }
     }
 }

@@ -71,16 +71,37 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     [Serializable]
+    /// <summary>How the stream of a blob is opened: to read its bytes, or to write them anew.</summary>
+    public enum BlobMode
+    {
+        Read,
+        Write
+    }
+
     public class CoreBlob
     {
-        private readonly byte[] m_data;
+        private byte[] m_data;
+        public CoreBlob() : this(null) { }
         public CoreBlob(byte[] data) { m_data = (byte[])(data ?? new byte[0]).Clone(); }
-        public System.IO.Stream GetStream() { return new System.IO.MemoryStream(m_data, false); }
+        public System.IO.Stream GetStream() { return GetStream(BlobMode.Read); }
+        /// <summary>A write stream replaces the blob's bytes with what was written when it is closed.</summary>
+        public System.IO.Stream GetStream(BlobMode mode) { return mode == BlobMode.Write ? new WriteStream(this) : new System.IO.MemoryStream(m_data, false); }
         public byte[] Data { get { return (byte[])m_data.Clone(); } }
         public int Length { get { return m_data.Length; } }
         public byte[] ToArray() { return Data; }
         public override bool Equals(object obj) { var other = obj as CoreBlob; return other != null && other.m_data.SequenceEqual(m_data); }
         public override int GetHashCode() { return m_data.Length; }
+
+        private sealed class WriteStream : System.IO.MemoryStream
+        {
+            private CoreBlob m_owner;
+            public WriteStream(CoreBlob owner) { m_owner = owner; }
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing && m_owner != null) { m_owner.m_data = ToArray(); m_owner = null; }
+                base.Dispose(disposing);
+            }
+        }
     }
 
     [Serializable]

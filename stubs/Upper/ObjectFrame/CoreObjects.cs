@@ -239,7 +239,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject GetTarget();
         T AccessService<T>() where T : class;
         object GetAttributeSet(Type attributeSetType);
-        object GetAttributeSet(Type attributeSetType, bool throwOnError);
+        IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError);
         object GetAttributeSet(string attributeSetName);
         object GetAttributeSet(string attributeSetName, bool throwOnError);
         T GetAttributeSet<T>() where T : class;
@@ -736,10 +736,10 @@ namespace Siemens.Automation.ObjectFrame
 
         public object GetAttributeSet(Type attributeSetType) { return GetAttributeSet(attributeSetType, true); }
 
-        public object GetAttributeSet(Type attributeSetType, bool throwOnError)
+        public IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError)
         {
             if (attributeSetType == null) { throw new ArgumentNullException("attributeSetType"); }
-            return GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
+            return (IAttributeSet)GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
         }
 
         public object GetAttributeSet(string attributeSetName) { return GetAttributeSet(attributeSetName, true); }

@@ -38,7 +38,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
     public interface IBehaviourTypeInfo
     {
         IDictionary<Scope, IBehaviourInfo> Behaviours { get; }
-        BehaviourOperation GetOperation(Scope scope, Action action);
+        IOperationInfo GetOperation(Scope scope, Action action);
     }
 
     public class BehaviourTypeInfo : IBehaviourTypeInfo
@@ -54,7 +54,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
 
         public void Set(Scope scope, Action action, BehaviourOperation operation) { ((BehaviourInfo)m_behaviours[scope]).Set(action, operation); }
 
-        public BehaviourOperation GetOperation(Scope scope, Action action) { return m_behaviours[scope].Operations[action].Operation; }
+        public IOperationInfo GetOperation(Scope scope, Action action) { return m_behaviours[scope].Operations[action]; }
 
         private class BehaviourInfo : IBehaviourInfo
         {
@@ -187,6 +187,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         bool DefinesCluster { get; }
         bool IsTypeOf(IObjectTypeInfo other);
         bool IsTypeOf(string fullName);
+        bool IsTypeOf(Type type);
         bool CanDeepLinkTo(IObjectTypeInfo target);
         IRelationInfo GetRelation(string name);
         IRelationInfo GetBestMatchingRelation(IObjectTypeInfo targetType, RelationRole role);
@@ -413,6 +414,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
         }
 
         public bool IsTypeOf(IObjectTypeInfo other) { return other != null && IsTypeOf(other.FullName); }
+
+        public bool IsTypeOf(Type type) { return type != null && IsTypeOf(type.FullName); }
 
         public bool CanDeepLinkTo(IObjectTypeInfo target)
         {

@@ -6,7 +6,6 @@ using System.Linq;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.Browsing;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.CommonServices.Browsing;
 using Siemens.Welrator.Hmi.Utah.Project;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

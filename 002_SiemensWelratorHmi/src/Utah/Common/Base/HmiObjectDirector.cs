@@ -1,4 +1,3 @@
-using Siemens.Automation.Opns.Types;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
 using System;

@@ -297,6 +297,37 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return DoValueEquals(other);
         }
 
+        /// <summary>
+        /// Orders handles by the ids of their host objects; empty handles come first, then handles
+        /// without a host object (such as softlink handles), ordered by their text.
+        /// </summary>
+        public int CompareTo(HmiObjectHandle other)
+        {
+            if (ReferenceEquals(this, other))
+            {
+                return 0;
+            }
+            if (IsNullOrEmpty(other))
+            {
+                return IsEmpty ? 0 : 1;
+            }
+            if (IsEmpty)
+            {
+                return -1;
+            }
+            ICoreObject x = CoreObject;
+            ICoreObject y = other.CoreObject;
+            if (x != null && y != null)
+            {
+                return x.Id.CompareTo(y.Id);
+            }
+            if (x != null || y != null)
+            {
+                return x == null ? -1 : 1;
+            }
+            return Equals(other) ? 0 : string.CompareOrdinal(ToString(), other.ToString());
+        }
+
         public override int GetHashCode()
         {
             ICoreObject coreObject = IsEmpty ? null : CoreObject;

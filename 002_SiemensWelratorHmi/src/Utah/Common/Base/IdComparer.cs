@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 
 using Siemens.Automation.Multiuser;
-using Siemens.Automation.SearchReplace.BL.Interfaces;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Collections;
 
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices.GenericBrowser.Extensions;
 using Siemens.Automation.Basics.DataBinding;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
@@ -432,6 +433,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
       }
       #endregion
 
+
+      #region IInitData Member
+
+      /// <summary>A softlink object creates no objects for its properties, so it has no initial values for them.</summary>
+      IDictionary<string, object> IInitData.InitData(Type typeToCreate, string propertyName, string filter)
+      {
+         return null;
+      }
+      #endregion
 
       #region IPropertyValid Member
 
