@@ -394,7 +394,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>The in-memory object store of one environment.</summary>
-    public class CoreContext : ICoreContext
+    public partial class CoreContext : ICoreContext
     {
         private readonly Dictionary<ObjectId, CoreObject> m_objects = new Dictionary<ObjectId, CoreObject>();
         private readonly Dictionary<IObjectTypeInfo, CoreObjectManagerEvents> m_managerEvents = new Dictionary<IObjectTypeInfo, CoreObjectManagerEvents>();
@@ -536,6 +536,7 @@ namespace Siemens.Automation.ObjectFrame
             RaiseManagerEvent(created, e => e.RaiseCreated(new ObjectCreatedEventArgs(created, copied)));
             if (parent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)parent, "Children", new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded)); }
             StoreCollection.OnStoreChanged(this, null, null, new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded));
+            CloseTextualReferences(created);
             return created;
         }
 
