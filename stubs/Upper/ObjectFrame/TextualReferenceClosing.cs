@@ -31,7 +31,9 @@ namespace Siemens.Automation.ObjectFrame
         {
             foreach (string attribute in Attributes.Names.Where(n => Attributes.Get(n) == tref).ToArray())
             {
-                if (MayRelink(tref, closing, MetaSystem.RelationIdOf(m_type.FullName + "." + attribute))) { Attributes.Set(attribute, closing); }
+                // Open sets keep their values under "<set>.<name>", the others under the name.
+                var set = m_type.AttributeSets.Cast<AttributeSetInfo>().FirstOrDefault(s => s.IsOpen ? attribute.StartsWith(s.FullName + ".") : s.AttributeNames.Contains(attribute));
+                if (MayRelink(tref, closing, MetaSystem.RelationIdOf(m_type.FullName + "." + attribute))) { Attributes.Set(set == null ? null : set.FullName, attribute, closing); }
             }
             foreach (var links in m_links.Where(l => l.Value.Contains(tref)).ToArray())
             {
