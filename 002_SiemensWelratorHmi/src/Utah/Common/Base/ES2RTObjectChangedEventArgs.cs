@@ -1,8 +1,5 @@
 using System;
-using Siemens.Automation.Multiuser.Interfaces.Attribute;
 
-using Siemens.Automation.CommonServices.Events;
-using Siemens.Automation.FrameApplication.Interfaces;
 using Siemens.Automation.ObjectFrame.Events;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
@@ -31,7 +28,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		/// ValidatedNotNull tells code analysis that args is known to be non-null after this call
 		/// returns.
 		/// </summary>
-		private static IHmiObject CheckArgsObject([Multiuser.ValidatedNotNull] ObjectChangedEventArgs args)
+		private static IHmiObject CheckArgsObject([ValidatedNotNull] ObjectChangedEventArgs args)
 		{
 			if (args == null)
 			{

@@ -1,7 +1,5 @@
 using System;
 using Siemens.Automation.Basics.Browsing;
-using Siemens.Welrator.Hmi.BL.Basics;
-using Siemens.Welrator.Hmi.Device.DeviceDlc;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {
