@@ -1,7 +1,6 @@
 namespace Siemens.Welrator.Hmi.Utah.Device
 {
     using Automation.ObjectFrame;
-    using Automation.ReleaseManagement;
     using Modules.ScreenModules;
     using System;
     using System.Diagnostics.CodeAnalysis;

@@ -40,7 +40,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
         }
 
         /// <summary>
-        /// Returns the stored slot converted to the requested unit. After an Update this is a raw
+        /// Returns the stored slot converted to the requested unit. After an Init this is a raw
         /// counter value, so the result is time since counter start, not an interval.
         /// </summary>
         public static Int64 GetBenchmarkInfo(int index, BenchmarkTime fTimeFormat)
@@ -56,8 +56,8 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
         }
 
         /// <summary>
-        /// The Diff bit gives the ticks since the stored value, and DiffUpdate stores that
-        /// difference. The Update bit is tested afterwards, so when both are set the slot ends up
+        /// The Diff bit gives the ticks since the stored value, and StoreDiff stores that
+        /// difference. The Init bit is tested afterwards, so when both are set the slot ends up
         /// holding the current time.
         /// </summary>
         private static Int64 SetBenchmarkInfo(Int64 time, int index, BenchmarkCalculation fCalcMode, BenchmarkTime fTimeFormat)
@@ -72,12 +72,12 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
                 {
                     rTime = time - benchmarkData[index];
 
-                    if (((int)fCalcMode & (int)BenchmarkCalculation.DiffUpdate) == (int)BenchmarkCalculation.DiffUpdate)
+                    if (((int)fCalcMode & (int)BenchmarkCalculation.StoreDiff) == (int)BenchmarkCalculation.StoreDiff)
                         //Intervall neu setzen
                         benchmarkData[index] = rTime;
                 }
 
-                if (((int)fCalcMode & (int)BenchmarkCalculation.Update) == (int)BenchmarkCalculation.Update)
+                if (((int)fCalcMode & (int)BenchmarkCalculation.Init) == (int)BenchmarkCalculation.Init)
                     //Intervall neu setzen
                     benchmarkData[index] = time;
 
