@@ -221,7 +221,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsMultiLine { get; set; }
     }
 
-    public interface ICoreObject : IServiceProvider
+    public interface ICoreObject : IServiceProvider, Siemens.Automation.Basics.Browsing.IBrowsable
     {
         ObjectId Id { get; }
         ICoreContext Context { get; }
@@ -258,6 +258,8 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject GetLinkedObject(RelationId relationId);
         ICoreObject GetLinkedObject(string relationName, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(RelationId relationId, GetLinkedObjectsFlags flags);
+        ICoreObject GetLinkedObject(string relationName, NavigationFlags flags);
+        ICoreObjectCollection GetLinkedObjects(string relationName, NavigationFlags flags);
         int AddLink(string relationName, ICoreObject target);
         void RemoveLink(string relationName, ICoreObject target);
         ICoreObjectCollection BackReferences();

@@ -155,7 +155,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
 
     private IBrowsable GetHmiDevice(IBrowsable item, IBrowsingFilter filter, IBrowsingSorter sorter)
     {
-      using (var collection = item.GetRelatedObjects(new string[] { "Siemens.Simatic.HwConfiguration.Hmi.Model.HmiApplicationData.HmiDevice" }, filter, sorter, null, BrowsableCollectionBehavior.Snapshot))
+      using (var collection = item.GetRelatedObjects(new string[] { "Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData.HmiDevice" }, filter, sorter, null, BrowsableCollectionBehavior.Snapshot))
       {
         // Exactly one device is expected; zero or several related objects are treated as no
         // device.
