@@ -33,7 +33,9 @@ namespace Siemens.Automation.ObjectFrame
         public IBrowsableCollection GetRelatedObjects(string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior)
         {
             if (relationNames == null) { throw new ArgumentNullException("relationNames"); }
-            List<IBrowsable> related = relationNames.SelectMany(name => GetLinkedObjects(name).Cast<IBrowsable>())
+            // A relation is asked for by its name or its full name; the store keeps links under its name.
+            List<IBrowsable> related = relationNames.Select(name => m_type.GetRelation(name) == null ? name : m_type.GetRelation(name).Name)
+                .SelectMany(name => GetLinkedObjects(name).Cast<IBrowsable>())
                 .Where(b => filter == null || filter.MatchesFilter(b)).ToList();
             if (sorter != null) { related.Sort(sorter.Compare); }
             return new BrowsableCollection(related, sorter, filter, collectionBehavior);

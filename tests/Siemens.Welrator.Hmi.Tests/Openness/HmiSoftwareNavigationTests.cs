@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.HwConfiguration.Basics.Services.Openness;
+using Siemens.Welrator.HwConfiguration.Hmi.Model;
+using Siemens.Welrator.Hmi.Common.Base.Openness.Interfaces;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Openness;
+using Siemens.Welrator.Hmi.Utah.Device;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests.Openness
+{
+    // Job 50: the hardware configuration asks part 002's navigation extension for the HMI software of an HMI
+    // application; the software browsable factory wraps an HMI object, but refuses the device itself while
+    // no licence is installed.
+    public class HmiSoftwareNavigationTests : IDisposable
+    {
+        private const string s_Prefix = "Siemens.Welrator.Hmi.Utah.Common.Base.Openness.";
+        private readonly WorkingContext m_root;
+        private readonly WorkingContext m_project;
+        private readonly CoreContext m_store;
+        private readonly ICoreObject m_device;
+
+        public HmiSoftwareNavigationTests()
+        {
+            AssemblyHelper.InitializeAssemblyResolver();
+            m_root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
+            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
+            m_root.AutoLoadDlcs();
+            m_project.AutoLoadDlcs();
+            m_store = (CoreContext)m_project.DlcManager.Load("Siemens.Automation.ObjectFrame.CoreContext");
+            MetaSystem meta = m_store.MetaSystem;
+            meta.RegisterAttributeSet(typeof(IHmiApplicationAttributes));
+            IObjectTypeInfo applicationType = meta.RegisterObjectType(HmiApplicationData.FullName, null, typeof(IHmiApplicationAttributes).FullName);
+            IObjectTypeInfo deviceType = meta.RegisterObjectType(HmiDeviceData.FullName, null);
+            meta.RegisterRelation(applicationType, HmiDeviceData.InRelations.HmiDevice, deviceType, Cardinality.One, RelationRole.Referenced);
+            m_device = m_store.CreateInstance(deviceType, m_store.EnvironmentRootObject, null);
+        }
+
+        public void Dispose()
+        {
+            m_project.Close();
+            m_root.Close();
+        }
+
+        private ICoreObject Application(HmiApplicationRtId runtime)
+        {
+            var initial = new System.Collections.Hashtable { { "IHmiApplicationAttributes.HmiRuntimeId", runtime } };
+            ICoreObject application = m_store.CreateInstance(m_store.MetaSystem.GetObjectType(HmiApplicationData.FullName), m_store.EnvironmentRootObject, new CreateParams { Initializer = initial });
+            application.AddLink(HmiDeviceData.InRelations.HmiDevice, m_device);
+            return application;
+        }
+
+        private IHwcnOpennessNavigationExtension Extension
+        {
+            get { return (IHwcnOpennessNavigationExtension)m_project.DlcManager.Load(s_Prefix + "HmiTargetNavigationExtensionProvider"); }
+        }
+
+        [Fact]
+        public void TheFactoryWrapsAnHmiObjectAndTheDeviceIsRefusedWithoutLicence()
+        {
+            IBrowsableCollection software = Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), HmiApplicationData.FullName, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot);
+            Assert.Equal(0, software.Count);
+
+            var factory = (HmiSoftwareBrowsableFactory)m_project.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+            ICoreObject screen = m_store.CreateInstance(m_store.MetaSystem.RegisterObjectType("Test.Screen", null), m_store.EnvironmentRootObject, null);
+            IBrowsable wrapper = factory.CreateInstance(screen);
+            Assert.Same(screen, ((IPayloadService)wrapper).Payload);
+            Assert.NotEqual(screen.GetBrowsableType().TypeName, wrapper.GetBrowsableType().TypeName);
+            Assert.Throws<NotSupportedException>(() => ((IPayloadService)wrapper).DeletePayload());
+            Assert.Null(factory.CreateInstance(m_device));
+        }
+    
+        [Fact]
+        public void TheNavigationFollowsTheRuntimeOfTheApplication()
+        {
+            // The legacy runtime's software is the device itself; an unknown runtime has none.
+            Assert.Same(m_device, Extension.GetRelatedObjects(Application(HmiApplicationRtId.HMIBaseRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot)[0]);
+            Assert.Equal(0, Extension.GetRelatedObjects(Application(HmiApplicationRtId.Runtime), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot).Count);
+            Assert.Null(Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "Other", null, null, BrowsableCollectionBehavior.Snapshot));
+            Assert.Throws<ArgumentException>(() => Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.SortedDynamic));
+
+            // A device made for one plant module or faceplate type gets no software browsable.
+            var factory = (HmiSoftwareBrowsableFactory)m_project.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+            ICoreObject cpmObject = m_store.CreateInstance(m_store.MetaSystem.RegisterObjectType("Test.CpmScreen", null), m_store.EnvironmentRootObject, null);
+            ((IGenericAttributeSet)cpmObject.GetAttributeSet(typeof(ICoreExpandoAttributes))).SetAttribute("IsCpmSpecificDevice", true);
+            Assert.Null(factory.CreateInstance(cpmObject));
+        }
+    }
+}
