@@ -30,7 +30,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             if (context != null && context.PeWorkingContext != null && context.PeWorkingContext.DlcManager != null)
             {
                 // A loaded object that is not an IClipboardService also gives null.
-                clipService = context.PeWorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.ClipboardService.Clipboard") as IClipboardService;
+                clipService = context.PeWorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.ClipboardService") as IClipboardService;
             }
             return clipService;
         }

@@ -656,21 +656,18 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
            
             if (categoryText != null)
             {
+                // A category is stored with a colon appended, so the text is looked up in that form.
+                string storedText = (categoryText + ":").ToString();
                 // Find if categoryText has already been registered
-                if (this.m_RegisteredCategories.ContainsValue(categoryText))
+                foreach (KeyValuePair<int, MultiLanguageString> registered in this.m_RegisteredCategories)
                 {
-                    // Yes, found it, so look up the number it's registered by:
-                    for (int i = 0; i < this.m_RegisteredCategories.Count; ++i)
+                    // Yes, found it, so take the number it's registered by:
+                    if (registered.Value.ToString() == storedText)
                     {
-                        // The lookup walks the keys 0 to Count-1, so it finds only categories
-                        // whose numbers lie in that range.
-                        if (this.m_RegisteredCategories[i].Equals(categoryText))
-                        {
-                            categoryNumber = i;
-                        }
+                        categoryNumber = registered.Key;
                     }
                 }
-                else
+                if (categoryNumber < 0)
                 {
                     // No, not found yet, so register it
                     categoryNumber = m_NextCategoryNumber;

@@ -293,9 +293,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             {
                 for (var i = 0; i < plugins.Length; i++)
                 {
-                    // A selector that failed to load leaves a null slot, and calling CanHandle on
-                    // it would throw.
-                    if (plugins[i].CanHandle(dataObject, targetContext, target))
+                    // A selector that failed to load leaves a null slot, which is skipped as the
+                    // project merger skips it.
+                    if (plugins[i] != null && plugins[i].CanHandle(dataObject, targetContext, target))
                     {
                         return true;
                     }
