@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Welrator.Hmi.BL.Common.ModernUI.UndoRedoExtInterfaces;
 
 namespace Siemens.Welrator.Hmi.BL.Common.Command
 {

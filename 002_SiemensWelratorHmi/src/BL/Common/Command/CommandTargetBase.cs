@@ -58,13 +58,13 @@ namespace Siemens.Welrator.Hmi.BL.Common.Command
             {
                 return new CommandResult(func(command.CommandObjects, command.Arguments));
             }
-            // Unknown commands produce NoReturnCode rather than an exception.
-            return new CommandResult(CommandReturnCodes.NoReturnCode);
+            // Unknown commands produce NotHandled rather than an exception.
+            return new CommandResult(CommandReturnCodes.NotHandled);
         }
 
         public virtual TargetUndoBehavior GetUndoBehavior(ICommand command)
         {
-            return TargetUndoBehavior.AddressOriented;
+            return TargetUndoBehavior.CanUndo;
         }
 
         public virtual string CreateMacro(ICommand command)

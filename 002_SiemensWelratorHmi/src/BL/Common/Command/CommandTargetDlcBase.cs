@@ -72,7 +72,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Command
         protected virtual CommandResult Execute(ICommand command)
         {
             // By default the command is not handled and other targets may process it.
-            return new CommandResult(CommandReturnCodes.NoReturnCode);
+            return new CommandResult(CommandReturnCodes.NotHandled);
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Siemens.Welrator.Hmi.BL.Common.Command
         /// </returns>
         protected virtual TargetUndoBehavior GetUndoBehavior(ICommand command)
         {
-            return TargetUndoBehavior.None;
+            return TargetUndoBehavior.IgnoreUndo;
         }
 
         /// <summary>

@@ -256,7 +256,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         protected virtual TargetUndoBehavior DoGetUndoBehavior( ICommand command )
         {
             // Every command is undoable unless a derived handler overrides this.
-            return TargetUndoBehavior.Undoable;
+            return TargetUndoBehavior.CanUndo;
         }
 
         /// <summary>

@@ -3,9 +3,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base {
     using System.Collections.Generic;
     using Siemens.Automation.Basics;
     using Siemens.Automation.CommonServices;
-    using Siemens.Automation.CommonServices.Library.Core;
     using Siemens.Automation.Multiuser;
-    using Siemens.Automation.Multiuser.Workflow.BL;
     
     /// <summary>
     /// Implements default command handling in context
