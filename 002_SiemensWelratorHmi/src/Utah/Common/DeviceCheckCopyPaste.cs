@@ -9,17 +9,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common
     using Siemens.Automation.Basics.Browsing;
     using Siemens.Automation.CommonServices;
     using Siemens.Automation.Multiuser;
-    using Siemens.Automation.Multiuser.Workflow.BL.Commands;
-    using Siemens.Automation.Multiuser.Workflow.BL.Commands.Context;
     using Siemens.Automation.ObjectFrame;
     using Siemens.Automation.CommonServices.ClipboardService;
-    using Siemens.Automation.Utilities.Command;
     using Siemens.Welrator.HwConfiguration.Hmi.Model;
     using Siemens.Welrator.Hmi.Utah.Common.Base;
     using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-    using Siemens.Welrator.Hmi.Utah.Com.UI;
-    using Siemens.Automation.FrameApplication.Editor;
-    using Siemens.Welrator.Hmi.Utah.Se.Fe.Applicationlibrary;
 
     #endregion
 
@@ -68,7 +62,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common
 
         /// <summary>
         /// Forwards a compatible paste to "Common.SubPaste" with the same objects and arguments; a
-        /// mismatch returns Break so the paste chain stops. Other command IDs return Continue.
+        /// mismatch returns Blocked so the paste chain stops. Other command IDs return NotHandled.
         /// </summary>
         CommandResult ICommandTarget.Execute(ICommand command)
         {
@@ -77,12 +71,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common
                 throw new ArgumentNullException("command");
             }
 
-            CommandResult commandResult = new CommandResult(CommandReturnCodes.Continue);
+            CommandResult commandResult = new CommandResult(CommandReturnCodes.NotHandled);
             if (command.CommandID == "Hmi.DeviceCheckDragDrop" || command.CommandID == "Hmi.DeviceCheckCopyPaste")
             {
                 if (CheckDeviceCompatibility(command))
                 {
-                    // If the command processor service cannot be found, the result stays Continue
+                    // If the command processor service cannot be found, the result stays NotHandled
                     // and nothing is pasted here.
                     ICommandProcessor commandProcessor = ((IPlatformServiceContainer)command.WorkingContext).GetService("Siemens.Automation.CommonServices.CommandProcessor") as ICommandProcessor;
                     if (commandProcessor != null)
@@ -93,7 +87,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common
                 }
                 else
                 {
-                    commandResult = new CommandResult(CommandReturnCodes.Break);
+                    commandResult = new CommandResult(CommandReturnCodes.Blocked);
                 }
             }
             return commandResult;
@@ -101,7 +95,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common
 
         TargetUndoBehavior ICommandTarget.GetUndoBehavior(ICommand command)
         {
-            return TargetUndoBehavior.Post;
+            return TargetUndoBehavior.IgnoreUndo;
         }
 
         string ICommandTarget.CreateMacro(ICommand command)
@@ -162,7 +156,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common
         /// </summary>
         private bool IsClipboardObjectFromUART(ICommand command)
         {
-            IFormatterCache formatterCache = command.Arguments.AllValues.GetValue(0) as IFormatterCache;
+            IFormatterCache formatterCache = command.Arguments.Count > 0 ? command.Arguments.AllValues.GetValue(0) as IFormatterCache : null;
             IIndependentFormatter formatter = formatterCache?.GetReadOnlyFormatter(typeof(IIndependentFormatter)) as IIndependentFormatter;
             ITargetClipboardObjectList clipboardObjects = formatter?.GetClipboardObjects();
             if (clipboardObjects == null || clipboardObjects.Count == 0)

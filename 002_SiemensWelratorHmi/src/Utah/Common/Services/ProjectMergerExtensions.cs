@@ -33,7 +33,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // The flag is raised only around this call so later merger calls see it off again; if
             // the call throws it stays on.
             projectMerger.AddCoreObjectsToRootObjectInfos = true;
-            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(targetHmiObject.Handle, null);
+            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(targetHmiObject.Handle, (Type)null);
             projectMerger.AddCoreObjectsToRootObjectInfos = false;
 
             // Only a single root object is handled; zero or several roots give an empty handle.
@@ -113,7 +113,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             HmiObjectHandle newlyCreatedHandle = HmiObjectHandle.Empty;
 
             projectMerger.AddCoreObjectsToRootObjectInfos = true;
-            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(deviceHandle, null);
+            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(deviceHandle, (Type)null);
             projectMerger.AddCoreObjectsToRootObjectInfos = false;
 
             if ((rootObjectInfos != null) && (rootObjectInfos.Count == 1))
@@ -214,7 +214,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             HmiObjectHandle cloneHandle = HmiObjectHandle.Empty;
 
             projectMerger.AddCoreObjectsToRootObjectInfos = true;
-            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(deviceHandle, null);
+            IList rootObjectInfos = projectMerger.GetRootObjectInfosDeviceSpecific(deviceHandle, (Type)null);
             projectMerger.AddCoreObjectsToRootObjectInfos = false;
 
             if ((rootObjectInfos != null) && (rootObjectInfos.Count == 1))

@@ -33,7 +33,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
 
         commonReset = serviceProvider.GetService(typeof(ICommonReset)) as ICommonReset;
       }
-      // When no reset service is found the command still reports Done and nothing is reset.
+      // When no reset service is found the command still reports Handled and nothing is reset.
       if (commonReset != null)
       {
         // A missing initializer, or one that is not a string-to-object dictionary, is passed to
@@ -42,7 +42,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
 
         commonReset.Reset(initializer);
       }
-      return new CommandResult(CommandReturnCodes.Done);
+      return new CommandResult(CommandReturnCodes.Handled);
     }
   }
 }

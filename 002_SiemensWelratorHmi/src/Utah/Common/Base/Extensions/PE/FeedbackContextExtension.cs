@@ -79,7 +79,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Extensions.PE
 
             IMessageCell messageCellWithOutList = feedbackContext.Log(feedbackServiceId,
                 feedbackId,
-                DisplayStrategy.DisplayInMessageBoxAndDisplayMessageCell,
+                DisplayStrategy.MessageBoxForce,
                 new MessageCellParameters(null, string.Empty, false, messageParameters));
 
             // A null cell would leave no confirmation to return, so this is treated as failure.
