@@ -30,9 +30,17 @@ namespace Siemens.Automation.ObjectFrame
         IGenericAttributeSetEnumerator GetEnumerator();
     }
 
-    /// <summary>Walks the attributes of a set: Key is the name, Value the value.</summary>
+    /// <summary>Walks the attributes of a set: Key is the name, Value the value; each element is an AttributeSetEntry.</summary>
     public interface IGenericAttributeSetEnumerator : IDictionaryEnumerator
     {
+    }
+
+    /// <summary>One attribute of a set, as enumerating the set gives it.</summary>
+    public class AttributeSetEntry
+    {
+        public AttributeSetEntry(string name, object value) { Name = name; Value = value; }
+        public string Name { get; private set; }
+        public object Value { get; private set; }
     }
 
     public interface ICoreAttributes : IAttributeSet
@@ -200,7 +208,7 @@ namespace Siemens.Automation.ObjectFrame
             public object Key { get { return m_names[m_index]; } }
             public object Value { get { return m_set.GetAttribute(m_names[m_index]); } }
             public DictionaryEntry Entry { get { return new DictionaryEntry(Key, Value); } }
-            public object Current { get { return Entry; } }
+            public object Current { get { return new AttributeSetEntry((string)Key, Value); } }
         }
     }
 

@@ -28,7 +28,7 @@ namespace Siemens.Automation.ObjectFrame
 
     public interface ICoreObjectCollection : IList, IDisposable, ICoreObjectCollectionEvents, ICoreObjectManagerEvents, ICoreObjectCollectionDelayedEvents
     {
-        new bool IsReadOnly { get; }
+        new bool IsReadOnly { get; set; }
         int PageSize { get; set; }
         ILoadParams LoadParams { get; set; }
         ICorePersistence CorePersistence { get; }
@@ -138,7 +138,9 @@ namespace Siemens.Automation.ObjectFrame
         public ILoadParams LoadParams { get; set; }
         public ICorePersistence CorePersistence { get { return m_context.Persistence; } }
         public ICoreObjectDictionary Dictionary { get { throw new NotSupportedException("The store offers no attribute dictionaries."); } }
-        public bool IsReadOnly { get { return m_relation == null; } }
+        /// <summary>A collection that is no relation of an object is read-only; one that is can be made read-only.</summary>
+        public bool IsReadOnly { get { return m_relation == null || m_readOnly; } set { m_readOnly = value; } }
+        private bool m_readOnly;
         public bool IsFixedSize { get { return false; } }
         public bool IsSynchronized { get { return false; } }
         public object SyncRoot { get { return this; } }
@@ -238,6 +240,7 @@ namespace Siemens.Automation.ObjectFrame
         private void CheckRelation()
         {
             if (m_relation == null) { throw new NotSupportedException("This collection is not a relation of an object."); }
+            if (m_readOnly) { throw new NotSupportedException("The collection is read-only."); }
         }
 
         public int Add(ICoreObject value)
@@ -366,6 +369,8 @@ namespace Siemens.Automation.ObjectFrame.Events
         ObjectPositionChanged,
         InsertedObjectEvent = ObjectAdded,
         RemovedObjectEvent = ObjectRemoved,
+        Create = ObjectAdded,
+        Remove = ObjectRemoved,
         ObjectPositionChangedEvent = ObjectPositionChanged
     }
 
@@ -378,13 +383,27 @@ namespace Siemens.Automation.ObjectFrame.Events
             Reason = reason;
         }
 
+        /// <summary>A change at a position: the old index is -1 for an object added, the new index -1 for one removed.</summary>
+        public CoreObjectCollectionEventArgs(ICoreObject item, CollectionEventReason reason, int oldIndex, int newIndex)
+            : this(item, reason)
+        {
+            OldIndex = oldIndex;
+            NewIndex = newIndex;
+        }
+
         public CollectionEventReason Reason { get; private set; }
+        public int OldIndex { get; private set; }
+        public int NewIndex { get; private set; }
     }
 
     [Serializable]
     public class CoreObjectCollectionChangedEventArgs : EventArgs
     {
         public CoreObjectCollectionChangedEventArgs(CoreObjectCollectionEventArgs[] hints) { Hints = hints; }
+        /// <summary>One change.</summary>
+        public CoreObjectCollectionChangedEventArgs(CoreObjectCollectionEventArgs hint) : this(new[] { hint }) { }
+        /// <summary>A change without hints: the whole collection is to be read again.</summary>
+        public CoreObjectCollectionChangedEventArgs() : this(new CoreObjectCollectionEventArgs[0]) { }
         public CoreObjectCollectionEventArgs[] Hints { get; private set; }
         public bool HasHints { get { return Hints != null && Hints.Length > 0; } }
     }

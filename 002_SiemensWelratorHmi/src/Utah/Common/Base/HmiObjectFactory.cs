@@ -164,6 +164,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         /// <summary>
+        /// The HMI type that the primary host type of an HMI type maps to (the type whose manager
+        /// serves it), or null when the HMI type has no host type.
+        /// </summary>
+        public Type GetHmiType(Type hmiType)
+        {
+            IObjectTypeInfo[] coreTypes = hmiType == null ? null : GetCoreTypeInfos(hmiType.FullName);
+            return coreTypes == null || coreTypes.Length == 0 ? null : GetHmiType(coreTypes[0]);
+        }
+
+        /// <summary>
         /// The host type of the HMI type's manager and its additional host types; without a manager,
         /// the host type the manager settings name.
         /// </summary>

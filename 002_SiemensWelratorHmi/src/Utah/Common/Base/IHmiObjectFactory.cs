@@ -23,6 +23,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <summary>The HMI type of a host type; null if it has none.</summary>
         Type GetHmiType(IObjectTypeInfo coreType);
 
+        /// <summary>The HMI type the primary host type of an HMI type maps to; null if it has none.</summary>
+        Type GetHmiType(Type hmiType);
+
         /// <summary>The host types the objects of an HMI type are stored in.</summary>
         IObjectTypeInfo[] GetCoreTypeInfos(string hmiTypeName);
 

@@ -197,7 +197,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             {
                 CommandResult result = ExecuteHmiBusinessLogicDataServiceCommand();
 
-                if (result.ReturnCode == CommandReturnCodes.OK)
+                if (result.ReturnCode == CommandReturnCodes.Handled)
                 {
                     returnValue = true;
                 }
@@ -218,7 +218,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         /// <returns>Returns the executed command, if successful.</returns>
         public override CommandResult Execute(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
             if (null != command)
             {
                 try
@@ -300,7 +300,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         /// </summary>
         private bool CheckForCommandSubstitution(ICommand command, out CommandResult commandResult)
         {
-            commandResult = new CommandResult(CommandReturnCodes.Undefined);
+            commandResult = new CommandResult(CommandReturnCodes.Unknown);
             bool subsitutionWasActive = false;
             if (command != null && command.CommandObjects != null && command.CommandObjects.Count > 0)
             {
@@ -324,7 +324,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCommonCommandSetProperty(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             // At least two arguments are required, yet only "Name" and "Value" are read; the first
             // command object is the target.
@@ -336,7 +336,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     // Set the value. 
                     IPropertyAdapter propertyAdapter = PropertyAdapter(first, (string)command.Arguments["Name"]);
                     propertyAdapter.SetValueWithoutCommand(command.Arguments["Value"]);
-                    ret.ReturnCode = CommandReturnCodes.OK;
+                    ret.ReturnCode = CommandReturnCodes.Handled;
                 }
             }
             return ret;
@@ -386,7 +386,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCommonCommandSetProperties(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             if (command.CommandObjects.Count > 0 && command.Arguments.Count > 1)
             {
@@ -403,7 +403,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             propertyAdapter.SetValueWithoutCommand(prop.Value);
                         }
                     }
-                    ret.ReturnCode = CommandReturnCodes.OK;
+                    ret.ReturnCode = CommandReturnCodes.Handled;
                 }
             }
             return ret;
@@ -472,7 +472,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             */            
             #endregion
 
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
             if (command.Arguments.Count > 0)
             {
                 int count = 1;
@@ -482,7 +482,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 {
                     count = (int)command.Arguments["Count"];
                 }
-                ret.ReturnCode = CommandReturnCodes.OK;
+                ret.ReturnCode = CommandReturnCodes.Handled;
                 string name = null;
                 IDictionary initializer = command.Arguments["Initializer"] as IDictionary;
                 if (initializer != null && initializer.Count > 0)
@@ -519,7 +519,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                                                                     true,
                                                                     count,
                                                                     ref ret);
-                if (ret.ReturnCode == CommandReturnCodes.OK)
+                if (ret.ReturnCode == CommandReturnCodes.Handled)
                 {
                     // If we create one object set it as return value. 
 
@@ -568,7 +568,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCommonCommandDelete(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             DeleteHmiObjectInternal(command.CommandObjects, ref ret);
 
@@ -577,7 +577,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCommonCommandAddLink(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             string relationName = command.Arguments["Relation"] as string;
             if (relationName != null && relationName.Length > 0)
@@ -640,7 +640,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         {
                             IBrowsable browsableTargetObject = (IBrowsable)targetObject;
                             iBrowLinkSupport.AddLink(relationName, browsableTargetObject);
-                            commandResult.ReturnCode = CommandReturnCodes.OK;
+                            commandResult.ReturnCode = CommandReturnCodes.Handled;
                             relationToInstanceDataHasBeenAdded = true;
                         }
                     }
@@ -655,7 +655,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     bool succeeded = ((IBusinessLogicManagedObject)sourceObject).AddLink(relationName, targetObject, sourceObject);
                     if (succeeded)
                     {
-                        commandResult.ReturnCode = CommandReturnCodes.OK;
+                        commandResult.ReturnCode = CommandReturnCodes.Handled;
                     }
                     else
                     {
@@ -692,7 +692,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         {
                             if (AddLinkToCoreObject(sourceCoreObject, relationName, targetCoreObject))
                             {
-                                commandResult.ReturnCode = CommandReturnCodes.OK;
+                                commandResult.ReturnCode = CommandReturnCodes.Handled;
                             }
                             else
                             {
@@ -760,7 +760,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCommonCommandRemoveLink(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             string relationName = command.Arguments["Relation"] as string;
             if (relationName != null && relationName.Length > 0)
@@ -826,7 +826,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         {
                             IBrowsable browsableTargetObject = (IBrowsable)targetObject;
                             iBrowLinkSupport.RemoveLink(relationName, browsableTargetObject);
-                            commandResult.ReturnCode = CommandReturnCodes.OK;
+                            commandResult.ReturnCode = CommandReturnCodes.Handled;
                             relationToInstanceDataHasBeenDeleted = true;
                         }
                     }
@@ -841,7 +841,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     bool succeeded = ((IBusinessLogicManagedObject)sourceObject).RemoveLink(relationName, targetObject, sourceObject);
                     if (succeeded)
                     {
-                        commandResult.ReturnCode = CommandReturnCodes.OK;
+                        commandResult.ReturnCode = CommandReturnCodes.Handled;
                     }
                     else
                     {
@@ -878,7 +878,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             try
                             {
                                 sourceCoreObject.RemoveLink(relationName, targetCoreObject);
-                                commandResult.ReturnCode = CommandReturnCodes.OK;
+                                commandResult.ReturnCode = CommandReturnCodes.Handled;
                             }
                             catch (ArgumentException ex)
                             {
@@ -916,7 +916,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoHmiCommandCallMethod(ICommand command, string methodName)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             if (null != methodName && methodName.Length > 0)
             {
@@ -932,7 +932,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         // This could caused by a SpecialExceutionArgument containing a Relation to a Template object.
                         // These are currently not relevant in the business logic. So skipping is supported. 
                         ret.ReturnValue = null;
-                        ret.ReturnCode = CommandReturnCodes.OK;
+                        ret.ReturnCode = CommandReturnCodes.Handled;
                         return ret;
                     }
 
@@ -980,7 +980,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
             if (m_supportUndo == true)
             {
-                undoFlags = TargetUndoBehavior.EnableUndoAction;
+                undoFlags = TargetUndoBehavior.CanUndo;
             }
             return undoFlags;
         }
@@ -1079,7 +1079,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     cmd.Arguments.Add("Count", count);
 
                     // Specialoption to get the created object with no need to execute the parent command. 
-                    cmd.CommandResult = new CommandResult(CommandReturnCodes.Undefined, new ArrayList(count));
+                    cmd.CommandResult = new CommandResult(CommandReturnCodes.Unknown, new ArrayList(count));
                     ret = (ArrayList)cmd.CommandResult.ReturnValue;
 
                     succeeded = true;
@@ -1242,7 +1242,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult ExecuteHmiBusinessLogicDataServiceCommand()
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             if (null != CommandProcessor && null != m_hmiBusinessLogicDataServiceCommand)
             {
@@ -1283,13 +1283,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoHmiBusinessLogicDataServiceCommand(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             if (null != command.CommandObjects)
             {
                 if (command.CommandObjects.Count > 0)
                 {
-                    ret = new CommandResult(CommandReturnCodes.OK);
+                    ret = new CommandResult(CommandReturnCodes.Handled);
                     CommandResult myCommandResult = ret;
                     // Every inner command runs even after an earlier one fails. The batch result
                     // keeps the code and value of the last failing inner command, and starts as
@@ -1319,7 +1319,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             // An unknown inner command id leaves myCommandResult at its previous
                             // value, so it repeats the result of the previous inner command, or OK
                             // when it is the first.
-                            if (myCommandResult.ReturnCode != CommandReturnCodes.OK)
+                            if (myCommandResult.ReturnCode != CommandReturnCodes.Handled)
                             {
                                 ret.ReturnCode = myCommandResult.ReturnCode;
                                 ret.ReturnValue = myCommandResult.ReturnValue;
@@ -1333,7 +1333,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoDeleteHmiObjectCommand(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
             if (null != command.CommandObjects)
             {
                 if (command.CommandObjects.Count > 0)
@@ -1346,7 +1346,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoCreateHmiObjectCommand(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
             if (command.Arguments.Count > 0)
             {
                 Type type = null;
@@ -1409,14 +1409,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 }
 
                 ArrayList createdTarget = CreateHmiObjectsInternal(type, name, initData, subtype, parent, makeUnique, returnBase, count, ref ret);
-                if (ret.ReturnCode == CommandReturnCodes.OK)
+                if (ret.ReturnCode == CommandReturnCodes.Handled)
                 {
                     // If the command was built elsewhere without a pre-seeded result list, one is
                     // created here so that the created objects always have a list to be appended
                     // to.
                     if (command.CommandResult.ReturnValue == null)
                     {
-                        command.CommandResult = new CommandResult(CommandReturnCodes.Undefined, new ArrayList(count));
+                        command.CommandResult = new CommandResult(CommandReturnCodes.Unknown, new ArrayList(count));
                     }
                     // Store the returned values into the command itself for custom callback definitions.
                     ((ArrayList)command.CommandResult.ReturnValue).AddRange(createdTarget);
@@ -1427,7 +1427,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         private CommandResult DoSetHmiObjectPropertyCommand(ICommand command)
         {
-            CommandResult ret = new CommandResult(CommandReturnCodes.Undefined);
+            CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
 
             foreach (object item in command.CommandObjects)
             {
@@ -1458,12 +1458,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             // otherwise it stays Undefined. The first failing property stops the
                             // rest for that object, but later objects are still processed and
                             // overwrite the result.
-                            ret.ReturnCode = CommandReturnCodes.OK;
+                            ret.ReturnCode = CommandReturnCodes.Handled;
                             for (int idx = 0; idx < hmiObjectProperties.Count; idx++)
                             {
                                 DictionaryEntry pic = hmiObjectProperties[idx];
                                 SetHmiObjectPropertyInternal(obj, (string)pic.Key, pic.Value, ref ret);
-                                if (ret.ReturnCode != CommandReturnCodes.OK)
+                                if (ret.ReturnCode != CommandReturnCodes.Handled)
                                 {
                                     break;
                                 }
@@ -1484,7 +1484,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         {
             // Deletion goes on after a failure; the result keeps only the last error, and any
             // objects deleted before it stay deleted.
-            commandResult.ReturnCode = CommandReturnCodes.OK;
+            commandResult.ReturnCode = CommandReturnCodes.Handled;
             foreach (Object myObject in myObjects)
             {
                 IHmiObject myHmiObject = null;
@@ -1620,7 +1620,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
             if (ok)
             {
-                commandResult.ReturnCode = CommandReturnCodes.OK;
+                commandResult.ReturnCode = CommandReturnCodes.Handled;
                 for (int i = 0; i < count; i++)
                 {
                     CreateHmiObjectParameterObject paramObj = new CreateHmiObjectParameterObject(name, subtype, initData, returnBase);
@@ -1663,7 +1663,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     {
                         object[] objectListe = actionObjectsCreator.CreateBusinessLogicManagedObjects(hmiObjectType, subtype, initData, count);
                         newObjectList.AddRange(objectListe);
-                        commandResult.ReturnCode = CommandReturnCodes.OK;
+                        commandResult.ReturnCode = CommandReturnCodes.Handled;
                     }
                     else
                     {
@@ -1717,7 +1717,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     {
                         IPropertyContainer container = (IPropertyContainer)((IServiceProvider)hmiObjectOrComponent).GetService(typeof(IPropertyContainer));
                         container[propertyName].SetValueWithoutCommand(newValue);
-                        commandResult.ReturnCode = CommandReturnCodes.OK;
+                        commandResult.ReturnCode = CommandReturnCodes.Handled;
                         commandResult.ReturnValue = newValue;
                         return;
                     }
@@ -1745,7 +1745,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             PropertyResults result = myInstance.SetProperty(propertyName, newValue);
                             if (PropertyResults.Successfull == result)
                             {
-                                commandResult.ReturnCode = CommandReturnCodes.OK;
+                                commandResult.ReturnCode = CommandReturnCodes.Handled;
                                 commandResult.ReturnValue = newValue;
                                 return;
                             }
@@ -1803,7 +1803,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             if (myProperty != null)
             {
                 myProperty.SetValue(changingObject, newValue);
-                commandResult.ReturnCode = CommandReturnCodes.OK;
+                commandResult.ReturnCode = CommandReturnCodes.Handled;
                 return;
             }
             commandResult.ReturnCode = CommandReturnCodes.Error;
@@ -1852,7 +1852,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 try
                 {
                     commandResult.ReturnValue = methodInfo.Invoke(methodObject, methodParameter);
-                    commandResult.ReturnCode = CommandReturnCodes.OK;
+                    commandResult.ReturnCode = CommandReturnCodes.Handled;
                 }
                 catch (TargetException exception)
                 {

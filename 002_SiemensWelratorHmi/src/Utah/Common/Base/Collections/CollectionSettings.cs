@@ -193,7 +193,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             CollectionParamsByType result = new CollectionParamsByType();
 
             // guess file names
-            FilePath[] files = FileServiceFacade.FileService.GetFiles(path, scenario + "_*.xml");
+            FilePath[] files = new List<FilePath>(FileServiceFacade.FileService.GetFiles(path, scenario + "_*.xml")).ToArray();
             foreach (FilePath file in files)
             {
                 XmlTextReader reader = Open(file);

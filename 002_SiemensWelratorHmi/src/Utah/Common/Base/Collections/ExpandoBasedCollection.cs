@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.Basics.Tracing;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Automation.ObjectFrame.Meta;
@@ -18,6 +17,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
     /// </summary>
     public class ExpandoBasedCollection :
                     ICoreObjectCollection,
+                    IList<ICoreObject>,
                     ICoreObjectCollectionDelayedEvents
     {
         // string that has to be set as value in expandos for later detection that expando is in use as collection
@@ -1354,6 +1354,46 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         }
 
         /// <summary>
+        /// The manager events of the collection: the objects of an expando are linked, not created
+        /// through it, so listeners are kept as for the other events and raised by no change of its own.
+        /// </summary>
+        event CoreObjectEventHandler ICoreObjectManagerEvents.ObjectCreatedEvent
+        {
+            add { this.AddListener("ObjectCreatedEvent", value); }
+            remove { this.RemoveListener("ObjectCreatedEvent", value); }
+        }
+
+        event CoreObjectEventHandler ICoreObjectManagerEvents.ObjectDeletedEvent
+        {
+            add { this.AddListener("ObjectDeletedEvent", value); }
+            remove { this.RemoveListener("ObjectDeletedEvent", value); }
+        }
+
+        event Siemens.Automation.ObjectFrame.Events.ObjectChangedEventHandler ICoreObjectManagerEvents.ObjectChangedEvent
+        {
+            add { this.AddListener("ObjectChangedEvent", value); }
+            remove { this.RemoveListener("ObjectChangedEvent", value); }
+        }
+
+        event CoreObjectEventHandler ICoreObjectManagerEvents.LinkCreatedEvent
+        {
+            add { this.AddListener("LinkCreatedEvent", value); }
+            remove { this.RemoveListener("LinkCreatedEvent", value); }
+        }
+
+        event CoreObjectEventHandler ICoreObjectManagerEvents.LinkDeletedEvent
+        {
+            add { this.AddListener("LinkDeletedEvent", value); }
+            remove { this.RemoveListener("LinkDeletedEvent", value); }
+        }
+
+        event CoreObjectEventHandler ICoreObjectManagerEvents.TextChangedEvent
+        {
+            add { this.AddListener("TextChangedEvent", value); }
+            remove { this.RemoveListener("TextChangedEvent", value); }
+        }
+
+        /// <summary>
         /// Connects to an event which is raised after the cache timeout; not supported.
         /// </summary>
         /// <param name="eventName">the event to connect to</param>
@@ -1499,7 +1539,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 
                     // HandleExternalChanges is a bound method, so the delegate targets this
                     // instance and -= in DetachFromExternalChanges can find it again.
-                    ourEvent.ObjectChangedEvent += new ObjectChangedEventHandler(HandleExternalChanges);
+                    ourEvent.ObjectChangedEvent += new Siemens.Automation.ObjectFrame.Events.ObjectChangedEventHandler(HandleExternalChanges);
                 }
             }
         }
@@ -1521,7 +1561,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                 {
                     // A new delegate instance still removes the earlier one, because delegates
                     // compare equal on target and method.
-                    ourEvent.ObjectChangedEvent -= new ObjectChangedEventHandler(HandleExternalChanges);
+                    ourEvent.ObjectChangedEvent -= new Siemens.Automation.ObjectFrame.Events.ObjectChangedEventHandler(HandleExternalChanges);
                 }
             }
         }
@@ -1530,7 +1570,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         /// Handles changes in the "expando" value attributes that sign an external modification by
         /// raising the collection's changed-event.
         /// </summary>
-        private void HandleExternalChanges(object sender, ObjectChangedEventArgs args)
+        private void HandleExternalChanges(object sender, Siemens.Automation.ObjectFrame.Events.ObjectChangedEventArgs args)
         {
             // if it was our "count" attribute, the collection was externally modified and the changed-event
             // has to be executed
@@ -1707,7 +1747,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         ICoreObject PrivateGetAt(int index)
         {
             // Search flag.
-            ObjectId id = null;
+            ObjectId id = ObjectId.Null;
 
             // Get such an element.
             if (ObjectId.TryParse(m_AttributeSet.GetAttribute(PrivateMakeKey(index)) as string, out id))

@@ -1,4 +1,3 @@
-using Siemens.Automation.Basics.Diag;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common;
 using Siemens.Welrator.Hmi.Utah.Common.Interfaces;
