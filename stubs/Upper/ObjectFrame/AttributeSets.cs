@@ -58,7 +58,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsInternal { get; set; }
         bool IsWriteLocked { get; set; }
         bool IsModified { get; set; }
-        int Protection { get; set; }
+        ProtectionMode Protection { get; set; }
         int Attributes { get; set; }
         bool IsShell { get; set; }
         DateTime CreationTime { get; set; }

@@ -90,14 +90,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             throw new ArgumentNullException( "cmd", "Parameter ICommand cmd is null" );
          }
          // Every non-null command gets full rights, and no per-command check is made.
-         return new AccessControlProviderResult { Access = AccessRight.All };
+         return new AccessControlProviderResult { Access = AccessRight.FullAccess };
       }
 
       /// <seealso cref="IAccessControlProvider.RequestAuthorization( string )" />
       public AccessControlProviderResult RequestAuthorization( string token )
       {
          // The token is never read, so any token, null included, gets full rights.
-         return new AccessControlProviderResult { Access = AccessRight.All };
+         return new AccessControlProviderResult { Access = AccessRight.FullAccess };
       }
       #endregion
 

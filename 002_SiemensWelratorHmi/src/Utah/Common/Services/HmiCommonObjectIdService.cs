@@ -209,22 +209,22 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 // This case cannot be handled by the "standard approach" below (CreateBLMO...)
                 // We can detect the case by the caller id flag TransparentTextProxy.
                 // In this case the text object named in the string member is requested from the hmi parent:
-                // - via the related objects of its core object, if the flag AlarmLogClientParent is set,
+                // - via the related objects of its core object, if the flag TTPUseGetRelatedObjects is set,
                 // - via its related text objects otherwise.
 
-                if ((flags & ParameterFlags.AlarmLogClientParent) != 0)
+                if ((flags & ParameterFlags.TTPUseGetRelatedObjects) != 0)
                 {
                     // Takes element 0 without checking for an empty result. A missing related
                     // object surfaces as an index exception, not as the NotSupportedException
                     // below.
                     resolvedObject = ((IBrowsable)parentHmiObject.CoreObject).GetRelatedObjects(new string[] { name }, null, null, null,
-                        BrowsableCollectionBehavior.Default)[0];
+                        BrowsableCollectionBehavior.Snapshot)[0];
                 }
                 else
                 {
                     // The cast assumes the parent is a concrete HmiObject. Any other IHmiObject
                     // throws InvalidCastException here.
-                    resolvedObject = ((HmiObject)parentHmiObject).GetRelatedTextObject(name, BrowsableCollectionBehavior.Default)[0];
+                    resolvedObject = ((HmiObject)parentHmiObject).GetRelatedTextObject(name, BrowsableCollectionBehavior.Snapshot)[0];
                 }
 
             }
