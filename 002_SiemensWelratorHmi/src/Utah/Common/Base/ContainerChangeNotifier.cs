@@ -144,10 +144,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         /// <param name="changedObject">The first change should be the object that directly holds the property subject to change (but no guarantee).</param>
         /// <param name="eventArg">The notification event data.</param>
-        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs eventArg)
+        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs eventArg)
         {
             // The single-argument form is wrapped in an array so both hooks share one path.
-            this.DoOnObjectChanged(changedObject, new ObjectChangedEventArgs[] { eventArg });
+            this.DoOnObjectChanged(changedObject, new Automation.ObjectFrame.Events.ObjectChangedEventArgs[] { eventArg });
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         /// <param name="changedObject">The first change should be the object that directly holds the property subject to change.</param>
         /// <param name="eventArgs">The notification event data.</param>
-        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs[] eventArgs)
+        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs[] eventArgs)
         {
             this.DoOnObjectChanged(changedObject, eventArgs);
         }
@@ -221,7 +221,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         /// <param name="changedObject">The first change should be the object that directly holds the property subject to change (but no guarantee).</param>
         /// <param name="eventArgs">The notification event data.</param>
-        private void DoOnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs[] eventArgs)
+        private void DoOnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs[] eventArgs)
         {
             if (changedObject == null)
             {

@@ -142,7 +142,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             this.UpdateChangeList(objectToDelete, null, ChangeType.Delete);
         }
 
-        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs eventArg)
+        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs eventArg)
         {
             if (eventArg == null)
             {
@@ -153,13 +153,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             this.UpdateChangeList(eventArg.Object, eventArg.Attribute, ChangeType.ModifyAttribute);
         }
 
-        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, ObjectChangedEventArgs[] eventArgs)
+        void IObjectChangedHook.OnObjectChanged(ICoreObject changedObject, Automation.ObjectFrame.Events.ObjectChangedEventArgs[] eventArgs)
         {
             if (eventArgs == null)
             {
                 throw new ArgumentNullException("eventArgs");
             }
-            foreach (ObjectChangedEventArgs eventArgs2 in eventArgs)
+            foreach (Automation.ObjectFrame.Events.ObjectChangedEventArgs eventArgs2 in eventArgs)
             {
                 this.UpdateChangeList(eventArgs2.Object, eventArgs2.Attribute, ChangeType.ModifyAttribute);
             }

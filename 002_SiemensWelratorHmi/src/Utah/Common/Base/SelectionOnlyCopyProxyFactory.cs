@@ -4,13 +4,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
-using Siemens.Automation.OpnsBasics;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
-using Siemens.Automation.ObjectFrame.Database;
-using Siemens.Automation.Basics.Resource;
-using Siemens.Automation.ObjectFrame.Resources;
-using Siemens.Automation.ObjectFrame.TechnologyObjectModel.Extensions;
-using Siemens.Automation.ObjectFrame.BusinessLogic.Resource;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -4,15 +4,8 @@ using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Basics;
-using Siemens.Automation.OpnsBasics.Resource;
-using Siemens.Automation.OpnsBasics.BaseObjects;
-using Siemens.Automation.BasicsUI;
 using System.Windows.Forms;
-using Siemens.Automation.Basics.Resource;
-using Siemens.Welrator.Hmi.Utah.Common.Base.Resource;
-using Siemens.Automation.ObjectFrame.BusinessLogic.Resource;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
-using Siemens.Automation.ObjectFrame.BusinessLogic.Clipboard;
 
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
