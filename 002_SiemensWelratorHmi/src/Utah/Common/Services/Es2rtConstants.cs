@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Siemens.Welrator.Hmi.Global;
 using Siemens.Automation.ObjectFrame;
-using NotifyFilters = Siemens.Welrator.Hmi.Utah.Common.Base.NotifyFilters;
 using ICoreObject = Siemens.Automation.ObjectFrame.ICoreObject;
 using IHmiObject = Siemens.Welrator.Hmi.Utah.Common.Base.IHmiObject;
 using PEWorkingContext = Siemens.Welrator.Hmi.Utah.Common.Base.IContext;

@@ -5,7 +5,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 	using Siemens.Automation.Basics;
 
 	using Siemens.Welrator.Hmi.Global.BL.Common.ChangeList;
-	using GlobalContainerConstants = Siemens.Welrator.Hmi.Global.BL.Common.Constants.Constants;
 
 	/// <summary>
 	/// Wrapper class to forward calls to Es2rtConstants that are only shown for internal use.
