@@ -2,7 +2,6 @@ using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Multiuser.Classification;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.ObjectFrame.Extensions;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Multiuser
 {
