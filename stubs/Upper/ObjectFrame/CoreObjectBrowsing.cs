@@ -1,7 +1,9 @@
-// Stand-in for the host object model's browsing of its objects (Siemens.Automation.ObjectFrame with the generic
-// browser): a core object is a browsable (IBrowsable) whose property container (IPropertyContainer) holds its
-// attributes, by the full name of their attribute set and attribute ("Set.Attribute") or by the attribute's own
-// name, read from and written to the store; its related objects are the objects linked through the named relations.
+// Part of the stand-in for the host object model (Siemens.Automation.ObjectFrame): a core object is a
+// browsable of the generic browser. Its browsable type is its object type; its related objects are the
+// objects it links under the relations asked for, filtered and sorted as asked. The plant-link navigation
+// flags read the links as the store keeps them (the store has no plant-link objects apart from them).
+// Its property container (IPropertyContainer) holds its attributes, by the full name of their attribute set
+// and attribute ("Set.Attribute") or by the attribute's own name, read from and written to the store.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -14,23 +16,42 @@ using Siemens.Automation.ObjectFrame.Meta;
 
 namespace Siemens.Automation.ObjectFrame
 {
+    /// <summary>Which objects a navigation over links reaches.</summary>
+    [Flags]
+    public enum NavigationFlags
+    {
+        None = 0,
+        AllPlantLinkObjects = 1
+    }
+
     public partial class CoreObject : IBrowsable, IPropertyContainer
     {
         private EventHandler m_containerChanged;
 
-        bool IBrowsable.IsLink { get { return false; } }
+        /// <summary>The store keeps objects, no link objects.</summary>
+        public bool IsLink { get { return false; } }
 
-        IBrowsableTypeInfo IBrowsable.GetBrowsableType() { return new CoreBrowsableType(m_type); }
+        /// <summary>Several relations are read in one query.</summary>
+        public bool SupportsMultiRelationQuery { get { return true; } }
 
-        bool IBrowsable.SupportsMultiRelationQuery { get { return false; } }
+        public IBrowsableTypeInfo GetBrowsableType() { return new BrowsableTypeInfo(m_type); }
 
-        IBrowsableCollection IBrowsable.GetRelatedObjects(string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior)
+        /// <summary>The objects linked under the relations (unknown relations throw, as GetLinkedObjects does), in the relations' order or the sorter's.</summary>
+        public IBrowsableCollection GetRelatedObjects(string[] relationNames, IBrowsingFilter filter, IBrowsingSorter sorter, string[] preloadAttributes, BrowsableCollectionBehavior collectionBehavior)
         {
-            IEnumerable<ICoreObject> related = relationNames.Where(n => m_type.GetRelation(n) != null || n == "Children").SelectMany(Linked);
-            if (collectionBehavior == BrowsableCollectionBehavior.FilterDoubled) { related = related.Distinct(); }
-            IBrowsable[] browsables = related.OfType<IBrowsable>().Where(b => filter == null || filter.MatchesFilter(b)).ToArray();
-            return new BrowsableCollection(browsables, sorter, null, collectionBehavior);
+            if (relationNames == null) { throw new ArgumentNullException("relationNames"); }
+            // A relation is asked for by its name or its full name; the store keeps links under its name.
+            IEnumerable<IBrowsable> linked = relationNames.Select(name => m_type.GetRelation(name) == null ? name : m_type.GetRelation(name).Name)
+                .SelectMany(name => GetLinkedObjects(name).Cast<IBrowsable>());
+            if (collectionBehavior == BrowsableCollectionBehavior.FilterDoubled) { linked = linked.Distinct(); }
+            List<IBrowsable> related = linked.Where(b => filter == null || filter.MatchesFilter(b)).ToList();
+            if (sorter != null) { related.Sort(sorter.Compare); }
+            return new BrowsableCollection(related, sorter, filter, collectionBehavior);
         }
+
+        public ICoreObject GetLinkedObject(string relationName, NavigationFlags flags) { return GetLinkedObject(relationName); }
+
+        public ICoreObjectCollection GetLinkedObjects(string relationName, NavigationFlags flags) { return GetLinkedObjects(relationName); }
 
         IPropertyAdapter IPropertyContainer.this[string name]
         {
@@ -71,16 +92,28 @@ namespace Siemens.Automation.ObjectFrame
             if (handler != null) { handler(this, EventArgs.Empty); }
         }
 
-        /// <summary>The type of a core object as a browsable type.</summary>
-        private sealed class CoreBrowsableType : IBrowsableTypeInfo
+        /// <summary>An object type as the generic browser sees it.</summary>
+        private sealed class BrowsableTypeInfo : IBrowsableTypeInfo
         {
-            private readonly IObjectTypeInfo m_type;
-            public CoreBrowsableType(IObjectTypeInfo type) { m_type = type; }
-            public string TypeName { get { return m_type.FullName; } }
-            public IBrowsableTypeInfo[] GetBaseTypes() { return m_type.BaseType == null ? new IBrowsableTypeInfo[0] : new IBrowsableTypeInfo[] { new CoreBrowsableType(m_type.BaseType) }; }
+            private readonly ObjectTypeInfo m_typeInfo;
+
+            public BrowsableTypeInfo(ObjectTypeInfo typeInfo) { m_typeInfo = typeInfo; }
+
+            public string TypeName { get { return m_typeInfo.FullName; } }
+
+            public IBrowsableTypeInfo[] GetBaseTypes()
+            {
+                return m_typeInfo.BaseType == null ? new IBrowsableTypeInfo[0] : new IBrowsableTypeInfo[] { new BrowsableTypeInfo(m_typeInfo.BaseType) };
+            }
+
+            /// <summary>The core attribute that holds an object's name.</summary>
             public string GetNameOfNameAttribute() { return "Name"; }
-            public MultiLanguageString GetLocalizedTypeName(bool plural) { return new MultiLanguageString(m_type.Name); }
+
+            public MultiLanguageString GetLocalizedTypeName(bool plural) { return new MultiLanguageString(m_typeInfo.Name); }
+
             public MultiLanguageString GetLocalizedAttributeName(string attributeName) { return new MultiLanguageString(attributeName); }
+
+            /// <summary>The store has no icons (missing art).</summary>
             public ImageResource GetIcon() { return null; }
         }
 
