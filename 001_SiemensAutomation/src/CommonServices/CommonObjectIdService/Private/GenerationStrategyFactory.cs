@@ -34,6 +34,8 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
                     return new GuidBasedStableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
                 case CommonObjectIdGuidBasedFormat.Persistable:
                     return new GuidBasedPersistableGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
+                case CommonObjectIdFormat.ExtendedWithPrefixDetection:
+                    return new ExtendedWithPrefixDetectionGenerationStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext, service);
                 // Unknown format values return null rather than throwing, so callers must check
                 // for null.
                 default:

@@ -38,6 +38,7 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
 			case CommonObjectIdGuidBasedFormat.Compact:      return new GuidBasedCompactResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 			case CommonObjectIdGuidBasedFormat.Stable:       return new GuidBasedStableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 			case CommonObjectIdGuidBasedFormat.Persistable:  return new GuidBasedPersistableResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
+			case CommonObjectIdFormat.ExtendedWithPrefixDetection: return new ExtendedWithPrefixDetectionResolutionStrategy(m_CommonObjectIdSupportFacadeFactory, m_WorkingContext);
 			}
 			return null;
 		}
