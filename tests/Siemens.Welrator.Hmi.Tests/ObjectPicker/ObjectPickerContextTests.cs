@@ -74,7 +74,7 @@ namespace Siemens.Welrator.Hmi.Tests.ObjectPicker
 
             Assert.Equal(new[] { first, second }, offered.Cast<ICoreObject>());
             // A project without plant data offers nothing; none at all is refused when the picker reads it.
-            Assert.Equal(0, new AreaObjectPickerContext(emptyProject).RootObjectCollection.Count);
+            Assert.Empty(new AreaObjectPickerContext(emptyProject).RootObjectCollection);
             Assert.Throws<ArgumentNullException>(() => new AreaObjectPickerContext(null).RootObjectCollection);
         }
     }

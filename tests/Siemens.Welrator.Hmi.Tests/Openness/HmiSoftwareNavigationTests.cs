@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame;
@@ -19,19 +18,13 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
     public class HmiSoftwareNavigationTests : IDisposable
     {
         private const string s_Prefix = "Siemens.Welrator.Hmi.Utah.Common.Base.Openness.";
-        private readonly WorkingContext m_root;
-        private readonly WorkingContext m_project;
+        private readonly ProjectContext m_project = new ProjectContext();
         private readonly CoreContext m_store;
         private readonly ICoreObject m_device;
 
         public HmiSoftwareNavigationTests()
         {
-            AssemblyHelper.InitializeAssemblyResolver();
-            m_root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
-            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
-            m_root.AutoLoadDlcs();
-            m_project.AutoLoadDlcs();
-            m_store = (CoreContext)m_project.DlcManager.Load("Siemens.Automation.ObjectFrame.CoreContext");
+            m_store = m_project.Store;
             MetaSystem meta = m_store.MetaSystem;
             meta.RegisterAttributeSet(typeof(IHmiApplicationAttributes));
             IObjectTypeInfo applicationType = meta.RegisterObjectType(HmiApplicationData.FullName, null, typeof(IHmiApplicationAttributes).FullName);
@@ -42,8 +35,7 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
 
         public void Dispose()
         {
-            m_project.Close();
-            m_root.Close();
+            m_project.Dispose();
         }
 
         private ICoreObject Application(HmiApplicationRtId runtime)
@@ -56,36 +48,36 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
 
         private IHwcnOpennessNavigationExtension Extension
         {
-            get { return (IHwcnOpennessNavigationExtension)m_project.DlcManager.Load(s_Prefix + "HmiTargetNavigationExtensionProvider"); }
+            get { return (IHwcnOpennessNavigationExtension)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiTargetNavigationExtensionProvider"); }
         }
 
         [Fact]
         public void TheFactoryWrapsAnHmiObjectAndTheDeviceIsRefusedWithoutLicence()
         {
             IBrowsableCollection software = Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), HmiApplicationData.FullName, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot);
-            Assert.Equal(0, software.Count);
+            Assert.Empty(software);
 
-            var factory = (HmiSoftwareBrowsableFactory)m_project.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
-            ICoreObject screen = m_store.CreateInstance(m_store.MetaSystem.RegisterObjectType("Test.Screen", null), m_store.EnvironmentRootObject, null);
+            var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+            ICoreObject screen = m_project.CreateObject(m_project.RegisterType("Test.Screen"), "Main");
             IBrowsable wrapper = factory.CreateInstance(screen);
             Assert.Same(screen, ((IPayloadService)wrapper).Payload);
             Assert.NotEqual(screen.GetBrowsableType().TypeName, wrapper.GetBrowsableType().TypeName);
             Assert.Throws<NotSupportedException>(() => ((IPayloadService)wrapper).DeletePayload());
             Assert.Null(factory.CreateInstance(m_device));
         }
-    
+
         [Fact]
         public void TheNavigationFollowsTheRuntimeOfTheApplication()
         {
             // The legacy runtime's software is the device itself; an unknown runtime has none.
             Assert.Same(m_device, Extension.GetRelatedObjects(Application(HmiApplicationRtId.HMIBaseRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot)[0]);
-            Assert.Equal(0, Extension.GetRelatedObjects(Application(HmiApplicationRtId.Runtime), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot).Count);
+            Assert.Empty(Extension.GetRelatedObjects(Application(HmiApplicationRtId.Runtime), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot));
             Assert.Null(Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "Other", null, null, BrowsableCollectionBehavior.Snapshot));
             Assert.Throws<ArgumentException>(() => Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.SortedDynamic));
 
             // A device made for one plant module or faceplate type gets no software browsable.
-            var factory = (HmiSoftwareBrowsableFactory)m_project.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
-            ICoreObject cpmObject = m_store.CreateInstance(m_store.MetaSystem.RegisterObjectType("Test.CpmScreen", null), m_store.EnvironmentRootObject, null);
+            var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+            ICoreObject cpmObject = m_project.CreateObject(m_project.RegisterType("Test.CpmScreen"), "Plant");
             ((IGenericAttributeSet)cpmObject.GetAttributeSet(typeof(ICoreExpandoAttributes))).SetAttribute("IsCpmSpecificDevice", true);
             Assert.Null(factory.CreateInstance(cpmObject));
         }

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests.Openness
+{
+    // Job 50: the Openness command service, loaded by its id, resets the object of a "Common.Reset" command
+    // with the command's initializer.
+    public class HmiOpennessCommandServiceTests
+    {
+        private sealed class Resettable : ICommonReset
+        {
+            public IDictionary<string, object> Initializer;
+
+            public void Reset(IDictionary<string, object> initializer) { Initializer = initializer; }
+        }
+
+        [Fact]
+        public void AResetCommandResetsItsOneObjectWithTheInitializer()
+        {
+            using (var project = new ProjectContext())
+            {
+                var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor", true);
+                var service = (ICommandTarget)project.WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.Openness.HmiOpennessCommandService", true);
+                var resettable = new Resettable();
+                var initializer = new Dictionary<string, object> { { "Width", 10 } };
+                var arguments = new NameObjectCollection();
+                arguments.Add("Initializer", initializer);
+
+                ICommand reset = processor.Execute(processor.CreateCommand("Common.Reset", new object[] { resettable }, arguments, service));
+
+                Assert.Equal(CommandReturnCodes.Handled, reset.CommandResult.ReturnCode);
+                Assert.Same(initializer, resettable.Initializer);
+                Assert.Throws<ArgumentException>(() => service.Execute(processor.CreateCommand("Common.Reset", new object[] { resettable, resettable }, arguments, service)));
+            }
+        }
+    }
+}
