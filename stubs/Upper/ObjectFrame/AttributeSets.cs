@@ -30,9 +30,17 @@ namespace Siemens.Automation.ObjectFrame
         IGenericAttributeSetEnumerator GetEnumerator();
     }
 
-    /// <summary>Walks the attributes of a set: Key is the name, Value the value.</summary>
+    /// <summary>Walks the attributes of a set: Key is the name, Value the value; each element is an AttributeSetEntry.</summary>
     public interface IGenericAttributeSetEnumerator : IDictionaryEnumerator
     {
+    }
+
+    /// <summary>One attribute of a set, as enumerating the set gives it.</summary>
+    public class AttributeSetEntry
+    {
+        public AttributeSetEntry(string name, object value) { Name = name; Value = value; }
+        public string Name { get; private set; }
+        public object Value { get; private set; }
     }
 
     public interface ICoreAttributes : IAttributeSet
@@ -50,7 +58,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsInternal { get; set; }
         bool IsWriteLocked { get; set; }
         bool IsModified { get; set; }
-        int Protection { get; set; }
+        ProtectionMode Protection { get; set; }
         int Attributes { get; set; }
         bool IsShell { get; set; }
         DateTime CreationTime { get; set; }
@@ -71,16 +79,37 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     [Serializable]
+    /// <summary>How the stream of a blob is opened: to read its bytes, or to write them anew.</summary>
+    public enum BlobMode
+    {
+        Read,
+        Write
+    }
+
     public class CoreBlob
     {
-        private readonly byte[] m_data;
+        private byte[] m_data;
+        public CoreBlob() : this(null) { }
         public CoreBlob(byte[] data) { m_data = (byte[])(data ?? new byte[0]).Clone(); }
-        public System.IO.Stream GetStream() { return new System.IO.MemoryStream(m_data, false); }
+        public System.IO.Stream GetStream() { return GetStream(BlobMode.Read); }
+        /// <summary>A write stream replaces the blob's bytes with what was written when it is closed.</summary>
+        public System.IO.Stream GetStream(BlobMode mode) { return mode == BlobMode.Write ? new WriteStream(this) : new System.IO.MemoryStream(m_data, false); }
         public byte[] Data { get { return (byte[])m_data.Clone(); } }
         public int Length { get { return m_data.Length; } }
         public byte[] ToArray() { return Data; }
         public override bool Equals(object obj) { var other = obj as CoreBlob; return other != null && other.m_data.SequenceEqual(m_data); }
         public override int GetHashCode() { return m_data.Length; }
+
+        private sealed class WriteStream : System.IO.MemoryStream
+        {
+            private CoreBlob m_owner;
+            public WriteStream(CoreBlob owner) { m_owner = owner; }
+            protected override void Dispose(bool disposing)
+            {
+                if (disposing && m_owner != null) { m_owner.m_data = ToArray(); m_owner = null; }
+                base.Dispose(disposing);
+            }
+        }
     }
 
     /// <summary>
@@ -113,7 +142,10 @@ namespace Siemens.Automation.ObjectFrame
         public object Get(string name)
         {
             object value;
-            return m_values.TryGetValue(name, out value) ? value : null;
+            if (m_values.TryGetValue(name, out value)) { return value; }
+            // Every object has its comment: a multilingual text, empty until a text is set in it.
+            if (name == "Comment") { value = new CoreTextAttribute(); m_values.Add(name, value); }
+            return value;
         }
 
         public void Set(string name, object value) { Set(null, name, value); }
@@ -124,6 +156,7 @@ namespace Siemens.Automation.ObjectFrame
             if (Equals(old, value) && m_values.ContainsKey(name)) { return; }
             m_owner.OnAttributeChanging(attributeSet, name, old, value);
             m_values[name] = value;
+            m_owner.RecordUndo(attributeSet, name, old);
             m_owner.OnAttributeChanged(attributeSet, name, old, value);
         }
     }
@@ -205,7 +238,7 @@ namespace Siemens.Automation.ObjectFrame
             public object Key { get { return m_names[m_index]; } }
             public object Value { get { return m_set.GetAttribute(m_names[m_index]); } }
             public DictionaryEntry Entry { get { return new DictionaryEntry(Key, Value); } }
-            public object Current { get { return Entry; } }
+            public object Current { get { return new AttributeSetEntry((string)Key, Value); } }
         }
     }
 

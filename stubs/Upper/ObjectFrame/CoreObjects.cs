@@ -221,7 +221,7 @@ namespace Siemens.Automation.ObjectFrame
         bool IsMultiLine { get; set; }
     }
 
-    public interface ICoreObject : IServiceProvider
+    public interface ICoreObject : IServiceProvider, Siemens.Automation.Basics.Browsing.IBrowsable
     {
         ObjectId Id { get; }
         ICoreContext Context { get; }
@@ -239,7 +239,7 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject GetTarget();
         T AccessService<T>() where T : class;
         object GetAttributeSet(Type attributeSetType);
-        object GetAttributeSet(Type attributeSetType, bool throwOnError);
+        IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError);
         object GetAttributeSet(string attributeSetName);
         object GetAttributeSet(string attributeSetName, bool throwOnError);
         T GetAttributeSet<T>() where T : class;
@@ -258,6 +258,8 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObject GetLinkedObject(RelationId relationId);
         ICoreObject GetLinkedObject(string relationName, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(RelationId relationId, GetLinkedObjectsFlags flags);
+        ICoreObject GetLinkedObject(string relationName, NavigationFlags flags);
+        ICoreObjectCollection GetLinkedObjects(string relationName, NavigationFlags flags);
         int AddLink(string relationName, ICoreObject target);
         void RemoveLink(string relationName, ICoreObject target);
         ICoreObjectCollection BackReferences();
@@ -394,7 +396,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>The in-memory object store of one environment.</summary>
-    public class CoreContext : ICoreContext
+    public partial class CoreContext : ICoreContext
     {
         private readonly Dictionary<ObjectId, CoreObject> m_objects = new Dictionary<ObjectId, CoreObject>();
         private readonly Dictionary<IObjectTypeInfo, CoreObjectManagerEvents> m_managerEvents = new Dictionary<IObjectTypeInfo, CoreObjectManagerEvents>();
@@ -536,6 +538,7 @@ namespace Siemens.Automation.ObjectFrame
             RaiseManagerEvent(created, e => e.RaiseCreated(new ObjectCreatedEventArgs(created, copied)));
             if (parent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)parent, "Children", new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded)); }
             StoreCollection.OnStoreChanged(this, null, null, new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded));
+            CloseTextualReferences(created);
             return created;
         }
 
@@ -716,18 +719,33 @@ namespace Siemens.Automation.ObjectFrame
             foreach (T global in m_context.GlobalHooks.OfType<T>()) { yield return global; }
         }
 
+        /// <summary>The services this thread is asking the business logic objects for, per object.</summary>
+        [ThreadStatic]
+        private static HashSet<Tuple<CoreObject, Type>> s_asking;
+
         public object GetService(Type serviceType)
         {
             if (serviceType.IsInstanceOfType(this)) { return this; }
             if (serviceType == typeof(ITextualReference)) { return IsTRef ? new TextualReference(this) : null; }
             IBusinessLogicObject[] businessLogics;
             lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
-            foreach (IBusinessLogicObject businessLogic in businessLogics)
+            // A business logic object may hand a service it does not know back to its object: that
+            // question is already being asked, so it is not asked again.
+            var asking = Tuple.Create(this, serviceType);
+            if (s_asking == null) { s_asking = new HashSet<Tuple<CoreObject, Type>>(); }
+            if (s_asking.Add(asking))
             {
-                if (serviceType.IsInstanceOfType(businessLogic)) { return businessLogic; }
-                var provider = businessLogic as IServiceProvider;
-                object service = provider == null ? null : provider.GetService(serviceType);
-                if (service != null) { return service; }
+                try
+                {
+                    foreach (IBusinessLogicObject businessLogic in businessLogics)
+                    {
+                        if (serviceType.IsInstanceOfType(businessLogic)) { return businessLogic; }
+                        var provider = businessLogic as IServiceProvider;
+                        object service = provider == null ? null : provider.GetService(serviceType);
+                        if (service != null) { return service; }
+                    }
+                }
+                finally { s_asking.Remove(asking); }
             }
             return m_context.GetService(serviceType);
         }
@@ -736,10 +754,10 @@ namespace Siemens.Automation.ObjectFrame
 
         public object GetAttributeSet(Type attributeSetType) { return GetAttributeSet(attributeSetType, true); }
 
-        public object GetAttributeSet(Type attributeSetType, bool throwOnError)
+        public IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError)
         {
             if (attributeSetType == null) { throw new ArgumentNullException("attributeSetType"); }
-            return GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
+            return (IAttributeSet)GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
         }
 
         public object GetAttributeSet(string attributeSetName) { return GetAttributeSet(attributeSetName, true); }

@@ -26,9 +26,9 @@ namespace Siemens.Automation.ObjectFrame
 
         private static readonly string[] s_TextCategoryTypeNames =
         {
-            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_comment", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_runtime",
-            "Siemens.Simatic.Hmi.Utah.Globalization.HMI_system_event", "Siemens.Simatic.Hmi.Utah.Globalization.HMI_screen",
-            "Siemens.Simatic.AlarmServices.ObjectFrame.Private.AlarmTextCategory"
+            "Siemens.Welrator.Hmi.Utah.Globalization.HMI_comment", "Siemens.Welrator.Hmi.Utah.Globalization.HMI_runtime",
+            "Siemens.Welrator.Hmi.Utah.Globalization.HMI_system_event", "Siemens.Welrator.Hmi.Utah.Globalization.HMI_screen",
+            "Siemens.Welrator.AlarmServices.ObjectFrame.Private.AlarmTextCategory"
         };
 
         internal static void Register(MetaSystem meta)

@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
 {
-    // Job 46, text categories: a category is asked for by its HMI name in the project's store; the
-    // host's type of that category must be known to the store.
+    // Job 46, text categories: a category asked for by its HMI name is created once in the project's
+    // store (as the host's type of that category) and found again by that name.
     public class TextCategoryTests : IDisposable
     {
         private readonly WorkingContext m_Root;
@@ -28,6 +28,21 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
         {
             m_Project.Close();
             m_Root.Close();
+        }
+
+        [Fact]
+        public void ACategoryIsCreatedInTheStoreAndFoundByName()
+        {
+            ICoreObject category = HmiTextCategoryService.GetCategory("HMICommentTC", m_Store, null);
+
+            Assert.Equal("HMI comment", category.GetAttributeSet<ICoreAttributes>().Name);
+            Assert.Equal("HMICommentTC", HmiTextCategoryService.GetCategoryNameFromCoreTextCategory(category));
+            Assert.Same(category, HmiTextCategoryService.GetCategory("HMICommentTC", m_Store, null));
+            Assert.Same(category, HmiTextCategoryService.GetCategoryFromTarget(m_Store, null, "HMI comment", string.Empty));
+
+            ICoreObject alarm = HmiTextCategoryService.GetCategory("AlarmTC_2", m_Store, null);
+            Assert.NotSame(category, alarm);
+            Assert.Equal("AlarmTC_2", HmiTextCategoryService.GetCategoryNameFromCoreTextCategory(alarm));
         }
 
         [Fact]

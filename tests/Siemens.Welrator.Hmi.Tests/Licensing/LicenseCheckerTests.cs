@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
-using Siemens.Automation.Basics.Synchronizer;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.BL.Common.Licensing;
@@ -31,13 +29,9 @@ namespace Siemens.Welrator.Hmi.Tests.Licensing
                 var store = (CoreContext)project.DlcManager.Load("Siemens.Automation.ObjectFrame.CoreContext");
                 var deviceType = store.MetaSystem.GetObjectType(HmiDeviceData.FullName) ?? store.MetaSystem.RegisterObjectType(HmiDeviceData.FullName, null);
                 ICoreObject device = store.CreateInstance(deviceType, store.EnvironmentRootObject, null);
-                object synchronizerDlc = project.DlcManager.Load("Siemens.Automation.Basics.Synchronizer.ThreadSynchronizer", true);
-                var synchronizer = (ISynchronizer)synchronizerDlc;
-
                 var checker = new LicenseChecker(project);
                 bool licensed = true;
-                ((System.ComponentModel.ISynchronizeInvoke)synchronizerDlc).BeginInvoke(new Action(() => { try { licensed = checker.DoLicenseCheck(device); } finally { synchronizer.Exit(); } }), null);
-                synchronizer.Run();
+                HostUiThread.Run(project, () => licensed = checker.DoLicenseCheck(device));
                 checker.Dispose();
                 feedback.MessageBoxObject = null;
 

@@ -20,6 +20,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 
         public override object Evaluate(Type resultType, IHmiObject target)
         {
+            // With no type to convert to (the other operand has no value), NULL is null and any
+            // other constant is its text; the cache below starts with no type and holds no value.
+            if (null == resultType)
+            {
+                return 0 == String.Compare(token.Value, "NULL", true, System.Globalization.CultureInfo.InvariantCulture) ? null : token.Value;
+            }
             if (m_targetType != resultType)
             {
                 m_value = base.Evaluate(resultType, target);
