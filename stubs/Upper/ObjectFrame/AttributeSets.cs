@@ -21,7 +21,7 @@ namespace Siemens.Automation.ObjectFrame
     public interface IGenericAttributeSet : IAttributeSet
     {
         int AttributeCount { get; }
-        ICollection Names { get; }
+        string[] Names { get; }
         ICollection Values { get; }
         object GetAttribute(int index);
         object GetAttribute(string name);
@@ -189,7 +189,7 @@ namespace Siemens.Automation.ObjectFrame
             }
         }
 
-        public ICollection Names { get { return NameArray; } }
+        public string[] Names { get { return NameArray; } }
 
         public ICollection Values { get { return NameArray.Select(GetAttribute).ToArray(); } }
 

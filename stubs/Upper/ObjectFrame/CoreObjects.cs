@@ -295,7 +295,7 @@ namespace Siemens.Automation.ObjectFrame
 
     public interface ICoreContext : IServiceProvider
     {
-        ObjectId Id { get; }
+        Guid Id { get; }
         bool IsOpen { get; }
         bool IsReadOnly { get; }
         DateTime GetTimestamp();
@@ -384,7 +384,13 @@ namespace Siemens.Automation.ObjectFrame
 
         public string Name { get; protected set; }
         public ICoreContext ProjectContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Project); } }
-        public ICoreContext LibraryContext { get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Library); } }
+        /// <summary>The project library's store: the library context opened in the persistence, else an empty one (a project always has its library).</summary>
+        public ICoreContext LibraryContext
+        {
+            get { return m_contexts.FirstOrDefault(c => c.EnvironmentType == EnvironmentType.Library) ?? (m_emptyLibrary ?? (m_emptyLibrary = new CoreContext(EnvironmentType.Library, MetaSystem, null))); }
+        }
+
+        private CoreContext m_emptyLibrary;
         public IMetaInfo Meta { get { return MetaSystem; } }
         public bool IsReadOnly { get; set; }
         public bool IsProjectConversionActive { get; set; }
@@ -430,7 +436,7 @@ namespace Siemens.Automation.ObjectFrame
             if (persistence != null) { persistence.Contexts.Remove(this); }
         }
 
-        public ObjectId Id { get; } = ObjectId.NewId();
+        public Guid Id { get; } = Guid.NewGuid();
         public bool IsOpen { get; set; } = true;
         public bool IsReadOnly { get { return Persistence != null && Persistence.IsReadOnly; } }
         public DateTime GetTimestamp() { return DateTime.UtcNow; }
@@ -819,6 +825,10 @@ namespace Siemens.Automation.ObjectFrame
             }
             if (relationName == "Target") { var target = GetTarget(); return target == null ? new ICoreObject[0] : new[] { target }; }
             if (relationName == "Environment") { return m_context.EnvironmentRootObject == null ? new ICoreObject[0] : new[] { m_context.EnvironmentRootObject }; }
+            if (relationName == HmiHostTypes.ExpandoReferencesInverse)
+            {
+                return m_context.Objects.Cast<CoreObject>().Where(o => o != this && o.Attributes.Names.Any(n => n != "Parent" && n != "Target" && o.Attributes.Get(n) == this));
+            }
             IRelationInfo relation = m_type.GetRelation(relationName);
             if (relation != null && relation.TargetType != null && (relation.Role & RelationRole.OwnerChildren) != 0)
             {

@@ -479,6 +479,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
         public static IQueryExpression Parse(string text, ICoreContext context)
         {
             if (string.IsNullOrEmpty(text)) { throw new ArgumentException("Empty query"); }
+            if (QueryLanguage.IsSelect(text)) { return QueryLanguage.Parse(text, context); }
             string[] parts = text.Split(new[] { " WHERE " }, 2, StringSplitOptions.None);
             string typeName = parts[0].Trim();
             if (typeName.StartsWith("TYPE ", StringComparison.OrdinalIgnoreCase)) { typeName = typeName.Substring(5).Trim(); }

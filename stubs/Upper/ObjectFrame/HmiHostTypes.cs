@@ -1,8 +1,11 @@
 // Stand-in for the host object model's meta of the types that the HMI code asks the store for by name:
 // the text categories (HmiTextCategoryService.GetCategoryNames) held by the project (CoreDataContainer)
 // and by each target (CoreTarget), and the HMI device (HmiDeviceData: device attributes, the device
-// proxy's password provider name, the cryptography business logic) reached from its HMI application.
+// proxy's password provider name, the cryptography business logic) reached from its HMI application,
+// with its font lists (font items per culture) and font items, which the objects that use them reference
+// (ExpandoReferencesInverse: the objects whose attributes hold the object).
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Globalization;
 
 namespace Siemens.Automation.ObjectFrame
 {
@@ -24,6 +27,13 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>The business logic factory (DLC id) that gives devices their password handling.</summary>
         public const string CryptographyFactoryId = "Siemens.Welrator.Hmi.BL.Common.Security.HmiCryptographyBusinessLogicFactory";
 
+        /// <summary>The host types of font lists and font items.</summary>
+        public const string FontListTypeName = "Siemens.Welrator.Hmi.Utah.Globalization.HmiFontListData";
+        public const string FontItemTypeName = "Siemens.Welrator.Hmi.Utah.Globalization.HmiFontItemData";
+
+        /// <summary>The relation of an object to the objects whose attributes reference it.</summary>
+        public const string ExpandoReferencesInverse = "ExpandoReferencesInverse";
+
         private static readonly string[] s_TextCategoryTypeNames =
         {
             "Siemens.Welrator.Hmi.Utah.Globalization.HMI_comment", "Siemens.Welrator.Hmi.Utah.Globalization.HMI_runtime",
@@ -43,6 +53,15 @@ namespace Siemens.Automation.ObjectFrame
             var device = (ObjectTypeInfo)meta.RegisterObjectType(DeviceTypeName, null, DeviceAttributesName);
             device.AddBusinessLogic(CryptographyFactoryId);
             meta.RegisterRelation(meta.RegisterObjectType(ApplicationTypeName, target), "HmiDevice", device, Cardinality.One, RelationRole.Referencing);
+
+            meta.RegisterAttributeSet(typeof(IHmiFontListAttributes));
+            meta.RegisterAttributeSet(typeof(ICoreMultiCultureObjectInternalData).FullName, true);
+            IObjectTypeInfo item = meta.RegisterObjectType(FontItemTypeName, null);
+            IObjectTypeInfo list = meta.RegisterObjectType(FontListTypeName, null, typeof(IHmiFontListAttributes).FullName, typeof(ICoreMultiCultureObjectInternalData).FullName);
+            meta.RegisterRelation(item, ExpandoReferencesInverse, null, Cardinality.Many, RelationRole.Referenced);
+            meta.RegisterRelation(list, ExpandoReferencesInverse, null, Cardinality.Many, RelationRole.Referenced);
+            meta.RegisterRelation(device, "DeviceToHmiFontList", list, Cardinality.Many, RelationRole.OwnerChildren);
+            meta.RegisterRelation(device, "ParentToHmiFontItem", item, Cardinality.Many, RelationRole.OwnerChildren);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Siemens.Welrator.Hmi.Tests.Security
             public ICoreObject CoreObject { get { return null; } }
             public void ResetToDefaultValues() { m_values.Clear(); }
             public int AttributeCount { get { return m_values.Count; } }
-            public ICollection Names { get { return m_values.Keys; } }
+            public string[] Names { get { return new List<string>(m_values.Keys).ToArray(); } }
             public ICollection Values { get { return m_values.Values; } }
             public object GetAttribute(int index) { throw new System.NotSupportedException(); }
             public object GetAttribute(string name) { object value; return m_values.TryGetValue(name, out value) ? value : null; }

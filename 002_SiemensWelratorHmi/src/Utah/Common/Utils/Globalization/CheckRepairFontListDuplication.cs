@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Filter;
 using Siemens.Welrator.Hmi.Utah.GraphX;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Globalization;

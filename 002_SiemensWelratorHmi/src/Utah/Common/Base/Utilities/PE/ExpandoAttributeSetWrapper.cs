@@ -46,14 +46,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE
       get { return ((IAttributeSet)s_OriginalAttributeSet).CoreObject; }
     }
 
-    ICollection IGenericAttributeSet.Names
+    string[] IGenericAttributeSet.Names
     {
       get
       {
         if (CachingIsActivated)
         {
           EnsureNameCacheIsInitialized();
-          return m_names;
+          return m_names.ToArray();
         }
         return s_OriginalAttributeSet.Names;
       }
