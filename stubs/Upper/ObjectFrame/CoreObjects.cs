@@ -539,6 +539,7 @@ namespace Siemens.Automation.ObjectFrame
             if (parent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)parent, "Children", new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded)); }
             StoreCollection.OnStoreChanged(this, null, null, new CoreObjectCollectionEventArgs(created, CollectionEventReason.ObjectAdded));
             CloseTextualReferences(created);
+            created.RecordUndo(true);
             return created;
         }
 
@@ -942,6 +943,7 @@ namespace Siemens.Automation.ObjectFrame
             StoreCollection.OnStoreChanged(m_context, null, null, new CoreObjectCollectionEventArgs(this, CollectionEventReason.ObjectRemoved));
             foreach (IDeleteHook hook in Hooks<IDeleteHook>()) { hook.OnDelete(this, deleteContext); }
             IsDeleting = false;
+            RecordUndo(false);
         }
 
         /// <summary>Everything is in memory: the cluster is the object and what it owns.</summary>

@@ -1,0 +1,81 @@
+using System.Collections;
+using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Services;
+using Xunit;
+
+namespace Siemens.Welrator.Hmi.Tests.Commands
+{
+    // Job 44: the HMI business logic data service (loaded by its DLC id, as the program loads it) builds
+    // set-property, create and delete commands and runs them through the project's command processor;
+    // the undo manager takes each back.
+    public class PeCommandBuilderTests
+    {
+        private static HmiBusinessLogicDataService Service(ProjectContext project)
+        {
+            return (HmiBusinessLogicDataService)project.WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Services.HmiBusinessLogicDataService", true);
+        }
+
+        private static void Undo(ProjectContext project)
+        {
+            var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor", true);
+            Assert.Equal(CommandReturnCodes.Handled, processor.Execute(processor.CreateCommand("Common.Undo")).CommandResult.ReturnCode);
+        }
+
+        [Fact]
+        public void ASetPropertyRunsThroughTheCommandProcessorAndIsUndone()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
+                IHmiObject hmiObject = project.HmiObject(coreObject);
+
+                Assert.True(Service(project).SetHmiObjectPropertyEx(hmiObject, "Name", "Renamed"));
+                Assert.Equal("Renamed", hmiObject.Name);
+
+                Undo(project);
+                Assert.Equal("First", hmiObject.Name);
+            }
+        }
+
+        [Fact]
+        public void ACreateAndADeleteRunThroughTheCommandProcessorAndAreUndone()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                ICoreObject folder = project.CreateObject(type, "Folder");
+                HmiBusinessLogicDataService service = Service(project);
+
+                ArrayList created = service.CreateHmiObjects(typeof(HmiUnknown), project.Context.GetHandle(folder), 2);
+                Assert.Equal(2, created.Count);
+                var first = (IHmiObject)created[0];
+                Assert.Same(folder, first.CoreObject.GetParent());
+                Assert.False(first.CoreObject.IsDeleted);
+
+                service.DeleteHmiObject(first);
+                Assert.True(first.CoreObject.IsDeleted);
+
+                Undo(project);
+                Assert.False(first.CoreObject.IsDeleted);
+                Undo(project);
+                Assert.True(first.CoreObject.IsDeleted);
+            }
+        }
+
+        [Fact]
+        public void APropertyThatDoesNotExistFailsTheCommand()
+        {
+            using (var project = new ProjectContext())
+            {
+                IHmiObject hmiObject = project.HmiObject(project.CreateObject(project.RegisterType("Test.Widget"), "First"));
+
+                Assert.False(Service(project).SetHmiObjectPropertyEx(hmiObject, "NoSuchProperty", 1));
+                Assert.Equal("First", hmiObject.Name);
+            }
+        }
+    }
+}
