@@ -439,18 +439,54 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObject[] LookupInstanceByGuid(Guid guid) { return Objects.Where(o => o.Guid == guid).ToArray(); }
 
-        /// <summary>Objects may be copied to a target that is open, writable and not being deleted.</summary>
+        /// <summary>Objects may be copied to a target that is open, writable, not being deleted and neither one of them nor below one.</summary>
         public bool CanCopyObjects(CopyParams copyParams)
         {
             ICoreObject target = copyParams.Target;
-            return IsOpen && !IsReadOnly && target != null && !target.IsDeleted && copyParams.Sources.All(o => o != null && !o.IsDeleted);
+            return IsOpen && !IsReadOnly && target != null && !target.IsDeleted && copyParams.Sources.All(o => o != null && !o.IsDeleted && !IsSameOrBelow(target, o));
         }
 
-        /// <summary>Copies each source (attributes and children) below the target, calling the copy hooks.</summary>
+        private static bool IsSameOrBelow(ICoreObject target, ICoreObject source)
+        {
+            for (ICoreObject current = target; current != null; current = current.GetParent())
+            {
+                if (current == source) { return true; }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Copies each source (attributes and children) below the target, calling the copy hooks. A source whose
+        /// name an object of its type below the target's device (or in the store) has already is a conflict, which
+        /// the copy's conflict resolver decides: skipped, the existing object replaced, or (else) the copy renamed.
+        /// </summary>
         public ICoreObject[] CopyObjects(CopyParams copyParams)
         {
             if (!CanCopyObjects(copyParams)) { throw new InvalidOperationException("The objects cannot be copied to " + copyParams.Target); }
-            return copyParams.Sources.Select(o => (ICoreObject)((CoreObject)o).CopyTo((CoreObject)copyParams.Target)).ToArray();
+            ICoreObject scope = copyParams.Target.GetTarget();
+            var conflicts = new ConflictObjectInfoCollection();
+            foreach (ICoreObject source in copyParams.Sources)
+            {
+                object name = ((CoreObject)source).Attributes.Get("Name");
+                ICoreObject existing = Objects.FirstOrDefault(o => o.IsTypeOf(source.GetObjectType()) && (scope == null || o.GetTarget() == scope) && Equals(((CoreObject)o).Attributes.Get("Name"), name));
+                if (existing != null) { conflicts.Add(new ConflictObjectInfo(source, existing)); }
+            }
+            if (copyParams.ConflictResolver != null) { copyParams.ConflictResolver.Resolve(conflicts); }
+            var copies = new List<ICoreObject>();
+            foreach (ICoreObject source in copyParams.Sources)
+            {
+                ConflictObjectInfo conflict = conflicts.FirstOrDefault(c => c.Source == source);
+                ConflictResolution resolution = conflict == null ? ConflictResolution.NotDefined : conflict.ConflictResolution;
+                if (resolution == ConflictResolution.Skip) { continue; }
+                if (resolution == ConflictResolution.Replace && conflict.Existing != source) { conflict.Existing.Delete(); }
+                CoreObject copy = ((CoreObject)source).CopyTo((CoreObject)copyParams.Target);
+                if (conflict != null && (resolution != ConflictResolution.Replace || conflict.Existing == source))
+                {
+                    new NameService.CoreNameService().SetUniqueValue(copy, typeof(ICoreAttributes).FullName + ".Name", copy.Attributes.Get("Name"), false, NameService.TRefBehaviour.AnyThrow);
+                }
+                copies.Add(copy);
+            }
+            return copies.ToArray();
         }
         public EnvironmentType EnvironmentType { get; private set; }
         public ICorePersistence Persistence { get; private set; }
@@ -977,6 +1013,8 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>The meta info of an attribute set of this object's type, by its full name.</summary>
         private IAttributeSetInfo AttributeSetInfoOf(string attributeSet)
         {
+            // An attribute stored without a set name (name, parent, comment ...) is one of the core attributes.
+            attributeSet = attributeSet ?? typeof(ICoreAttributes).FullName;
             return m_type.AttributeSets.FirstOrDefault(set => set.FullName == attributeSet) ?? m_context.Meta.GetAttributeSet(attributeSet);
         }
 
