@@ -32,6 +32,8 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
             var formatter = (UtahFormatter)formatterService.GetFormatter(project.Context, "Edit.Copy");
             Assert.True(formatter.AddRootObjects(objects.Select(project.HmiObject).ToList()));
             Assert.True(formatter.RenderData());
+            // No merger plug-in of this program knows the host's clipboard data, and none was created.
+            Assert.False(formatterService.IsDataObjectSupported(formatter.DataObject, project.Context));
             return formatterService.GetProjectMerger(project.Context, formatter.DataObject);
         }
 

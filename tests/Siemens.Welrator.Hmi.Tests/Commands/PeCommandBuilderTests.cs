@@ -67,6 +67,20 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
         }
 
         [Fact]
+        public void TheTargetRefusesToDeleteAnUndeletableObject()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
+                coreObject.GetAttributeSet<ICoreAttributes>().IsUndeletable = true;
+
+                Service(project).DeleteHmiObject(project.HmiObject(coreObject));
+
+                Assert.False(coreObject.IsDeleted);
+            }
+        }
+
+        [Fact]
         public void APropertyThatDoesNotExistFailsTheCommand()
         {
             using (var project = new ProjectContext())
