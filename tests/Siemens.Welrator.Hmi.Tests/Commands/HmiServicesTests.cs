@@ -4,6 +4,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.AccessControl;
+using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Xunit;
@@ -88,6 +89,11 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
                 var applicableTypes = (IApplicableTypesService)project.Context.GetService(typeof(IApplicableTypesService));
 
                 Assert.True(applicableTypes.GetBrowsingInfo("Siemens.Welrator.Hmi.Utah.Tag.HmiTag").IsEmpty);
+
+                // Closing stores the picker layouts in a setting made from the shipped template.
+                Assert.Equal(PreDetachResult.CanClose, ((ILoadable)applicableTypes).PreDetach(true));
+                var settings = (ISettingsService)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.SettingsService", true);
+                Assert.True(settings.SettingExists("Welrator/ObjectBrowsing/LayoutSessionStatesV131"));
             }
         }
     }
