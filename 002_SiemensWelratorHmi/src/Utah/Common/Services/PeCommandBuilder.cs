@@ -1293,7 +1293,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                     CommandResult myCommandResult = ret;
                     // Every inner command runs even after an earlier one fails. The batch result
                     // keeps the code and value of the last failing inner command, and starts as
-                    // OK.
+                    // Handled.
                     foreach (object item in command.CommandObjects)
                     {
                         if (item is ICommand)
@@ -1317,7 +1317,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             }
 
                             // An unknown inner command id leaves myCommandResult at its previous
-                            // value, so it repeats the result of the previous inner command, or OK
+                            // value, so it repeats the result of the previous inner command, or Handled
                             // when it is the first.
                             if (myCommandResult.ReturnCode != CommandReturnCodes.Handled)
                             {

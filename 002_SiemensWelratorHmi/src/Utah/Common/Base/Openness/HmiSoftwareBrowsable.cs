@@ -62,13 +62,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
       return ServiceProviderHelper.AccessService(browsable, serviceType);
     }
 
-    /// <see cref="Siemens.Simatic.Hmi.Common.Base.Openness.Interfaces.IPayloadService.Payload" />
+    /// <see cref="Siemens.Welrator.Hmi.Common.Base.Openness.Interfaces.IPayloadService.Payload" />
     object IPayloadService.Payload
     {
       get { return browsable; }
     }
 
-    /// <see cref="Siemens.Simatic.Hmi.Common.Base.Openness.Interfaces.IPayloadService.DeletePayload" />
+    /// <see cref="Siemens.Welrator.Hmi.Common.Base.Openness.Interfaces.IPayloadService.DeletePayload" />
     bool IPayloadService.DeletePayload()
     {
       throw new NotSupportedException("Delete via IPayloadService is not supported for the device");
