@@ -812,10 +812,11 @@ namespace Siemens.Automation.ObjectFrame
                 return null;
             }
             object set;
-            if (!m_typedSets.TryGetValue(name, out set))
+            // A set first asked for by name is generic; asked for by an interface later, it is served typed.
+            if (!m_typedSets.TryGetValue(name, out set) || (type != null && !type.IsInstanceOfType(set)))
             {
                 set = AttributeSetProxy.Create(this, info, type ?? info.InterfaceType);
-                m_typedSets.Add(name, set);
+                m_typedSets[name] = set;
             }
             return set;
         }
@@ -855,6 +856,12 @@ namespace Siemens.Automation.ObjectFrame
             }
             if (relationName == "Target") { var target = GetTarget(); return target == null ? new ICoreObject[0] : new[] { target }; }
             if (relationName == "Environment") { return m_context.EnvironmentRootObject == null ? new ICoreObject[0] : new[] { m_context.EnvironmentRootObject }; }
+            IRelationInfo relation = m_type.GetRelation(relationName);
+            if (relation != null && relation.TargetType != null && (relation.Role & RelationRole.OwnerChildren) != 0)
+            {
+                // A composition holds the children of its target type, and what was linked into it.
+                return m_context.Objects.Where(o => o.GetParent() == this && o.IsTypeOf(relation.TargetType)).Concat(Links(relationName).Where(o => !o.IsDeleted)).Distinct();
+            }
             return Links(relationName).Where(o => !o.IsDeleted);
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for the host object model's meta system (Siemens.Automation.ObjectFrame.Meta): object types,
 // attribute sets, attributes, relations and constraints. Types are known only from what registers them
-// (MetaSystem.RegisterObjectType / RegisterAttributeSet); an unknown name has no type.
+// (MetaSystem.RegisterObjectType / RegisterAttributeSet), and the host types the HMI asks for
+// (HmiHostTypes); an unknown name has no type.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -260,6 +261,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
             RegisterAttributeSet(typeof(ICoreTextCategory));
             RegisterObjectType(CoreTextTypeName, null);
             TextualReferenceType = (ObjectTypeInfo)RegisterObjectType("Siemens.Automation.ObjectFrame.TextualReference", null);
+            HmiHostTypes.Register(this);
         }
 
         internal ObjectTypeInfo TextualReferenceType { get; private set; }

@@ -54,32 +54,40 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
         [Fact]
         public void TheFactoryWrapsAnHmiObjectAndTheDeviceIsRefusedWithoutLicence()
         {
-            IBrowsableCollection software = Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), HmiApplicationData.FullName, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot);
-            Assert.Empty(software);
+            // The licence check shows its error on the host's UI thread.
+            HostUiThread.Run(m_project.WorkingContext, () =>
+            {
+                IBrowsableCollection software = Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), HmiApplicationData.FullName, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot);
+                Assert.Empty(software);
 
-            var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
-            ICoreObject screen = m_project.CreateObject(m_project.RegisterType("Test.Screen"), "Main");
-            IBrowsable wrapper = factory.CreateInstance(screen);
-            Assert.Same(screen, ((IPayloadService)wrapper).Payload);
-            Assert.NotEqual(screen.GetBrowsableType().TypeName, wrapper.GetBrowsableType().TypeName);
-            Assert.Throws<NotSupportedException>(() => ((IPayloadService)wrapper).DeletePayload());
-            Assert.Null(factory.CreateInstance(m_device));
+                var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+                ICoreObject screen = m_project.CreateObject(m_project.RegisterType("Test.Screen"), "Main");
+                IBrowsable wrapper = factory.CreateInstance(screen);
+                Assert.Same(screen, ((IPayloadService)wrapper).Payload);
+                Assert.NotEqual(screen.GetBrowsableType().TypeName, wrapper.GetBrowsableType().TypeName);
+                Assert.Throws<NotSupportedException>(() => ((IPayloadService)wrapper).DeletePayload());
+                Assert.Null(factory.CreateInstance(m_device));
+            });
         }
 
         [Fact]
         public void TheNavigationFollowsTheRuntimeOfTheApplication()
         {
-            // The legacy runtime's software is the device itself; an unknown runtime has none.
-            Assert.Same(m_device, Extension.GetRelatedObjects(Application(HmiApplicationRtId.HMIBaseRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot)[0]);
-            Assert.Empty(Extension.GetRelatedObjects(Application(HmiApplicationRtId.Runtime), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot));
-            Assert.Null(Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "Other", null, null, BrowsableCollectionBehavior.Snapshot));
-            Assert.Throws<ArgumentException>(() => Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.SortedDynamic));
+            // The licence check shows its error on the host's UI thread.
+            HostUiThread.Run(m_project.WorkingContext, () =>
+            {
+                // The legacy runtime's software is the device itself; an unknown runtime has none.
+                Assert.Same(m_device, Extension.GetRelatedObjects(Application(HmiApplicationRtId.HMIBaseRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot)[0]);
+                Assert.Empty(Extension.GetRelatedObjects(Application(HmiApplicationRtId.Runtime), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.Snapshot));
+                Assert.Null(Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "Other", null, null, BrowsableCollectionBehavior.Snapshot));
+                Assert.Throws<ArgumentException>(() => Extension.GetRelatedObjects(Application(HmiApplicationRtId.HmiTargetRtId), null, "SoftwareTarget", null, null, BrowsableCollectionBehavior.SortedDynamic));
 
-            // A device made for one plant module or faceplate type gets no software browsable.
-            var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
-            ICoreObject cpmObject = m_project.CreateObject(m_project.RegisterType("Test.CpmScreen"), "Plant");
-            ((IGenericAttributeSet)cpmObject.GetAttributeSet(typeof(ICoreExpandoAttributes))).SetAttribute("IsCpmSpecificDevice", true);
-            Assert.Null(factory.CreateInstance(cpmObject));
+                // A device made for one plant module or faceplate type gets no software browsable.
+                var factory = (HmiSoftwareBrowsableFactory)m_project.WorkingContext.DlcManager.Load(s_Prefix + "HmiSoftwareBrowsableFactory");
+                ICoreObject cpmObject = m_project.CreateObject(m_project.RegisterType("Test.CpmScreen"), "Plant");
+                ((IGenericAttributeSet)cpmObject.GetAttributeSet(typeof(ICoreExpandoAttributes))).SetAttribute("IsCpmSpecificDevice", true);
+                Assert.Null(factory.CreateInstance(cpmObject));
+            });
         }
     }
 }
