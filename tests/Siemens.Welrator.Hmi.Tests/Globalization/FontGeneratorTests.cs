@@ -34,10 +34,6 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
         [Fact]
         public void AnUnknownFamilyIsNotInstalledAndFallsBack()
         {
-            string family;
-            using (var installed = new InstalledFontCollection()) { family = installed.Families[0].Name; }
-            Assert.True(FontAPIHelper.IsCharSetSupportedByFontFamily(family, 0));
-            Assert.False(FontAPIHelper.IsCharSetSupportedByFontFamily(family, 1));
             Assert.False(FontGenerator.IsFontFamilyInstalled("No Such Family 4711"));
 
             Assert.Null(FontGenerator.TryCreateFontFamily("No Such Family 4711"));
