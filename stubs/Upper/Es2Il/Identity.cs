@@ -43,8 +43,11 @@ namespace Siemens.Welrator.Hmi.BL.Es2Il.Identity
         public Guid Id { get; private set; }
     }
 
-    /// <summary>The identity of an engineering object.</summary>
+    /// <summary>The identity of an engineering object: its id, and the services it offers (such as its navigator).</summary>
     public interface IChromIdentity
     {
+        IEsObjectId EsObjectId { get; }
+
+        T AccessService<T>() where T : class;
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the HMI engineering-to-runtime navigation of the host (Siemens.Welrator.Hmi.BL.Es2Il.Navigation):
-// a reference is navigated to the identity of the object it refers to.
+// a reference is navigated to the identity of the object it refers to; a navigator gives the children of an
+// identity, one identity or a collection of them per child entry.
+using System.Collections.Generic;
 using Siemens.Welrator.Hmi.BL.Es2Il.Identity;
 
 namespace Siemens.Welrator.Hmi.BL.Es2Il.Navigation
@@ -9,5 +11,32 @@ namespace Siemens.Welrator.Hmi.BL.Es2Il.Navigation
     {
         /// <summary>The identity of the referenced object.</summary>
         IChromIdentity Identity { get; }
+    }
+
+    /// <summary>Navigates from an identity to its children.</summary>
+    public interface IChromNavigator
+    {
+        IEnumerable<ChildInfo> GetChildren();
+    }
+
+    /// <summary>One child entry of a navigator.</summary>
+    public abstract class ChildInfo
+    {
+    }
+
+    /// <summary>A child entry that holds one identity.</summary>
+    public class SingleChildInfo : ChildInfo
+    {
+        public SingleChildInfo(IChromIdentity value) { Value = value; }
+
+        public IChromIdentity Value { get; private set; }
+    }
+
+    /// <summary>A child entry that holds several identities.</summary>
+    public class CollectionChildInfo : ChildInfo
+    {
+        public CollectionChildInfo(IEnumerable<IChromIdentity> value) { Value = value; }
+
+        public IEnumerable<IChromIdentity> Value { get; private set; }
     }
 }
