@@ -97,16 +97,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Localize
         /// <returns>The localized type display name</returns>
         public static string GetTypeDisplayName(Type t)
         {
-            // The localizer is created before the null check, so a null type reaches its
-            // constructor before ArgumentNullException can be thrown.
-            PropertyDescriptorLocalizer localizer = new PropertyDescriptorLocalizer(t, null);
-
-            string displayName = localizer.TypeDisplayName;
-
             if (t == null)
             {
                 throw new ArgumentNullException("t");
             }
+
+            PropertyDescriptorLocalizer localizer = new PropertyDescriptorLocalizer(t, null);
+
+            string displayName = localizer.TypeDisplayName;
 
             // Falls back to the plain CLR type name when no localized name exists.
             if (string.IsNullOrEmpty(displayName))
