@@ -1057,7 +1057,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>A text object: its texts are kept as a CoreTextAttribute in the store.</summary>
-    internal class CoreTextObject : CoreObject, ICoreText
+    internal class CoreTextObject : CoreObject, ICoreText, ICoreTextDataAccess
     {
         internal CoreTextObject(CoreContext context, ObjectTypeInfo type) : base(context, type, false) { }
 
@@ -1066,7 +1066,12 @@ namespace Siemens.Automation.ObjectFrame
             get
             {
                 var value = Attributes.Get("Text") as CoreTextAttribute;
-                if (value == null) { value = new CoreTextAttribute(); Attributes.Set("Text", value); }
+                if (value == null)
+                {
+                    // A text starts with the default texts it was created with.
+                    value = new CoreTextAttribute { DefaultText = Attributes.Get("DefaultText") as string, DefaultFormattedText = Attributes.Get("FormattedDefaultText") as string };
+                    Attributes.Set("Text", value);
+                }
                 return value;
             }
         }
@@ -1076,6 +1081,8 @@ namespace Siemens.Automation.ObjectFrame
         public string FormattedDefaultText { get { return Value.DefaultFormattedText; } set { Value.DefaultFormattedText = value; OnAttributeChanged("ICoreText", "FormattedDefaultText", null, value); } }
         public string this[System.Globalization.CultureInfo culture] { get { return Value[culture]; } set { Value[culture] = value; OnAttributeChanged("ICoreText", "Text", null, value); } }
         public IEnumerable<System.Globalization.CultureInfo> GetAllCultures() { return Value.GetAllCultures(); }
+        public System.Globalization.CultureInfo DefaultCulture { get { return Value.DefaultCulture; } }
+        string ICoreTextDataAccess.DefaultText { get { return Value.DefaultText; } }
         public string GetFormattedText(System.Globalization.CultureInfo culture) { return Value.GetFormattedText(culture); }
         public void SetFormattedText(System.Globalization.CultureInfo culture, string formattedText) { Value.SetFormattedText(culture, formattedText); OnAttributeChanged("ICoreText", "FormattedText", null, formattedText); }
     }

@@ -3,7 +3,9 @@
 // and by each target (CoreTarget), and the HMI device (HmiDeviceData: device attributes, the device
 // proxy's password provider name, the cryptography business logic) reached from its HMI application,
 // with its font lists (font items per culture) and font items, which the objects that use them reference
-// (ExpandoReferencesInverse: the objects whose attributes hold the object).
+// (ExpandoReferencesInverse: the objects whose attributes hold the object); and the HMI's text objects
+// (HmiTextData, a text type created with its category and default text) that every HMI object (HmiBase)
+// owns.
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Globalization;
 
@@ -34,6 +36,12 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>The relation of an object to the objects whose attributes reference it.</summary>
         public const string ExpandoReferencesInverse = "ExpandoReferencesInverse";
 
+        /// <summary>The attribute set a text object is created with: its category and default texts.</summary>
+        public const string TextExtendedDataName = "Siemens.Automation.ObjectFrame.ICoreTextExtendedData";
+
+        /// <summary>The relation of every HMI object to the texts it owns.</summary>
+        public const string HmiTextsRelation = "HmiTexts";
+
         private static readonly string[] s_TextCategoryTypeNames =
         {
             "Siemens.Welrator.Hmi.Utah.Globalization.HMI_comment", "Siemens.Welrator.Hmi.Utah.Globalization.HMI_runtime",
@@ -62,6 +70,11 @@ namespace Siemens.Automation.ObjectFrame
             meta.RegisterRelation(list, ExpandoReferencesInverse, null, Cardinality.Many, RelationRole.Referenced);
             meta.RegisterRelation(device, "DeviceToHmiFontList", list, Cardinality.Many, RelationRole.OwnerChildren);
             meta.RegisterRelation(device, "ParentToHmiFontItem", item, Cardinality.Many, RelationRole.OwnerChildren);
+
+            meta.RegisterAttributeSet(TextExtendedDataName, false, "Category", "DefaultText", "FormattedDefaultText");
+            IObjectTypeInfo text = meta.RegisterObjectType(HmiTextData.FullName, meta.GetObjectType(CoreText.FullName), TextExtendedDataName);
+            IObjectTypeInfo hmiBase = meta.RegisterObjectType("Siemens.Welrator.Hmi.Utah.Common.Base.HmiBase", null);
+            meta.RegisterRelation(hmiBase, HmiTextsRelation, text, Cardinality.Many, RelationRole.OwnerChildren | RelationRole.Target);
         }
     }
 }
