@@ -1,16 +1,15 @@
 // Stand-in for the host object model's query language in its SELECT form (Siemens.Automation.ObjectFrame.Filter),
-// as the code passes it to CreateQuery:
+// as the check-repair code passes it to CreateQuery:
 //   {USING <namespace>} SELECT [<alias>.]OBJECTS FROM <type> [<alias>] [WHERE <condition>]
 // A condition joins comparisons (=, <>, <, <=, >, >=) with AND, OR, NOT and parentheses; its operands are
 // attribute references ([<alias>.]<set>.<attribute>), 'texts', numbers, TRUE/FALSE, parameters ($name, set
-// through IQueryExpression.Parameters) and the functions INDEXOF(part, text, start), LIKE(text, pattern,
-// ignoreCase) (% any text, _ one character, [..] one of the characters) and STARTSWITH(text, prefix).
+// through IQueryExpression.Parameters) and the functions INDEXOF(part, text, start), STARTSWITH(text, prefix)
+// and the store's LIKE(text, pattern, caseSensitive) (FunctionExpression).
 // Type and attribute set names are looked up under each USING namespace, then as given.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Siemens.Automation.ObjectFrame.Meta;
 
@@ -128,7 +127,8 @@ namespace Siemens.Automation.ObjectFrame.Filter
                 var arguments = new List<FilterExpression>();
                 if (Peek() != ")") { do { arguments.Add(Or()); } while (Accept(",")); }
                 Expect(")");
-                return new TextFunctionExpression(token.ToUpperInvariant(), arguments.ToArray());
+                string function = token.ToUpperInvariant();
+                return function == "LIKE" ? (FilterExpression)FunctionExpression.Create(function, arguments) : new TextFunctionExpression(function, arguments.ToArray());
             }
             string reference = m_Alias != null && token.StartsWith(m_Alias + ".", StringComparison.Ordinal) ? token.Substring(m_Alias.Length + 1) : token;
             int dot = reference.LastIndexOf('.');
@@ -168,7 +168,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
             internal override object Value(ICoreObject selected, Iterator selection) { return m_Parameter.Value; }
         }
 
-        /// <summary>INDEXOF, LIKE and STARTSWITH over texts; a missing text gives -1 or false.</summary>
+        /// <summary>INDEXOF and STARTSWITH over texts; a missing text gives -1 or false.</summary>
         private sealed class TextFunctionExpression : FilterExpression
         {
             private readonly string m_Name;
@@ -177,7 +177,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
             public TextFunctionExpression(string name, FilterExpression[] arguments)
             {
                 int count = name == "STARTSWITH" ? 2 : 3;
-                if ((name != "INDEXOF" && name != "LIKE" && name != "STARTSWITH") || arguments.Length != count) { throw new ArgumentException("Unknown query function " + name + " with " + arguments.Length + " arguments"); }
+                if ((name != "INDEXOF" && name != "STARTSWITH") || arguments.Length != count) { throw new ArgumentException("Unknown query function " + name + " with " + arguments.Length + " arguments"); }
                 m_Name = name;
                 m_Arguments = arguments;
             }
@@ -190,26 +190,9 @@ namespace Siemens.Automation.ObjectFrame.Filter
                     case "INDEXOF":
                         var text = values[1] as string;
                         return text == null ? -1 : text.IndexOf(Convert.ToString(values[0], CultureInfo.InvariantCulture), Convert.ToInt32(values[2], CultureInfo.InvariantCulture), StringComparison.Ordinal);
-                    case "LIKE":
-                        return values[0] is string && Like((string)values[0], Convert.ToString(values[1], CultureInfo.InvariantCulture), Convert.ToBoolean(values[2], CultureInfo.InvariantCulture));
                     default:
                         return values[0] is string && ((string)values[0]).StartsWith(Convert.ToString(values[1], CultureInfo.InvariantCulture), StringComparison.Ordinal);
                 }
-            }
-
-            private static bool Like(string text, string pattern, bool ignoreCase)
-            {
-                var expression = new StringBuilder("^");
-                for (int i = 0; i < pattern.Length; i++)
-                {
-                    char c = pattern[i];
-                    int close = c == '[' ? pattern.IndexOf(']', i + 1) : -1;
-                    if (c == '%') { expression.Append(".*"); }
-                    else if (c == '_') { expression.Append('.'); }
-                    else if (close > i) { expression.Append('[').Append(Regex.Escape(pattern.Substring(i + 1, close - i - 1)).Replace("]", "\\]")).Append(']'); i = close; }
-                    else { expression.Append(Regex.Escape(c.ToString())); }
-                }
-                return Regex.IsMatch(text, expression.Append('$').ToString(), (ignoreCase ? RegexOptions.IgnoreCase : RegexOptions.None) | RegexOptions.Singleline);
             }
         }
     }

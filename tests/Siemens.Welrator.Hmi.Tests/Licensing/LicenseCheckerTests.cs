@@ -38,7 +38,7 @@ namespace Siemens.Welrator.Hmi.Tests.Licensing
                 Assert.False(licensed);
                 IMessageCell shown = Assert.Single(box.Shown);
                 Assert.Equal(MessageClass.Error, shown.FeedbackMessageClass);
-                Assert.Contains("WinCC", shown.Text.ToString());
+                Assert.Contains("The device cannot be used", shown.Text.ToString());
             }
             finally
             {

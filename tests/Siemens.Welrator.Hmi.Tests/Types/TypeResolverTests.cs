@@ -26,6 +26,7 @@ namespace Siemens.Welrator.Hmi.Tests.Types
                 Assert.Same(typeof(HmiUnknown), TypeResolver.Resolve(TypeResolver.HmiUnknownFullTypeName + ", Siemens.Welrator.Hmi.Common"));
                 Assert.Equal(".Common.Base.HmiUnknown", TypeResolver.GetPartialName(TypeResolver.HmiUnknownFullTypeName));
                 Assert.Null(TypeResolver.Resolve(".Common.Base.NoSuchType"));
+                // Asked again, the miss is answered from the resolver's cache.
                 Assert.Null(TypeResolver.Resolve(".Common.Base.NoSuchType"));
             }
         }
