@@ -4,6 +4,8 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Security;
+using ICSharpCode.SharpZipLib;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace Siemens.Automation.Archiving
@@ -234,11 +236,19 @@ namespace Siemens.Automation.Archiving
                 {
                     entryStream.CopyTo(content);
                 }
+                Crc32 crc = new Crc32();
+                crc.Update(new ArraySegment<byte>(content.GetBuffer(), 0, (int)content.Length));
+                if (m_Entry.HasCrc && crc.Value != m_Entry.Crc)
+                {
+                    throw new IOException("The archived file could not be read (wrong password or damaged archive): its checksum does not match");
+                }
                 content.Position = 0;
                 return content;
             }
-            catch (ZipException ex)
+            catch (Exception ex) when (ex is SharpZipBaseException || ex is IndexOutOfRangeException)
             {
+                // A wrong password passes the one-byte check of ZIP encryption 1 time in 256 and
+                // leaves the inflater garbage, on which it fails with either exception.
                 throw new IOException("The archived file could not be read (wrong password or damaged archive): " + ex.Message, ex);
             }
         }
