@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.Schema;
+using Siemens.Automation.Archiving;
 
 using Siemens.Automation.Basics.Xml;
 using Siemens.Automation.Features;

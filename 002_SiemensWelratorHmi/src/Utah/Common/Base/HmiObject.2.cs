@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices.GenericBrowser.Extensions;
 using Siemens.Automation.Basics.DataBinding;
+using Siemens.Automation.DataExchange;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
@@ -19,6 +20,7 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Globalization;
 using System.Security;
+using Siemens.Automation.UI.Controls;
 
 
 #region Using to optimize ...

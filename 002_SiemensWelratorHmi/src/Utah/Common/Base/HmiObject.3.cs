@@ -10,12 +10,14 @@ using Siemens.Automation.Basics.DataBinding;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
 using Siemens.Welrator.Hmi.Utah.Common.Utils;
+using Siemens.Welrator.Hmi.Utah.Common.Utils.Win32;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.DataExchange;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

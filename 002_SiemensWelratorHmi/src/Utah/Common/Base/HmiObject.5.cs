@@ -12,6 +12,7 @@ using System.Collections;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 using Siemens.Welrator.Hmi.BL.Common.ServiceProvider.Configuration;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Dynamics;

@@ -3,6 +3,7 @@ using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities.PE;
+using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -16,6 +16,7 @@ using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Extensions.PE;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 using Siemens.Welrator.Hmi.Utah.Common.GlobalSearch;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;

@@ -21,6 +21,7 @@ using Siemens.Automation.ObjectFrame.NameService;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base.Databinding.Validation;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Reflection;
 using Siemens.Welrator.Hmi.Utah.Common.Localize;

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.Basics.Events;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 #endregion
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

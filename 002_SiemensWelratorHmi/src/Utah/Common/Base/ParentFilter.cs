@@ -8,6 +8,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
    using Siemens.Automation.Basics.Browsing;
    using Siemens.Automation.ObjectFrame;
    using Siemens.Automation.ObjectFrame.Meta;
+   using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 
    #endregion

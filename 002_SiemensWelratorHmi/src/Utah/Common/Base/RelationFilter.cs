@@ -9,6 +9,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
    using Siemens.Automation.ObjectFrame;
    using Siemens.Automation.ObjectFrame.Filter;
    using Siemens.Automation.ObjectFrame.Meta;
+   using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 
    #endregion

@@ -19,6 +19,7 @@ using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Notification;
 using Siemens.Automation.Utilities;
+using Siemens.Welrator.AlarmServices.Interfaces;
 using Siemens.Welrator.Hmi.BL.Common.ServiceProvider;
 using Siemens.Welrator.Hmi.Utah.Common;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -33,6 +34,7 @@ using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Utilities;
 using Siemens.Welrator.Hmi.Utah.Common.Utils;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
+using Siemens.Automation.SearchReplace.BL;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

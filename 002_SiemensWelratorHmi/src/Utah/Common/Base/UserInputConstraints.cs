@@ -17,6 +17,7 @@ using Siemens.Automation.Utilities;
 using Siemens.Welrator.Hmi.Global;
 using Siemens.Welrator.Hmi.Utah.Device;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers;
+using Siemens.Welrator.Hmi.Utah.Common.Utils.Win32;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 

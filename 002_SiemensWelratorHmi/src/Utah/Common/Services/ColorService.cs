@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Device;
+using Siemens.Welrator.Hmi.Utah.GraphX;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Services
 {

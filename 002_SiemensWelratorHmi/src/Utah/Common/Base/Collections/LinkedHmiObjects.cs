@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 {

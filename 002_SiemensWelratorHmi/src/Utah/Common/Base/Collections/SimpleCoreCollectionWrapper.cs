@@ -6,6 +6,7 @@ using Siemens.Automation.Basics.Events;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 
 
 #pragma warning disable 0067
