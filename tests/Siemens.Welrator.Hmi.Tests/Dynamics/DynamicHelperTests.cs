@@ -6,7 +6,7 @@ using Xunit;
 namespace Siemens.Welrator.Hmi.Tests.Dynamics
 {
     // Job 51: a dynamic definition's text is stored as a string array in parts of 128 characters and
-    // read back whole; a dynamic property name gives its tab.
+    // read back whole; a dynamic property name gives its property.
     public class DynamicHelperTests
     {
         [Fact]
@@ -22,9 +22,9 @@ namespace Siemens.Welrator.Hmi.Tests.Dynamics
         }
 
         [Fact]
-        public void ADynamicPropertyNameGivesItsTab()
+        public void ADynamicPropertyNameGivesItsProperty()
         {
-            Assert.Equal("General", DynamicHelper.GetDynamicPropertyName("Dyn.General.Font.Size"));
+            Assert.Equal("Width", DynamicHelper.GetDynamicPropertyName("Dyn.General.Width"));
             Assert.Equal("Width", DynamicHelper.GetDynamicPropertyName("Width"));
             Assert.Throws<ArgumentNullException>(() => DynamicHelper.GetDynamicPropertyName(null));
         }

@@ -31,10 +31,9 @@ namespace Siemens.Welrator.Hmi.Utah.Device
                 throw new ArgumentNullException("coreDevice");
             }
 
-            // Compares the simple type name of the environment root against
-            // typeof(...).ToString(), which is the full name including the namespace. The two are
-            // equal only when that type name string matches exactly.
-            return (coreDevice.Context.EnvironmentRootObject.GetObjectType().Name ==
+            // Compares the full type name of the environment root against
+            // typeof(...).ToString(), which is the full name including the namespace.
+            return (coreDevice.Context.EnvironmentRootObject.GetObjectType().FullName ==
                     typeof(HmiScreenModuleVersionData).ToString());
         }
     }

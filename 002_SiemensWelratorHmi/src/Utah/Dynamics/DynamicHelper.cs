@@ -322,9 +322,9 @@ namespace Siemens.Welrator.Hmi.Utah.Dynamics
 
             if (propertyName.StartsWith("Dyn."))
             {
-                // This returns the second dot-separated segment, so "Dyn.General.Width" yields
-                // "General" and a nested "Dyn.General.Font.Size" also yields "General".
-                return propertyName.Split('.')[1];
+                // The segment after the tab: "Dyn.General.Width" yields "Width", a nested
+                // "Dyn.General.Font.Size" its parent property "Font".
+                return propertyName.Split('.')[2];
             }
 
             // Names without the "Dyn." prefix are passed through unchanged.
