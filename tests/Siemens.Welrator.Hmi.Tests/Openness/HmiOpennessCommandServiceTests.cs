@@ -1,14 +1,18 @@
 using System;
 using System.Collections.Generic;
 using Siemens.Automation.Basics;
+using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.CommonServices;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Openness
 {
     // Job 50: the Openness command service, loaded by its id, resets the object of a "Common.Reset" command
-    // with the command's initializer.
+    // with the command's initializer, and hands the browsing of an object's children to the host's openness
+    // browser, which reads them below the object's target.
     public class HmiOpennessCommandServiceTests
     {
         private sealed class Resettable : ICommonReset
@@ -35,6 +39,27 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
                 Assert.Equal(CommandReturnCodes.Handled, reset.CommandResult.ReturnCode);
                 Assert.Same(initializer, resettable.Initializer);
                 Assert.Throws<ArgumentException>(() => service.Execute(processor.CreateCommand("Common.Reset", new object[] { resettable, resettable }, arguments, service)));
+            }
+        }
+
+        [Fact]
+        public void TheChildrenOfAnObjectAreBrowsedBelowItsTarget()
+        {
+            using (var project = new ProjectContext())
+            {
+                MetaSystem meta = project.Store.MetaSystem;
+                IObjectTypeInfo screenType = project.RegisterType("Test.Screen");
+                IObjectTypeInfo deviceType = meta.RegisterObjectType("Test.Device", null);
+                meta.RegisterRelation(deviceType, "Screens", screenType, Cardinality.Many, RelationRole.Referenced);
+                ICoreObject device = project.Store.CreateInstance(deviceType, project.Store.EnvironmentRootObject, null);
+                ICoreObject screen = project.CreateObject(screenType, "Main");
+                ((ICoreAttributes)screen.GetAttributeSet(typeof(ICoreAttributes))).Target = device;
+                device.AddLink("Screens", screen);
+                var service = (IGenericBrowserBrowsingExtension)project.WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Base.Openness.HmiOpennessCommandService", true);
+
+                IBrowsableCollection children = service.GetChildren(screen, new[] { "Screens" }, null, null, BrowsableCollectionBehavior.Snapshot);
+
+                Assert.Same(screen, Assert.Single(children));
             }
         }
     }
