@@ -225,7 +225,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 {
                     // Routing order: the top-level batch id comes first, then the "Common."
                     // prefix, then "Hmi.<...>.<Method>", where the last dot-separated fragment
-                    // names the method to invoke. Other ids return Undefined.
+                    // names the method to invoke. Other ids return Unknown.
                     if (command.CommandID.Equals(PeCommandBuilder.s_HmiBusinessLogicDataServiceCommandId))
                     {
                         ret = DoHmiBusinessLogicDataServiceCommand(command);
@@ -295,7 +295,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         /// <summary>
         /// Returns true whenever a substitution collaborator accepts the command, even if it
-        /// supplies no replacement; the command is then treated as handled with an Undefined
+        /// supplies no replacement; the command is then treated as handled with an Unknown
         /// result, and the normal handling is skipped.
         /// </summary>
         private bool CheckForCommandSubstitution(ICommand command, out CommandResult commandResult)
@@ -674,7 +674,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             sourceCoreObject = ((IHmiObject)sourceObject).CoreObject;
                         }
                     }
-                    // A source that is none of the supported kinds leaves the result Undefined
+                    // A source that is none of the supported kinds leaves the result Unknown
                     // rather than reporting an error.
                     if (null != sourceCoreObject)
                     {
@@ -871,7 +871,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                             }
                         }
                         // A target that cannot be turned into a core object leaves the result
-                        // Undefined.
+                        // Unknown.
                         if (null != targetCoreObject)
                         {
                             // The source is a core object. 
@@ -924,7 +924,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 {
 
                     Siemens.Automation.ObjectFrame.ICoreObject iCoreObject = command.CommandObjects[0] as Siemens.Automation.ObjectFrame.ICoreObject;
-                    // Template references are skipped and reported as OK, so a batch is not failed
+                    // Template references are skipped and reported as Handled, so a batch is not failed
                     // by them.
                     if ((iCoreObject != null) && iCoreObject.IsTRef == true)
                     {
@@ -1454,8 +1454,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
                         if (null != hmiObjectProperties)
                         {
-                            // The result is OK only if some object has a property collection;
-                            // otherwise it stays Undefined. The first failing property stops the
+                            // The result is Handled only if some object has a property collection;
+                            // otherwise it stays Unknown. The first failing property stops the
                             // rest for that object, but later objects are still processed and
                             // overwrite the result.
                             ret.ReturnCode = CommandReturnCodes.Handled;
