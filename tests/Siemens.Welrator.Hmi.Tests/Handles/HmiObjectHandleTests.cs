@@ -53,7 +53,7 @@ namespace Siemens.Welrator.Hmi.Tests.Handles
                 int order = comparer.Compare(handle, other);
                 Assert.NotEqual(0, order);
                 Assert.Equal(-order, comparer.Compare(project.HmiObject(second), project.HmiObject(first)));
-                Assert.Throws<System.ArgumentException>(() => comparer.Compare(handle, "First"));
+                Assert.StartsWith("Second argument", Assert.Throws<System.ArgumentException>(() => comparer.Compare(handle, "First")).Message);
             }
         }
 

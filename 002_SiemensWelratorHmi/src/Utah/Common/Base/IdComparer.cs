@@ -61,8 +61,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
             else
             {
-                // The message says Guid and "First", but this branch handles the second argument.
-                throw new ArgumentException("First argument is neither IHmiBusinessLogicObject nor Guid!");
+                throw new ArgumentException("Second argument is neither IHmiBusinessLogicObject nor HmiObjectHandle!");
             }
 
             // If both handles are null the result is 0. If only x's handle is null the result is
