@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Automation.CommonServices.Browsing;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.Utah.Project;
 

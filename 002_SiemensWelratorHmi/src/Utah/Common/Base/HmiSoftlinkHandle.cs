@@ -10,6 +10,7 @@ using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Session;
 using Siemens.Welrator.Hmi.Utah.Project;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
