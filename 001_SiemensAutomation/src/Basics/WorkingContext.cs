@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Threading;
+using Siemens.Automation.Basics.DlcManagement.Activation;
 using Siemens.Automation.Basics.DlcManagement.Activation.Testability;
 using Siemens.Automation.Basics.Threading;
 using Siemens.Automation.ComponentContracts;

@@ -4,6 +4,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base {
     using Siemens.Automation.Basics;
     using Siemens.Automation.CommonServices;
     using Siemens.Automation.Multiuser;
+    using Siemens.Automation.Multiuser.Workflow.BL;
     
     /// <summary>
     /// Implements default command handling in context

@@ -9,6 +9,7 @@ using Siemens.Automation.ObjectFrame;
 using System.Windows.Forms;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Automation.Multiuser.Workflow;
 using Siemens.Automation.DomainServices.StructureProvider;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

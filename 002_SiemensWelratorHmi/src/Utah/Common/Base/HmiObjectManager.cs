@@ -31,6 +31,7 @@ using Siemens.Welrator.Hmi.Utah.Dynamics;
 using Siemens.Welrator.Hmi.Utah.Project;
 using Siemens.Welrator.HwConfiguration.Hmi.Model;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base

@@ -1,5 +1,6 @@
 using System;
 using Siemens.Automation.Basics.Browsing;
+using Siemens.Welrator.Hmi.BL.Basics;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
 {

@@ -23,6 +23,7 @@ using Siemens.Automation.CommonServices.Library;
 using Siemens.Automation.CommonServices.SettingsService;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.HwConfiguration.Hmi.Model;
+using Siemens.Welrator.AlarmServices;
 using Siemens.Welrator.AlarmServices.Interfaces;
 using Siemens.Welrator.AlarmServices.Interfaces.AlarmClasses;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Devices;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Automation.Multiuser.Workflow;
 using WinForms = System.Windows.Forms;
 
 
