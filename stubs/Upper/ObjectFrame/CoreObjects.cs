@@ -628,8 +628,10 @@ namespace Siemens.Automation.ObjectFrame
 
         public ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags) { return GetCoreObjectCollection(query, flags, true); }
 
+        /// <summary>A collection of flag None is not dynamic: it holds what the query matched when it was made (members deleted since stay in it); any other flag follows the store.</summary>
         public ICoreObjectCollection GetCoreObjectCollection(IQueryExpression query, CollectionFlag flags, bool loadAll)
         {
+            if (flags == CollectionFlag.None) { ICoreObject[] matched = query.Evaluate(Objects).ToArray(); return new StoreCollection(this, null, null, null, () => matched); }
             return new StoreCollection(this, null, null, null, () => query.Evaluate(Objects));
         }
 

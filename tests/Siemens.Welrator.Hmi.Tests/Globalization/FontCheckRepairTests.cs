@@ -79,7 +79,7 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
             Assert.True(unused.IsDeleted);
             Assert.Same(clean, ((ICoreMultiCultureObject)list)[s_Culture]);
             Assert.False(list.IsDeleted);
-            Assert.Contains("R00C8:2001 Fixed (1) duplicated HmiFontListData object.", repair.Messages);
+            Assert.Equal(new[] { "R00C8:1001 Found and repaired (2) corrupt HmiFontItemData object.", "R00C8:2001 Fixed (1) duplicated HmiFontListData object." }, repair.Messages.ToArray());
         }
 
         [Fact]
