@@ -1,6 +1,7 @@
 // Stand-in for the host object model's collections and events (Siemens.Automation.ObjectFrame and
 // Siemens.Automation.ObjectFrame.Events): live object collections over the store (links, children,
-// query results), their change events, the per-object and per-type (manager) events.
+// query results; a query collection of flag None is not dynamic and holds what matched when it was made),
+// their change events, the per-object and per-type (manager) events.
 using System;
 using System.Collections;
 using System.Collections.Generic;
