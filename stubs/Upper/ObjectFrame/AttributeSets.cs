@@ -205,7 +205,9 @@ namespace Siemens.Automation.ObjectFrame
             if (!m_info.IsOpen && !m_info.AttributeNames.Contains(name)) { throw new ArgumentException("Attribute set " + m_info.FullName + " has no attribute " + name); }
             object value = m_owner.Attributes.Get(Key(name));
             if (value == null && !m_owner.Attributes.Contains(Key(name))) { value = m_info.DefaultValue(name); }
-            return value;
+            // A text is handed out as a copy: a change reaches the object (with its change event and undo) when it is set back.
+            var text = value as CoreTextAttribute;
+            return text != null ? text.Copy() : value;
         }
 
         public void SetAttribute(int index, object value) { SetAttribute(NameArray[index], value); }

@@ -36,6 +36,15 @@ namespace Siemens.Automation.ObjectFrame
 
         public void UseCategory(ICoreObject category) { m_category = category; }
 
+        /// <summary>A copy of the texts, as an attribute set hands a text value out (set it back to store a change).</summary>
+        internal CoreTextAttribute Copy()
+        {
+            var copy = new CoreTextAttribute { DefaultText = DefaultText, DefaultFormattedText = DefaultFormattedText, DefaultCulture = DefaultCulture, m_category = m_category };
+            foreach (var text in m_texts) { copy.m_texts.Add(text.Key, text.Value); }
+            foreach (var text in m_formatted) { copy.m_formatted.Add(text.Key, text.Value); }
+            return copy;
+        }
+
         /// <summary>The category in use, looked up again in the owner's store when it came from elsewhere.</summary>
         public ICoreObject GetCategory(ICoreObject owner)
         {

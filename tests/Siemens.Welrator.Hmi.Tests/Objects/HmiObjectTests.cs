@@ -76,17 +76,20 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
         }
 
         [Fact]
-        public void ACommentIsKeptInTheHostObjectsCommentText()
+        public void ACommentIsKeptInTheHostObjectsCommentTextAndRaisesChanged()
         {
             using (var project = new ProjectContext())
             {
                 ICoreObject coreObject = project.CreateObject(project.RegisterType("Test.Widget"), "First");
                 IHmiObject hmiObject = project.HmiObject(coreObject);
                 Assert.True(string.IsNullOrEmpty(hmiObject.Comment));
+                string changed = null;
+                ((IHmiObjectEvents)hmiObject).ObjectChangedEvent += (sender, e) => changed = e.PropertyName;
 
                 hmiObject.Comment = "A note";
 
                 Assert.Equal("A note", hmiObject.Comment);
+                Assert.Equal("Comment", changed);
                 Assert.Equal("A note", coreObject.GetAttributeSet<ICoreAttributes>().Comment[project.Context.CultureManager.EditingCulture]);
             }
         }
