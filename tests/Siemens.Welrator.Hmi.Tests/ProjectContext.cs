@@ -4,7 +4,6 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 
 namespace Siemens.Welrator.Hmi.Tests
 {
@@ -44,19 +43,14 @@ namespace Siemens.Welrator.Hmi.Tests
         public CoreContext Store { get { return (CoreContext)Context.PeCoreContext; } }
 
         /// <summary>
-        /// Registers a host type below the host type of every HMI object (HmiBase), with the HMI object
-        /// factory as its business logic, as the host registers the types of its meta model (with
-        /// HmiBase and the HMI's comment text category).
+        /// Registers a host type below the host type of every HMI object (HmiBase, which the host's
+        /// meta model holds, as it holds the HMI's comment text category), with the HMI object
+        /// factory as its business logic, as the host registers the types of its meta model.
         /// </summary>
         public IObjectTypeInfo RegisterType(string fullName)
         {
             MetaSystem meta = Store.MetaSystem;
-            if (meta.GetObjectType(GlobalizationConstantsBase.s_MetaDefHMICommentTC) == null)
-            {
-                meta.RegisterObjectType(GlobalizationConstantsBase.s_MetaDefHMICommentTC, null, typeof(ICoreTextCategory).FullName);
-            }
-            IObjectTypeInfo hmiBase = meta.GetObjectType(HmiBase.FullName) ?? meta.RegisterObjectType(HmiBase.FullName, null);
-            var type = (ObjectTypeInfo)meta.RegisterObjectType(fullName, hmiBase);
+            var type = (ObjectTypeInfo)meta.RegisterObjectType(fullName, meta.GetObjectType(HmiBase.FullName));
             type.AddBusinessLogic(HmiObjectConstants.hmiObjectFactoryId);
             return type;
         }
