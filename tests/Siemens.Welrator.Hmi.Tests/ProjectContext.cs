@@ -8,8 +8,8 @@ using Siemens.Welrator.Hmi.Utah.Common.Base;
 namespace Siemens.Welrator.Hmi.Tests
 {
     /// <summary>
-    /// A project opened as the start opens it (root context, then the project context, each with its
-    /// auto-loaded DLCs), with the host's part played as the host program plays it: it registers core
+    /// A project opened as the start opens it (root context, then the project context and its persistence
+    /// context, each with its auto-loaded DLCs), with the host's part played as the host program plays it: it registers core
     /// types whose business logic is the HMI object factory and creates their objects in the project's
     /// store. Dispose closes the contexts (one root context per thread).
     /// </summary>
@@ -17,14 +17,17 @@ namespace Siemens.Welrator.Hmi.Tests
     {
         private readonly WorkingContext m_root;
         private readonly WorkingContext m_project;
+        private readonly WorkingContext m_persistence;
 
         public ProjectContext()
         {
             AssemblyHelper.InitializeAssemblyResolver();
             m_root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
-            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
             m_root.AutoLoadDlcs();
+            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
             m_project.AutoLoadDlcs();
+            m_persistence = new WorkingContext(m_project, WorkingContextEnvironment.Persistence, null);
+            m_persistence.AutoLoadDlcs();
             // The factory the project context loaded itself (SingletonContext).
             Factory = (IHmiObjectFactory)m_project.DlcManager.FindCachedDlcs(
                 new DlcLoadFilter { ServiceIds = new[] { HmiObjectConstants.hmiObjectFactoryId } }).Single();
@@ -69,6 +72,7 @@ namespace Siemens.Welrator.Hmi.Tests
 
         public void Dispose()
         {
+            m_persistence.Close();
             m_project.Close();
             m_root.Close();
         }
