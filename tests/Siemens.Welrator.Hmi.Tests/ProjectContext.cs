@@ -4,13 +4,12 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
-using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
 
 namespace Siemens.Welrator.Hmi.Tests
 {
     /// <summary>
-    /// A project opened as the start opens it (root context, then the project context, each with its
-    /// auto-loaded DLCs), with the host's part played as the host program plays it: it registers core
+    /// A project opened as the start opens it (root context, then the project context and its persistence
+    /// context, each with its auto-loaded DLCs), with the host's part played as the host program plays it: it registers core
     /// types whose business logic is the HMI object factory and creates their objects in the project's
     /// store. Dispose closes the contexts (one root context per thread).
     /// </summary>
@@ -18,14 +17,17 @@ namespace Siemens.Welrator.Hmi.Tests
     {
         private readonly WorkingContext m_root;
         private readonly WorkingContext m_project;
+        private readonly WorkingContext m_persistence;
 
         public ProjectContext()
         {
             AssemblyHelper.InitializeAssemblyResolver();
             m_root = new WorkingContext(false, WorkingContextEnvironment.Application, (Siemens.Automation.Basics.ApplicationId)"Application", null);
-            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
             m_root.AutoLoadDlcs();
+            m_project = new WorkingContext(m_root, WorkingContextEnvironment.Project, null);
             m_project.AutoLoadDlcs();
+            m_persistence = new WorkingContext(m_project, WorkingContextEnvironment.Persistence, null);
+            m_persistence.AutoLoadDlcs();
             // The factory the project context loaded itself (SingletonContext).
             Factory = (IHmiObjectFactory)m_project.DlcManager.FindCachedDlcs(
                 new DlcLoadFilter { ServiceIds = new[] { HmiObjectConstants.hmiObjectFactoryId } }).Single();
@@ -44,19 +46,14 @@ namespace Siemens.Welrator.Hmi.Tests
         public CoreContext Store { get { return (CoreContext)Context.PeCoreContext; } }
 
         /// <summary>
-        /// Registers a host type below the host type of every HMI object (HmiBase), with the HMI object
-        /// factory as its business logic, as the host registers the types of its meta model (with
-        /// HmiBase and the HMI's comment text category).
+        /// Registers a host type below the host type of every HMI object (HmiBase, which the host's
+        /// meta model holds, as it holds the HMI's comment text category), with the HMI object
+        /// factory as its business logic, as the host registers the types of its meta model.
         /// </summary>
         public IObjectTypeInfo RegisterType(string fullName)
         {
             MetaSystem meta = Store.MetaSystem;
-            if (meta.GetObjectType(GlobalizationConstantsBase.s_MetaDefHMICommentTC) == null)
-            {
-                meta.RegisterObjectType(GlobalizationConstantsBase.s_MetaDefHMICommentTC, null, typeof(ICoreTextCategory).FullName);
-            }
-            IObjectTypeInfo hmiBase = meta.GetObjectType(HmiBase.FullName) ?? meta.RegisterObjectType(HmiBase.FullName, null);
-            var type = (ObjectTypeInfo)meta.RegisterObjectType(fullName, hmiBase);
+            var type = (ObjectTypeInfo)meta.RegisterObjectType(fullName, meta.GetObjectType(HmiBase.FullName));
             type.AddBusinessLogic(HmiObjectConstants.hmiObjectFactoryId);
             return type;
         }
@@ -75,6 +72,7 @@ namespace Siemens.Welrator.Hmi.Tests
 
         public void Dispose()
         {
+            m_persistence.Close();
             m_project.Close();
             m_root.Close();
         }
