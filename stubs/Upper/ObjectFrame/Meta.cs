@@ -283,6 +283,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
             var info = (AttributeSetInfo)RegisterAttributeSet(attributeSetInterface.FullName, false, attributeSetInterface.GetProperties().Select(p => p.Name).ToArray());
             info.InterfaceType = attributeSetInterface;
             foreach (var property in attributeSetInterface.GetProperties().Where(p => !p.CanWrite)) { info.SetWritable(property.Name, false); }
+            // An attribute of a value type reads its type's default (a bool false) before anything is stored, as the typed set reads it.
+            foreach (var property in attributeSetInterface.GetProperties().Where(p => p.PropertyType.IsValueType)) { info.SetDefault(property.Name, Activator.CreateInstance(property.PropertyType)); }
             return info;
         }
 

@@ -32,6 +32,9 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
                 Assert.Equal(new[] { "Motor_2", "Motor_1" }, Names(manager, new MemberSelector(new LikeFilter("Name", "Motor%"), "Name DESC")));
                 // A sort path that names no attribute or relation sorts by the objects' own name.
                 Assert.Equal(new[] { "Valve", "Pump_1", "Motor_2", "Motor_1" }, Names(manager, new MemberSelector("Widthx DESC")));
+                // A state filter's host query reads the state of objects that never had it set as false.
+                project.HmiObject(project.CreateObject(type, "Tank")).IsConstant = true;
+                Assert.Equal(new[] { "Motor_1", "Motor_2", "Pump_1", "Valve" }, Names(manager, new MemberSelector(new HmiObjectStateFilter(HmiObjectStates.IsConstant, false), "Name ASC")));
             }
         }
 
