@@ -536,6 +536,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         IEnumerator<IConstraintInfo> IEnumerable<IConstraintInfo>.GetEnumerator() { return Values.GetEnumerator(); }
 
         IConstraintInfo IConstraintInfoCollection.this[int index] { get { return Values.ElementAt(index); } }
+
+        /// <summary>The constraint of that name; null where the attribute has none (as the other info collections answer).</summary>
+        IConstraintInfo IConstraintInfoCollection.this[string name] { get { IConstraintInfo constraint; return TryGetValue(name, out constraint) ? constraint : null; } }
     }
 
     public class RelationInfo : IRelationInfo

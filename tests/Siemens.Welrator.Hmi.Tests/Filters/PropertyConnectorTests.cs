@@ -6,8 +6,9 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Filters
 {
-    // Job 40: the property grid's connector reads a property of an HMI object, writes a new value as one
-    // command of the context's command processor, and that command is undone by the undo command.
+    // Job 40: the property grid's connector reads a property of an HMI object, checks a new value against the
+    // object's input constraints, writes it as one command of the context's command processor, and that command
+    // is undone by the undo command.
     public class PropertyConnectorTests
     {
         [Fact]
@@ -18,6 +19,9 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
                 IHmiObject motor = project.HmiObject(project.CreateObject(project.RegisterType("Test.Filters.Drive"), "Motor_1"));
                 var connector = new PropertyConnector(new UITypeAdapter(null, project.Context, motor, "Name"));
                 Assert.Equal("Motor_1", connector.Value);
+                // The editor checks the new text against the input constraints the object gives for the property.
+                HmiMultiLanguageString message;
+                Assert.True(connector.GetUserInputConstraints().IsStringValid("Motor_1", "Motor_2", out message));
 
                 ValidationAndCommitStatus status = connector.CommitChanges("Motor_2");
 
