@@ -21,6 +21,7 @@ using Siemens.Automation.ObjectFrame.NameService;
 
 using Siemens.Welrator.Hmi.Utah.Common.Base.Databinding.Validation;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Eventing;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Library;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Siemens.Welrator.Hmi.Utah.Common.Base.Reflection;
 using Siemens.Welrator.Hmi.Utah.Common.Localize;
@@ -30,6 +31,7 @@ using Siemens.Welrator.Hmi.Utah.Dynamics;
 using Siemens.Welrator.Hmi.Utah.Project;
 using Siemens.Welrator.HwConfiguration.Hmi.Model;
 using Siemens.Welrator.Hmi.Utah.SystemDiagnosis;
+using Siemens.Welrator.Hmi.Utah.Device.Dlc;
 using Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Base
