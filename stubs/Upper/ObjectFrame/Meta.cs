@@ -283,6 +283,8 @@ namespace Siemens.Automation.ObjectFrame.Meta
             var info = (AttributeSetInfo)RegisterAttributeSet(attributeSetInterface.FullName, false, attributeSetInterface.GetProperties().Select(p => p.Name).ToArray());
             info.InterfaceType = attributeSetInterface;
             foreach (var property in attributeSetInterface.GetProperties().Where(p => !p.CanWrite)) { info.SetWritable(property.Name, false); }
+            // An attribute of a value type reads its type's default (a bool false) before anything is stored, as the typed set reads it.
+            foreach (var property in attributeSetInterface.GetProperties().Where(p => p.PropertyType.IsValueType)) { info.SetDefault(property.Name, Activator.CreateInstance(property.PropertyType)); }
             return info;
         }
 
@@ -534,6 +536,9 @@ namespace Siemens.Automation.ObjectFrame.Meta
         IEnumerator<IConstraintInfo> IEnumerable<IConstraintInfo>.GetEnumerator() { return Values.GetEnumerator(); }
 
         IConstraintInfo IConstraintInfoCollection.this[int index] { get { return Values.ElementAt(index); } }
+
+        /// <summary>The constraint of that name; null where the attribute has none (as the other info collections answer).</summary>
+        IConstraintInfo IConstraintInfoCollection.this[string name] { get { IConstraintInfo constraint; return TryGetValue(name, out constraint) ? constraint : null; } }
     }
 
     public class RelationInfo : IRelationInfo
