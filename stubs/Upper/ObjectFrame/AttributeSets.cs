@@ -2,6 +2,7 @@
 // attribute set, the core/additional/expando/dynamic attribute set interfaces, CoreBlob and CoreArray.
 // Every set of an object reads and writes one store; a typed set interface is served by a proxy whose
 // property getters and setters go to that store (and through it to the hooks and change events).
+// A text is handed out as a copy: a change reaches the object only when it is set back.
 using System;
 using System.Collections;
 using System.Collections.Generic;

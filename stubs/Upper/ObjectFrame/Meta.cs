@@ -1,7 +1,8 @@
 // Stand-in for the host object model's meta system (Siemens.Automation.ObjectFrame.Meta): object types,
 // attribute sets, attributes, relations and constraints. Types are known only from what registers them
 // (MetaSystem.RegisterObjectType / RegisterAttributeSet), and the host types the HMI asks for
-// (HmiHostTypes); an unknown name has no type.
+// (HmiHostTypes); an unknown name has no type. An unset value-type attribute reads as its type's default
+// (a bool as false); a constraint an attribute does not have is null.
 using System;
 using System.Collections.Generic;
 using System.Linq;
