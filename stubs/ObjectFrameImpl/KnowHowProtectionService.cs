@@ -38,7 +38,7 @@ namespace Siemens.Automation.ObjectFrame.KnowHowProtection
                 if (File.Exists(DefaultKeyFile))
                 {
                     var lines = File.ReadAllLines(DefaultKeyFile);
-                    return new CoreKey(NativeMethodsHelper.Unprotect(lines[0]), NativeMethodsHelper.Unprotect(lines[1]), CoreKeyType.PeEncryptV0);
+                    return new CoreKey(Unprotect(lines[0]), Unprotect(lines[1]), CoreKeyType.PeEncryptV0);
                 }
 
                 var key = GenerateKey();
@@ -69,7 +69,13 @@ namespace Siemens.Automation.ObjectFrame.KnowHowProtection
                 throw new ArgumentNullException("nativeMethods");
             }
 
-            return new CoreKey(NativeMethodsHelper.Unprotect(nativeMethods.K), NativeMethodsHelper.Unprotect(nativeMethods.I), (CoreKeyType)nativeMethods.KeyType);
+            return new CoreKey(Unprotect(nativeMethods.K), Unprotect(nativeMethods.I), (CoreKeyType)nativeMethods.KeyType);
+        }
+
+        /// <summary>Returns the bytes that NativeMethodsHelper.Protect protected for the user.</summary>
+        private static byte[] Unprotect(string protectedData)
+        {
+            return ProtectedData.Unprotect(Convert.FromBase64String(protectedData), null, DataProtectionScope.CurrentUser);
         }
 
         private sealed class CoreKey : ICoreKey

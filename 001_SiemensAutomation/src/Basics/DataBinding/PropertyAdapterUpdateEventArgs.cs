@@ -23,11 +23,6 @@ namespace Siemens.Automation.Basics.DataBinding
 	    public bool UpdateControlState { get; set; }
 
 	    /// <summary>
-	    /// Gets a value indicating whether the error state of the property changed too.
-	    /// </summary>
-	    public bool ErrorStateChanged { get; private set; }
-
-	    /// <summary>
         /// Initializes a new instance for a change whose reason is not known.
 		/// </summary>
         public PropertyAdapterUpdateEventArgs()
@@ -40,19 +35,17 @@ namespace Siemens.Automation.Basics.DataBinding
 		/// </summary>
         public PropertyAdapterUpdateEventArgs( PropertyChangedReason propertyChangedReason ) 
 	    {
-		    // Flags combine, so
-		    // PromptTextChanged | UnitTextChanged gives 0x18; test bits, not equality.
+		    // Flags combine, so PromptTextChanged | UnitTextChanged gives 0x18; test bits, not equality.
 		    PropertyChangedReason = propertyChangedReason;
 	    }
 
 	    /// <summary>
-        /// Initializes a new instance for a change, saying whether controls update their state and whether the error state changed.
+        /// Initializes a new instance for a change, saying whether controls update their state (the error state flag is not kept).
 		/// </summary>
         public PropertyAdapterUpdateEventArgs(PropertyChangedReason propertyChangedReason, bool updateControlState, bool errorStateChanged)
             : this(propertyChangedReason)
 	    {
 		    UpdateControlState = updateControlState;
-		    ErrorStateChanged = errorStateChanged;
 	    }
     }
 }

@@ -53,20 +53,5 @@ namespace Siemens.Automation.ObjectFrame.KnowHowProtection
 
             return Convert.ToBase64String(ProtectedData.Protect(data, null, DataProtectionScope.CurrentUser));
         }
-
-        /// <summary>
-        /// Returns the bytes that <see cref="Protect"/> protected.
-        /// </summary>
-        /// <param name="protectedData">The text that <see cref="Protect"/> returned</param>
-        /// <returns>The original bytes</returns>
-        public static byte[] Unprotect(string protectedData)
-        {
-            if (protectedData == null)
-            {
-                throw new ArgumentNullException("protectedData");
-            }
-
-            return ProtectedData.Unprotect(Convert.FromBase64String(protectedData), null, DataProtectionScope.CurrentUser);
-        }
     }
 }

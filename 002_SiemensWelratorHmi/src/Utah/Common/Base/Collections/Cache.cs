@@ -18,28 +18,53 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         private int m_capacity;
         private int m_reads, m_writes, m_deletes, m_hits;
 
+        /// <summary>
+        /// Creates a cache that holds up to <paramref name="capacity"/> values and creates a missing one
+        /// with <paramref name="source"/>.
+        /// </summary>
         public Cache(Func<TKey, TValue> source, int capacity)
         {
-            if (capacity <= 0) { throw new ArgumentOutOfRangeException("capacity"); }
+            if (capacity <= 0)
+            {
+                throw new ArgumentOutOfRangeException("capacity");
+            }
+
             m_source = source;
             m_capacity = capacity;
             Behavior = CacheBehavior.RemoveLeastRecentUsedElement;
         }
 
+        /// <summary>
+        /// Gets or sets the number of values the cache holds; setting a lower one drops the values
+        /// to drop first.
+        /// </summary>
         public int Capacity
         {
-            get { return m_capacity; }
+            get
+            {
+                return m_capacity;
+            }
+
             set
             {
-                if (value <= 0) { throw new ArgumentOutOfRangeException("value"); }
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException("value");
+                }
+
                 m_capacity = value;
                 Trim();
             }
         }
 
+        /// <summary>
+        /// Gets or sets which value a full cache drops.
+        /// </summary>
         public CacheBehavior Behavior { get; set; }
 
-        /// <summary>Gets the value, creating and keeping it when missing; sets or replaces it.</summary>
+        /// <summary>
+        /// Gets the value, creating and keeping it when missing; sets or replaces it.
+        /// </summary>
         public TValue this[TKey key]
         {
             get
@@ -52,11 +77,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                     Touch(key);
                     return value;
                 }
-                if (m_source == null) { throw new KeyNotFoundException(); }
+
+                if (m_source == null)
+                {
+                    throw new KeyNotFoundException();
+                }
+
                 value = m_source(key);
                 Store(key, value);
                 return value;
             }
+
             set
             {
                 m_writes++;
@@ -68,8 +99,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         {
             bool known = m_values.ContainsKey(key);
             m_values[key] = value;
-            if (!known) { m_nodes[key] = m_order.AddLast(key); }
-            else { Touch(key); }
+            if (!known)
+            {
+                m_nodes[key] = m_order.AddLast(key);
+            }
+            else
+            {
+                Touch(key);
+            }
+
             Trim();
         }
 
@@ -82,6 +120,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
+        /// <summary>
+        /// Marks the value of the key as used last, where the cache drops the least recently used.
+        /// </summary>
         public void Touch(object key)
         {
             LinkedListNode<TKey> node;
@@ -92,29 +133,61 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
+        /// <summary>
+        /// Creates the value of the key anew with the source function and keeps it.
+        /// </summary>
         public void RefreshValue(object key)
         {
-            if (m_source != null) { Store((TKey)key, m_source((TKey)key)); }
+            if (m_source != null)
+            {
+                Store((TKey)key, m_source((TKey)key));
+            }
         }
 
-        public object GetValueUncached(object key) { return m_source == null ? default(TValue) : m_source((TKey)key); }
+        /// <summary>
+        /// Creates the value of the key with the source function without keeping it.
+        /// </summary>
+        public object GetValueUncached(object key)
+        {
+            return m_source == null ? default(TValue) : m_source((TKey)key);
+        }
 
-        public void Reset() { m_reads = m_writes = m_deletes = m_hits = 0; }
+        /// <summary>
+        /// Sets the counts of the statistics to zero.
+        /// </summary>
+        public void Reset()
+        {
+            m_reads = m_writes = m_deletes = m_hits = 0;
+        }
 
-        public ICacheStatistics GetStatistics() { return new Statistics(m_reads, m_writes, m_deletes, m_hits); }
+        /// <summary>
+        /// Gets the counts of reads, writes, deletes and hits since the last <see cref="Reset"/>.
+        /// </summary>
+        public ICacheStatistics GetStatistics()
+        {
+            return new Statistics(m_reads, m_writes, m_deletes, m_hits);
+        }
 
-        public bool ContainsKey(TKey key) { return m_values.ContainsKey(key); }
-
+        /// <summary>
+        /// Removes the value of the key; false if the cache holds none.
+        /// </summary>
         public bool Remove(TKey key)
         {
             LinkedListNode<TKey> node;
-            if (!m_nodes.TryGetValue(key, out node)) { return false; }
+            if (!m_nodes.TryGetValue(key, out node))
+            {
+                return false;
+            }
+
             m_deletes++;
             m_order.Remove(node);
             m_nodes.Remove(key);
             return m_values.Remove(key);
         }
 
+        /// <summary>
+        /// Removes every value.
+        /// </summary>
         public void Clear()
         {
             m_values.Clear();
@@ -122,27 +195,114 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             m_order.Clear();
         }
 
-        public int Count { get { return m_values.Count; } }
+        /// <summary>
+        /// Gets the number of values the cache holds.
+        /// </summary>
+        public int Count
+        {
+            get
+            {
+                return m_values.Count;
+            }
+        }
 
         object IDictionary.this[object key]
         {
-            get { return this[(TKey)key]; }
-            set { this[(TKey)key] = (TValue)value; }
+            get
+            {
+                return this[(TKey)key];
+            }
+
+            set
+            {
+                this[(TKey)key] = (TValue)value;
+            }
         }
 
-        ICollection IDictionary.Keys { get { return m_values.Keys; } }
-        ICollection IDictionary.Values { get { return m_values.Values; } }
-        bool IDictionary.IsReadOnly { get { return false; } }
-        bool IDictionary.IsFixedSize { get { return false; } }
-        bool ICollection.IsSynchronized { get { return false; } }
-        object ICollection.SyncRoot { get { return this; } }
-        void IDictionary.Add(object key, object value) { this[(TKey)key] = (TValue)value; }
-        bool IDictionary.Contains(object key) { return key is TKey && m_values.ContainsKey((TKey)key); }
-        void IDictionary.Remove(object key) { if (key is TKey) { Remove((TKey)key); } }
-        void ICollection.CopyTo(Array array, int index) { ((ICollection)m_values).CopyTo(array, index); }
-        IDictionaryEnumerator IDictionary.GetEnumerator() { return m_values.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return m_values.GetEnumerator(); }
+        ICollection IDictionary.Keys
+        {
+            get
+            {
+                return m_values.Keys;
+            }
+        }
 
+        ICollection IDictionary.Values
+        {
+            get
+            {
+                return m_values.Values;
+            }
+        }
+
+        bool IDictionary.IsReadOnly
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        bool IDictionary.IsFixedSize
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        bool ICollection.IsSynchronized
+        {
+            get
+            {
+                return false;
+            }
+        }
+
+        object ICollection.SyncRoot
+        {
+            get
+            {
+                return this;
+            }
+        }
+
+        void IDictionary.Add(object key, object value)
+        {
+            this[(TKey)key] = (TValue)value;
+        }
+
+        bool IDictionary.Contains(object key)
+        {
+            return key is TKey && m_values.ContainsKey((TKey)key);
+        }
+
+        void IDictionary.Remove(object key)
+        {
+            if (key is TKey)
+            {
+                Remove((TKey)key);
+            }
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            ((ICollection)m_values).CopyTo(array, index);
+        }
+
+        IDictionaryEnumerator IDictionary.GetEnumerator()
+        {
+            return m_values.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return m_values.GetEnumerator();
+        }
+
+        /// <summary>
+        /// The counts that <see cref="GetStatistics"/> hands out.
+        /// </summary>
         private sealed class Statistics : ICacheStatistics
         {
             public Statistics(int reads, int writes, int deletes, int hits)
@@ -154,10 +314,20 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
 
             public int Reads { get; private set; }
+
             public int Writes { get; private set; }
+
             public int Deletes { get; private set; }
+
             public int Hits { get; private set; }
-            public float HitRate { get { return Reads + Writes == 0 ? 0f : (float)Hits / (Reads + Writes); } }
+
+            public float HitRate
+            {
+                get
+                {
+                    return Reads + Writes == 0 ? 0f : (float)Hits / (Reads + Writes);
+                }
+            }
         }
     }
 }
