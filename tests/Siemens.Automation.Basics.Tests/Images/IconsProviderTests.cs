@@ -1,20 +1,20 @@
 using System.Drawing;
+using Siemens.Automation.UI.Dpi;
 using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Images
 {
-    // Job 21: icons scaled from their blank placeholders.
     public class IconsProviderTests
     {
         [Fact]
-        public void Icons_AreScaledFromTheirPlaceholders()
+        public void IconsAreScaledToTheScreenAndTheFrequentOnesKept()
         {
-            Icon icon = IconsProvider.ICO_PE_AddElement;
-            Icon wide = IconsProvider.GetScaledIconForHDPI(Icons.ICO_PE_gTbHelp, new Size(27, 16));
+            Icon close = IconsProvider.GetScaledIconForHDPI("ICO_PE_WmCloseDark");
 
-            Assert.Equal(Icons.ICO_PE_AddElement.Size, icon.Size);
-            Assert.Equal(16, wide.Height);
-            Assert.True(wide.Width > wide.Height);
+            Assert.Equal(DpiAwarenessHelper.LogicalToDeviceSize(new Size(16, 16)), close.Size);
+            Assert.Same(close, IconsProvider.GetScaledIconForHDPI("ICO_PE_WmCloseDark"));
+            Assert.Null(IconsProvider.GetScaledIconForHDPI("ICO_PE_AddElement"));
+            Assert.Equal(DpiAwarenessHelper.LogicalToDeviceSize(new Size(27, 16)), IconsProvider.ICO_PE_Industrial_Copilot.Size);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the host's dynamic configuration access (Siemens.Automation.Utilities.DynamicConfiguration):
-// the files of an area below one root folder (fixed, or asked for on first use), on disk. Paths may use '\' (MONO_IOMAP=all maps them);
+// the files of an area below one root folder (fixed, or asked for on first use), on disk. Paths may use '\' (read as '/', each part matched without regard to case);
 // listed paths are relative to the root. There is no file catalog, so an integrity check fails only for a
 // missing folder. Nothing is cached, so invalidating the cache has nothing to drop.
 using System;
