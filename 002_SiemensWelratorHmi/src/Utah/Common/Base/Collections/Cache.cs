@@ -57,9 +57,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
-        /// <summary>
-        /// Gets or sets which value a full cache drops.
-        /// </summary>
         public CacheBehavior Behavior { get; set; }
 
         /// <summary>
@@ -120,9 +117,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
-        /// <summary>
-        /// Marks the value of the key as used last, where the cache drops the least recently used.
-        /// </summary>
         public void Touch(object key)
         {
             LinkedListNode<TKey> node;
@@ -133,9 +127,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
-        /// <summary>
-        /// Creates the value of the key anew with the source function and keeps it.
-        /// </summary>
         public void RefreshValue(object key)
         {
             if (m_source != null)
@@ -144,25 +135,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             }
         }
 
-        /// <summary>
-        /// Creates the value of the key with the source function without keeping it.
-        /// </summary>
         public object GetValueUncached(object key)
         {
             return m_source == null ? default(TValue) : m_source((TKey)key);
         }
 
-        /// <summary>
-        /// Sets the counts of the statistics to zero.
-        /// </summary>
         public void Reset()
         {
             m_reads = m_writes = m_deletes = m_hits = 0;
         }
 
-        /// <summary>
-        /// Gets the counts of reads, writes, deletes and hits since the last <see cref="Reset"/>.
-        /// </summary>
         public ICacheStatistics GetStatistics()
         {
             return new Statistics(m_reads, m_writes, m_deletes, m_hits);
@@ -185,9 +167,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             return m_values.Remove(key);
         }
 
-        /// <summary>
-        /// Removes every value.
-        /// </summary>
         public void Clear()
         {
             m_values.Clear();
@@ -195,9 +174,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             m_order.Clear();
         }
 
-        /// <summary>
-        /// Gets the number of values the cache holds.
-        /// </summary>
         public int Count
         {
             get
@@ -300,9 +276,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             return m_values.GetEnumerator();
         }
 
-        /// <summary>
-        /// The counts that <see cref="GetStatistics"/> hands out.
-        /// </summary>
         private sealed class Statistics : ICacheStatistics
         {
             public Statistics(int reads, int writes, int deletes, int hits)
