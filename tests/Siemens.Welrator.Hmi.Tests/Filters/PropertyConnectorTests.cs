@@ -28,6 +28,8 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
                 Assert.True(status.ValueCommitted);
                 Assert.Equal("Motor_2", motor.Name);
                 Assert.Equal("Motor_2", connector.Value);
+                // The undo name of the change is the wording of the framework's transaction names.
+                Assert.StartsWith("Change Name of", connector.CreateTransactionName().ToString());
                 var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor");
                 Assert.Equal(CommandReturnCodes.Handled, processor.Execute(processor.CreateCommand("Common.Undo")).CommandResult.ReturnCode);
                 Assert.Equal("Motor_1", motor.Name);
