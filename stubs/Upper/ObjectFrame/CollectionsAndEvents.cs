@@ -102,8 +102,9 @@ namespace Siemens.Automation.ObjectFrame
     {
         private readonly IRelationInfo m_relationInfo;
 
+        /// <summary>The collection follows the changes of the relation's name, whether it is given by its name or its full name.</summary>
         public StoreLinkCollection(CoreContext context, CoreObject owner, string relation, Func<IEnumerable<ICoreObject>> source)
-            : base(context, owner, relation, null, source)
+            : base(context, owner, owner.GetObjectType().GetRelation(relation) == null ? relation : owner.GetObjectType().GetRelation(relation).Name, null, source)
         {
             m_relationInfo = owner.GetObjectType().GetRelation(relation);
         }

@@ -1,6 +1,7 @@
 // Stand-in for the host object model (Siemens.Automation.ObjectFrame): core objects, ids, contexts and
 // persistence. A plain in-memory store: it keeps what is set, returns what was stored, raises the object
-// events and calls the hooks of the business logic objects that the registered factories create.
+// events and calls the hooks of the business logic objects that the registered factories create (a
+// factory that offers itself as an object changed hook is called as that hook).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -639,8 +640,12 @@ namespace Siemens.Automation.ObjectFrame
         {
             foreach (CoreObject moved in objects)
             {
+                var oldParent = moved.GetParent() as CoreObject;
                 foreach (IMovingHook hook in moved.Hooks<IMovingHook>()) { hook.OnMoving(Siemens.Automation.ObjectFrame.Meta.Action.Move, moved, null); }
                 moved.SetParent((CoreObject)newParent);
+                // The children of the old parent lose the object, those of the new one gain it.
+                if (oldParent != null) { StoreCollection.OnStoreChanged(this, oldParent, "Children", new CoreObjectCollectionEventArgs(moved, CollectionEventReason.ObjectRemoved)); }
+                if (newParent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)newParent, "Children", new CoreObjectCollectionEventArgs(moved, CollectionEventReason.ObjectAdded)); }
                 foreach (IMoveHook hook in moved.Hooks<IMoveHook>()) { hook.OnMove(Siemens.Automation.ObjectFrame.Meta.Action.Move, moved, null); }
             }
         }
@@ -683,6 +688,7 @@ namespace Siemens.Automation.ObjectFrame
         private readonly Dictionary<string, List<CoreObject>> m_links = new Dictionary<string, List<CoreObject>>(StringComparer.Ordinal);
         private readonly Dictionary<string, object> m_typedSets = new Dictionary<string, object>(StringComparer.Ordinal);
         private readonly Dictionary<string, IBusinessLogicObject> m_businessLogics = new Dictionary<string, IBusinessLogicObject>(StringComparer.Ordinal);
+        private readonly List<ICoreHook> m_factoryHooks = new List<ICoreHook>();
 
         internal CoreObject(CoreContext context, ObjectTypeInfo type, bool isTRef)
         {
@@ -722,10 +728,19 @@ namespace Siemens.Automation.ObjectFrame
         public event ObjectChangedEventHandler ObjectChangedEvent;
         public event CoreObjectEventHandler ObjectDeletedEvent;
 
-        /// <summary>Creates the business logic objects the object's type declares.</summary>
+        /// <summary>
+        /// Creates the business logic objects the object's type declares; a factory that offers an object
+        /// changed hook through its services makes none and is joined as that hook instead.
+        /// </summary>
         internal void CreateBusinessLogic()
         {
-            foreach (string serviceId in m_type.BusinessLogicServiceIds) { GetBusinessLogic(serviceId); }
+            var resolver = m_context.BusinessLogicFactoryResolver;
+            foreach (string serviceId in m_type.BusinessLogicServiceIds)
+            {
+                var provider = (resolver == null ? null : resolver(serviceId)) as IServiceProvider;
+                var hook = provider == null ? null : provider.GetService(typeof(IObjectChangedHook)) as IObjectChangedHook;
+                if (hook != null) { m_factoryHooks.Add(hook); } else { GetBusinessLogic(serviceId); }
+            }
         }
 
         public bool HasBusinessLogic(string serviceId)
@@ -761,6 +776,7 @@ namespace Siemens.Automation.ObjectFrame
             IBusinessLogicObject[] businessLogics;
             lock (m_businessLogics) { businessLogics = m_businessLogics.Values.ToArray(); }
             foreach (T hook in businessLogics.OfType<T>()) { yield return hook; }
+            foreach (T hook in m_factoryHooks.OfType<T>()) { yield return hook; }
             foreach (T global in m_context.GlobalHooks.OfType<T>()) { yield return global; }
         }
 
@@ -845,6 +861,9 @@ namespace Siemens.Automation.ObjectFrame
 
         internal List<CoreObject> Links(string relationName)
         {
+            // Links are kept under the relation's name, whether it is given by its name or its full name.
+            IRelationInfo relation = m_type.GetRelation(relationName);
+            if (relation != null) { relationName = relation.Name; }
             List<CoreObject> list;
             if (!m_links.TryGetValue(relationName, out list))
             {
@@ -944,6 +963,7 @@ namespace Siemens.Automation.ObjectFrame
         {
             RelationInfo relation = m_type.GetRelation(relationName) as RelationInfo;
             if (relation == null) { throw new ArgumentException("Type " + m_type.FullName + " has no relation " + relationName); }
+            relationName = relation.Name;
             var args = new LinkChangingEventArgs(this, relation, target, add);
             foreach (ILinkChangingHook hook in Hooks<ILinkChangingHook>()) { hook.OnLinkChanging(this, args); }
             List<CoreObject> links = Links(relationName);

@@ -1,13 +1,15 @@
 // Stand-in for the host object model's meta of the types that the HMI code asks the store for by name:
 // the text categories (HmiTextCategoryService.GetCategoryNames) held by the project (CoreDataContainer)
 // and by each target (CoreTarget), and the HMI device (HmiDeviceData: device attributes, the device
-// proxy's password provider name, the cryptography business logic) reached from its HMI application,
+// proxy's password provider name, the cryptography business logic) reached from its HMI application
+// (HmiApplicationData, with the application attributes that tell its runtime),
 // with its font lists (font items per culture) and font items, which the objects that use them reference
 // (ExpandoReferencesInverse: the objects whose attributes hold the object); and the HMI's text objects
 // (HmiTextData, a text type created with its category and default text) that every HMI object (HmiBase)
 // owns.
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Globalization;
+using Siemens.Welrator.HwConfiguration.Hmi.Model;
 
 namespace Siemens.Automation.ObjectFrame
 {
@@ -23,7 +25,7 @@ namespace Siemens.Automation.ObjectFrame
         /// <summary>The device attribute set: the device's certificate and the password provider its proxy names.</summary>
         public const string DeviceAttributesName = "Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceAttributes";
 
-        /// <summary>The host type of HMI applications, the targets of HMI devices.</summary>
+        /// <summary>The host type of HMI applications, the targets of HMI devices; its application attributes tell its runtime.</summary>
         public const string ApplicationTypeName = "Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData";
 
         /// <summary>The business logic factory (DLC id) that gives devices their password handling.</summary>
@@ -60,7 +62,8 @@ namespace Siemens.Automation.ObjectFrame
             meta.RegisterAttributeSet(DeviceAttributesName, false, "Certificate", "PasswordEncryptionProvider");
             var device = (ObjectTypeInfo)meta.RegisterObjectType(DeviceTypeName, null, DeviceAttributesName);
             device.AddBusinessLogic(CryptographyFactoryId);
-            meta.RegisterRelation(meta.RegisterObjectType(ApplicationTypeName, target), "HmiDevice", device, Cardinality.One, RelationRole.Referencing);
+            meta.RegisterAttributeSet(typeof(IHmiApplicationAttributes));
+            meta.RegisterRelation(meta.RegisterObjectType(ApplicationTypeName, target, typeof(IHmiApplicationAttributes).FullName), "HmiDevice", device, Cardinality.One, RelationRole.Referencing);
 
             meta.RegisterAttributeSet(typeof(IHmiFontListAttributes));
             meta.RegisterAttributeSet(typeof(ICoreMultiCultureObjectInternalData).FullName, true);

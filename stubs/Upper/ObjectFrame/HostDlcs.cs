@@ -1,5 +1,6 @@
 // Stand-in for the host's DLCs of the object model: "Siemens.Automation.ObjectFrame.CorePersistence"
-// (one per project: the persistence and the types it knows), "Siemens.Automation.ObjectFrame.CoreContext"
+// (one per project: the persistence and the types it knows, also the ICorePersistence service of its
+// working context), "Siemens.Automation.ObjectFrame.CoreContext"
 // (the store of one working context, opened in that persistence), "Siemens.Automation.ObjectFrame.NameService"
 // and "Siemens.Automation.CommonServices.CoreContextHandler", which WorkingContext.AutoLoadDlcs loads in
 // every working context outside the application: it opens the working context's store and gives the
@@ -38,6 +39,8 @@ namespace Siemens.Automation.ObjectFrame
             if (workingContext == null) { throw new ArgumentNullException("workingContext"); }
             WorkingContext = workingContext;
             Name = workingContext.Scope;
+            // The persistence is a service of its working context, as the code asks for it there.
+            workingContext.AddService(typeof(ICorePersistence), this);
             return true;
         }
 

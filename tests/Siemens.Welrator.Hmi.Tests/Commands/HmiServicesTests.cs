@@ -5,6 +5,9 @@ using Siemens.Automation.Basics.Extensions;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.CommonServices.AccessControl;
 using Siemens.Automation.CommonServices.SettingsService;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
+using Siemens.Welrator.Hmi.BL.Common.Extensions;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Xunit;
@@ -62,6 +65,36 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
                 Assert.Equal(AccessRight.FullAccess, providerResult.Access);
                 Assert.Equal(AccessRight.FullAccess, result.Access);
                 persistence.Close();
+            }
+        }
+
+        [Fact]
+        public void AChangeInsideAScreensClusterStampsTheScreen()
+        {
+            using (var project = new ProjectContext())
+            {
+                // The host's screen type owns its cluster; the items in it name the container change notifier.
+                var screenType = (ObjectTypeInfo)project.Store.MetaSystem.RegisterObjectType("Siemens.Welrator.Hmi.Utah.GraphX.HmiScreenData", null);
+                screenType.IsClusterOwner = true;
+                var itemType = (ObjectTypeInfo)project.RegisterType("Test.ScreenItem");
+                itemType.AddBusinessLogic("Siemens.Welrator.Hmi.Utah.Common.Base.ContainerChangeNotifier");
+                ICoreObject screen = project.CreateObject(screenType, "Main");
+                ICoreObject item = project.Store.CreateInstance(itemType, screen, new CreateParams { Name = "Button" });
+
+                project.HmiObject(item).Name = "Renamed";
+
+                Assert.NotEqual(default(DateTime), screen.GetAttributeSet<ICoreAttributes>().ModifiedTime);
+            }
+        }
+
+        [Fact]
+        public void AReadOnlyProjectIsReadOnlyInItsWorkingContext()
+        {
+            using (var project = new ProjectContext())
+            {
+                Assert.False(project.WorkingContext.IsPersistenceReadOnly());
+                ((CorePersistence)project.Store.Persistence).IsReadOnly = true;
+                Assert.True(project.WorkingContext.IsPersistenceReadOnly());
             }
         }
 

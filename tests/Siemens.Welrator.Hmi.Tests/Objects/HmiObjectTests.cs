@@ -1,6 +1,7 @@
 using System;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.BusinessLogic;
+using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Xunit;
@@ -9,7 +10,7 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
 {
     // Job 33: host objects of a type whose business logic is the HMI object factory come back as HMI
     // objects, made by the manager of their HMI type (the unknown type's for a host type the HMI names
-    // no type for), with a handle; their properties, name, comment and deletion go to the host object.
+    // no type for), with a handle; their properties, name, comment, deletion, move and links go to the host object.
     public class HmiObjectTests
     {
         [Fact]
@@ -115,6 +116,54 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
                 Assert.True(coreObject.IsDeleted);
                 Assert.True(((IHmiObjectState)hmiObject).IsDeleted);
                 Assert.Equal(1, deleted);
+            }
+        }
+
+        [Fact]
+        public void AMoveTakesTheObjectFromItsOldParentsChildrenIntoTheNewParents()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                ICoreObject oldParent = project.CreateObject(type, "Old");
+                ICoreObject newParent = project.CreateObject(type, "New");
+                ICoreObject child = project.Store.CreateInstance(type, oldParent, new CreateParams { Name = "Child" });
+                ICoreObjectCollection oldChildren = oldParent.GetLinkedObjects("Children"), newChildren = newParent.GetLinkedObjects("Children");
+                CollectionEventReason? fromOld = null, toNew = null;
+                oldChildren.CollectionChangedEvent += (sender, e) => fromOld = e.Hints[0].Reason;
+                newChildren.CollectionChangedEvent += (sender, e) => toNew = e.Hints[0].Reason;
+
+                project.HmiObject(child).Move(project.Context.GetHandle(newParent));
+
+                Assert.False(oldChildren.Contains(child));
+                Assert.True(newChildren.Contains(child));
+                Assert.Equal(CollectionEventReason.ObjectRemoved, fromOld);
+                Assert.Equal(CollectionEventReason.ObjectAdded, toNew);
+            }
+        }
+
+        [Fact]
+        public void LinksReadUnderTheRelationsNameAndFullName()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Plant.Valve");
+                project.Store.MetaSystem.RegisterRelation(type, "Feeds", type, Cardinality.Many, RelationRole.Referencing);
+                ICoreObject valve = project.CreateObject(type, "Inlet");
+                ICoreObjectCollection feeds = valve.GetLinkedObjects("Plant.Valve.Feeds");
+                int added = 0;
+                feeds.CollectionChangedEvent += (sender, e) => added++;
+                valve.AddLink("Feeds", project.CreateObject(type, "First"));
+                valve.AddLink("Plant.Valve.Feeds", project.CreateObject(type, "Second"));
+                Assert.Equal(2, added);
+
+                // The HMI reads a relation under its full name, as its linked collections do.
+                foreach (string relation in new[] { "Feeds", "Plant.Valve.Feeds" })
+                {
+                    var names = new System.Collections.Generic.List<string>();
+                    for (var linked = ((HmiObject)project.HmiObject(valve)).TryGetLinkedObjects(relation); linked.MoveNext();) { names.Add(linked.Current.Name); }
+                    Assert.Equal(new[] { "First", "Second" }, names);
+                }
             }
         }
 

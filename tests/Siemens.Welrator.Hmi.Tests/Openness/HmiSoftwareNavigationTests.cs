@@ -2,7 +2,6 @@ using System;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.ObjectFrame;
-using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.HwConfiguration.Basics.Services.Openness;
 using Siemens.Welrator.HwConfiguration.Hmi.Model;
 using Siemens.Welrator.Hmi.Common.Base.Openness.Interfaces;
@@ -24,13 +23,9 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
 
         public HmiSoftwareNavigationTests()
         {
+            // The store's own application and device types.
             m_store = m_project.Store;
-            MetaSystem meta = m_store.MetaSystem;
-            meta.RegisterAttributeSet(typeof(IHmiApplicationAttributes));
-            IObjectTypeInfo applicationType = meta.RegisterObjectType(HmiApplicationData.FullName, null, typeof(IHmiApplicationAttributes).FullName);
-            IObjectTypeInfo deviceType = meta.RegisterObjectType(HmiDeviceData.FullName, null);
-            meta.RegisterRelation(applicationType, HmiDeviceData.InRelations.HmiDevice, deviceType, Cardinality.One, RelationRole.Referenced);
-            m_device = m_store.CreateInstance(deviceType, m_store.EnvironmentRootObject, null);
+            m_device = m_store.CreateInstance(HmiDeviceData.FullName, m_store.EnvironmentRootObject);
         }
 
         public void Dispose()
