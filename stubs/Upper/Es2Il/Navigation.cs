@@ -1,6 +1,7 @@
 // Stand-in for the HMI engineering-to-runtime navigation of the host (Siemens.Welrator.Hmi.BL.Es2Il.Navigation):
 // a reference is navigated to the identity of the object it refers to; a navigator gives the children of an
-// identity, one identity or a collection of them per child entry.
+// identity, one identity or a collection of them per child entry. Only the host navigates; no stand-in here
+// offers a navigator or makes child entries.
 using System.Collections.Generic;
 using Siemens.Welrator.Hmi.BL.Es2Il.Identity;
 
@@ -27,16 +28,12 @@ namespace Siemens.Welrator.Hmi.BL.Es2Il.Navigation
     /// <summary>A child entry that holds one identity.</summary>
     public class SingleChildInfo : ChildInfo
     {
-        public SingleChildInfo(IChromIdentity value) { Value = value; }
-
-        public IChromIdentity Value { get; private set; }
+        public IChromIdentity Value { get; }
     }
 
     /// <summary>A child entry that holds several identities.</summary>
     public class CollectionChildInfo : ChildInfo
     {
-        public CollectionChildInfo(IEnumerable<IChromIdentity> value) { Value = value; }
-
-        public IEnumerable<IChromIdentity> Value { get; private set; }
+        public IEnumerable<IChromIdentity> Value { get; }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the formatted text compression of the host (Siemens.Automation.Basics.FormattedText.Compression):
-// the strategy that packs formatted texts (FTML) before they are stored in host text objects, chosen by
-// the project's compatibility version, and the field info index (a field of a text with its index).
+// the strategy that packs formatted texts (FTML) before they are stored in host text objects (one strategy
+// whatever the project's compatibility version: Deflate and base64 behind a marker), and the field info
+// index (a field of a text with its index).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -17,7 +18,7 @@ namespace Siemens.Automation.Basics.FormattedText.Compression
         string Unpack(string packedText);
     }
 
-    /// <summary>Gives the compression strategy of a project compatibility version.</summary>
+    /// <summary>Gives the compression strategy; every project compatibility version gets the same one.</summary>
     public static class FtmlCompressionFactory
     {
         public static IFtmlCompressionStrategy GetStrategy(object projectCompatibilityVersion)

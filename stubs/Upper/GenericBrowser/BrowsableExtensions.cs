@@ -33,12 +33,6 @@ namespace Siemens.Automation.CommonServices.GenericBrowser.Extensions
             return browsable.GetRelatedObjects(relationNames, filter, sorter, null, BrowsableCollectionBehavior.Snapshot);
         }
 
-        /// <summary>The objects related by the named relations, filtered, as a snapshot.</summary>
-        public static IBrowsableCollection GetRelatedObjects(this IBrowsable browsable, string[] relationNames, IBrowsingFilter filter)
-        {
-            return GetRelatedObjects(browsable, relationNames, filter, null);
-        }
-
         /// <summary>The objects related by the named relations, as a snapshot.</summary>
         public static IBrowsableCollection GetRelatedObjects(this IBrowsable browsable, string[] relationNames)
         {

@@ -8,14 +8,9 @@ using Siemens.Automation.Basics.FileService;
 
 namespace Siemens.Welrator.Hmi.Global.Common.Services
 {
-    /// <summary>Start-up and shut-down housekeeping of the HMI contexts.</summary>
+    /// <summary>Start-up and shut-down housekeeping of the HMI contexts; the code calls it on its own class, never through this contract.</summary>
     public interface IContextCreator
     {
-        void InitializeTypeResolver();
-
-        void SaveTypeResolver();
-
-        void CloseTypeResolver();
     }
 
     /// <summary>The HMI's folders, as install-relative paths (strategy Installation and plain), as the installation file service takes them.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the hardware configuration's HMI services and model (Siemens.Welrator.HwConfiguration.*):
 // the character restriction service (checks a text against the restrictions it is given), the delta
-// online load service and the HMI application host type.
+// online load service (loads nothing: it keeps each device target's status and refuses a change on a target
+// being loaded, asking nothing otherwise) and the full name and type id of the HMI application host type.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -122,8 +122,6 @@ namespace Siemens.Automation.ObjectFrame
     {
         private readonly List<object> m_items;
         public CoreArray() { m_items = new List<object>(); }
-        public CoreArray(Array items) { m_items = items == null ? new List<object>() : items.Cast<object>().ToList(); }
-        public int Length { get { return m_items.Count; } }
         protected IList<object> Items { get { return m_items; } }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the host object model's change list service (Siemens.Automation.ObjectFrame.ChangeList and
 // .ChangeList.Data): per target object and compiler type one change list, which keeps whether it is valid
-// and the entries recorded in it (the changed object, its subtype, its anchor, the changed properties and
-// the kind of change). The DLC "Siemens.Automation.ObjectFrame.ChangeList.ChangeListService" holds the
+// and the entries recorded in it (one a change; the code only counts them, so an entry keeps nothing of
+// the change). The DLC "Siemens.Automation.ObjectFrame.ChangeList.ChangeListService" holds the
 // change lists of its working context in memory.
 using System;
 using System.Collections;
@@ -14,23 +14,9 @@ using Siemens.Automation.ObjectFrame.ChangeList.Data;
 
 namespace Siemens.Automation.ObjectFrame.ChangeList.Data
 {
-    /// <summary>One recorded change.</summary>
+    /// <summary>One recorded change (the code only counts them).</summary>
     public class ChangeListEntry
     {
-        public ChangeListEntry(IBrowsable changedObject, string subType, IBrowsable anchorObject, string[] changedProperties, ChangeType changeType)
-        {
-            ChangedObject = changedObject;
-            SubType = subType;
-            AnchorObject = anchorObject;
-            ChangedProperties = changedProperties ?? new string[0];
-            ChangeType = changeType;
-        }
-
-        public IBrowsable ChangedObject { get; private set; }
-        public string SubType { get; private set; }
-        public IBrowsable AnchorObject { get; private set; }
-        public string[] ChangedProperties { get; private set; }
-        public ChangeType ChangeType { get; private set; }
     }
 
     /// <summary>The entries of a change list, in the order they were recorded.</summary>
@@ -93,7 +79,7 @@ namespace Siemens.Automation.ObjectFrame.ChangeList
 
             public void AddEntry(IBrowsable changedObject, string subType, IBrowsable anchorObject, string[] changedProperties, ChangeType changeType)
             {
-                m_entries.Add(new ChangeListEntry(changedObject, subType, anchorObject, changedProperties, changeType));
+                m_entries.Add(new ChangeListEntry());
             }
         }
 

@@ -240,7 +240,6 @@ namespace Siemens.Automation.ObjectFrame
         T AccessService<T>() where T : class;
         object GetAttributeSet(Type attributeSetType);
         IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError);
-        object GetAttributeSet(string attributeSetName);
         object GetAttributeSet(string attributeSetName, bool throwOnError);
         T GetAttributeSet<T>() where T : class;
         ICoreObject GetParent();
@@ -251,7 +250,6 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
         ICoreObjectCollection GetLinkedObjects(RelationId relationId, IObjectTypeInfo restrictionTypeInfo, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags);
-        ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(string relationName);
@@ -263,7 +261,6 @@ namespace Siemens.Automation.ObjectFrame
         int AddLink(string relationName, ICoreObject target);
         void RemoveLink(string relationName, ICoreObject target);
         ICoreObjectCollection BackReferences();
-        ICoreObjectCollection BackReferences(BackReferenceParams parameters);
         ICoreObjectCollection ForwardReferences(BackReferenceParams parameters);
         bool IsTypeOf(Type type);
         bool IsTypeOf(IObjectTypeInfo typeInfo);
@@ -307,11 +304,9 @@ namespace Siemens.Automation.ObjectFrame
         ICorePersistence Persistence { get; }
         ICoreObject EnvironmentRootObject { get; }
         ICoreObject LookupInstance(ObjectId id);
-        ICoreObject CreateInstance(string typeName, ICoreObject parent);
         ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent);
         ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams);
         ICoreObject CreatePrototype(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams);
-        ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo);
         ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo, string subType);
         ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo);
         ICoreObjectManagerEvents GetObjectManagerEvents(IObjectTypeInfo typeInfo);
@@ -523,13 +518,6 @@ namespace Siemens.Automation.ObjectFrame
             return m_objects.TryGetValue(id, out o) && !o.IsDeleted ? o : null;
         }
 
-        public ICoreObject CreateInstance(string typeName, ICoreObject parent)
-        {
-            IObjectTypeInfo typeInfo = m_meta.GetObjectType(typeName);
-            if (typeInfo == null) { throw new ArgumentException("Unknown object type " + typeName, "typeName"); }
-            return CreateInstance(typeInfo, parent, null);
-        }
-
         public ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent) { return CreateInstance(typeInfo, parent, null); }
 
         public ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams)
@@ -545,11 +533,6 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo)
         {
             return CreateTextualReference(name, parent, typeInfo, null);
-        }
-
-        public ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo)
-        {
-            return CreateTextualReference(referencedObjectName, parent, typeInfo, null);
         }
 
         public ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo, string subType)
@@ -805,8 +788,6 @@ namespace Siemens.Automation.ObjectFrame
             return (IAttributeSet)GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
         }
 
-        public object GetAttributeSet(string attributeSetName) { return GetAttributeSet(attributeSetName, true); }
-
         public object GetAttributeSet(string attributeSetName, bool throwOnError) { return GetAttributeSet(attributeSetName, throwOnError, null); }
 
         public T GetAttributeSet<T>() where T : class { return (T)GetAttributeSet(typeof(T), true); }
@@ -901,8 +882,6 @@ namespace Siemens.Automation.ObjectFrame
             return m_type.GetRelation(relationName) == null ? null : new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
-        public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return TryGetLinkedObjects(RelationName(relationId), flags); }
-
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { return null; }
@@ -960,9 +939,7 @@ namespace Siemens.Automation.ObjectFrame
             }
         }
 
-        public ICoreObjectCollection BackReferences() { return BackReferences(null); }
-
-        public ICoreObjectCollection BackReferences(BackReferenceParams parameters)
+        public ICoreObjectCollection BackReferences()
         {
             return new StoreCollection(m_context, null, null, null, () => m_context.Objects.Cast<CoreObject>().Where(o => o.m_links.Values.Any(l => l.Contains(this))));
         }

@@ -401,10 +401,6 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
         public SortCondition() { }
 
-        public SortCondition(string sortCondition) { Text = sortCondition; }
-
-        public string Text { get; private set; }
-
         public int Count { get { return m_keys.Count; } }
 
         public IEnumerable<ISortCriteria> Conditions { get { return m_keys.Select(k => (ISortCriteria)new SortCriteria(k.Key, k.Value ? SortDirection.Ascending : SortDirection.Descending)).ToList(); } }

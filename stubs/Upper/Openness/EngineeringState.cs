@@ -1,6 +1,6 @@
 // Stand-in for the engineering state of the openness layer (Siemens.Automation.Openness.State): the modes
 // an engineering session can be in (import, export, migration, external application, macro), and the
-// mapper state of an openness action. A new state is in none of them until its owner sets one.
+// mapper state of an openness action. Nothing here enters a mode or starts an action, so a state is in none.
 namespace Siemens.Automation.Openness.State
 {
     public interface IEngineeringState
@@ -27,13 +27,13 @@ namespace Siemens.Automation.Openness.State
 
     public class EngineeringState : IEngineeringState, IMapperState, IEngineeringMode
     {
-        public bool MigrationMode { get; set; }
-        public bool ExternalApplicationMode { get; set; }
-        public bool ImportMode { get; set; }
-        public bool InternalMacroMode { get; set; }
-        public bool ExportMode { get; set; }
-        public bool IsCustomActionActive { get; set; }
-        public bool IsCreateActionActive { get; set; }
-        public bool IsDeleteActionActive { get; set; }
+        public bool MigrationMode { get; }
+        public bool ExternalApplicationMode { get; }
+        public bool ImportMode { get; }
+        public bool InternalMacroMode { get; }
+        public bool ExportMode { get; }
+        public bool IsCustomActionActive { get; }
+        public bool IsCreateActionActive { get; }
+        public bool IsDeleteActionActive { get; }
     }
 }

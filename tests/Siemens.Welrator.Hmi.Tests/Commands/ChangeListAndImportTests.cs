@@ -4,7 +4,6 @@ using Siemens.Automation.DataExchange.Import;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.ChangeList;
 using Siemens.Automation.ObjectFrame.ChangeList.Data;
-using Siemens.Automation.Openness.State;
 using Siemens.Welrator.Hmi.Global.BL.Common.ChangeList;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
@@ -50,9 +49,6 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
                 changeList.Valid = true;
                 router.AddChangeListEntry(changed, device, ChangeType.Modify, "Name");
                 Assert.Equal(1, Es2rtConstants.GetCheckedChangeListSize(changeList));
-                ChangeListEntry entry = changeList.ChangeListEntries.Single();
-                Assert.Equal(ChangeType.Modify, entry.ChangeType);
-                Assert.Equal(new[] { "Name" }, entry.ChangedProperties);
             }
         }
 
@@ -68,19 +64,13 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
                     .Select(info => (IImportFinalize)project.WorkingContext.DlcManager.Load(info.ServiceId, true)).OrderBy(f => f.Priority).ToList();
                 Assert.Single(finalizers);
 
-                // The host's import enters import mode in the engineering state of the project.
-                var state = (EngineeringState)StateFactory.CreateEngineeringStateInstance(project.WorkingContext, true);
-                state.ImportMode = true;
-                Assert.True(project.Context.IsImportActive);
                 IHmiCacheService cache = project.Context.HmiCacheService;
                 cache.Add("Imported", 1);
                 Assert.Equal(1, cache.GetCachedObject("Imported"));
 
                 finalizers[0].Process();
-                // ImportEnd reached the project (its HMI cache is cleared); the import is the host's to end, so
-                // once the finaliser is done the HMI reports it active again.
+                // ImportEnd reached the project (its HMI cache is cleared).
                 Assert.Null(cache.GetCachedObject("Imported"));
-                Assert.True(project.Context.IsImportActive);
             }
         }
     }

@@ -17,16 +17,16 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
     // into its twin; a check alone only reports what it found.
     public class FontCheckRepairTests : IDisposable
     {
-        private static readonly CultureInfo s_Culture = new CultureInfo("en-US");
         private readonly ProjectContext m_Project = new ProjectContext();
         private readonly CoreContext m_Store;
         private readonly ICoreObject m_Device;
         private readonly IObjectTypeInfo m_ScreenItemType;
+        private readonly CultureInfo m_Culture;
 
         public FontCheckRepairTests()
         {
             m_Store = m_Project.Store;
-            ((CultureManager)m_Store.GetService(typeof(ICultureManager))).EditingCulture = s_Culture;
+            m_Culture = ((ICultureManager)m_Store.GetService(typeof(ICultureManager))).EditingCulture;
             MetaSystem meta = m_Store.MetaSystem;
             meta.RegisterAttributeSet(typeof(IHmiScreenItemExpandoReferencesAttributes).FullName, true);
             m_ScreenItemType = meta.RegisterObjectType("Test.ScreenItem", null, typeof(IHmiScreenItemExpandoReferencesAttributes).FullName);
@@ -46,7 +46,7 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
         private ICoreObject FontList(string name, ICoreObject item)
         {
             ICoreObject list = Create(HmiHostTypes.FontListTypeName, m_Device, name);
-            ((ICoreMultiCultureObject)list)[s_Culture] = item;
+            ((ICoreMultiCultureObject)list)[m_Culture] = item;
             return list;
         }
 
@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
 
             Assert.True(corrupt.IsDeleted);
             Assert.True(unused.IsDeleted);
-            Assert.Same(clean, ((ICoreMultiCultureObject)list)[s_Culture]);
+            Assert.Same(clean, ((ICoreMultiCultureObject)list)[m_Culture]);
             Assert.False(list.IsDeleted);
             Assert.Equal(new[] { "R00C8:1001 Found and repaired (2) corrupt HmiFontItemData object.", "R00C8:2001 Fixed (1) duplicated HmiFontListData object." }, repair.Messages.ToArray());
         }

@@ -4,6 +4,7 @@ using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Welrator.Hmi.BL.Common.Security;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Device;
 using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Security
@@ -13,7 +14,6 @@ namespace Siemens.Welrator.Hmi.Tests.Security
     // provider that the device names (XOR, or its PKCS#12 certificate), and read back in plain text.
     public class DevicePasswordTests : IDisposable
     {
-        private const string c_DeviceAttributes = "Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceAttributes";
         private readonly WorkingContext m_Root;
         private readonly WorkingContext m_Project;
         private readonly CoreContext m_Store;
@@ -36,8 +36,8 @@ namespace Siemens.Welrator.Hmi.Tests.Security
 
         private ICoreObject CreateDevice(string passwordProvider)
         {
-            ICoreObject device = m_Store.CreateInstance("Siemens.Welrator.Hmi.Utah.Device.HmiDeviceData", m_Store.EnvironmentRootObject);
-            ((IGenericAttributeSet)device.GetAttributeSet(c_DeviceAttributes)).SetAttribute("PasswordEncryptionProvider", passwordProvider);
+            ICoreObject device = m_Store.CreateInstance(m_Store.Meta.GetObjectType("Siemens.Welrator.Hmi.Utah.Device.HmiDeviceData"), m_Store.EnvironmentRootObject, null);
+            ((IGenericAttributeSet)device.GetAttributeSet(typeof(IHmiDeviceAttributes))).SetAttribute("PasswordEncryptionProvider", passwordProvider);
             return device;
         }
 
@@ -65,8 +65,8 @@ namespace Siemens.Welrator.Hmi.Tests.Security
         {
             ICoreObject device = CreateDevice("Siemens.Welrator.Hmi.BL.Common.Security.Pkcs12PasswordProvider");
             string certificate = Path.Combine(Path.GetDirectoryName(typeof(DevicePasswordTests).Assembly.Location), "..", "Security", "HmiDevice.p12");
-            ((IGenericAttributeSet)device.GetAttributeSet(c_DeviceAttributes)).SetAttribute("Certificate", new CoreBlob(File.ReadAllBytes(certificate)));
-            ICoreObject application = m_Store.CreateInstance("Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData", m_Store.EnvironmentRootObject);
+            ((IGenericAttributeSet)device.GetAttributeSet(typeof(IHmiDeviceAttributes))).SetAttribute("Certificate", new CoreBlob(File.ReadAllBytes(certificate)));
+            ICoreObject application = m_Store.CreateInstance(m_Store.Meta.GetObjectType("Siemens.Welrator.HwConfiguration.Hmi.Model.HmiApplicationData"), m_Store.EnvironmentRootObject, null);
             application.AddLink("HmiDevice", device);
             device.GetAttributeSet<ICoreAttributes>().Target = application;
             IHmiCryptographyBusinessLogicObject cryptography = Cryptography(device);
