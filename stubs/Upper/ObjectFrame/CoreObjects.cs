@@ -241,7 +241,6 @@ namespace Siemens.Automation.ObjectFrame
         T AccessService<T>() where T : class;
         object GetAttributeSet(Type attributeSetType);
         IAttributeSet GetAttributeSet(Type attributeSetType, bool throwOnError);
-        object GetAttributeSet(string attributeSetName);
         object GetAttributeSet(string attributeSetName, bool throwOnError);
         T GetAttributeSet<T>() where T : class;
         ICoreObject GetParent();
@@ -252,7 +251,6 @@ namespace Siemens.Automation.ObjectFrame
         ICoreObjectCollection GetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
         ICoreObjectCollection GetLinkedObjects(RelationId relationId, IObjectTypeInfo restrictionTypeInfo, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, GetLinkedObjectsFlags flags);
-        ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags);
         ICoreObject GetLinkedObject(string relationName);
@@ -264,7 +262,6 @@ namespace Siemens.Automation.ObjectFrame
         int AddLink(string relationName, ICoreObject target);
         void RemoveLink(string relationName, ICoreObject target);
         ICoreObjectCollection BackReferences();
-        ICoreObjectCollection BackReferences(BackReferenceParams parameters);
         ICoreObjectCollection ForwardReferences(BackReferenceParams parameters);
         bool IsTypeOf(Type type);
         bool IsTypeOf(IObjectTypeInfo typeInfo);
@@ -308,11 +305,9 @@ namespace Siemens.Automation.ObjectFrame
         ICorePersistence Persistence { get; }
         ICoreObject EnvironmentRootObject { get; }
         ICoreObject LookupInstance(ObjectId id);
-        ICoreObject CreateInstance(string typeName, ICoreObject parent);
         ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent);
         ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams);
         ICoreObject CreatePrototype(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams);
-        ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo);
         ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo, string subType);
         ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo);
         ICoreObjectManagerEvents GetObjectManagerEvents(IObjectTypeInfo typeInfo);
@@ -524,13 +519,6 @@ namespace Siemens.Automation.ObjectFrame
             return m_objects.TryGetValue(id, out o) && !o.IsDeleted ? o : null;
         }
 
-        public ICoreObject CreateInstance(string typeName, ICoreObject parent)
-        {
-            IObjectTypeInfo typeInfo = m_meta.GetObjectType(typeName);
-            if (typeInfo == null) { throw new ArgumentException("Unknown object type " + typeName, "typeName"); }
-            return CreateInstance(typeInfo, parent, null);
-        }
-
         public ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent) { return CreateInstance(typeInfo, parent, null); }
 
         public ICoreObject CreateInstance(IObjectTypeInfo typeInfo, ICoreObject parent, ICreateParams createParams)
@@ -546,11 +534,6 @@ namespace Siemens.Automation.ObjectFrame
         public ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo)
         {
             return CreateTextualReference(name, parent, typeInfo, null);
-        }
-
-        public ICoreObject CreateTextualReference(ICoreObject parent, string referencedObjectName, IObjectTypeInfo typeInfo)
-        {
-            return CreateTextualReference(referencedObjectName, parent, typeInfo, null);
         }
 
         public ICoreObject CreateTextualReference(string name, ICoreObject parent, IObjectTypeInfo typeInfo, string subType)
@@ -821,8 +804,6 @@ namespace Siemens.Automation.ObjectFrame
             return (IAttributeSet)GetAttributeSet(attributeSetType.FullName, throwOnError, attributeSetType);
         }
 
-        public object GetAttributeSet(string attributeSetName) { return GetAttributeSet(attributeSetName, true); }
-
         public object GetAttributeSet(string attributeSetName, bool throwOnError) { return GetAttributeSet(attributeSetName, throwOnError, null); }
 
         public T GetAttributeSet<T>() where T : class { return (T)GetAttributeSet(typeof(T), true); }
@@ -920,8 +901,6 @@ namespace Siemens.Automation.ObjectFrame
             return m_type.GetRelation(relationName) == null ? null : new StoreLinkCollection(m_context, this, relationName, () => Linked(relationName));
         }
 
-        public ICoreObjectCollection TryGetLinkedObjects(RelationId relationId, GetLinkedObjectsFlags flags) { return TryGetLinkedObjects(RelationName(relationId), flags); }
-
         public ICoreObjectCollection TryGetLinkedObjects(string relationName, IObjectTypeInfo[] restrictionTypeInfos, GetLinkedObjectsFlags flags)
         {
             if (m_type.GetRelation(relationName) == null) { return null; }
@@ -980,9 +959,7 @@ namespace Siemens.Automation.ObjectFrame
             }
         }
 
-        public ICoreObjectCollection BackReferences() { return BackReferences(null); }
-
-        public ICoreObjectCollection BackReferences(BackReferenceParams parameters)
+        public ICoreObjectCollection BackReferences()
         {
             return new StoreCollection(m_context, null, null, null, () => m_context.Objects.Cast<CoreObject>().Where(o => o.m_links.Values.Any(l => l.Contains(this))));
         }
