@@ -25,7 +25,7 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
         {
             // The store's own application and device types.
             m_store = m_project.Store;
-            m_device = m_store.CreateInstance(HmiDeviceData.FullName, m_store.EnvironmentRootObject);
+            m_device = m_store.CreateInstance(m_store.MetaSystem.GetObjectType(HmiDeviceData.FullName), m_store.EnvironmentRootObject, null);
         }
 
         public void Dispose()
