@@ -137,7 +137,7 @@ namespace Siemens.Automation.ObjectFrame.Filter
 
         internal override ICoreObject Bind(ICoreObject selected, Iterator selection)
         {
-            return Follow(m_source.Bind(selected, selection)).FirstOrDefault();
+            return this == selection ? selected : Follow(m_source.Bind(selected, selection)).FirstOrDefault();
         }
     }
 

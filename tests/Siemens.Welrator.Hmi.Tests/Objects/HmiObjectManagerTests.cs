@@ -1,3 +1,4 @@
+using System.Linq;
 using Siemens.Automation.Basics.Multilingual;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
@@ -7,7 +8,8 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Objects
 {
-    // Job 34: the manager of an HMI type finds its objects by name and checks the names given to them.
+    // Job 34: the manager of an HMI type finds its objects by name, lists those below a parent in order, and checks
+    // the names given to them.
     public class HmiObjectManagerTests
     {
         [Fact]
@@ -22,6 +24,33 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
 
                 Assert.Same(second, manager.GetHmiObject("second").CoreObject);
                 Assert.Null(manager.GetHmiObject("Third"));
+            }
+        }
+
+        [Fact]
+        public void TheManagerListsTheObjectsBelowAParentSortedByName()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                // A folder holds HMI objects through an owner-children relation, as the host's meta model declares it.
+                IObjectTypeInfo folderType = project.RegisterType("Test.WidgetFolder");
+                project.Store.MetaSystem.RegisterRelation(folderType, "Widgets", project.Store.MetaSystem.GetObjectType(HmiBase.FullName), Cardinality.Many, RelationRole.OwnerChildren);
+                ICoreObject folder = project.CreateObject(folderType, "Folder");
+                foreach (string name in new[] { "B", "C", "A" })
+                {
+                    project.Store.CreateInstance(type, folder, new CreateParams { Name = name });
+                }
+                var manager = (HmiObjectManager)project.Factory.GetManager(type);
+                HmiObjectHandle handle = HmiObjectConstants.GetHandleFromCoreObject(folder);
+
+                var ascending = new System.Collections.Generic.List<string>();
+                for (var enumerator = manager.GetHmiObjectEnumerator(null, handle); enumerator.MoveNext();) { ascending.Add(enumerator.Current.Name); }
+                Assert.Equal(new[] { "A", "B", "C" }, ascending);
+                using (IHmiObjectCollection collection = manager.GetHmiObjectCollection(new MemberSelector(new ParentFilter(handle), "Name DESC")))
+                {
+                    Assert.Equal(new[] { "C", "B", "A" }, collection.Cast<IHmiObject>().Select(o => o.Name));
+                }
             }
         }
 

@@ -40,7 +40,7 @@ namespace Siemens.Automation.Basics.DataBinding
 
         /// <summary>
         /// Passes the solution the user picked to the listener, with the control's current text
-        /// and the solution's value as the new text.
+        /// and the picked font's name as the new text.
         /// </summary>
         /// <param name="value">The picked <see cref="IAutoCompleteSolution"/>.</param>
         public void SetSolution(object value)
@@ -50,7 +50,7 @@ namespace Siemens.Automation.Basics.DataBinding
             {
                 throw new ArgumentException("Expected an IAutoCompleteSolution.", "value");
             }
-            UpdateSelectedSolutionToListener(m_SelectedSolutionListener, solution, m_Control.Text, Convert.ToString(solution.Solution));
+            UpdateSelectedSolutionToListener(m_SelectedSolutionListener, solution, m_Control.Text, ((System.Drawing.Font)solution.Solution).Name);
         }
 
 
