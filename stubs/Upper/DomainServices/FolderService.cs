@@ -1,8 +1,9 @@
-// Stand-in for the domain folder service (Siemens.Automation.DomainServices.FolderService): finds the
-// folder below a host object where objects of a type belong. Folders are host objects whose type name
-// ends with "FolderData" and whose name is the folder id; a missing folder is created when asked to.
+// Stand-in for the domain folder service, the host DLC "Siemens.Automation.DomainServices.FolderService":
+// finds the folder below a host object where objects of a type belong. Folders are host objects of the
+// type FolderData (or one below it) whose name is the folder id; a missing folder is created when asked to.
 using System;
 using System.Linq;
+using Siemens.Automation.Basics;
 using Siemens.Automation.ObjectFrame;
 
 namespace Siemens.Automation.DomainServices.FolderService
@@ -13,7 +14,7 @@ namespace Siemens.Automation.DomainServices.FolderService
         ICoreObject GetAppropriateSubFolder(ICoreObject parent, string folderId);
     }
 
-    public class CoreFolderService : IFolderService
+    public class CoreFolderService : IFolderService, IDlc
     {
         /// <summary>The type folders are made of.</summary>
         public const string FolderTypeName = "Siemens.Automation.DomainModel.FolderData";
@@ -49,5 +50,20 @@ namespace Siemens.Automation.DomainServices.FolderService
         {
             return GetAppropriateFolder(parent, folderId, true, false);
         }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName { get { return GetType().FullName; } }
+        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { WorkingContext = null; }
+        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

@@ -115,14 +115,33 @@ namespace Siemens.Welrator.Hmi.Utah.Globalization
     }
 }
 
+// Stand-in for the HMI language DLC, loaded by its class name "Siemens.Welrator.Hmi.Utah.Globalization.Dlc.LanguageDlc":
+// the project languages, here the one language the store edits in (the current UI culture).
 namespace Siemens.Welrator.Hmi.Utah.Globalization.Dlc
 {
+    using Siemens.Automation.Basics;
+
     /// <summary>The DLC of the project languages: the languages the project's texts are kept in.</summary>
-    public class LanguageDlc : ILanguageDlc
+    public class LanguageDlc : ILanguageDlc, IDlc
     {
         private readonly System.Collections.Generic.List<System.Globalization.CultureInfo> m_languages = new System.Collections.Generic.List<System.Globalization.CultureInfo> { System.Globalization.CultureInfo.CurrentUICulture };
 
         public System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> ProjectLanguages { get { return m_languages; } }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName { get { return GetType().FullName; } }
+        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { WorkingContext = null; }
+        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }
 
@@ -150,10 +169,10 @@ namespace Siemens.Welrator.Hmi.Global.Globalization
 {
     public static class RuntimeTextCheckHelper
     {
-        /// <summary>True for the runtime text category ("HMIRuntimeTC").</summary>
+        /// <summary>True for the runtime text category: its host category name is "HMI runtime".</summary>
         public static bool IsRuntimeTextCategory(string categoryName, string categorySubtype)
         {
-            return string.Equals(categoryName, "HMIRuntimeTC", System.StringComparison.Ordinal);
+            return string.Equals(categoryName, "HMI runtime", System.StringComparison.Ordinal);
         }
     }
 }

@@ -65,8 +65,11 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
         bool CheckCharacterRestrictions(CharacterRestrictionParameters parameters, out MultiLanguageString reason);
     }
 
-    /// <summary>Checks length, dead characters and words, and the regular expression.</summary>
-    public class CharacterRestrictionService : ICharacterRestrictionService
+    /// <summary>
+    /// The DLC "Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction.CharacterRestrictionService":
+    /// checks length, dead characters and words, and the regular expression.
+    /// </summary>
+    public class CharacterRestrictionService : ICharacterRestrictionService, IDlc
     {
         public bool CheckCharacterRestrictions(CharacterRestrictionParameters parameters, out MultiLanguageString reason)
         {
@@ -81,9 +84,34 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
             else if (restrictions.DeadCharacters != null && restrictions.DeadCharacters.Length > 0 && ((restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveAllowedDeadChars) != 0 ? text.IndexOfAny(restrictions.DeadCharacters) >= 0 : text.ToUpperInvariant().IndexOfAny(new string(restrictions.DeadCharacters).ToUpperInvariant().ToCharArray()) >= 0)) { problem = "The text contains characters that are not allowed: " + new string(restrictions.DeadCharacters); }
             else if (restrictions.DeadWords != null && restrictions.DeadWords.Any(w => string.Equals(w, text, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveDeadWords) != 0 ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase))) { problem = "The text is a reserved word."; }
             else if (!string.IsNullOrEmpty(restrictions.RegularExpression) && !Regex.IsMatch(text, restrictions.RegularExpression, (restrictions.CRFlags & CharacterRestrictionFlags.CaseSensitiveRegExp) != 0 ? RegexOptions.None : RegexOptions.IgnoreCase)) { problem = "The text does not have the required form."; }
-            if (problem != null && parameters.GiveReason) { reason = new MultiLanguageString(problem); }
+            if (problem != null && parameters.GiveReason) { reason = Reason(problem); }
             return problem == null;
         }
+
+        /// <summary>
+        /// The HMI part reads the reason as its own multi-language string (HmiMultiLanguageString of the assembly
+        /// Siemens.Welrator.Hmi.Common, which references this one), so the reason is made as one.
+        /// </summary>
+        private static MultiLanguageString Reason(string text)
+        {
+            Type hmiText = Type.GetType("Siemens.Welrator.Hmi.Utah.Common.Base.HmiMultiLanguageString, Siemens.Welrator.Hmi.Common", true);
+            return (MultiLanguageString)Activator.CreateInstance(hmiText, text);
+        }
+
+        public IWorkingContext WorkingContext { get; private set; }
+        public string ClassName { get { return GetType().FullName; } }
+        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
+
+        public bool Attach(IWorkingContext workingContext)
+        {
+            WorkingContext = workingContext;
+            return true;
+        }
+
+        public void PostAttach() { }
+        public void PreDetach() { }
+        public void Detach() { WorkingContext = null; }
+        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }
 
@@ -114,34 +142,14 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.DeltaOnlineLoa
         public object ChangedObject { get; private set; }
     }
 
-    /// <summary>Loads changes of an HMI device online and asks the user before a change that needs it.</summary>
+    /// <summary>
+    /// Loads changes of an HMI device online and asks the user before a change that needs it. Nothing implements it
+    /// here: the HMI objects ask it only for a change that the device proxy service (not in this program) calls relevant.
+    /// </summary>
     public interface IDeltaOnlineLoadService
     {
         void ServiceState(ICoreObject target, DeltaOnlineStatus status);
         DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText);
-    }
-
-    /// <summary>
-    /// Keeps the status per device target; devices that are not being loaded online need no consent,
-    /// so the user is asked nothing (NotAnswered).
-    /// </summary>
-    public class DeltaOnlineLoadService : IDeltaOnlineLoadService
-    {
-        private readonly System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus> m_states = new System.Collections.Generic.Dictionary<ICoreObject, DeltaOnlineStatus>();
-
-        public void ServiceState(ICoreObject target, DeltaOnlineStatus status) { m_states[target] = status; }
-
-        public DeltaOnlineLoadUserResponse GetUserConsent(DeltaOnlineLoadParameters parameters, ref MultiLanguageString modalText)
-        {
-            if (parameters == null) { throw new ArgumentNullException("parameters"); }
-            DeltaOnlineStatus status;
-            if (parameters.Target != null && m_states.TryGetValue(parameters.Target, out status) && status == DeltaOnlineStatus.Loading)
-            {
-                modalText = new MultiLanguageString("The device is being loaded online; the change is refused.");
-                return DeltaOnlineLoadUserResponse.Cancel;
-            }
-            return DeltaOnlineLoadUserResponse.NotAnswered;
-        }
     }
 }
 

@@ -3,11 +3,14 @@
 // objects it links under the relations asked for, filtered and sorted as asked. The plant-link navigation
 // flags read the links as the store keeps them (the store has no plant-link objects apart from them).
 // Its property container (IPropertyContainer) holds its attributes, by the full name of their attribute set
-// and attribute ("Set.Attribute") or by the attribute's own name, read from and written to the store.
+// and attribute ("Set.Attribute") or by the attribute's own name, read from and written to the store; each
+// attribute's adapter validates a value against the attribute's type and constraints.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Siemens.Automation.Basics;
 using Siemens.Automation.Basics.Browsing;
 using Siemens.Automation.Basics.DataBinding;
@@ -117,8 +120,8 @@ namespace Siemens.Automation.ObjectFrame
             public ImageResource GetIcon() { return null; }
         }
 
-        /// <summary>One attribute of a core object: reads and writes the store's value.</summary>
-        private sealed class CoreAttributeAdapter : IPropertyAdapter
+        /// <summary>One attribute of a core object: reads and writes the store's value, and validates a value against the attribute.</summary>
+        private sealed class CoreAttributeAdapter : IPropertyAdapter, IPropertyValidateValue
         {
             private readonly CoreObject m_owner;
             private readonly string m_set;
@@ -157,6 +160,47 @@ namespace Siemens.Automation.ObjectFrame
             public Type PropertyType { get { object value = PropertyValue; return value == null ? typeof(object) : value.GetType(); } }
             public event EventHandler<PropertyAdapterUpdateEventArgs> PropertyChanged;
             public object GetService(Type serviceType) { return serviceType.IsInstanceOfType(this) ? this : null; }
+
+            /// <summary>
+            /// A value is valid when the attribute's type takes it and it keeps the attribute's constraints (Min and Max
+            /// of a number, MaxLength and Pattern of a text); else errorInfo gets the reason.
+            /// </summary>
+            public bool ValidateValue(object inputValue, ITypeDescriptorContext typeContext, CultureInfo cultureInfo, IErrorInfo errorInfo)
+            {
+                string reason = Refusal(inputValue, new AttributeInfo(m_owner.m_type.FindAttributeSet(m_set), m_attribute));
+                if (reason != null && errorInfo != null)
+                {
+                    errorInfo.ErrorState = ErrorState.Error;
+                    errorInfo.ErrorDescription = reason;
+                }
+                return reason == null;
+            }
+
+            private static string Refusal(object value, IAttributeInfo attribute)
+            {
+                if (value == null ? attribute.Type.IsValueType : !attribute.Type.IsInstanceOfType(value)) { return "The value is no " + attribute.Type.Name + "."; }
+                string text = value as string;
+                bool number = value is IConvertible && text == null && !(value is bool);
+                foreach (IConstraintInfo constraint in attribute.Constraints)
+                {
+                    switch (constraint.ConstraintType)
+                    {
+                        case ConstraintType.Min:
+                            if (number && Convert.ToDouble(value, CultureInfo.InvariantCulture) < double.Parse(constraint.Value, CultureInfo.InvariantCulture)) { return "The value is less than " + constraint.Value + "."; }
+                            break;
+                        case ConstraintType.Max:
+                            if (number && Convert.ToDouble(value, CultureInfo.InvariantCulture) > double.Parse(constraint.Value, CultureInfo.InvariantCulture)) { return "The value is greater than " + constraint.Value + "."; }
+                            break;
+                        case ConstraintType.MaxLength:
+                            if (text != null && text.Length > int.Parse(constraint.Value, CultureInfo.InvariantCulture)) { return "The text is longer than " + constraint.Value + " characters."; }
+                            break;
+                        case ConstraintType.Pattern:
+                            if (text != null && !Regex.IsMatch(text, "^(?:" + constraint.Value + ")$")) { return "The text does not have the form " + constraint.Value + "."; }
+                            break;
+                    }
+                }
+                return null;
+            }
         }
     }
 }

@@ -2,7 +2,8 @@
 // attribute sets, attributes, relations and constraints. Types are known only from what registers them
 // (MetaSystem.RegisterObjectType / RegisterAttributeSet), and the host types the HMI asks for
 // (HmiHostTypes); an unknown name has no type. An unset value-type attribute reads as its type's default
-// (a bool as false); a constraint an attribute does not have is null.
+// (a bool as false); an attribute has the constraints registered with it (AttributeSetInfo.AddConstraint),
+// and one it does not have is null.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -460,6 +461,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public string Name { get { return FullName.Substring(FullName.LastIndexOf('.') + 1); } }
         private readonly Dictionary<string, object> m_defaults = new Dictionary<string, object>(StringComparer.Ordinal);
         private readonly HashSet<string> m_readOnly = new HashSet<string>(StringComparer.Ordinal);
+        private readonly Dictionary<string, ConstraintInfoCollection> m_constraints = new Dictionary<string, ConstraintInfoCollection>(StringComparer.Ordinal);
 
         internal AttributeSetInfo(string fullName, bool isOpen, string[] attributeNames)
         {
@@ -493,6 +495,20 @@ namespace Siemens.Automation.ObjectFrame.Meta
             object value;
             return m_defaults.TryGetValue(name, out value) ? value : null;
         }
+
+        /// <summary>Registers a constraint of an attribute under its name (e.g. "Max" of kind Max, value "100"; "Length" of kind MaxLength).</summary>
+        public void AddConstraint(string name, string constraintName, ConstraintType constraintType, string value)
+        {
+            ConstraintInfoCollection constraints;
+            if (!m_constraints.TryGetValue(name, out constraints)) { m_constraints[name] = constraints = new ConstraintInfoCollection(); }
+            constraints[constraintName] = new ConstraintInfo(constraintName, constraintType, value);
+        }
+
+        internal ConstraintInfoCollection ConstraintsOf(string name)
+        {
+            ConstraintInfoCollection constraints;
+            return m_constraints.TryGetValue(name, out constraints) ? constraints : new ConstraintInfoCollection();
+        }
     }
 
     internal class AttributeInfo : IAttributeInfo
@@ -512,7 +528,7 @@ namespace Siemens.Automation.ObjectFrame.Meta
         public IAttributeSetInfo AttributeSet { get { return m_set; } }
         public bool IsWritable { get { return m_set.IsWritable(Name); } }
         public object DefaultValue { get { return m_set.DefaultValue(Name); } }
-        public IConstraintInfoCollection Constraints { get { return new ConstraintInfoCollection(); } }
+        public IConstraintInfoCollection Constraints { get { return m_set.ConstraintsOf(Name); } }
 
         /// <summary>The registered relations that hold their targets in this attribute (RelationInfo.Attribute).</summary>
         public IList<IRelationInfo> Relations
@@ -528,6 +544,21 @@ namespace Siemens.Automation.ObjectFrame.Meta
             DataType dataType;
             return Enum.TryParse(type.Name, out dataType) ? dataType : (type == typeof(bool) ? Meta.DataType.Bool : Meta.DataType.Unknown);
         }
+    }
+
+    /// <summary>A constraint registered with an attribute (AttributeSetInfo.AddConstraint).</summary>
+    internal class ConstraintInfo : IConstraintInfo
+    {
+        public ConstraintInfo(string name, ConstraintType constraintType, string value)
+        {
+            Name = name;
+            ConstraintType = constraintType;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+        public ConstraintType ConstraintType { get; private set; }
+        public string Value { get; private set; }
     }
 
     public class ConstraintInfoCollection : Dictionary<string, IConstraintInfo>, IConstraintInfoCollection

@@ -52,7 +52,7 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
 
                 Assert.Equal(ValidateState.ValueIsEmpty, manager.ValidateNameWithState(first, hmiType, null, "", true, out reason));
                 Assert.Equal(ValidateState.ValueIsNotUnique, manager.ValidateNameWithState(first, hmiType, null, "Second", true, out reason));
-                Assert.Equal(ValidateState.Success, manager.ValidateNameWithState(first, hmiType, null, "Third", true, out reason));
+                Assert.Equal(ValidateState.Success, manager.ValidateNameWithState(first, hmiType, null, "Tag_9", true, out reason));
             }
         }
     }
