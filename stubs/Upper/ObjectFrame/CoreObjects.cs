@@ -332,7 +332,7 @@ namespace Siemens.Automation.ObjectFrame
         string ParentToChildPropertyLinkAttribute { get; set; }
     }
 
-    /// <summary>What a new object starts with: name, subtype, initial attribute values (set name to values); with MakeUnique a name another object of its type has below the same target gets a number ("Name_1").</summary>
+    /// <summary>What a new object starts with: name, subtype, initial attribute values (set name to values); with MakeUnique a name that another object of its type and subtype with the same target has gets a number ("Name_1").</summary>
     [Serializable]
     public class CreateParams : ICreateParams
     {
@@ -574,7 +574,7 @@ namespace Siemens.Automation.ObjectFrame
                 foreach (var initial in full.FlatInitializer()) { created.Attributes.Set(initial.Key.Substring(initial.Key.LastIndexOf('.') + 1), initial.Value); }
             }
             if (parent != null) { created.SetParent((CoreObject)parent); }
-            if (full != null && full.MakeUnique) { new NameService.CoreNameService().SetUniqueValue(created, typeof(ICoreAttributes).FullName + ".Name", created.Attributes.Get("Name"), false, NameService.TRefBehaviour.AnyThrow); }
+            if (full != null && full.MakeUnique) { NameService.CoreNameService.MakeNameUnique(created); }
             created.CreateBusinessLogic();
             foreach (IInitializeHook hook in created.Hooks<IInitializeHook>()) { hook.OnInitialize(created, new InitializeParams(createParams)); }
             created.IsCreating = false;

@@ -523,7 +523,16 @@ namespace Siemens.Automation.ObjectFrame.Meta
 
         public string Name { get; private set; }
         public string FullName { get { return m_set.FullName + "." + Name; } }
-        public Type Type { get { object value = m_set.DefaultValue(Name); return value == null ? typeof(object) : value.GetType(); } }
+        /// <summary>The type of the interface's property where the set was registered from an interface, else that of the default value.</summary>
+        public Type Type
+        {
+            get
+            {
+                var property = m_set.InterfaceType == null ? null : m_set.InterfaceType.GetProperty(Name);
+                object value = m_set.DefaultValue(Name);
+                return property != null ? property.PropertyType : (value == null ? typeof(object) : value.GetType());
+            }
+        }
         public IDataTypeInfo DataType { get { return new DataTypeInfo(DataTypeOf(Type)); } }
         public IAttributeSetInfo AttributeSet { get { return m_set; } }
         public bool IsWritable { get { return m_set.IsWritable(Name); } }

@@ -155,6 +155,22 @@ namespace Siemens.Automation.ObjectFrame.NameService
             return new NameServiceResult(Equals(unique, value) ? ReturnCode.OK : ReturnCode.NOT_UNIQUE);
         }
 
+        /// <summary>
+        /// Makes the name of a new object unique (CreateParams.MakeUnique): a name that another object of its type and
+        /// subtype with the same target has gets a number appended ("Name_1", "Name_2" ...).
+        /// </summary>
+        internal static void MakeNameUnique(CoreObject created)
+        {
+            string name = created.Attributes.Get("Name") as string;
+            object subtype = created.Attributes.Get("Subtype");
+            ICoreObject target = created.GetTarget();
+            Func<string, bool> taken = candidate => ((CoreContext)created.Context).Objects.Any(o => o != created && o.IsTypeOf(created.GetObjectType()) && o.GetTarget() == target
+                && Equals(((CoreObject)o).Attributes.Get("Subtype"), subtype) && Equals(((CoreObject)o).Attributes.Get("Name"), candidate));
+            string unique = name;
+            for (int i = 1; name != null && taken(unique); i++) { unique = name + "_" + i.ToString(CultureInfo.InvariantCulture); }
+            if (unique != name) { created.Attributes.Set("Name", unique); }
+        }
+
         public bool IsAttributeManaged(IAttributeInfo attribute, IObjectTypeInfo type)
         {
             return attribute != null && attribute.FullName == typeof(ICoreAttributes).FullName + ".Name";

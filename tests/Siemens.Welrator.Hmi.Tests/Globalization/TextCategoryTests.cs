@@ -46,6 +46,19 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
         }
 
         [Fact]
+        public void ACategoryCreatedAgainGetsAUniqueNameAndTheRuntimeCategoryIsKnownByItsHmiName()
+        {
+            ICoreObject alarm = HmiTextCategoryService.GetCategory("AlarmTC_2", m_Store, null);
+            ICoreObject again = HmiTextCategoryFactory.Create(m_Store, m_Store.EnvironmentRootObject, alarm.GetObjectType(), "Alarm", "2", false);
+            ICoreObject other = HmiTextCategoryFactory.Create(m_Store, m_Store.EnvironmentRootObject, alarm.GetObjectType(), "Alarm", "3", false);
+
+            Assert.Equal("Alarm_1", again.GetAttributeSet<ICoreAttributes>().Name);
+            Assert.Equal("Alarm", other.GetAttributeSet<ICoreAttributes>().Name);
+            Assert.True(HmiTextCategoryService.IsRuntimeTextCategoryHmiName("HMIRuntimeTC"));
+            Assert.False(HmiTextCategoryService.IsRuntimeTextCategoryHmiName("HMICommentTC"));
+        }
+
+        [Fact]
         public void ACategoryUnderAWrongNameIsRefused()
         {
             var error = Assert.Throws<ArgumentException>(() => HmiTextCategoryService.GetCategory("HMICommentText", m_Store, null));

@@ -5,6 +5,7 @@ using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization;
+using Siemens.Welrator.Hmi.Utah.Globalization.FormattedText;
 using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
@@ -49,6 +50,23 @@ namespace Siemens.Welrator.Hmi.Tests.Globalization
                 Assert.True(text.IsDeleted);
                 Assert.True(access.GetHandle("Caption").IsEmpty);
                 Assert.Empty(widget.GetLinkedObjects(relation.Id).Cast<ICoreObject>());
+            }
+        }
+
+        [Fact]
+        public void AFieldOfNoProjectLanguageIsRemovedFromTheDefaultText()
+        {
+            using (var project = new ProjectContext())
+            {
+                const string text = "<text><body>Tank <field ref=\"1\"/> at <field ref=\"2\"/></body><fieldinfos><fieldinfo id=\"1\" keyword=\"false\" name=\"Level\"/><fieldinfo id=\"2\" keyword=\"false\" name=\"Heat\"/></fieldinfos></text>";
+                var fields = new System.Collections.Generic.List<FieldInfoIndex> { new FieldInfoIndex(new FieldInfo(1, false, "Level"), "field:0") };
+                string synchronized;
+                bool textsChanged;
+
+                // The project's languages come from the language DLC: here only the text's own.
+                Assert.True(FormattedTextFieldSynchronizer.SynchronizeDefaultText(text, new[] { CultureInfo.CurrentUICulture }, out synchronized, out textsChanged, fields, project.WorkingContext));
+                Assert.Contains("Level", synchronized);
+                Assert.DoesNotContain("Heat", synchronized);
             }
         }
     }

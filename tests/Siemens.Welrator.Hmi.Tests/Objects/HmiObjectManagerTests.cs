@@ -1,4 +1,5 @@
 using Siemens.Automation.Basics.Multilingual;
+using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -35,6 +36,29 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
                 var manager = (HmiObjectManager)project.Factory.GetManager(type);
 
                 Assert.Equal("Unknown object", manager.GetDefaultName(hmiObject));
+            }
+        }
+
+        [Fact]
+        public void TheDefaultParentOfAnObjectOnADeviceIsTheFolderOfItsType()
+        {
+            using (var project = new ProjectContext())
+            {
+                // The host's devices and folders are HMI objects; the device's target is its HMI application.
+                CoreContext store = project.Store;
+                ((ObjectTypeInfo)store.MetaSystem.GetObjectType(HmiHostTypes.DeviceTypeName)).AddBusinessLogic(HmiObjectConstants.hmiObjectFactoryId);
+                project.RegisterType(FolderData.FullName);
+                ICoreObject device = store.CreateInstance(HmiHostTypes.DeviceTypeName, store.EnvironmentRootObject);
+                ICoreObject application = store.CreateInstance(HmiHostTypes.ApplicationTypeName, store.EnvironmentRootObject);
+                application.AddLink("HmiDevice", device);
+                device.GetAttributeSet<ICoreAttributes>().Target = application;
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                IHmiObject widget = project.HmiObject(store.CreateInstance(type, device, new CreateParams { Name = "First" }));
+
+                IHmiObject folder = project.Factory.GetManager(type).GetDefaultParent(widget);
+
+                Assert.Equal(FolderData.FullName, folder.CoreObject.GetObjectType().FullName);
+                Assert.Same(device, folder.CoreObject.GetParent());
             }
         }
 

@@ -118,6 +118,27 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
             }
         }
 
+        [Fact]
+        public void ANameLongerThanTheHostDeclaresCannotBeWrittenNorTyped()
+        {
+            using (var project = new ProjectContext())
+            {
+                ((AttributeSetInfo)project.Store.MetaSystem.GetAttributeSet(typeof(ICoreAttributes).FullName)).AddConstraint("Name", "Length", ConstraintType.MaxLength, "8");
+                var widget = (IPropertyValid)project.HmiObject(project.CreateObject(project.RegisterType("Test.Widget"), "First"));
+                HmiMultiLanguageString reason;
+
+                Assert.False(widget.CanWrite("Name", "Motor_123", true, out reason, ValidationScenario.ObjectInternalValue));
+                Assert.NotNull(reason);
+                Assert.True(widget.CanWrite("Name", "Motor_12", true, out reason, ValidationScenario.ObjectInternalValue));
+                var constraints = (BasicUserInputConstraints)widget.GetUserInputConstraints("Name");
+                Assert.False(constraints.IsStringValid("", "Motor_123", out reason));
+                // In a single-line editor the character restriction service refuses a line break.
+                constraints.IsMultiLine = false;
+                Assert.False(constraints.IsStringValid("", "Mo\ntor", out reason));
+                Assert.NotNull(reason);
+            }
+        }
+
         /// <summary>A host hook that refuses every delete.</summary>
         private class RefusingHook : ICanDeleteHook
         {

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Siemens.Automation.Basics;
+using Siemens.Automation.ObjectFrame;
+using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Common.Base.Openness;
 using Siemens.Welrator.Hmi.Common.Base.Openness.Interfaces;
 using Xunit;
@@ -33,6 +36,32 @@ namespace Siemens.Welrator.Hmi.Tests.Openness
             {
                 root.Close();
             }
+        }
+
+        [Fact]
+        public void AHostAttributeOutsideItsRangeIsNotifiedAsAnError()
+        {
+            using (var project = new ProjectContext())
+            {
+                MetaSystem meta = project.Store.MetaSystem;
+                ((AttributeSetInfo)meta.RegisterAttributeSet(typeof(IPumpAttributes))).AddConstraint("Speed", "Max", ConstraintType.Max, "100");
+                ICoreObject pump = project.Store.CreateInstance(meta.RegisterObjectType("Test.Pump", null, typeof(IPumpAttributes).FullName), project.Store.EnvironmentRootObject);
+                IHmiOpennessObjectValidator validator = new CoreObjectOpennessValidator(new Dictionary<string, string> { { "Speed", "Speed" } });
+                List<ApiErrorNotification> errors;
+
+                validator.Validate(pump, out errors);
+                Assert.Null(errors);
+                ((IPumpAttributes)pump.GetAttributeSet(typeof(IPumpAttributes))).Speed = 150;
+                validator.Validate(pump, out errors);
+                Assert.Equal("Speed", errors.Single().PropertyName);
+                Assert.NotEmpty(errors.Single().Errors.Single());
+            }
+        }
+
+        /// <summary>An attribute set of the host type the validator is tried on.</summary>
+        public interface IPumpAttributes
+        {
+            int Speed { get; set; }
         }
     }
 }
