@@ -116,7 +116,7 @@ namespace Siemens.Welrator.Hmi.Utah.Globalization
 }
 
 // Stand-in for the HMI language DLC, loaded by its class name "Siemens.Welrator.Hmi.Utah.Globalization.Dlc.LanguageDlc":
-// the project languages, here the one language the store edits in (the current UI culture).
+// the project languages, here one: the current UI culture at the DLC's creation.
 namespace Siemens.Welrator.Hmi.Utah.Globalization.Dlc
 {
     using Siemens.Automation.Basics;
