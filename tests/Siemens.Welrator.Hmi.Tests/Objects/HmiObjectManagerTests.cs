@@ -1,5 +1,6 @@
 using System.Linq;
 using Siemens.Automation.Basics.Multilingual;
+using Siemens.Automation.DomainModel;
 using Siemens.Automation.ObjectFrame;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
@@ -68,6 +69,29 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
         }
 
         [Fact]
+        public void TheDefaultParentOfAnObjectOnADeviceIsTheFolderOfItsType()
+        {
+            using (var project = new ProjectContext())
+            {
+                // The host's devices and folders are HMI objects; the device's target is its HMI application.
+                CoreContext store = project.Store;
+                ((ObjectTypeInfo)store.MetaSystem.GetObjectType(HmiHostTypes.DeviceTypeName)).AddBusinessLogic(HmiObjectConstants.hmiObjectFactoryId);
+                project.RegisterType(FolderData.FullName);
+                ICoreObject device = store.CreateInstance(store.MetaSystem.GetObjectType(HmiHostTypes.DeviceTypeName), store.EnvironmentRootObject, null);
+                ICoreObject application = store.CreateInstance(store.MetaSystem.GetObjectType(HmiHostTypes.ApplicationTypeName), store.EnvironmentRootObject, null);
+                application.AddLink("HmiDevice", device);
+                device.GetAttributeSet<ICoreAttributes>().Target = application;
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                IHmiObject widget = project.HmiObject(store.CreateInstance(type, device, new CreateParams { Name = "First" }));
+
+                IHmiObject folder = project.Factory.GetManager(type).GetDefaultParent(widget);
+
+                Assert.Equal(FolderData.FullName, folder.CoreObject.GetObjectType().FullName);
+                Assert.Same(device, folder.CoreObject.GetParent());
+            }
+        }
+
+        [Fact]
         public void AnEmptyNameAndANameAlreadyTakenAreRefused()
         {
             using (var project = new ProjectContext())
@@ -81,7 +105,7 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
 
                 Assert.Equal(ValidateState.ValueIsEmpty, manager.ValidateNameWithState(first, hmiType, null, "", true, out reason));
                 Assert.Equal(ValidateState.ValueIsNotUnique, manager.ValidateNameWithState(first, hmiType, null, "Second", true, out reason));
-                Assert.Equal(ValidateState.Success, manager.ValidateNameWithState(first, hmiType, null, "Third", true, out reason));
+                Assert.Equal(ValidateState.Success, manager.ValidateNameWithState(first, hmiType, null, "Tag_9", true, out reason));
             }
         }
     }
