@@ -14,7 +14,7 @@ namespace Siemens.Automation.DomainServices.FolderService
         ICoreObject GetAppropriateSubFolder(ICoreObject parent, string folderId);
     }
 
-    public class CoreFolderService : IFolderService, IDlc
+    public class CoreFolderService : Siemens.Stubs.Upper.StandInDlc, IFolderService
     {
         /// <summary>The type folders are made of.</summary>
         public const string FolderTypeName = "Siemens.Automation.DomainModel.FolderData";
@@ -50,20 +50,5 @@ namespace Siemens.Automation.DomainServices.FolderService
         {
             return GetAppropriateFolder(parent, folderId, true, false);
         }
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

@@ -122,26 +122,11 @@ namespace Siemens.Welrator.Hmi.Utah.Globalization.Dlc
     using Siemens.Automation.Basics;
 
     /// <summary>The DLC of the project languages: the languages the project's texts are kept in.</summary>
-    public class LanguageDlc : ILanguageDlc, IDlc
+    public class LanguageDlc : Siemens.Stubs.Upper.StandInDlc, ILanguageDlc
     {
         private readonly System.Collections.Generic.List<System.Globalization.CultureInfo> m_languages = new System.Collections.Generic.List<System.Globalization.CultureInfo> { System.Globalization.CultureInfo.CurrentUICulture };
 
         public System.Collections.Generic.IEnumerable<System.Globalization.CultureInfo> ProjectLanguages { get { return m_languages; } }
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }
 

@@ -70,7 +70,7 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
     /// The DLC "Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestriction.CharacterRestrictionService":
     /// checks length, dead characters and words, and the regular expression.
     /// </summary>
-    public class CharacterRestrictionService : ICharacterRestrictionService, IDlc
+    public class CharacterRestrictionService : Siemens.Stubs.Upper.StandInDlc, ICharacterRestrictionService
     {
         public bool CheckCharacterRestrictions(CharacterRestrictionParameters parameters, out MultiLanguageString reason)
         {
@@ -98,21 +98,6 @@ namespace Siemens.Welrator.HwConfiguration.BusinessLogic.Hmi.Base.CharacterRestr
             Type hmiText = Type.GetType("Siemens.Welrator.Hmi.Utah.Common.Base.HmiMultiLanguageString, Siemens.Welrator.Hmi.Common", true);
             return (MultiLanguageString)Activator.CreateInstance(hmiText, text);
         }
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }
 

@@ -30,13 +30,9 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>The resolver of the common object ids of host objects.</summary>
-    public sealed class CommonObjectIdResolverDlc : IDlc, IStrongCommonObjectIdResolver
+    public sealed class CommonObjectIdResolverDlc : Siemens.Stubs.Upper.StandInDlc, IStrongCommonObjectIdResolver
     {
         public const string ServiceId = "Siemens.Automation.ObjectFrame.CommonObjectIdResolver";
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
 
         public object Resolve(ICommonObjectIdReader reader, object parent)
         {
@@ -46,17 +42,5 @@ namespace Siemens.Automation.ObjectFrame
             // LookupInstance gives no deleted object.
             return store == null ? null : store.LookupInstance(id);
         }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            if (workingContext == null) { throw new ArgumentNullException("workingContext"); }
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

@@ -110,34 +110,24 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>Opens the store of each working context outside the application.</summary>
-    public sealed class CoreContextHandler : IDlc, IProjectPackages
+    public sealed class CoreContextHandler : Siemens.Stubs.Upper.StandInDlc, IProjectPackages
     {
         public const string ServiceId = "Siemens.Automation.CommonServices.CoreContextHandler";
 
         private readonly List<string> m_packages = new List<string>();
 
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
-
         /// <summary>The option packages of the project; the stand-in project uses none.</summary>
         public IList<string> PackagesName { get { return m_packages; } }
 
-        public bool Attach(IWorkingContext workingContext)
+        public override bool Attach(IWorkingContext workingContext)
         {
-            if (workingContext == null) { throw new ArgumentNullException("workingContext"); }
-            WorkingContext = workingContext;
+            base.Attach(workingContext);
             if (workingContext.WorkingContextEnvironment != WorkingContextEnvironment.Persistence)
             {
                 return workingContext.DlcManager.Load(CoreContextDlc.ServiceId) is ICoreContext;
             }
             return workingContext.DlcManager.Load(CorePersistenceDlc.ServiceId) is ICorePersistence;
         }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }
 

@@ -16,7 +16,7 @@ namespace Siemens.Automation.ObjectFrame
     }
 
     /// <summary>The licence validator DLC; it refuses every check.</summary>
-    public sealed class LicenseValidator : ILicenseValidator, IDlc
+    public sealed class LicenseValidator : Siemens.Stubs.Upper.StandInDlc, ILicenseValidator
     {
         public const string ServiceId = "Siemens.Welrator.Hmi.Utah.Common.Utils.LicenseValidator";
 
@@ -34,20 +34,5 @@ namespace Siemens.Automation.ObjectFrame
             if (showError && handler != null) { handler(string.Empty, EventArgs.Empty); }
             return false;
         }
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

@@ -8,11 +8,8 @@ using Siemens.Automation.CommonServices;
 
 namespace Siemens.Automation.Openness.Services.Compiler
 {
-    public sealed class CommandHandler : IDlc, IGenericBrowserBrowsingExtension
+    public sealed class CommandHandler : Siemens.Stubs.Upper.StandInDlc, IGenericBrowserBrowsingExtension
     {
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
 
         public bool SupportsMultiRelationQuery { get { return true; } }
 
@@ -26,17 +23,5 @@ namespace Siemens.Automation.Openness.Services.Compiler
             if (parent == null) { throw new ArgumentNullException("parent"); }
             return parent.GetRelatedObjects(relationNames, filter, sorter, null, collectionBehavior);
         }
-
-        public bool Attach(IWorkingContext workingContext)
-        {
-            if (workingContext == null) { throw new ArgumentNullException("workingContext"); }
-            WorkingContext = workingContext;
-            return true;
-        }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

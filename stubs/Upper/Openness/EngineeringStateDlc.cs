@@ -5,15 +5,11 @@ using Siemens.Automation.Basics;
 
 namespace Siemens.Automation.Openness.State
 {
-    public sealed class EngineeringStateDlc : IDlc, IEngineeringState
+    public sealed class EngineeringStateDlc : Siemens.Stubs.Upper.StandInDlc, IEngineeringState
     {
         public const string ServiceId = "Siemens.Automation.Openness.State";
 
         private IEngineeringState m_state;
-
-        public IWorkingContext WorkingContext { get; private set; }
-        public string ClassName { get { return GetType().FullName; } }
-        public PreDetachResults CanUnload { get { return PreDetachResults.CanClose; } }
 
         public bool MigrationMode { get { return m_state.MigrationMode; } }
         public bool ExternalApplicationMode { get { return m_state.ExternalApplicationMode; } }
@@ -21,17 +17,11 @@ namespace Siemens.Automation.Openness.State
         public bool InternalMacroMode { get { return m_state.InternalMacroMode; } }
         public bool ExportMode { get { return m_state.ExportMode; } }
 
-        public bool Attach(IWorkingContext workingContext)
+        public override bool Attach(IWorkingContext workingContext)
         {
-            if (workingContext == null) { throw new ArgumentNullException("workingContext"); }
-            WorkingContext = workingContext;
+            base.Attach(workingContext);
             m_state = StateFactory.CreateEngineeringStateInstance(workingContext, true);
             return true;
         }
-
-        public void PostAttach() { }
-        public void PreDetach() { }
-        public void Detach() { WorkingContext = null; }
-        public IDlc Clone(IWorkingContext workingContext) { return null; }
     }
 }

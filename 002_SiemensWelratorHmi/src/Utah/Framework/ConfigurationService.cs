@@ -16,7 +16,6 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
     /// </summary>
     public sealed class ConfigurationService : DlcBase, IConfiguration
     {
-        private IWorkingContext m_WorkingContext;
         private IDictionary m_OtherArgs;
 
         public override object DoGetService(Type serviceType)
@@ -29,15 +28,10 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
             return null;
         }
 
-        protected override bool DoAttach(IWorkingContext workingContext)
+        /// <summary>The working context the DLC is attached to, kept by DlcBase.</summary>
+        private IWorkingContext WorkingContext
         {
-            m_WorkingContext = workingContext;
-            return true;
-        }
-
-        protected override void DoDetach()
-        {
-            m_WorkingContext = null;
+            get { return ((IDlc)this).WorkingContext; }
         }
 
         /// <summary>
@@ -105,7 +99,7 @@ namespace Siemens.Welrator.Hmi.Utah.Framework
         {
             get
             {
-                return m_WorkingContext == null ? null : m_WorkingContext.DlcManager.Load("Siemens.Automation.Basics.Synchronizer.ThreadSynchronizer") as ISynchronizeInvoke;
+                return WorkingContext == null ? null : WorkingContext.DlcManager.Load("Siemens.Automation.Basics.Synchronizer.ThreadSynchronizer") as ISynchronizeInvoke;
             }
         }
 

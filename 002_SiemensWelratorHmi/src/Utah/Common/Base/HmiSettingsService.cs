@@ -13,7 +13,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
     /// </summary>
     public sealed class HmiSettingsService : DlcBase, IHmiSettingsService
     {
-        private IWorkingContext m_WorkingContext;
 
         public override object DoGetService(Type serviceType)
         {
@@ -25,15 +24,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             return null;
         }
 
-        protected override bool DoAttach(IWorkingContext workingContext)
+        /// <summary>The working context the DLC is attached to, kept by DlcBase.</summary>
+        private IWorkingContext WorkingContext
         {
-            m_WorkingContext = workingContext;
-            return true;
-        }
-
-        protected override void DoDetach()
-        {
-            m_WorkingContext = null;
+            get { return ((IDlc)this).WorkingContext; }
         }
 
         /// <summary>
@@ -44,7 +38,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             get
             {
-                IHmiObjectFactory factory = m_WorkingContext == null ? null : m_WorkingContext.DlcManager.Load(HmiObjectConstants.hmiObjectFactoryId) as IHmiObjectFactory;
+                IHmiObjectFactory factory = WorkingContext == null ? null : WorkingContext.DlcManager.Load(HmiObjectConstants.hmiObjectFactoryId) as IHmiObjectFactory;
                 IContext context = factory == null ? null : factory.ManagerContext;
                 return context == null || context.PeCoreContext == null ? null : context.PeCoreContext.EnvironmentRootObject;
             }
