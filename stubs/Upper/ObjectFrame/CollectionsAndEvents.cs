@@ -176,16 +176,40 @@ namespace Siemens.Automation.ObjectFrame
         {
             foreach (StoreCollection collection in Live.Where(c => c.m_context == context && c.m_owner == owner && c.m_relation == relation))
             {
-                var handler = collection.CollectionChangedEvent;
-                if (handler != null && collection.m_suspended == 0 && (collection.m_relation != null || collection.Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
+                collection.Raise(args);
+            }
+        }
+
+        /// <summary>
+        /// Runs a move of the object and tells the queries over the whole store whose members it changes:
+        /// ObjectAdded where the object comes in, ObjectRemoved where it goes out.
+        /// </summary>
+        internal static void OnStoreMoved(CoreContext context, CoreObject moved, System.Action move)
+        {
+            StoreCollection[] queries = Live.Where(c => c.m_context == context && c.m_owner == null && c.m_relation == null).ToArray();
+            StoreCollection[] heldBefore = queries.Where(c => c.Contains(moved)).ToArray();
+            move();
+            foreach (StoreCollection collection in queries)
+            {
+                bool holds = collection.Contains(moved);
+                if (holds != heldBefore.Contains(collection))
                 {
-                    handler(collection, new CoreObjectCollectionChangedEventArgs(new[] { args }));
+                    collection.Raise(new CoreObjectCollectionEventArgs(moved, holds ? CollectionEventReason.ObjectAdded : CollectionEventReason.ObjectRemoved));
                 }
-                var delayed = collection.DelayedCollectionChangedEvent;
-                if (delayed != null && collection.m_suspended == 0)
-                {
-                    delayed(collection, new Siemens.Automation.Basics.Events.RecordEventArgs(collection, new CoreObjectCollectionChangedEventArgs(new[] { args })));
-                }
+            }
+        }
+
+        private void Raise(CoreObjectCollectionEventArgs args)
+        {
+            var handler = CollectionChangedEvent;
+            if (handler != null && m_suspended == 0 && (m_relation != null || Contains(args.Object) || args.Reason == CollectionEventReason.ObjectRemoved))
+            {
+                handler(this, new CoreObjectCollectionChangedEventArgs(new[] { args }));
+            }
+            var delayed = DelayedCollectionChangedEvent;
+            if (delayed != null && m_suspended == 0)
+            {
+                delayed(this, new Siemens.Automation.Basics.Events.RecordEventArgs(this, new CoreObjectCollectionChangedEventArgs(new[] { args })));
             }
         }
 

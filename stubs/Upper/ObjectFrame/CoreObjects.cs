@@ -626,7 +626,7 @@ namespace Siemens.Automation.ObjectFrame
             {
                 var oldParent = moved.GetParent() as CoreObject;
                 foreach (IMovingHook hook in moved.Hooks<IMovingHook>()) { hook.OnMoving(Siemens.Automation.ObjectFrame.Meta.Action.Move, moved, null); }
-                moved.SetParent((CoreObject)newParent);
+                StoreCollection.OnStoreMoved(this, moved, () => moved.SetParent((CoreObject)newParent));
                 // The children of the old parent lose the object, those of the new one gain it.
                 if (oldParent != null) { StoreCollection.OnStoreChanged(this, oldParent, "Children", new CoreObjectCollectionEventArgs(moved, CollectionEventReason.ObjectRemoved)); }
                 if (newParent != null) { StoreCollection.OnStoreChanged(this, (CoreObject)newParent, "Children", new CoreObjectCollectionEventArgs(moved, CollectionEventReason.ObjectAdded)); }

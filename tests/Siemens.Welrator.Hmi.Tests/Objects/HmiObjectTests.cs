@@ -4,6 +4,7 @@ using Siemens.Automation.ObjectFrame.BusinessLogic;
 using Siemens.Automation.ObjectFrame.Events;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Base.Collections;
 using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Objects
@@ -125,15 +126,34 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
             using (var project = new ProjectContext())
             {
                 IObjectTypeInfo type = project.RegisterType("Test.Widget");
-                ICoreObject oldParent = project.CreateObject(type, "Old");
-                ICoreObject newParent = project.CreateObject(type, "New");
+                IObjectTypeInfo folderType = project.RegisterType("Test.WidgetFolder");
+                project.Store.MetaSystem.RegisterRelation(folderType, "Widgets", project.Store.MetaSystem.GetObjectType(HmiBase.FullName), Cardinality.Many, RelationRole.OwnerChildren);
+                ICoreObject oldParent = project.CreateObject(folderType, "Old");
+                ICoreObject newParent = project.CreateObject(folderType, "New");
                 ICoreObject child = project.Store.CreateInstance(type, oldParent, new CreateParams { Name = "Child" });
                 ICoreObjectCollection oldChildren = oldParent.GetLinkedObjects("Children"), newChildren = newParent.GetLinkedObjects("Children");
                 CollectionEventReason? fromOld = null, toNew = null;
                 oldChildren.CollectionChangedEvent += (sender, e) => fromOld = e.Hints[0].Reason;
                 newChildren.CollectionChangedEvent += (sender, e) => toNew = e.Hints[0].Reason;
+                // The manager's lists are queries over the store: a parent's list gains or loses the object, the list of all keeps it.
+                var manager = (HmiObjectManager)project.Factory.GetManager(type);
+                using (var oldList = (SimpleCoreCollectionWrapper)manager.GetHmiObjectCollection(HmiObjectConstants.GetHandleFromCoreObject(oldParent)))
+                using (var newList = (SimpleCoreCollectionWrapper)manager.GetHmiObjectCollection(HmiObjectConstants.GetHandleFromCoreObject(newParent)))
+                using (var all = (SimpleCoreCollectionWrapper)manager.GetHmiObjectCollection())
+                {
+                    var events = new System.Collections.Generic.List<string>();
+                    oldList.ObjectAddedEvent += (sender, e) => events.Add("old added");
+                    oldList.ObjectRemovedEvent += (sender, e) => events.Add("old removed");
+                    newList.ObjectAddedEvent += (sender, e) => events.Add("new added");
+                    newList.ObjectRemovedEvent += (sender, e) => events.Add("new removed");
+                    all.ObjectAddedEvent += (sender, e) => events.Add("all added");
+                    all.ObjectRemovedEvent += (sender, e) => events.Add("all removed");
 
-                project.HmiObject(child).Move(project.Context.GetHandle(newParent));
+                    project.HmiObject(child).Move(project.Context.GetHandle(newParent));
+
+                    Assert.Single(newList);
+                    Assert.Equal(new[] { "old removed", "new added" }, events);
+                }
 
                 Assert.False(oldChildren.Contains(child));
                 Assert.True(newChildren.Contains(child));
