@@ -130,7 +130,19 @@ namespace Siemens.Automation.Basics.Browsing
 
 			#region methods
 
-			public void SetRealBrowsable(IBrowsable realBrowsable) => m_RealBrowsable = GCHandle.Alloc(realBrowsable, GCHandleType.Weak);
+			public void SetRealBrowsable(IBrowsable realBrowsable)
+			{
+				if(m_RealBrowsable.IsAllocated)
+					m_RealBrowsable.Target = realBrowsable;
+				else
+					m_RealBrowsable = GCHandle.Alloc(realBrowsable, GCHandleType.Weak);
+			}
+
+			~GhostBrowsable()
+			{
+				if(m_RealBrowsable.IsAllocated)
+					m_RealBrowsable.Free();
+			}
 
 			/// <summary>
 			/// Replaces an existing entry with the same name, so refilling a ghost after a change
@@ -831,9 +843,8 @@ namespace Siemens.Automation.Basics.Browsing
 				var ghostBrowsable2 = new GhostBrowsable(collectionIndex, e.NewIndex);
 				FillGhostBrowsable(ghostBrowsable2, e.Object);
 				oldI = m_FlatCollection.IndexOf(ghostBrowsable);
-				// Only removed when the old flat position is above 0; an old entry at position 0
-				// is left in the index here.
-				if(oldI > 0)
+				// Only removed when the old flat position is known.
+				if(oldI >= 0)
 					m_FlatCollection.RemoveAt(oldI);
 				newI = InsertElement(e.Object, ghostBrowsable2, newI);
 				if(oldI < 0)
