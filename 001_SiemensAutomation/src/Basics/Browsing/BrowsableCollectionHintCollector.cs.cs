@@ -87,9 +87,9 @@ namespace Siemens.Automation.Basics.Browsing
 
                 foreach (var hint in hints)
                 {
-                    // Each hint is wrapped with its sender so a container can later tell which sub
-                    // collection produced it.
-                    m_CollectedHints.Add(new BrowsableCollectionEventArgsWithSender(sender, hint));
+                    // Each non-null hint is wrapped with its sender so a container can later tell which sub
+                    // collection produced it. A null hint stays null as the unspecific marker.
+                    m_CollectedHints.Add(hint == null ? null : new BrowsableCollectionEventArgsWithSender(sender, hint));
                 }
             }
 
