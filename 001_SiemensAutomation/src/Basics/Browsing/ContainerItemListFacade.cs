@@ -52,10 +52,10 @@ namespace Siemens.Automation.Basics.Browsing
 		public void Clear()
 		{
 			m_List.Clear();
-			// After Clear both lists are null, so BuildFlatCollection must run again before any
+			// After Clear both lists are empty, so BuildFlatCollection must run again before any
 			// other member is used.
-			m_List = null;
-			m_CollectionList = null;
+			m_List = new List<IContainerItem>();
+			m_CollectionList = new List<IBrowsableCollection>();
 		}
 
 		public int Replace(
@@ -124,12 +124,6 @@ namespace Siemens.Automation.Basics.Browsing
 
 		private int InsertItem(IContainerItem newItem, BrowsableCollectionBehavior mode, IBrowsingSorter sorter)
 		{
-			// Only SortedDynamic looks for a sorted position; every other behavior appends at the
-			// end.
-			var insertionIndex = mode == BrowsableCollectionBehavior.SortedDynamic
-									? GetInsertionIndex(newItem, new ContainerItemComparer(m_CollectionList, sorter ?? new NullSorter()))
-									: m_List.Count;
-
 			// the indices of all items in the collection that come after the new item need to be adjusted
 			foreach (var item in m_List)
 			{
@@ -140,6 +134,12 @@ namespace Siemens.Automation.Basics.Browsing
 					item.BrowsableIndex >= newItem.BrowsableIndex)
 					item.IncrementBrowsableIndex();
 			}
+
+			// Only SortedDynamic looks for a sorted position; every other behavior appends at the
+			// end.
+			var insertionIndex = mode == BrowsableCollectionBehavior.SortedDynamic
+									? GetInsertionIndex(newItem, new ContainerItemComparer(m_CollectionList, sorter ?? new NullSorter()))
+									: m_List.Count;
 
 			m_List.Insert(insertionIndex, newItem);
 			return insertionIndex;
