@@ -27,6 +27,11 @@ namespace Siemens.Automation.Basics
 
          IWorkingContext appBlWorkingContext = WorkingContext.ApplicationWorkingContextInBusinessLogic;
 
+         if (appBlWorkingContext == null)
+         {
+            return new TFallbackClass();
+         }
+
          if (!IsServiceFrom(appBlWorkingContext))
          {
             UpdateService(appBlWorkingContext);
