@@ -155,16 +155,14 @@ namespace Siemens.Automation.Basics.Collections.Generic
         /// <returns>An enumerator that iterates through the hash set.</returns>
         public IEnumerator<T> GetEnumerator()
         {
-            // Enumerates keys only; the non-generic enumerator below enumerates the dictionary
-            // itself and so yields key-value pairs, not bare elements.
+            // Enumerates keys only; the non-generic enumerator below yields the same elements.
             return m_PeDictionary.Keys.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            // Yields the dictionary's own entries rather than the keys that the generic enumerator
-            // returns.
-            return ((System.Collections.IEnumerable)m_PeDictionary).GetEnumerator();
+            // Yields the same keys that the generic enumerator returns.
+            return GetEnumerator();
         }
 
         private readonly PEDictionary<T, bool> m_PeDictionary;
