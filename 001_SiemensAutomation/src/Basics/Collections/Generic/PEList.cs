@@ -941,7 +941,7 @@ namespace Siemens.Automation.Basics.Collections.Generic
                     count--;
                     --inPageIndex;
                     --startIndex;
-                    if (inPageIndex < 0)
+                    if (inPageIndex < 0 && count > 0)
                     {
                         // Steps back to the previous page's last item, skipping any pages whose
                         // count is 0.
@@ -1559,6 +1559,7 @@ namespace Siemens.Automation.Basics.Collections.Generic
                     Array.Copy(m_SinglePage, index + 1, m_SinglePage, index, m_Count - index);
                 }
                 m_SinglePage[m_Count] = default(T);
+                ++m_Version;
             }
             else
             {
@@ -2795,7 +2796,10 @@ namespace Siemens.Automation.Basics.Collections.Generic
                     var ArrayPageToCopyItemsInto = new T[newSize][];
 
                     Array.Copy(m_Items, 0, ArrayPageToCopyItemsInto, 0, page);
-                    Array.Copy(m_Items, 0, ArrayPageToCopyItemsInto, page, page);
+                    for (var k = 0; k < page; ++k)
+                    {
+                        ArrayPageToCopyItemsInto[page + k] = (T[])m_Items[k].Clone();
+                    }
 
                     m_Items = ArrayPageToCopyItemsInto;
 
@@ -2808,7 +2812,10 @@ namespace Siemens.Automation.Basics.Collections.Generic
                 }
                 else
                 {
-                    Array.Copy(m_Items, 0, m_Items, page, page);
+                    for (var k = 0; k < page; ++k)
+                    {
+                        m_Items[page + k] = (T[])m_Items[k].Clone();
+                    }
                     Array.Copy(m_Counts, 0, m_Counts, page, page);
                 }
                 m_Count += count;
@@ -2875,14 +2882,17 @@ namespace Siemens.Automation.Basics.Collections.Generic
                     // Slot of the page tail in the new layout: after the head part at pageIndex
                     // and after the validItems repeated pages.
                     var titem = pageIndex + validItems + 1;
-                    var topCount = m_Items[pageIndex].Length - inPageIndex;
+                    var topCount = m_Counts[pageIndex] - inPageIndex;
                     copyToItems[pageIndex] = new T[inPageIndex];
                     copyToItems[titem] = new T[topCount];
                     Array.Copy(m_Items[pageIndex], 0, copyToItems[pageIndex], 0, inPageIndex);
-                    Array.Copy(m_Items[pageIndex], 0, copyToItems[titem], 0, topCount);
+                    Array.Copy(m_Items[pageIndex], inPageIndex, copyToItems[titem], 0, topCount);
                     copyToCounts[pageIndex] = ((ushort)inPageIndex);
                     copyToCounts[titem] = ((ushort)topCount);
-                    Array.Copy(m_Items, 0, copyToItems, pageIndex + 1, validItems);
+                    for (var k = 0; k < validItems; ++k)
+                    {
+                        copyToItems[pageIndex + 1 + k] = (T[])m_Items[k].Clone();
+                    }
                     Array.Copy(m_Counts, 0, copyToCounts, pageIndex + 1, validItems);
                     Array.Copy(m_Items, (pageIndex + 1), copyToItems, pageIndex + validItems + 2, validItems - pageIndex - 1);
                     Array.Copy(m_Counts, (pageIndex + 1), copyToCounts, pageIndex + validItems + 2, validItems - pageIndex - 1);
@@ -2891,7 +2901,10 @@ namespace Siemens.Automation.Basics.Collections.Generic
                 {
                     Array.Copy(m_Items, 0, copyToItems, 0, pageIndex);
                     Array.Copy(m_Counts, 0, copyToCounts, 0, pageIndex);
-                    Array.Copy(m_Items, 0, copyToItems, pageIndex, validItems);
+                    for (var k = 0; k < validItems; ++k)
+                    {
+                        copyToItems[pageIndex + k] = (T[])m_Items[k].Clone();
+                    }
                     Array.Copy(m_Counts, 0, copyToCounts, pageIndex, validItems);
                     Array.Copy(m_Items, (pageIndex), copyToItems, (pageIndex + validItems), validItems - pageIndex);
                     Array.Copy(m_Counts, (pageIndex), copyToCounts, (pageIndex + validItems), validItems - pageIndex);
