@@ -338,7 +338,7 @@ namespace Siemens.Automation.Basics.Collections
                 default:
                     throw new ArgumentOutOfRangeException(nameof(origin), "Invalid Seek origin set");
             }
-            return m_Position;
+            return m_Position - m_Origin;
         }
 
 
@@ -362,10 +362,10 @@ namespace Siemens.Automation.Basics.Collections
                 throw new ArgumentOutOfRangeException(nameof(value), "The given length is invalid");
 
             int temp = m_Origin + (int)value;
-            // Fresh blocks from a capacity increase are already zero; only a length increase
-            // within existing capacity needs ClearPart, because old bytes past the length may
-            // still be there after a shrink.
-            if (EnsureCapacity(temp) && temp > m_Length)
+            // A capacity increase carries old contents over, so any length increase needs
+            // ClearPart, because old bytes past the length may still be there after a shrink.
+            EnsureCapacity(temp);
+            if (temp > m_Length)
                 ClearPart(m_Length, temp - m_Length);
             m_Length = temp;
             // After a shrink the position is pulled back to the new end so that later reads never
@@ -504,10 +504,10 @@ namespace Siemens.Automation.Basics.Collections
                 // position that must read back as zero.
                 bool fillWithZeros = m_Position > m_Length;
 
-                // Growth that allocates new zeroed storage makes clearing unnecessary; without
-                // growth the gap may still hold stale bytes from before a shrink.
-                if (temp > m_Capacity && EnsureCapacity(temp))
-                    fillWithZeros = false;
+                // Growth carries old contents over, so with or without growth the gap may still
+                // hold stale bytes from before a shrink.
+                if (temp > m_Capacity)
+                    EnsureCapacity(temp);
 
                 if (fillWithZeros)
                     ClearPart(m_Length, temp - m_Length);
@@ -595,10 +595,10 @@ namespace Siemens.Automation.Basics.Collections
                 int temp = m_Position + 1;
                 bool fillWithZeros = m_Position > m_Length;
 
-                // The >= test also grows when temp equals capacity; that does no harm because
-                // EnsureCapacity does nothing unless capacity is less than temp.
-                if (temp >= m_Capacity && EnsureCapacity(temp))
-                    fillWithZeros = false;
+                // Growth carries old contents over, so with or without growth the gap may still
+                // hold stale bytes from before a shrink.
+                if (temp > m_Capacity)
+                    EnsureCapacity(temp);
 
                 // Only the gap before m_Position is cleared; the byte at m_Position is written
                 // just below.
@@ -632,9 +632,9 @@ namespace Siemens.Automation.Basics.Collections
             byte[][] result;
             if (m_Buffer != null)
             {
-                // When read-only or when the array is exactly the content, the live array is
-                // returned without copying, so callers share it with the stream.
-                if (m_Writable == false || (m_Origin == 0 && m_Length == m_Capacity)) result = new byte[][] { m_Buffer };
+                // When the array is exactly the content, the live array is returned without
+                // copying, so callers share it with the stream.
+                if (m_Origin == 0 && m_Length == m_Buffer.Length) result = new byte[][] { m_Buffer };
                 else
                 {
                     byte[] onlyAvailable = new byte[m_Length - m_Origin];
@@ -813,8 +813,7 @@ namespace Siemens.Automation.Basics.Collections
 
         private bool EnsureCapacity(int newSize)
         {
-            // Returns true only when new storage was allocated, which callers use to skip
-            // zero-filling because new arrays start zeroed.
+            // Returns true only when new storage was allocated.
             if (m_Capacity < newSize)
             {
                 if (!m_Expandable)
@@ -881,12 +880,13 @@ namespace Siemens.Automation.Basics.Collections
 
                 // Allocate new block and copy old block into new block
                 byte[] newBlock = new byte[temp];
-                // The block array is never shrunk back to one array here; if it is present, only
-                // block 0 is used as the source.
+                // When shrinking back to one array from blocks, only block 0 is used as the
+                // source and the block array is dropped.
                 byte[] oldBlock = null == m_Buffers ? m_Buffer : m_Buffers[0];
                 if (null != oldBlock)
                     System.Buffer.BlockCopy(oldBlock, 0, newBlock, 0, Math.Min(temp, m_Capacity));
                 m_Buffer = newBlock;
+                m_Buffers = null;
             }
             // Assign capacity
             m_Capacity = temp;
