@@ -108,6 +108,10 @@ namespace Siemens.Automation.Basics
                     // evaluate parameters
                     if (!m_IgnoreParams)
                     {
+                        if (m_Parameters.Count == 0)
+                        {
+                            return false;
+                        }
                         ((Parameter)m_Parameters[ Math.Min(currentParam, m_Parameters.Count -1 ) ] ).Action(argument);
                         currentParam++;
                     }
