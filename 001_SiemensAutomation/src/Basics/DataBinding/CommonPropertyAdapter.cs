@@ -100,7 +100,9 @@ namespace Siemens.Automation.Basics.DataBinding
             get
             {
                 object propertyValue = null;
-                // An empty container list returns null and leaves the flag unchanged.
+                bool hasReferenceValue = false;
+                m_IsEqualForAllElements = true;
+                // An empty container list returns null and reports all elements as equal.
                 for (int i = 0; i < PropertyContainers.Count; ++i)
                 {
                     IPropertyAdapter propertyAdapter = PropertyContainers[i][InternalPropertyName];
@@ -111,11 +113,11 @@ namespace Siemens.Automation.Basics.DataBinding
                         m_IsEqualForAllElements = false;
                         continue;
                     }
-                    // A null value is never stored as the reference, so null followed by 5
-                    // compares 5 against later entries and misses the null.
-                    if (propertyValue == null)
+                    // The first value found, null included, is the reference for later entries.
+                    if (!hasReferenceValue)
                     {
                         propertyValue = propertyAdapter.PropertyValue;
+                        hasReferenceValue = true;
                     }
                     else
                     {
@@ -126,9 +128,8 @@ namespace Siemens.Automation.Basics.DataBinding
                     }
                     if (propertyAdapter is CommonPropertyAdapter)
                     {
-                        // A nested adapter's flag overwrites, not combines, the result so far, so
-                        // an earlier difference can be reset to true.
-                        m_IsEqualForAllElements = (propertyAdapter as CommonPropertyAdapter).IsEqualForAllElements;
+                        // A nested adapter's flag is combined with the result so far.
+                        m_IsEqualForAllElements = m_IsEqualForAllElements && (propertyAdapter as CommonPropertyAdapter).IsEqualForAllElements;
                     }
                     //not all values have to be compared -> if we find one difference, we can return the value an set here the counter to maximum
                     if(propertyValue != null && !m_IsEqualForAllElements)
@@ -184,7 +185,7 @@ namespace Siemens.Automation.Basics.DataBinding
                 }
                 if (propertyAdapter is CommonPropertyAdapter)
                 {
-                    m_IsEqualForAllElements = (propertyAdapter as CommonPropertyAdapter).IsEqualForAllElements;
+                    m_IsEqualForAllElements = m_IsEqualForAllElements && (propertyAdapter as CommonPropertyAdapter).IsEqualForAllElements;
                 }
             }
         }
