@@ -69,10 +69,10 @@ namespace Siemens.Automation.Basics.DataBinding
 			// DecimalPlaces 0 skips rounding, and the boxed value stays a float.
 			if (DecimalPlaces != 0)
 			{
-				// Math.Round has no float overload, so the value is widened and the boxed result
-				// is a double, not a float. Example: 0.1f widens to 0.100000001490116 and rounds
+				// Math.Round has no float overload, so the value is widened to double, rounded,
+				// and narrowed back to float. Example: 0.1f widens to 0.100000001490116 and rounds
 				// to 0.1 at 2 places.
-				return Math.Round((float)result, DecimalPlaces);
+				return (float)Math.Round((float)result, DecimalPlaces);
 			}
 
 			return result;
