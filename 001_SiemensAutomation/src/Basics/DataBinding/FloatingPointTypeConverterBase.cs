@@ -197,7 +197,7 @@ namespace Siemens.Automation.Basics.DataBinding
                     culture = CultureInfo.InvariantCulture;
                     object result;
                     bool isValid = this.Parse(culture, value, out result);
-                    return isValid == true ? result.ToString() : this.ConvertToTypeWithNumberStyle(culture, value);
+                    return isValid == true ? Convert.ToString(result, culture) : this.ConvertToTypeWithNumberStyle(culture, value);
                 }
                 else
                 {
