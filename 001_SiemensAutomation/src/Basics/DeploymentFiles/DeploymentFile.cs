@@ -318,10 +318,10 @@ namespace Siemens.Automation.Basics.DeploymentFiles
             string name_RootPath = GetPathFromInternOrExtern(node, queryXPath);
 
             // Only identifiers processed earlier in document order are visible here. Forward
-            // references fall through to the merge below.
+            // references fall through to the merge below when an href is given.
             var deploymentPathIdentifier = (DeploymentFileIdentifier)m_PathIdentifier[name_RootPath];
             var pathFromIdentifier = null != deploymentPathIdentifier ? deploymentPathIdentifier.Path : null;
-            if (null == pathFromIdentifier)
+            if (null == pathFromIdentifier && null != node.Attributes.GetNamedItem("href"))
             {
                 // This loads the href descriptor recursively and adds only the names not already
                 // present, so local definitions take precedence.
