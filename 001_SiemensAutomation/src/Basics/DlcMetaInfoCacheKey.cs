@@ -5,7 +5,7 @@ namespace Siemens.Automation.Basics
 {
     /// <summary>
     /// This key describes one autoload lookup by environment, project packages and scope. Equality
-    /// compares only the cached hash codes.
+    /// compares the cached hash codes and then the components.
     /// </summary>
     internal class DlcMetaInfoCacheKey
     {
@@ -56,9 +56,12 @@ namespace Siemens.Automation.Basics
                 return false;
             }
 
-            // Two keys whose summed hashes collide count as equal even when their components
-            // differ.
-            return (obj as DlcMetaInfoCacheKey).GetHashCode() == GetHashCode();
+            // Keys are equal only when their hashes match and their components are equal.
+            DlcMetaInfoCacheKey other = obj as DlcMetaInfoCacheKey;
+            return other.GetHashCode() == GetHashCode()
+                && object.Equals(other.m_WorkingContextEnvironment, m_WorkingContextEnvironment)
+                && object.Equals(other.m_ProjectPackages, m_ProjectPackages)
+                && string.Equals(other.m_Scope, m_Scope);
         }
 
         public override int GetHashCode()
