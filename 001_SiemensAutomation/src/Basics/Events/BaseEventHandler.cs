@@ -16,8 +16,8 @@ namespace Siemens.Automation.Basics.Events
   public class BaseEventHandler
   {
     /// <summary>
-    /// Unset when the parameterless constructor is used, so HandleEvent then throws
-    /// NullReferenceException.
+    /// Unset when the parameterless constructor is used, so HandleEvent then does
+    /// nothing.
     /// </summary>
     private EventTargets m_Targets;
     private Delegate m_EventDelegate;
@@ -46,7 +46,8 @@ namespace Siemens.Automation.Basics.Events
     protected void HandleEvent(object sender, EventArgs e)
     {
       // All subscribers are reached through the target list.
-      m_Targets.Invoke(sender, e);
+      if (m_Targets != null)
+        m_Targets.Invoke(sender, e);
     }
 
     /// <summary>
