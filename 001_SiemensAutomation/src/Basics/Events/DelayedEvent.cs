@@ -155,11 +155,12 @@ namespace Siemens.Automation.Basics.Events
         /// </summary>
         private void ResetDelayTimer()
         {
-            // check if there is a delay timer
+            // create the delay timer again if it was released by another delayed event
             // GroupEvents are triggered by the timer themselves using m_RemainingDelayTimeMSec
             if (s_DelayTimer == null)
             {
-                return;
+                s_DelayTimer = new Timer();
+                s_DelayTimer.Interval = TIMER_SLOT;
             }
             m_RemainingDelayTimeMSec = m_DelayTimeMSec;
             // Checking the per-instance flag stops the same handler from being attached twice and
