@@ -101,8 +101,8 @@ namespace Siemens.Automation.Basics.Events
         }
 
         /// <summary>
-        /// Clear sets the manager to null, so Invoke becomes a no-op afterwards, and QueryInvoke
-        /// and HandleSourceEvent would throw.
+        /// Clear sets the manager to null, so Invoke and HandleSourceEvent become no-ops afterwards,
+        /// and QueryInvoke would throw.
         /// </summary>
         public virtual void Clear()
         {
@@ -184,6 +184,10 @@ namespace Siemens.Automation.Basics.Events
 
         private void HandleSourceEvent(object sender, EventArgs args)
         {
+            if (m_EventManager == null)
+            {
+                return;
+            }
             if (m_EventManager.Sender != null)
             {
                 sender = m_EventManager.Sender;
