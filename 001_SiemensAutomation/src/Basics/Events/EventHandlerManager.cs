@@ -70,10 +70,9 @@ namespace Siemens.Automation.Basics.Events
                     typeModule = assemblyBuilder.DefineDynamicModule("EventHandlerModule");
                 }
 
-                // The generated type name uses the short Name. Two argument types with the same
-                // Name in different namespaces would ask DefineType for a duplicate name in the
-                // one module.
-                TypeBuilder typeBuilder = typeModule.DefineType("EventHandler_For_" + eventArgsType.Name,
+                // The generated type name uses the FullName, so argument types with the same
+                // short Name in different namespaces get distinct names in the one module.
+                TypeBuilder typeBuilder = typeModule.DefineType("EventHandler_For_" + eventArgsType.FullName,
                     TypeAttributes.Public,
                     typeof (BaseEventHandler));
 
