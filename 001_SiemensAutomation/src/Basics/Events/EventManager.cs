@@ -160,7 +160,7 @@ namespace Siemens.Automation.Basics.Events
 
 				IEvent ret = null;
 				// The dictionary is only created when autoCreate is true, so a lookup without auto
-				// creation on a manager that has no events returns null and allocates nothing.
+				// creation on a manager that has no events allocates nothing.
 				if ((m_Events == null) & autoCreate)
 				{
 					m_Events = new PEDictionary<string, IEvent>();
@@ -184,6 +184,10 @@ namespace Siemens.Automation.Basics.Events
 							m_Events.Add(name, ret);
 						}
 					}
+				}
+				else if (EventPromoteFlags.FirstFound == promote && m_Parent != null)
+				{
+					ret = m_Parent.GetEvent(name, autoCreate, promote);
 				}
 				return ret;
 			}
