@@ -225,8 +225,9 @@ namespace Siemens.Automation.Basics.FormattedText
                                 // can balance its span bookkeeping.
                                 if (substitution.Skip)
                                 {
-                                    Skip(xmlReader);
+                                    ReadSpanStart(xmlReader);
                                     ReadSpanEnd(xmlReader);
+                                    Skip(xmlReader);
                                 }
                                 else
                                 {
@@ -234,6 +235,12 @@ namespace Siemens.Automation.Basics.FormattedText
                                     // LocalName still names this element.
                                     ReadSpanStart(xmlReader);
                                     m_ClearText.Append(substitution.Before);
+                                    // A self-closing element has no EndElement, so its span ends
+                                    // here.
+                                    if (xmlReader.IsEmptyElement)
+                                    {
+                                        ReadSpanEnd(xmlReader);
+                                    }
                                     xmlReader.Read();
                                 }
                                 break;
