@@ -13,7 +13,7 @@ namespace Siemens.Automation.Basics.FormattedText
     {
         /// <summary>
         /// Marks a clear-text offset where a text node begins, together with the XPath of that text
-        /// node's parent.
+        /// node.
         /// </summary>
         private struct OffsetXPathPair
         {
@@ -32,8 +32,8 @@ namespace Siemens.Automation.Basics.FormattedText
         private readonly Stack<string> m_XPathStack = new Stack<string>();
         private readonly List<OffsetXPathPair> m_PathByOffset = new List<OffsetXPathPair>();
         /// <summary>
-        /// Counts how many times each tag name has been seen across the whole document, not per
-        /// parent. Index values are therefore document-wide.
+        /// Counts how many times each tag name (or text node) has been seen under each parent path.
+        /// Index values are therefore per parent.
         /// </summary>
         private readonly Dictionary<string, int> m_NodeIndexCounter = new Dictionary<string, int>(8);
 
@@ -43,21 +43,21 @@ namespace Siemens.Automation.Basics.FormattedText
             {
                 throw new ArgumentNullException("reader");
             }
-            // The counter is never reset when a span closes, so in a sibling paragraph the second
-            // "p" gets [2].
-            if (m_NodeIndexCounter.ContainsKey(reader.Name))
+            // The counter is keyed by the parent path, so in a sibling paragraph the first "p"
+            // child gets [1] again.
+            string key = GetXPath() + "/" + reader.Name;
+            if (m_NodeIndexCounter.ContainsKey(key))
             {
                 // XPath /para/list[1]/item[1] selects the first item for the first list inside the para element.
                 // xpath-position() does not exist, so its counted here.
-                m_NodeIndexCounter[reader.Name]++;
+                m_NodeIndexCounter[key]++;
             }
             else
             {
-                m_NodeIndexCounter.Add(reader.Name, 1);
+                m_NodeIndexCounter.Add(key, 1);
             }
-            // The stack holds element names only. Indices are looked up from the counter when the
-            // path is built.
-            m_XPathStack.Push(reader.Name);
+            // The stack holds element names together with their index at push time.
+            m_XPathStack.Push(reader.Name + "[" + m_NodeIndexCounter[key] + "]");
             base.ReadSpanStart(reader);
         }
 
@@ -73,7 +73,11 @@ namespace Siemens.Automation.Basics.FormattedText
         {
             // The offset is taken before the base call appends the text, so it marks where this
             // node's text starts.
-            m_PathByOffset.Add(new OffsetXPathPair(ClearText.Length, GetXPath()));
+            string textKey = GetXPath() + "/text()";
+            int textCount;
+            m_NodeIndexCounter.TryGetValue(textKey, out textCount);
+            m_NodeIndexCounter[textKey] = textCount + 1;
+            m_PathByOffset.Add(new OffsetXPathPair(ClearText.Length, textKey + "[" + (textCount + 1) + "]"));
             base.ReadText(reader);
         }
 
@@ -85,12 +89,7 @@ namespace Siemens.Automation.Basics.FormattedText
             // which gives "/ft:root[1]/ft:body[1]/ft:p[1]".
             foreach (string s in m_XPathStack)
             {
-                stringBuilder.Insert(0, "]");
-                // The index comes from the counter's current value, not from the value at push
-                // time. If a later sibling with the same name has already been counted, the index
-                // reflects that sibling.
-                stringBuilder.Insert(0, m_NodeIndexCounter[s]);
-                stringBuilder.Insert(0, "[");
+                // Each entry already carries the index that was valid at push time.
                 stringBuilder.Insert(0, s);
                 stringBuilder.Insert(0, "/ft:");
             }
@@ -113,11 +112,11 @@ namespace Siemens.Automation.Basics.FormattedText
                 int lowerIndex = ~index - 1;
                 OffsetXPathPair data = m_PathByOffset[lowerIndex];
                 int feedback = offset - data.Offset;
-                // The position is always in the first text() child of the element. Text split by
-                // inline tags is addressed through its own element path.
-                return new FtmlPosition(data.XPath + "/text()[1]", feedback);
+                // The position is in the text() child that holds the offset. Text split by
+                // inline tags is addressed through its own text() index.
+                return new FtmlPosition(data.XPath, feedback);
             }
-            return new FtmlPosition(m_PathByOffset[index].XPath + "/text()[1]", 0);
+            return new FtmlPosition(m_PathByOffset[index].XPath, 0);
         }
 
 
