@@ -51,9 +51,10 @@ namespace Siemens.Automation.Basics.FormattedText
                 case XmlNodeChangedAction.Remove:
                     if (e.Node.NodeType == XmlNodeType.Element)
                     {
-                        // Only element inserts or removals of field and fieldinfo invalidate the
-                        // cache. Other structural edits leave it in place.
-                        if (e.Node.LocalName == "fieldinfo" || e.Node.LocalName == "field")
+                        // Only element inserts or removals of field and fieldinfo, or of elements
+                        // containing them, invalidate the cache. Other structural edits leave it in place.
+                        if (e.Node.LocalName == "fieldinfo" || e.Node.LocalName == "field" ||
+                            e.Node.SelectSingleNode(".//*[local-name()='field' or local-name()='fieldinfo']") != null)
                         {
                             ResetCache();
                         }
