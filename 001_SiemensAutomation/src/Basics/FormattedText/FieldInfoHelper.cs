@@ -93,10 +93,17 @@ namespace Siemens.Automation.Basics.FormattedText
         public static bool IsConsistent(XmlDocument xmlDocument)
         {
             XmlNode[] fieldinfos;
-            EnsureXmlHasFieldInfo(xmlDocument, out fieldinfos);
-            // Any inconsistency throws before this line. It returns false only when the document
-            // has no fieldinfo elements, which means it also has no field refs.
-            return fieldinfos.Length != 0; // If Length > 0 everything is consistent.
+            try
+            {
+                EnsureXmlHasFieldInfo(xmlDocument, out fieldinfos);
+            }
+            catch (InconsistentFtmlException)
+            {
+                return false;
+            }
+            // Any inconsistency returns false above. A document without fieldinfo elements and
+            // without field refs is consistent.
+            return true;
         }
 
         private static void EnsureXmlHasFieldInfo(XmlDocument xmlDocument, out XmlNode[] infos)
