@@ -97,9 +97,9 @@ namespace Siemens.Automation.Basics.FormattedText.Model
                 throw new ArgumentNullException("writer");
             }
 
-            // Writes a raw newline instead of <br/>, so on reading it comes back as text, not as a
-            // BreakElement.
-            writer.WriteChars(new char[] { Character }, 0, 1);
+            // Writes an empty <br/> element, so on reading it comes back as a BreakElement.
+            writer.WriteStartElement("br");
+            writer.WriteEndElement();
         }
         #endregion
     }
