@@ -62,7 +62,12 @@ namespace Siemens.Automation.Basics.FormattedText.Model
 
             // Reads "li" items until the matching end tag of this list; each item must consume its
             // own element.
+            bool isEmptyList = reader.IsEmptyElement;
             reader.ReadStartElement(ListTagName);
+            if (isEmptyList)
+            {
+                return;
+            }
             while (reader.Name != ListTagName)
             {
                 var item = reader.CreateFromXml<ListItem>();
