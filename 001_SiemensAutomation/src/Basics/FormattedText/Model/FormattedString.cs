@@ -911,7 +911,7 @@ namespace Siemens.Automation.Basics.FormattedText.Model
             Insert(startPosition, newValue);
                 
             // But we have to override it anyway with original one...
-            ApplyStyle(startPosition, newValue.Length, originalStyles);
+            SetStyle(startPosition, newValue.Length, originalStyles);
         }
 
         /// <summary>
@@ -1027,9 +1027,13 @@ namespace Siemens.Automation.Basics.FormattedText.Model
                 }
 
                 Replace(segment.StartPosition, segment.Length, newValue);
-                // If a wildcard match has length 0 and newValue is empty, startPosition does not
-                // move and the loop repeats the same spot forever.
+                // If a wildcard match has length 0 and newValue is empty, nothing changes, so
+                // startPosition moves one past the match to keep the loop going forward.
                 startPosition = segment.StartPosition + newValue.Length;
+                if (segment.Length == 0 && newValue.Length == 0)
+                {
+                    startPosition++;
+                }
             }
         }
 
