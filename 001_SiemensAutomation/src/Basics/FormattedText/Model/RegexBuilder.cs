@@ -59,9 +59,9 @@ namespace Siemens.Automation.Basics.FormattedText.Model
 
         private static string RestoreWildcards(this string patern)
         {
-            // '?' becomes ".?", so it matches zero or one char, not exactly one; '*' becomes ".*",
+            // '?' becomes ".", so it matches exactly one char; '*' becomes ".*",
             // which is greedy and stops at a newline.
-            return patern.Replace("Question" + s_RandomGuid, ".?").Replace("Asterisk" + s_RandomGuid, ".*");
+            return patern.Replace("Question" + s_RandomGuid, ".").Replace("Asterisk" + s_RandomGuid, ".*");
         }
 
         private static RegexOptions StringComparisonToRegExOptions(StringComparison comparisonType)
