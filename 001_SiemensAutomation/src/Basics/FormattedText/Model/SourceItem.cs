@@ -53,8 +53,13 @@ namespace Siemens.Automation.Basics.FormattedText.Model
             Attributes = new Dictionary<string, string>();
             while (reader.MoveToNextAttribute())
             {
-                // Attribute names are unique in XML, so Add does not meet duplicates here.
-                Attributes.Add(reader.Name, reader.Value);
+                // Attribute names are unique in XML. A prefix that an ancestor declares is kept
+                // with its declaration, so WriteXml can write the attribute in its namespace.
+                Attributes[reader.Name] = reader.Value;
+                if (reader.Prefix.Length != 0 && reader.Prefix != "xmlns" && reader.Prefix != "xml")
+                {
+                    Attributes["xmlns:" + reader.Prefix] = reader.NamespaceURI;
+                }
             }
         }
 
@@ -71,7 +76,25 @@ namespace Siemens.Automation.Basics.FormattedText.Model
             {
                 foreach (KeyValuePair<string, string> attribute in Attributes)
                 {
-                    writer.WriteAttributeString(attribute.Key, attribute.Value);
+                    string key = attribute.Key;
+                    int colon = key.IndexOf(':');
+                    if (colon < 0)
+                    {
+                        writer.WriteAttributeString(key, attribute.Value);
+                    }
+                    else
+                    {
+                        // Qualified names are split into prefix and local name; the namespace is
+                        // taken from the declaration kept on read or resolved from the writer's scope.
+                        string prefix = key.Substring(0, colon);
+                        string ns = null;
+                        string declared;
+                        if (prefix != "xmlns" && prefix != "xml" && Attributes.TryGetValue("xmlns:" + prefix, out declared))
+                        {
+                            ns = declared;
+                        }
+                        writer.WriteAttributeString(prefix, key.Substring(colon + 1), ns, attribute.Value);
+                    }
                 }
             }
             // Inner XML is written unescaped as read.
