@@ -48,9 +48,13 @@ namespace Siemens.Automation.Basics.Goto
 
         object IPropertyAdapter.PropertyValue
         {
-            // Throws if the navigator's LocationText is null, which the forwarding navigator
+            // Returns an empty value if the navigator's LocationText is null, which the forwarding navigator
             // returns when it has no forward navigator.
-            get { return m_LocationNavigator.LocationText.ToString(); }
+            get
+            {
+                var locationText = m_LocationNavigator.LocationText;
+                return locationText == null ? string.Empty : locationText.ToString();
+            }
             set { throw new NotSupportedException(); }
         }
 
