@@ -104,6 +104,10 @@ namespace Siemens.Automation.Basics.Goto
             {
                 return false;
             }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
             return m_Implementation.CanGoto(workingContext);
         }
 
