@@ -159,9 +159,8 @@ public class HelpTopicReference
                 return -1;
             }
 
-            // int.Parse throws for a non-numeric id such as "Help@abc" because only the count of
-            // parts was checked, not the content.
-            return int.Parse (elementsSplit[1]);
+            // A non-numeric id such as "Help@abc" gives -1, like any other malformed reference.
+            return int.TryParse (elementsSplit[1], out var contextId) ? contextId : -1;
         }
     }
 
