@@ -128,7 +128,10 @@ namespace Siemens.Automation.Basics.KnowHowProtection
                 {
                     //Perform backward compatibility. 
                     m_DecryptionStream.Flush();
-                    m_DecryptionStream.FlushFinalBlock();
+                    if (m_DecryptionStream.CanWrite)
+                    {
+                        m_DecryptionStream.FlushFinalBlock();
+                    }
                     m_DecompressionStream.Flush();
 
                 }
@@ -136,7 +139,10 @@ namespace Siemens.Automation.Basics.KnowHowProtection
                 {
                     m_DecompressionStream.Flush();
                     m_DecryptionStream.Flush();
-                    m_DecryptionStream.FlushFinalBlock();
+                    if (m_DecryptionStream.CanWrite)
+                    {
+                        m_DecryptionStream.FlushFinalBlock();
+                    }
                 }
             }
 
