@@ -293,7 +293,7 @@ namespace Siemens.Automation.Basics.MetaService.MetaReading.Private
 
          // Containers are compared only when both packages have one. An empty descriptor skips the
          // check, which allows an empty package to be merged with any package.
-         if (!IsEmpty)
+         if (!IsEmpty && otherPackage.m_PackageContainerReference != null)
          {
             if (m_PackageContainerReference.Name != otherPackage.m_PackageContainerReference.Name
                 || m_PackageContainerReference.Version != otherPackage.m_PackageContainerReference.Version)
