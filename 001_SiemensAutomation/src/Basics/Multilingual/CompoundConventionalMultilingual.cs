@@ -73,9 +73,14 @@ namespace Siemens.Automation.Basics.Multilingual
       /// <param name="builder">The builder.</param>
       protected internal override void BuildUniqueId(StringBuilder builder)
       {
-         // Only the first element's id is used, so compounds with the same first part share a
-         // unique id.
+         // Every element's id is used, joined by ':' as in the serializable compound, so compounds
+         // differing in any part get distinct unique ids.
          builder.Append(m_AppendedObjects[0].UniqueId);
+         for (int i = 1; i < m_AppendedObjects.Count; i++)
+         {
+            builder.Append(":");
+            builder.Append(m_AppendedObjects[i].UniqueId);
+         }
       }
 
       protected internal override bool TryUpdateBaseString(CultureInfo cultureInfo, out string errorMessage)
