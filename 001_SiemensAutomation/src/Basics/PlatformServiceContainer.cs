@@ -968,8 +968,9 @@ namespace Siemens.Automation.Basics
 		private bool DoAttachService(ServiceEntry serviceEntry)
 		{
 			bool bReturn = true;
-			// A fresh list replaces any earlier one. This means a nested attach, started by a
-			// GetService call inside Attach, resets the list that the outer attach is collecting.
+			// A fresh list replaces any earlier one. A nested attach, started by a GetService
+			// call inside Attach, restores the outer attach's list when it finishes.
+			ArrayList aOuterAddedServices = m_AddedServices;
 			m_AddedServices = new ArrayList();
 			IDlc aDlc = serviceEntry.Service as IDlc;
 			if (aDlc != null)
@@ -1013,7 +1014,7 @@ namespace Siemens.Automation.Basics
 			}
 			
 			m_AddedServices.Clear();
-			m_AddedServices = null;
+			m_AddedServices = aOuterAddedServices;
 			return bReturn;
 	  }
 
@@ -1127,10 +1128,10 @@ namespace Siemens.Automation.Basics
 				if (!enumerator.MoveNext())
 				{
 					// break and fetch the next Services container enumerator if flat==true.
-					if (current.Parent != null && !flat)
+					if (current.Parent is PlatformServiceContainer && !flat)
 					{
-						// A parent that is not a PlatformServiceContainer makes current null, and
-						// the recursive MoveNext then restarts from the first container.
+						// Only a parent that is a PlatformServiceContainer is walked, and the
+						// recursive MoveNext continues from it.
 						current = current.Parent as PlatformServiceContainer;
 						enumerator = null;
 						return MoveNext();
