@@ -486,9 +486,9 @@ namespace Siemens.Automation.Basics
             try
             {
                 string deleteFolder = path;
-                // A path that is not a directory is treated as a file inside the project, so its
+                // A path that is an existing file is treated as a file inside the project, so its
                 // parent folder is deleted instead. For example, "C:\P\P.ap" deletes "C:\P".
-                if (!Directory.Exists(path))
+                if (!Directory.Exists(path) && File.Exists(path))
                 {
                     deleteFolder = Path.GetDirectoryName(path);
                 }
