@@ -132,7 +132,7 @@ namespace Siemens.Automation.Basics.Threading.CallScheduling.Api
                 throw new ArgumentNullException("asyncService");
             }
 
-            return s_CallScheduler.GetSyncService<TAsync, TSync>(asyncService);            
+            return Scheduler.GetSyncService<TAsync, TSync>(asyncService);            
         }
 
         /// <summary>
@@ -145,7 +145,7 @@ namespace Siemens.Automation.Basics.Threading.CallScheduling.Api
                 throw new ArgumentNullException("task");
             }
 
-            return s_CallScheduler.GetServiceForTask<T>(proxy, task);            
+            return Scheduler.GetServiceForTask<T>(proxy, task);            
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Siemens.Automation.Basics.Threading.CallScheduling.Api
         {
             // A null task here means the current or initial task. The overload taking a task
             // rejects null, so only this method carries that meaning.
-            return s_CallScheduler.GetServiceForTask<T>(proxy, null);
+            return Scheduler.GetServiceForTask<T>(proxy, null);
         }
 
         /// <summary>
