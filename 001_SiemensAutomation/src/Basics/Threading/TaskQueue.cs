@@ -48,9 +48,17 @@ namespace Siemens.Automation.Basics.Threading
 					// action fails instead of waiting forever.
 					m_queue.Add(action, m_cancelEnqueue);
 				}
-				catch (TaskCanceledException e)
+				catch (OperationCanceledException)
 				{
-					ThrowInnerException(e.Task);
+					try
+					{
+						m_executionTask.Wait();
+					}
+					catch (AggregateException)
+					{
+					}
+
+					ThrowInnerException(m_executionTask);
 				}
 			}
 
