@@ -107,7 +107,7 @@ namespace Siemens.Automation.Basics.Threading.Tasks
         private static bool WaitOneInterval(TaskDeclaration taskDeclaration, IProgress progress,
                                             int millisecondsPollingDelay)
         {
-            if (progress != null && progress.IsCancelRequested)
+            if (progress != null && progress.IsCancelRequested && taskDeclaration.TaskControl != null)
             {
                 taskDeclaration.TaskControl.RequestCancel();
             }
@@ -117,7 +117,7 @@ namespace Siemens.Automation.Basics.Threading.Tasks
                 return true;
             }
 
-            if (progress != null)
+            if (progress != null && taskDeclaration.TaskControl != null)
             {
                 progress.Update(new UpdateParameters
                 {
@@ -144,9 +144,13 @@ namespace Siemens.Automation.Basics.Threading.Tasks
             {
                 get
                 {
-                    // With no controlled declarations the sum is zero and the division throws
-                    // DivideByZeroException.
+                    // With no controlled declarations the sum is zero and the step is reported
+                    // as zero.
                     int weightSum = m_taskDeclarations.Select(p => p.Weight).Sum();
+                    if (weightSum == 0)
+                    {
+                        return 0;
+                    }
 
                     return
                         m_taskDeclarations
@@ -186,7 +190,10 @@ namespace Siemens.Automation.Basics.Threading.Tasks
         {
             return Task.Factory.StartNew(() =>
             {
-                Thread.CurrentThread.Name = "TaskSynchronzation Combine Thread";
+                if (Thread.CurrentThread.Name == null)
+                {
+                    Thread.CurrentThread.Name = "TaskSynchronzation Combine Thread";
+                }
 
                 Task[] tasks = enumTasks.ToArray();
                 var cancelledTasks = new List<Task>();
@@ -346,7 +353,16 @@ namespace Siemens.Automation.Basics.Threading.Tasks
                 m_timer.Tick += (s, e) =>
                 {
                     // Zero timeout: the tick only checks, never blocks the UI thread.
-                    if (WaitOneInterval(taskDeclaration, progress, 0))
+                    bool completed;
+                    try
+                    {
+                        completed = WaitOneInterval(taskDeclaration, progress, 0);
+                    }
+                    catch (AggregateException)
+                    {
+                        completed = true;
+                    }
+                    if (completed)
                     {
                         m_timer.Dispose();
                         if (Completed != null)
