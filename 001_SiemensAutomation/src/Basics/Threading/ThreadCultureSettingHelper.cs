@@ -36,16 +36,16 @@ namespace Siemens.Automation.Basics.Threading
 		private static CultureInfo UiThreadLocaleFromLocale(CultureInfo originalLocale)
 		{
 			// a specific locale gets its neutral parent as ui locale,
-			// a neutral locale is used with its own locale id
+			// a neutral locale is used with its own locale name
 			if (!originalLocale.IsNeutralCulture)
 			{
 				// A specific culture's UI culture is its neutral parent, so a culture named as
 				// language and region shows its language alone.
-				return new CultureInfo(originalLocale.Parent.LCID);
+				return new CultureInfo(originalLocale.Parent.Name);
 			}
 			else
 			{
-				return new CultureInfo(originalLocale.LCID);
+				return new CultureInfo(originalLocale.Name);
 			}
 		}
 		#endregion helper
