@@ -2,6 +2,7 @@ using Siemens.Automation.ComponentContracts;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 
 namespace Siemens.Automation.Basics
 {
@@ -55,12 +56,34 @@ namespace Siemens.Automation.Basics
       private string NormalizeTypeName(string assemblyQualifiedName)
       {
          // Keeps only the type name and the simple assembly name; version, culture and public key
-         // token are dropped, so any version of a whitelisted assembly matches. A generic name
-         // containing commas inside brackets is cut at its first comma.
-         var parts = assemblyQualifiedName.Split(',');
-         if (parts.Length >= 2)
+         // token are dropped, so any version of a whitelisted assembly matches. Commas inside
+         // generic argument brackets are not treated as separators.
+         var parts = new List<string>();
+         int depth = 0;
+         int start = 0;
+         for (int i = 0; i < assemblyQualifiedName.Length; i++)
          {
-            return parts[0].Trim() + ", " + parts[1].Trim();
+            char c = assemblyQualifiedName[i];
+            if (c == '[')
+            {
+               depth++;
+            }
+            else if (c == ']')
+            {
+               depth--;
+            }
+            else if (c == ',' && depth == 0)
+            {
+               parts.Add(assemblyQualifiedName.Substring(start, i - start));
+               start = i + 1;
+            }
+         }
+         parts.Add(assemblyQualifiedName.Substring(start));
+         if (parts.Count >= 2)
+         {
+            // Generic arguments carry their own assembly details; those are dropped as well.
+            string typeName = Regex.Replace(parts[0], @",\s*(Version|Culture|PublicKeyToken)=[^,\]]*", string.Empty);
+            return typeName.Trim() + ", " + parts[1].Trim();
          }
          return assemblyQualifiedName;
       }
