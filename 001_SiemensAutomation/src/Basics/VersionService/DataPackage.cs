@@ -78,5 +78,10 @@ namespace Siemens.Automation.Basics.VersionService
          return Version.GetHashCode() ^ PackageID.GetHashCode();
       }
 
+      public override bool Equals(object obj)
+      {
+         return ((IEquatable<IDataPackage>)this).Equals(obj as IDataPackage);
+      }
+
    }
 }
