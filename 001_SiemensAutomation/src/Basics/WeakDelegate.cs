@@ -404,7 +404,7 @@ namespace Siemens.Automation.Basics
                 default:
                     // Ldarg_S takes an unsigned byte, so this path only covers parameter numbers 4
                     // to 255.
-                    generator.Emit(OpCodes.Ldarg_S, parameterNumber);
+                    generator.Emit(OpCodes.Ldarg_S, (byte)parameterNumber);
                     break;
             }
         }
