@@ -91,7 +91,10 @@ namespace Siemens.Automation.Basics
                             // so we must not more trust the list
                         else if (m_List.Count < count)
                         {
-                            i--;
+                            if ((i >= m_List.Count) || !ReferenceEquals(m_List[i], weakEventHandlerGeneric))
+                            {
+                                i--;
+                            }
                             count = m_List.Count;
                         }
                     }
@@ -114,7 +117,7 @@ namespace Siemens.Automation.Basics
         /// </param>
         public void Add(EventHandler<T> handler)
         {
-            // Adding a handler whose target or static method is already registered is ignored, so
+            // Adding a handler whose target and method are already registered is ignored, so
             // duplicates collapse.
             if (!Contains(handler))
             {
@@ -148,9 +151,8 @@ namespace Siemens.Automation.Basics
                     WeakEventHandlerGeneric<T> weakEventHandlerGeneric = m_List[entryNumber];
                     if (null != (WeakDelegate)weakEventHandlerGeneric)
                     {
-                        // A static handler has a null Target, so this method counts it as invalid
-                        // and removes it.
-                        if ((weakEventHandlerGeneric.Target != null) && (weakEventHandlerGeneric.IsAlive))
+                        // A static handler has a null Target and is counted as valid.
+                        if (weakEventHandlerGeneric.IsStatic || ((weakEventHandlerGeneric.Target != null) && (weakEventHandlerGeneric.IsAlive)))
                         {
                             subscribersExist = true;
                         }
@@ -203,8 +205,7 @@ namespace Siemens.Automation.Basics
         /// </return>
         public int IndexOf(EventHandler<T> value)
         {
-            // Matching is by target object alone for instance handlers, so two different methods
-            // on the same object are treated as the same entry.
+            // Matching is by target object and method for instance handlers.
             if ((value != null) && (m_List != null))
             {
                 for (int i = 0; i < m_List.Count; i++)
@@ -220,7 +221,7 @@ namespace Siemens.Automation.Basics
                             if (value.Target != null)
                             {
                                 WeakReference wr = weh.Target;
-                                if ((wr != null) && (wr.Target == value.Target))
+                                if ((wr != null) && (wr.Target == value.Target) && weh.Method.Equals(value.Method))
                                 {
                                     return i;
                                 }
