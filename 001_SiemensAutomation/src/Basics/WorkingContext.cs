@@ -608,11 +608,11 @@ namespace Siemens.Automation.Basics
                 }
 
                 // With no parent and no sibling, a non-flat enumeration reduces to the local
-                // container's own enumerator. If the local container is null in that case, this
-                // line throws NullReferenceException.
+                // container's own enumerator. If the local container does not exist yet in that
+                // case, it is created first.
                 if (flat || (m_ParentWorkingContext == null && m_SiblingInBusinessLogicContext == null))
                 {
-                    return m_PlatformServiceContainer.GetEnumerator(flat, skipUnloadedServices);
+                    return LocalServiceContainer.GetEnumerator(flat, skipUnloadedServices);
                 }
 
                 return new WorkingContextServiceContainerEnumerator(this, flat, skipUnloadedServices);
