@@ -97,6 +97,10 @@ namespace Siemens.Automation.Basics
                      m_CurrentWorkingContext =
                         (WorkingContext)m_CurrentWorkingContext.SiblingInBusinessLogicContext;
                   }
+                  else
+                  {
+                     m_CurrentWorkingContext = null;
+                  }
                }
 
                // check if context has changed
