@@ -357,8 +357,9 @@ namespace Siemens.Automation.CommonServices.AccessControl.Service
 
             foreach (IDlcMetaInfo dlcMeta in toolFilterDlcMetaInfos)
             {
-                // A provider is taken only when its declared context kind matches this context;
-                // any other kind is always skipped.
+                // A provider is taken only when its declared context kind matches this context, or
+                // it is a business logic provider of a delegating view context; any other kind is
+                // always skipped.
                 switch (dlcMeta.ValidWorkingContextType)
                 {
                     case ValidWorkingContextType.ViewContext:
@@ -369,7 +370,7 @@ namespace Siemens.Automation.CommonServices.AccessControl.Service
 
                         break;
                     case ValidWorkingContextType.BusinessLogicContext:
-                        if (m_WorkingContext.IsViewContext)
+                        if (m_WorkingContext.IsViewContext && m_BusinessLogicAccessControl == null)
                         {
                             continue;
                         }
@@ -382,7 +383,10 @@ namespace Siemens.Automation.CommonServices.AccessControl.Service
                 {
                     // A provider that fails to load or lacks the interface aborts the whole load
                     // by throwing, and no map is published.
-                    var serviceDlc = m_WorkingContext.DlcManager.Load(dlcMeta.ServiceId);
+                    IWorkingContext providerContext = dlcMeta.ValidWorkingContextType == ValidWorkingContextType.BusinessLogicContext && m_WorkingContext.IsViewContext
+                        ? m_WorkingContext.SiblingInBusinessLogicContext
+                        : m_WorkingContext;
+                    var serviceDlc = providerContext.DlcManager.Load(dlcMeta.ServiceId);
                     if (serviceDlc == null)
                     {
                         throw new AccessControlException("Failed to load provider '" + dlcMeta.ServiceId + "'");
