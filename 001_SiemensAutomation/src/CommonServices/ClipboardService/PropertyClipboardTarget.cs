@@ -249,9 +249,17 @@ namespace Siemens.Automation.CommonServices.ClipboardService
 			else
 			{
 				var converter = m_PropertyAdapter.TypeConverter;
-				resultingPropertyValue = converter != null && converter.CanConvertFrom(typeof(string))
-					? converter.ConvertFromString((string)utility.DataObject.GetData(format))
-					: null;
+				try
+				{
+					resultingPropertyValue = converter != null && converter.CanConvertFrom(typeof(string))
+						? converter.ConvertFromString((string)utility.DataObject.GetData(format))
+						: null;
+				}
+				catch (Exception)
+				{
+					// Text that the converter cannot parse is refused.
+					resultingPropertyValue = null;
+				}
 			}
 			return resultingPropertyValue != null && ValidateValue(resultingPropertyValue);
 		}
