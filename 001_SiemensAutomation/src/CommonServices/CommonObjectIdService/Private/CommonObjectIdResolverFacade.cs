@@ -230,8 +230,11 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
 
 		public override bool Equals(object obj)
 		{
-			// Casts to StrongResolverFacade, so an UnloadableResolverFacade is never equal to
-			// anything, not even itself.
+			// Casts to StrongResolverFacade, so an UnloadableResolverFacade is equal only to
+			// itself.
+			if (ReferenceEquals(this, obj))
+				return true;
+
 			var other = obj as StrongResolverFacade;
 			if (other == null)
 				return false;
