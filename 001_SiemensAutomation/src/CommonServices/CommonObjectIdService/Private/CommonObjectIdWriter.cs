@@ -124,16 +124,17 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
                 throw new ArgumentNullException("value");
             }
 
-            // The string is encoded straight into the buffer before the length check, so encoding
-            // can overrun the array with ArgumentException before IdTooLongException is raised. A
-            // prefix length above 65535 would be cut off in the two-byte field.
-            int written = Encoding.UTF8.GetBytes(value, 0, value.Length, m_Buffer, m_Offset + 2); // leave two bytes for the size
+            // The encoded size is measured and validated before the string is encoded into the
+            // buffer. A prefix length above 65535 would be cut off in the two-byte field.
+            int written = Encoding.UTF8.GetByteCount(value);
 
             ValidateIdLength(written + 2);
 
             // Two-byte little-endian length prefix, e.g. 300 bytes gives 0x2C, 0x01.
             m_Buffer[m_Offset++] = (byte)(written & 0xFF);
             m_Buffer[m_Offset++] = (byte)((written >> 8) & 0xFF);
+
+            Encoding.UTF8.GetBytes(value, 0, value.Length, m_Buffer, m_Offset);
 
             m_Offset += written;
         }
