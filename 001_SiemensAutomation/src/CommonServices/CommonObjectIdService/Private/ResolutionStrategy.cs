@@ -70,8 +70,8 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
 
 			var leftSegments = GetSegments(leftReader);
 			var rightSegments = GetSegments(rightReader);
-			// Equal counts with zero segments would index at -1 here.
-			if (leftSegments.Length == rightSegments.Length)
+			// Equal counts with zero segments have no last segment to compare.
+			if (leftSegments.Length == rightSegments.Length && leftSegments.Length > 0)
 			{
 				var leftSegment = leftSegments[leftSegments.Length - 1];
 				var rightSegment = rightSegments[rightSegments.Length - 1];
@@ -211,7 +211,7 @@ namespace Siemens.Automation.CommonServices.CommonObjectIdService.Private
 				int offset = reader.Offset;
 				ushort length = reader.ReadCompressedUInt16();
 				reader.Offset += length;
-				segments.Add(reader.PeekBytes(offset, length));
+				segments.Add(reader.PeekBytes(offset, (ushort)(reader.Offset - offset)));
 			}
 
 			reader.Offset = baseOffset;
