@@ -4,7 +4,7 @@ using Siemens.Automation.ComponentContracts;
 namespace Siemens.Automation.CommonServices
 {
     /// <summary>
-    /// Left and Right share the value 2, so flag tests cannot tell them apart.
+    /// Left and Right occupy separate bits, so flag tests can tell them apart.
     /// </summary>
     [Flags]
     [Private]
@@ -15,6 +15,6 @@ namespace Siemens.Automation.CommonServices
         Bracket = 1,
 
         Left = 2,
-        Right = 2,
+        Right = 4,
     }
 }
