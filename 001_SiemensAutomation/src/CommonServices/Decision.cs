@@ -464,7 +464,10 @@ namespace Siemens.Automation.CommonServices
 			// Handlers must be removed while the old SensorData entries are still there, since
 			// they hold the sensor references.
 			if (m_Active)
+			{
 				UnregisterFromSensorEvents();
+				m_Active = false;
+			}
 			m_Sensors.Clear();
 		}
 
@@ -592,7 +595,9 @@ namespace Siemens.Automation.CommonServices
 
 
 		private bool RecalculateFilter(int inputs) {
-			// With no filter rows this always returns false.
+			// With no filter rows the logic rows are used instead.
+			if (m_FilterStates.Count == 0)
+				return Recalculate(inputs);
 			for (int i = 0; i < m_FilterStates.Count; i++)
 			{
 				if ((m_FilterStates[i]) == (inputs & m_FilterMasks[i]))
@@ -874,11 +879,11 @@ namespace Siemens.Automation.CommonServices
 			{
 				// A name without a comma is looked up in the default assembly named here.
 				if (actorName.IndexOf(",", StringComparison.Ordinal) < 0)
-					actorName = "Siemens.Automation.CommonServices.dll," + actorName;
-				// The first comma-separated part is passed as an assembly path and the second as
-				// the type name; further parts are ignored.
+					actorName = actorName + ",Siemens.Automation.CommonServices.dll";
+				// The first comma-separated part is the type name and the second is passed as
+				// an assembly path; further parts are ignored.
 				string[] actordesc = actorName.Split(new char[] { ',' });
-				actor = (IActor)(AssemblyFinder.Instance.LoadAssemblyByPath(actordesc[0])).CreateInstance(actordesc[1]);
+				actor = (IActor)(AssemblyFinder.Instance.LoadAssemblyByPath(actordesc[1])).CreateInstance(actordesc[0]);
 			}
 			catch (FileNotFoundException)
 			{
