@@ -113,15 +113,13 @@ namespace Siemens.Automation.CommonServices
                }
             }
 
-            // The entry is set to null when no FeedbackMessages element is found, but ContainsKey
-            // still reports the id. The next call would then cast null and return null, and an
-            // unload of this id would throw on the null entry.
-            m_MetaInfoTable[serviceId] = null;
+            // The entry stays unread when no FeedbackMessages element is found, so the next call
+            // reads the file again and an unload of this id keeps its file name.
+            m_MetaInfoTable[serviceId] = new UnreadMetaEntry(filename);
             return null;
          }
 
-         // Any entry that is not unread is either retrieved or null; for null the cast yields
-         // null, and the property access on it throws.
+         // Any entry that is not unread is retrieved.
          return ((RetrievedMetaEntry)metaEntry).FeedbackData;
       }
 
