@@ -138,10 +138,9 @@ namespace Siemens.Automation.CommonServices.FeedbackService.Private
             }
             else
             {
-                // For a message id that is already registered, the whole dictionary of that
-                // service is replaced by a new one holding only this entry, so its other
-                // registered messages are dropped.
-                s_RegisteredProgressInfos[serviceNumber] = new SortedDictionary<int, ProgressInfo> { { messageId, progressInfo } };
+                // For a message id that is already registered, only that entry of the service
+                // is replaced; its other registered messages are kept.
+                s_RegisteredProgressInfos[serviceNumber][messageId] = progressInfo;
             }
         }
 
