@@ -104,6 +104,7 @@ namespace Siemens.Automation.CommonServices.FeedbackService.Private
             m_ResourceBaseName = resourceBase;
             m_ServiceNumber = serviceNumber;
 
+            bool isEmptyElement = reader.IsEmptyElement;
             while (reader.MoveToNextAttribute())
             {
                 // Unknown attribute names are ignored.
@@ -114,6 +115,11 @@ namespace Siemens.Automation.CommonServices.FeedbackService.Private
             // service number and message ID. For example, service 12 and message 5 give
             // "FM_12-5_Title".
             InitializeMissingAttributes();
+
+            if (isEmptyElement)
+            {
+                return;
+            }
 
             while (true)
             {
