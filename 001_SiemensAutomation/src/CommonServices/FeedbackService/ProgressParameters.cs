@@ -120,9 +120,8 @@ namespace Siemens.Automation.CommonServices.FeedbackService
                 string[] tempArray = new string[m_SuccessCoreTextParams.Length];
                 for (int i = 0; i < m_SuccessCoreTextParams.Length; ++i)
                 {
-                    // Unlike the update parameters, a null element here throws
-                    // NullReferenceException during serialization.
-                    tempArray[i] = m_SuccessCoreTextParams[i].ToString();
+                    // A null element is stored as a null string.
+                    tempArray[i] = m_SuccessCoreTextParams[i]?.ToString();
                 }
 
                 info.AddValue(s_SuccessCoreTextParamsConst, tempArray);
@@ -139,7 +138,7 @@ namespace Siemens.Automation.CommonServices.FeedbackService
                 string[] tempArray = new string[m_SuccessDetailedTextParams.Length];
                 for (int i = 0; i < m_SuccessDetailedTextParams.Length; ++i)
                 {
-                    tempArray[i] = m_SuccessDetailedTextParams[i].ToString();
+                    tempArray[i] = m_SuccessDetailedTextParams[i]?.ToString();
                 }
 
                 info.AddValue(s_SuccessDetailedTextParamsConst, tempArray);
