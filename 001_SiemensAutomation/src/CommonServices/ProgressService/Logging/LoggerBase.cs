@@ -201,11 +201,11 @@ namespace Siemens.Automation.CommonServices.ProgressService.Logging
         }
 
         /// <summary>
-        /// Unlike Output, this is neither locked nor guarded against a null writer.
+        /// Unlike Output, this is not locked.
         /// </summary>
         protected void Flush()
         {
-            m_StreamWriter.Flush();
+            m_StreamWriter?.Flush();
         }
 
         public void Dispose()
