@@ -148,9 +148,9 @@ namespace Siemens.Automation.CommonServices.ProgressService {
         this.m_OldProgressService.CloseProgress(progressId);
       }
 
-      // Released after the close is forwarded, so background progress stays enabled for the whole
-      // open/close pair.
-      if (this.m_LegacyBackgroundProgressEnableScope != null) {
+      // Released after the close is forwarded and no progress runs any more, so background progress
+      // stays enabled for the whole outermost open/close pair.
+      if (this.m_LegacyBackgroundProgressEnableScope != null && !this.m_RootProgressScope.IsProgressRunning) {
         this.m_LegacyBackgroundProgressEnableScope.Dispose();
         this.m_LegacyBackgroundProgressEnableScope = null;
       }
@@ -163,15 +163,17 @@ namespace Siemens.Automation.CommonServices.ProgressService {
     }
 
     IDisposable Siemens.Automation.CommonServices.FeedbackService.IProgressService.EnableProgress() {
+      IDisposable backgroundScope = null;
       if (this.IsBackgroundProcess && !this.m_RootProgressScope.IsProgressRunning && this.m_BackgroundProgressEnabler != null && !this.m_BackgroundProgressEnabler.IsEnabled) {
-        this.m_BackgroundProgressEnabler.CreateBackgroundProgressScope();
+        backgroundScope = this.m_BackgroundProgressEnabler.CreateBackgroundProgressScope();
       }
 
       if (this.m_OldProgressService != null) {
-        return this.m_OldProgressService.EnableProgress();
+        IDisposable enableScope = this.m_OldProgressService.EnableProgress();
+        return backgroundScope == null ? enableScope : new CombinedDisposable(enableScope, backgroundScope);
       }
 
-      return null;
+      return backgroundScope;
     }
 
     bool Siemens.Automation.CommonServices.FeedbackService.IProgressService.IsProgressEnabled {
@@ -289,6 +291,23 @@ namespace Siemens.Automation.CommonServices.ProgressService {
         result = dlc as T;
       }
       return result;
+    }
+
+    private sealed class CombinedDisposable : IDisposable {
+      private IDisposable m_First;
+      private IDisposable m_Second;
+
+      public CombinedDisposable(IDisposable first, IDisposable second) {
+        this.m_First = first;
+        this.m_Second = second;
+      }
+
+      public void Dispose() {
+        this.m_First?.Dispose();
+        this.m_First = null;
+        this.m_Second?.Dispose();
+        this.m_Second = null;
+      }
     }
     #endregion
   }
