@@ -46,7 +46,7 @@ namespace Siemens.Automation.CommonServices {
         }
         private readonly bool m_EnforceCallingStartEndProgress;
         /// <summary>
-        /// A fresh id replaces this on every StartProgress call, nested calls included. Every
+        /// A fresh id replaces this on the outermost StartProgress call; nested calls keep it. Every
         /// logged message carries the current id.
         /// </summary>
         private long m_CurrentProgressId;
@@ -245,7 +245,9 @@ namespace Siemens.Automation.CommonServices {
             // A new start clears any cancel state left by an earlier run of the same instance.
             m_IsCanceled = false;
             m_Started++;
-            m_CurrentProgressId = UniqueProgressMessageIdGenerator.GetUniqueProgressId();
+            if (1 == m_Started) {
+                m_CurrentProgressId = UniqueProgressMessageIdGenerator.GetUniqueProgressId();
+            }
 
             // Only the outermost start in enforced mode logs a start message. Without enforcement,
             // no start message is ever logged and every start is logged as a continue.
