@@ -16,6 +16,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Corporate
         private readonly string m_AbsoluteDiretoryPath;
         private FileSystemWatcher m_FileWatcher;
         private bool m_IsDisposed;
+        private readonly object m_SyncRoot = new object();
 
         internal FileObserver(string absoluteDirectoryPath)
         {
@@ -97,18 +98,21 @@ namespace Siemens.Automation.CommonServices.SettingsService.Corporate
 
         public void Dispose()
         {
-            if (m_IsDisposed)
+            lock (m_SyncRoot)
             {
-                return;
-            }
+                if (m_IsDisposed)
+                {
+                    return;
+                }
 
-            if (this.m_FileWatcher != null)
-            {
-                this.m_FileWatcher.Dispose();
-                this.m_FileWatcher = null;
-            }
+                if (this.m_FileWatcher != null)
+                {
+                    this.m_FileWatcher.Dispose();
+                    this.m_FileWatcher = null;
+                }
 
-            m_IsDisposed = true;
+                m_IsDisposed = true;
+            }
         }
 
         /// <summary>
@@ -122,14 +126,21 @@ namespace Siemens.Automation.CommonServices.SettingsService.Corporate
             // import finishes, so changes made in that window are dropped. This also limits
             // repeated events from a single save. The finally block re-enables raising even if the
             // handler throws.
+            FileSystemWatcher watcher = (FileSystemWatcher)sender;
             try
             {
-                this.m_FileWatcher.EnableRaisingEvents = false;
+                watcher.EnableRaisingEvents = false;
                 OnCorporateSettingsChanged(this, e.FullPath);
             }
             finally
             {
-                this.m_FileWatcher.EnableRaisingEvents = true;
+                lock (m_SyncRoot)
+                {
+                    if (!m_IsDisposed)
+                    {
+                        watcher.EnableRaisingEvents = true;
+                    }
+                }
             }
         }
     }
