@@ -84,7 +84,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Persistence
         {
             get
             {
-                return Reason.ToString(CultureInfo.InvariantCulture);
+                return Reason != null ? Reason.ToString(CultureInfo.InvariantCulture) : base.Message;
             }
         }
         #endregion
