@@ -344,8 +344,8 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
             if ((! m_State.HasChanged && child.m_State.HasChanged)
                 || (m_State.HasDefault && (! child.m_State.HasDefault)))
             {
-                m_State.HasChanged = child.m_State.HasChanged;
-                m_State.HasDefault = child.m_State.HasDefault;
+                m_State.HasChanged |= child.m_State.HasChanged;
+                m_State.HasDefault &= child.m_State.HasDefault;
 
                 NavigationTreeNode parentNode = m_Parent as NavigationTreeNode;
                 if (parentNode != null)
