@@ -619,14 +619,14 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
             settingsWriter.WriteStartElement("MultiLanguageString");
             settingsWriter.WriteAttributeString("assemblyName", iResourceIdentifier.AssemblyName);
             settingsWriter.WriteAttributeString("type", iResourceIdentifier.TypeName);
-            settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.TypeName);
+            settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.ResourceId);
         }
         private static void FlushElementMultiLanguageIcon(ResourceIdentifier iResourceIdentifier, XmlWriter settingsWriter)
         {
             settingsWriter.WriteStartElement("MultiLanguageIcon");
             settingsWriter.WriteAttributeString("assemblyName", iResourceIdentifier.AssemblyName);
             settingsWriter.WriteAttributeString("type", iResourceIdentifier.TypeName);
-            settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.TypeName);
+            settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.ResourceId);
         }
         #endregion
 

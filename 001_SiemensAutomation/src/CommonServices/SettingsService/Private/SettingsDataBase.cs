@@ -650,7 +650,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
       settingsWriter.WriteStartElement("MultiLanguageString");
       settingsWriter.WriteAttributeString("assemblyName", iResourceIdentifier.AssemblyName);
       settingsWriter.WriteAttributeString("type", iResourceIdentifier.TypeName);
-      settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.TypeName);
+      settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.ResourceId);
     }
 
     private static void FlushElementMultiLanguageIcon(ResourceIdentifier iResourceIdentifier, XmlWriter settingsWriter)
@@ -658,7 +658,7 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
       settingsWriter.WriteStartElement("MultiLanguageIcon");
       settingsWriter.WriteAttributeString("assemblyName", iResourceIdentifier.AssemblyName);
       settingsWriter.WriteAttributeString("type", iResourceIdentifier.TypeName);
-      settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.TypeName);
+      settingsWriter.WriteAttributeString("resourceId", iResourceIdentifier.ResourceId);
     }
     #endregion
   }
