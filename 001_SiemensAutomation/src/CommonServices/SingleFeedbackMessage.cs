@@ -411,7 +411,7 @@ namespace Siemens.Automation.CommonServices
                 ret.AdjustMessageClass();
 
                 // Falls back to a single OK button if no list is set.
-                if (ret.m_ButtonList == null)
+                if (ret.m_ButtonList == null || ret.m_ButtonList.Count == 0)
                 {
                     ret.m_ButtonList = new ButtonList {new ButtonInfo(ConfirmationResult.Ok)};
                 }
