@@ -132,33 +132,35 @@ namespace Siemens.Welrator.Hmi.BL.Common.CoreMapComparison
             }
             // A count mismatch is recorded under the node's own path with the old count, e.g.
             // "#count:3", or "#count:" when the old node is null.
+            var countMismatch = false;
             if (oldTreeNode?.Count != newTreeNode?.Count)
             {
                 CollectChanges(pathSegments, $"#count:{oldTreeNode?.Count}");
+                countMismatch = true;
                 // When one side is null there is nothing to descend into. Otherwise the children
                 // are still compared unless skipping was requested.
                 if (m_skipNodesOnChildCountMismatch || oldTreeNode == null || newTreeNode == null)
                 {
-                    return false;
+                    return true;
                 }
             }
 
             var oldCoreMap = oldTreeNode as IDictionary;
             var newCoreMap = newTreeNode as IDictionary;
             // Dictionaries are checked before lists. A pair of one dictionary and one list falls
-            // through to both tests and reports no difference.
+            // through to both tests and reports no difference beyond a count mismatch.
             if ((oldCoreMap != null || oldTreeNode == null) && (newCoreMap != null || newTreeNode == null))
             {
-                return SearchForDifferences(oldCoreMap, newCoreMap, pathSegments);
+                return SearchForDifferences(oldCoreMap, newCoreMap, pathSegments) | countMismatch;
             }
 
             var oldCoreMapList = oldTreeNode as IList;
             var newCoreMapList = newTreeNode as IList;
             if ((oldCoreMapList != null || oldTreeNode == null) && (newCoreMapList != null || newTreeNode == null))
             {
-                return SearchForDifferences(oldCoreMapList, newCoreMapList, pathSegments);
+                return SearchForDifferences(oldCoreMapList, newCoreMapList, pathSegments) | countMismatch;
             }
-            return false;
+            return countMismatch;
         }
 
         /// <summary>
