@@ -226,12 +226,12 @@ namespace Siemens.Welrator.Hmi.BL.Common.DataAccess.Core
 
         /// <summary>
         /// Rebuilds the items from the stored array, creating an empty array when none is stored.
-        /// Previous items are dropped without unsubscribing, so they keep their handlers.
+        /// Previous items are unsubscribed and dropped.
         /// </summary>
         public virtual void Restore()
         {
             var serviceArray = s_ListDataAccessor.GetOrCreateArray();
-            Properties.Clear();
+            Clear(Properties);
 
             // Each element becomes an item through CreateFunction, so CreateFunction must be set
             // before this runs.
