@@ -63,7 +63,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		public object Clone()
 		{
 			// The clone shares the child instances with this filter.
-			return new AndFilter(m_Filters);
+			AndFilter clone = new AndFilter(m_Filters);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 
 		#endregion
@@ -158,7 +160,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		Automation.Basics.Browsing.IBrowsingFilter Automation.Basics.Browsing.IBrowsingFilter.Clone()
 		{
-			return new AndFilter(m_Filters);
+			AndFilter clone = new AndFilter(m_Filters);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 
 		public Guid FilterId
