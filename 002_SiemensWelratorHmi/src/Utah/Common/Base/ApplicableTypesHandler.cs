@@ -811,7 +811,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                                 Subtype = applicableTypeImpl.GetSubType(info.Type),
                                 IsMultiType = info.IsMultiType,
                                 SpecialRepresentation = applicableTypeImpl.GetSpecialRepresentation(propertyName, info.Type),
-                                IsDefault = (currentTypeProcessed) ? true : isDefaultApplicableType
+                                IsDefault = isDefaultApplicableType
                             };
                         }
                         else
