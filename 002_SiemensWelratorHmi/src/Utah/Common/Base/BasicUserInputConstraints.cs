@@ -690,8 +690,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         /// <summary>
-        /// When this is set, validation is delegated to it. It must derive from
-        /// UserInputConstraints for the checks below to use it.
+        /// When this is set, validation is delegated to it. The length check uses it only when it
+        /// derives from UserInputConstraints.
         /// </summary>
         public virtual IUserInputConstraints ExternalImplementation 
         { 
@@ -1030,15 +1030,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         /// <summary>
-        /// A non-null external implementation that is not a UserInputConstraints throws
-        /// InvalidCastException on this cast. Without an external implementation, every value is
-        /// accepted and no message is produced.
+        /// A non-null external implementation decides through its interface. Without an external
+        /// implementation, every value is accepted and no message is produced.
         /// </summary>
         protected virtual bool DoMatchAdvancedConstraints(string prevValue, string newValue, out HmiMultiLanguageString userMessage, ValidationLevel vallevel)
         {
             if (m_ExternalImplementation != null)
             {
-                return ((UserInputConstraints)m_ExternalImplementation).MatchAdvancedConstraints(prevValue, newValue, out userMessage, vallevel);
+                return m_ExternalImplementation.MatchAdvancedConstraints(prevValue, newValue, out userMessage, vallevel);
             }
 
             // A null message tells the caller there is nothing to show.
