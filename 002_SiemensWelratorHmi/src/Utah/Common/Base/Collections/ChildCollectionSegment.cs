@@ -171,10 +171,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
         /// </summary>
         public override int Length
         {
-            // Always the full child count. Unlike the main segment it has no stored length, so
-            // rows added to the child list show up here right away.
+            // The full child count, except while collapse or expansion notifications run, when only
+            // the rows still reported as present count. Unlike the main segment it has no stored
+            // length, so rows added to the child list show up here right away.
             get
             {
+                if (0 < m_TempLength || 0 < m_TempStartIndex)
+                {
+                    return m_TempLength;
+                }
                 return AssociatedCollection.Count;
             }
         }
