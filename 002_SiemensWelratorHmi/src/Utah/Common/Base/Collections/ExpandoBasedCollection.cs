@@ -184,6 +184,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             // To do if object is alive.
             if ((disposing) && (!m_IsDisposed))
             {
+                // Release the element and host subscriptions while the attribute set is still reachable.
+                DetachFromDeleteEvent();
+                DetachFromExternalChanges();
+                m_Multicasters = null;
+
                 // !!! Object got disposed !!!
                 m_AttributeSet = null;
                 // The flag makes later Dispose calls do nothing, so Disposed is raised at most
@@ -1099,7 +1104,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             CheckIsDisposed();
 
             // Delegate request.
-            return (PrivateContains(PrivateGetCoreObjectFromId(id)));
+            return (0 <= PrivateIndexOfId(id));
         }
 
         /// <summary>
@@ -1132,7 +1137,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             CheckIsDisposed();
 
             // Delegate request.
-            return (PrivateIndexOf(PrivateGetCoreObjectFromId(id)));
+            return (PrivateIndexOfId(id));
         }
 
         /// <summary>
@@ -1710,7 +1715,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             EventMulticaster multicaster;
 
             // check if m_Multicasters not is disposed
-            if (m_Multicasters != null)
+            if (m_Multicasters != null && m_SuspendEventsCounter == 0)
             {
                 // try to find the event multicaster for the event and invoke the multicaster
                 if (m_Multicasters.TryGetValue(eventName, out multicaster) == true)
@@ -1817,7 +1822,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             PrivateSetAt(index, value);
             m_AttributeSet.SetAttribute(PrivateMakeCountKey(), index + 1);
 
-            if (HasEventListeners("CollectionChangedEvent"))
+            if (m_IsAttachedToDeleteEvent)
+            {
+                ICoreObjectEvents objectEvents = value as ICoreObjectEvents;
+
+                if (objectEvents != null)
+                {
+                    objectEvents.ObjectDeletedEvent += new CoreObjectEventHandler(HandleCoreObjectDeleted);
+                }
+            }
+
+            if (HasEventListeners("CollectionChangedEvent") || HasEventListeners("DelayedCollectionChangedEvent"))
             {
                 // Old index -1 marks a newly created entry, and the new index is the slot it was
                 // written to.
@@ -1829,7 +1844,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                                                                                 -1,       // old index
                                                                                 index));  // new index
 
-                InvokeEvent("CollectionChangedEvent", changedEventArgs);
+                if (HasEventListeners("CollectionChangedEvent"))
+                {
+                    InvokeEvent("CollectionChangedEvent", changedEventArgs);
+                }
+
+                if (HasEventListeners("DelayedCollectionChangedEvent"))
+                {
+                    InvokeEvent("DelayedCollectionChangedEvent", new RecordEventArgs(this, changedEventArgs));
+                }
             }
 
             // Tell index.
