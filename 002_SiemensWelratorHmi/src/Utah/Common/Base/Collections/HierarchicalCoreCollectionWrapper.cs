@@ -758,7 +758,6 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                         {
                             IHmiObject hmiObj = m_HmiObjectTransformer.Transform(
                                 subCoreColl[parentSegment.StartIndex + localIndex]) as IHmiObject;
-                            localIndex++;
 
                             if (null != hmiObj)
                             {
@@ -776,7 +775,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                         } // end for index
                         // Move to the next segment only when the whole main segment was scanned
                         // without an expansion.
-                        if (localIndex == subCoreColl.Count)
+                        if (localIndex == parentSegment.Length)
                         {
                             segment = segment.Next;
                         }
@@ -977,7 +976,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             if (null != segment && localIndex >= 0 && IsAtLastPositionOfSegment(segment, localIndex))
             {
                 CollectionSegment childSegment = segment.Next;
-                if (null != childSegment)
+                if (null != childSegment && childSegment.IsChildSegment)
                 {
                     return childSegment.AssociatedCollection;
                 }
@@ -1120,8 +1119,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             while (null != segment)
             {
                 // A global index is turned into a segment-local one by subtracting the lengths of
-                // the segments before it.
-                if (index < segment.Length)
+                // the segments before it. An index equal to the total length appends to the last segment.
+                if (index < segment.Length || (index == segment.Length && null == segment.Next))
                 {
                     break;
                 }
