@@ -1299,7 +1299,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 				// ConnectToCoreEvent has no case for it either.
 				for (int i = 1; i < (int)EventNames.ObjectEventCount; i++)
 				{
-					if (null != listenersByEvent[i])
+					if (null != listenersByEvent[i] &&
+						!(i == (int)EventNames.ObjectRenamedEvent && null != listenersByEvent[(int)EventNames.ObjectChangedEvent]))
 					{
 						ConnectToCoreEvent((EventNames)i);
 					}
@@ -1685,7 +1686,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
                                     }
                                     else
                                     {
-                                        insertedArgsRest.Args.Add(new HmiObjectEventArgs(eventArg));
+                                        insertedArgsRest.Args.Add(CreateHmiObjectEventArgs(eventArg));
                                         insertedArgsRest.Senders.Add(sender);
                                     }
                                     break;
