@@ -85,10 +85,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         public CreateHmiObjectParameterObject CreateACopy()
         {
-            // The copy shares the same InitData dictionary instance, so writes through either
-            // indexer are seen by both; MakeUnique, IsHmiConstant and Comment fall back to their
-            // defaults.
-            return new CreateHmiObjectParameterObject(Name, SubType, InitData, ReturnBase);
+            // The copy gets its own InitData dictionary and keeps MakeUnique and IsHmiConstant;
+            // Comment falls back to its default.
+            var copy = new CreateHmiObjectParameterObject(Name, SubType, InitData == null ? null : new Dictionary<string, object>(InitData), ReturnBase);
+            copy.MakeUnique = MakeUnique;
+            copy.IsHmiConstant = IsHmiConstant;
+            return copy;
         }
     
     }
