@@ -30,12 +30,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             CultureInfo currentCulture = CultureInfo.CurrentCulture;
             if (value is DateTime)
             {
-                // A DateTime is treated as local time and stored as universal time. Text passes
-                // through without any time shift.
+                // A DateTime is treated as local time and stored as universal time. Parsed text
+                // is shifted the same way.
                 DateTime universalTime = TimeZone.CurrentTimeZone.ToUniversalTime((DateTime)value);
-                return base.ConvertFrom(context, currentCulture, universalTime);
+                return universalTime;
             }
-            return base.ConvertFrom(context, currentCulture, value);
+            object result = base.ConvertFrom(context, currentCulture, value);
+            if (result is DateTime)
+            {
+                return TimeZone.CurrentTimeZone.ToUniversalTime((DateTime)result);
+            }
+            return result;
         }
 
         /// <summary>
