@@ -159,7 +159,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                         // A middle '%' looks ahead at one character only and skips text until that
                         // character appears. For example, "%T" against "aT" gives true, but the
                         // first matching character always ends the skip.
-                        if (pattern[s + 1] == text[t])
+                        if (Char.ToLower(pattern[s + 1], System.Globalization.CultureInfo.InvariantCulture) == Char.ToLower(text[t], System.Globalization.CultureInfo.InvariantCulture))
                         {
                             ++s;
                         }
@@ -231,9 +231,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
 
             string text = this.Pattern;
-            // The database query only removes '%' and asks for a prefix match, so it returns a
-            // superset that MatchesFilter then narrows. A null Pattern throws here.
-            text = text.Replace("%", string.Empty);
+            // The database query keeps only the part before the first wildcard ('%', '_' or '[')
+            // and asks for a prefix match, so it returns a superset that MatchesFilter then narrows.
+            // A null Pattern throws here.
+            int wildcardIndex = text.IndexOfAny(new[] { '%', '_', '[' });
+            if (wildcardIndex >= 0)
+            {
+                text = text.Substring(0, wildcardIndex);
+            }
 
             return treeGenerator.StartsWithOperation("Siemens.Automation.ObjectFrame.ICoreText.Text", new BrowsingParameter("NameFilter", text), true);
         }
