@@ -77,7 +77,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base {
                 return false;
             }
 
-            if(multiValue1.Value != multiValue2.Value) {
+            if(!object.Equals(multiValue1.Value, multiValue2.Value)) {
                 return false;
             }
             return true;
