@@ -401,10 +401,21 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             HmiSoftlinkHandle softlinkHandle = newHandle as HmiSoftlinkHandle;
             if (null != softlinkHandle)
             {
-                // The new softlink reuses the old identifier suffix, so readers that hold that
-                // identifier keep their place.
-                string attributeName = GetCommonObjectIdAttributeName(identifierPrefix, indexToReplace);
-                StoreSoftlinkHandle(parentHandle, softlinkHandle, attributeName, identifierPrefix);
+                // A new softlink replacing a softlink reuses the old identifier suffix, so readers
+                // that hold that identifier keep their place.
+                if (oldHandle is HmiSoftlinkHandle)
+                {
+                    string attributeName = GetCommonObjectIdAttributeName(identifierPrefix, indexToReplace);
+                    StoreSoftlinkHandle(parentHandle, softlinkHandle, attributeName, identifierPrefix);
+                }
+                else
+                {
+                    StoreSoftlinkHandle(parentHandle, softlinkHandle, identifierPrefix);
+                }
+            }
+            else if (oldHandle is HmiSoftlinkHandle)
+            {
+                StoreCoreObjectHandle(newHandle, linkedHmiObjects);
             }
             else
             {
