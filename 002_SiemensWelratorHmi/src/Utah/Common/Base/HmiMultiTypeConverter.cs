@@ -216,6 +216,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 // first, take a look at the primary core type of the actual applicable type, 
                 // and see if the type of App Type is compatible with underlying core type of hmi object
                 Type atype = at.Type;
+                if (atype == (Type)null)
+                {
+                  continue;
+                }
                 // Falls back to the applicable type's own full name when no primary core type is
                 // registered for it.
                 var at_fastest_match = coreCallbacks.GetPrimaryCoreTypeFullName(atype.FullName) ?? atype.FullName;
