@@ -960,8 +960,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
       // s_SkipDoCanWrite is static. It is set while the type proxy's CanWrite runs, so a nested
       // DoCanWrite on any object returns true at once and the proxy does not loop back into this
-      // check. Because it is process-wide and is not reset in a finally block, an exception from
-      // the proxy leaves every later check skipped.
+      // check. Because it is process-wide, it is reset in a finally block, so an exception from
+      // the proxy does not leave later checks skipped.
       if (s_SkipDoCanWrite)
       {
         return true;
@@ -1007,10 +1007,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
       if (isValid && m_Manager != null && ProxyTypes.Type == m_Manager.ManagerInfo.ProxyType && this.Proxy != null)
       {
         s_SkipDoCanWrite = true;
-        ((Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceProxy)this.Proxy).BaseHmiObject = this;
-        isValid = ((IPropertyValid)this.Proxy).CanWrite(propertyName, valueToValidate, noUserInteraction, out invalidReason, validationScenario);
-        ((Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceProxy)this.Proxy).BaseHmiObject = null;
-        s_SkipDoCanWrite = false;
+        try
+        {
+          ((Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceProxy)this.Proxy).BaseHmiObject = this;
+          isValid = ((IPropertyValid)this.Proxy).CanWrite(propertyName, valueToValidate, noUserInteraction, out invalidReason, validationScenario);
+          ((Siemens.Welrator.Hmi.Utah.Device.IHmiDeviceProxy)this.Proxy).BaseHmiObject = null;
+        }
+        finally
+        {
+          s_SkipDoCanWrite = false;
+        }
       }
 
       // The reason is saved here because the reference check below overwrites invalidReason even
