@@ -615,7 +615,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base {
             }
 
             // Notify service if any
-            IChangeHookService changeHookService = ((IHmiServiceProvider)Context).GetService(typeof(IChangeHookService).FullName) as IChangeHookService;
+            IChangeHookService changeHookService = Context == null ? null : ((IHmiServiceProvider)Context).GetService(typeof(IChangeHookService).FullName) as IChangeHookService;
             if (changeHookService != null)
             {
                 changeHookService.OnObjectChanged(this, args, affectedCategory, propertyName, oldValue);
@@ -683,7 +683,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base {
             NotifyProxyOnChange(AffectedCategories.All, "Name", oldValue);
 
             // Notify service if any
-            IChangeHookService changeHookService = ((IHmiServiceProvider)Context).GetService(typeof(IChangeHookService).FullName) as IChangeHookService;
+            IChangeHookService changeHookService = Context == null ? null : ((IHmiServiceProvider)Context).GetService(typeof(IChangeHookService).FullName) as IChangeHookService;
             if (changeHookService != null)
             {
                 changeHookService.OnObjectChanged(this, args, AffectedCategories.Es2RtNoFilter, "Name", oldValue);
