@@ -314,7 +314,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         protected virtual void ReConnectObjectEvents()
         {
-            if (m_Events == null)
+            if (m_Events == null && Manager != null)
             {
                 // The manager is cast to the concrete manager type. Events are created only once
                 // per object; a later call keeps the existing events.
@@ -1097,12 +1097,18 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                         // service value are written. This keeps listeners from seeing the name
                         // between the two writes.
                         SuspendEvents();
-                        CoreAttributes.Name = value;
-                        // The name service may change the value to keep names unique, so the
-                        // result is compared again after events resume.
-                        PeNameService.SetUniqueValue(CoreObject, "Siemens.Automation.ObjectFrame.ICoreAttributes.Name", value, true,
-                                                     Siemens.Automation.ObjectFrame.NameService.TRefBehaviour.AnyThrow);
-                        ResumeEvents();
+                        try
+                        {
+                            CoreAttributes.Name = value;
+                            // The name service may change the value to keep names unique, so the
+                            // result is compared again after events resume.
+                            PeNameService.SetUniqueValue(CoreObject, "Siemens.Automation.ObjectFrame.ICoreAttributes.Name", value, true,
+                                                         Siemens.Automation.ObjectFrame.NameService.TRefBehaviour.AnyThrow);
+                        }
+                        finally
+                        {
+                            ResumeEvents();
+                        }
                         // The rename notification fires only when the final name really differs
                         // from the old one. This covers the case where the name service turned the
                         // new value back into the old name.
