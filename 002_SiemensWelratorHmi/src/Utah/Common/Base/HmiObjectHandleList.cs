@@ -136,6 +136,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             this.sizeIncrement = sizeIncrement;
             this.typeLimitation = limitType;
             this.typeLimitationType = typeLimitation;
+            this.allowEmptyHandles = allowEmptyHandles;
             this.data = new HmiObjectHandle[this.initialSize];
             this.actualCount = 0;
         }
@@ -321,9 +322,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				// raise handle added event
 				OnHandleAdded(value);
 
-				// Returns the new count, which is the index of the added handle plus one. The
-				// first Add returns 1.
-				return (int)actualCount;
+				// Returns the index of the added handle. The first Add returns 0.
+				return (int)actualCount - 1;
 			}
 
 			return -1;
@@ -404,8 +404,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				ResizeArray();
 			}
 
-			handles.CopyTo(data,actualCount);
-			actualCount += (int)handles.Length;
+			for(int i = 0 ; i < handles.Length ; i++)
+			{
+				if( CheckIfValidEntry( handles[i] ) )
+				{
+					data[actualCount] = handles[i];
+					actualCount++;
+				}
+			}
 
 			// raise handle added event
             OnHandleAdded(HmiObjectHandle.Empty);
