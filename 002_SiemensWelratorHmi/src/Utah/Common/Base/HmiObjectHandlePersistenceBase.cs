@@ -145,11 +145,18 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
 
             CommonObjectId id = CommonObjectId.EmptyId;
-            if (null != idAttributeName)
+            IGenericAttributeSet additionalAttributeSet = GetAdditionalAttributes(attributeSet);
+            if (null != idAttributeName && null != additionalAttributeSet)
             {
-                // This reads the id directly from the given attribute set as a CommonObjectId, not
-                // as a blob from the additional attributes.
-                id = (CommonObjectId)attributeSet.GetAttribute(idAttributeName);
+                // The id is read as a blob from the additional attributes.
+                CoreBlob objectIdBlob = additionalAttributeSet.GetAttribute(idAttributeName) as CoreBlob;
+                if (null != objectIdBlob)
+                {
+                    using (Stream stream = objectIdBlob.GetStream())
+                    {
+                        id = CommonObjectId.ReadFromStream(stream);
+                    }
+                }
             }
 
             return new HmiSoftlink(rootObject, id);
