@@ -767,8 +767,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <returns></returns>
         protected IApplicableTypesService GetApplicableTypesService(ITypeDescriptorContext typeDescriptorContext)
         {
-            // Throws if the context is null, because GetService is called on it directly.
-            return typeDescriptorContext.GetService(typeof(IApplicableTypesService)) as IApplicableTypesService;
+            // Returns null if the context is null.
+            return typeDescriptorContext == null ? null : typeDescriptorContext.GetService(typeof(IApplicableTypesService)) as IApplicableTypesService;
         }
     }//eof.class
 }//eof.namespace
