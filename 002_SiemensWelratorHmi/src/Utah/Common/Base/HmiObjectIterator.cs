@@ -23,7 +23,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			}
 
 			this.context = state.context;
-			// The data array is shared with the source, not copied. Index is not copied at all.
+			// The data array is shared with the source, not copied.
+			this.index = state.index;
 			this.data = state.data;
 			this.handle = state.handle;
 			this.hmiObject = state.hmiObject;
@@ -878,7 +879,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             IHmiObjectContainer containerObject = container.GetHmiBaseObject() as IHmiObjectContainer;
             
 			HmiObjectManager manager = GetManager(hmiObject);
-            System.Collections.IList childTypes = GetChildTypes(manager);
+            System.Collections.IList childTypes = (null != manager) ? GetChildTypes(manager) : null;
 			
 			if(null != childTypes)
 			{
