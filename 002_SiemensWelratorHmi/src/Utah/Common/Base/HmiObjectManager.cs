@@ -500,7 +500,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                 // Callers get the instance proxy unless they asked for the base object. Events
                 // below always use the base object.
-                if (!returnBase)
+                if (!returnBase && hmiObject != null)
                     hmiObject = hmiObject.InstanceProxy;
             }
             if (hmiObject != null)
@@ -609,8 +609,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                         o = CopyHmiObject(sourceObject, defaultFolder.Handle, param);
 
                         // CopyHmiObject can return null, for example when no proxy exists or
-                        // consent is refused. Dereferencing o here then throws.
-                        handle = o.Handle;
+                        // consent is refused. The handle then stays null.
+                        handle = ((null == o) ? null : o.Handle);
                     }
                     else
                     {
@@ -1415,13 +1415,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// </summary>
         public PropertyDescriptorCollection GetDeviceIndependentProperties(System.Type type)
         {
-            // A null device type maps to the key "AnyDevice", so the first type passed is cached
-            // and returned for every later type argument.
-            PropertyDescriptorCollection propertyDescriptorCollection = GetCachedPropertyDescriptorCollection(null, null, null);
+            // The requested type and a fixed additional key form the cache key, so each type
+            // argument gets its own entry.
+            PropertyDescriptorCollection propertyDescriptorCollection = GetCachedPropertyDescriptorCollection(type, null, "DeviceIndependent");
             if (propertyDescriptorCollection == null)
             {
                 propertyDescriptorCollection = TypeDescriptor.GetProperties(type);
-                SetCachedPropertyDescriptorCollection(propertyDescriptorCollection, null, null, null);
+                SetCachedPropertyDescriptorCollection(propertyDescriptorCollection, type, null, "DeviceIndependent");
             }
             return propertyDescriptorCollection;
         }
