@@ -18,9 +18,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             : base(targetHmiType)
         {
             m_Context = context;
-            // new Guid() is Guid.Empty, so every instance has the same FilterId, unlike the
-            // NewGuid ids used by the other filters.
-            m_GuiID = new Guid();
+            // Each instance gets its own FilterId, like the NewGuid ids used by the other
+            // filters.
+            m_GuiID = Guid.NewGuid();
         }
 
         #endregion
