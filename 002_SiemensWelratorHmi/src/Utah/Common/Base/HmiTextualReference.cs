@@ -37,8 +37,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         // ___________________________________________________________________
         protected override void DoSetupBusinessLogic(ICoreObject coreObject, IHmiObjects manager, IHmiObject device)
         {
-            // Setup checks only its arguments; the base setup in HmiUnknownBase, which stores
-            // context and device, is not called from here.
+            // Setup checks its arguments and then calls the base setup in HmiUnknownBase, which
+            // stores context and device.
             if (null == coreObject)
             {
                 throw new ArgumentNullException("coreObject");
@@ -49,6 +49,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 throw new ArgumentException("This class can only be used with textual references.", "coreObject");
             }
+            base.DoSetupBusinessLogic(coreObject, manager, device);
         }
 
         /// <summary>
