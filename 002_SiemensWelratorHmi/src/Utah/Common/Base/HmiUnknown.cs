@@ -54,6 +54,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         private IContext context;
         private IHmiObject m_Device;
         private bool m_ObjectChangedEventHooked;
+        private bool m_ChangeListenersHooked;
+        private bool m_RenameListenersHooked;
         #endregion
 
         #region Construction/Destruction
@@ -139,6 +141,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             // The flag makes sure the handler is attached at most once and removed only after it
             // was attached.
+            m_ChangeListenersHooked = hooked;
+            hooked = m_ChangeListenersHooked || m_RenameListenersHooked;
             if (hooked == m_ObjectChangedEventHooked)
                 return;
 
@@ -168,6 +172,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             if (coreObjectWithEvents == null)
                 return;
 
+            m_RenameListenersHooked = hooked;
+            hooked = m_ChangeListenersHooked || m_RenameListenersHooked;
             if (hooked == m_ObjectChangedEventHooked)
                 return;
 
