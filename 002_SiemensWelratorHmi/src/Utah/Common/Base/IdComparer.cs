@@ -65,7 +65,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
 
             // If both handles are null the result is 0. If only x's handle is null the result is
-            // also 0. If only y's handle is null the result is 1.
+            // -1. If only y's handle is null the result is 1.
             if (null != xGuidId && null != yGuidId)
             {
                 return xGuidId.CompareTo(yGuidId);
@@ -73,7 +73,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             if (null == xGuidId)
             {
-                return 0;
+                return (null == yGuidId) ? 0 : -1;
             }
 
             return 1;
