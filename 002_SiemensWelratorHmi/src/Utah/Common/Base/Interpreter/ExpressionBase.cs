@@ -46,9 +46,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                     }
                     else
                     {
-                        // The general conversion uses the current culture, unlike the DateTime
-                        // parse above, which uses the invariant culture.
-                        result = GetConverter(resultType).ConvertFrom(null, CultureInfo.CurrentCulture, result);
+                        // The general conversion uses the invariant culture, like the DateTime
+                        // parse above.
+                        result = GetConverter(resultType).ConvertFrom(null, CultureInfo.InvariantCulture, result);
                     }
                 }
             }
