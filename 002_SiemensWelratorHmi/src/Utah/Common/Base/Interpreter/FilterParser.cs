@@ -104,8 +104,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 
                 // operator: < <= > >= = <> != !< !>
                 case CharTypes.Delimiter:
-                    // A leading '+' or '-' starts a number, but GetChar never classifies those
-                    // characters as delimiters, so this branch is not reached through GetChar.
+                    // A leading '+' or '-' starts a number. GetChar classifies those characters
+                    // as delimiters only when a digit follows them.
                     if ('-' == ch || '+' == ch)
                     {
                         tokenType = TokenTypes.Number;
@@ -154,7 +154,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                         append = (CharTypes.Literal == charType);
                         break;
                     case TokenTypes.Operator:
-                        append = (CharTypes.Delimiter == charType);
+                        append = (CharTypes.Delimiter == charType && s_Minus != ch && s_Plus != ch);
                         break;
                     case TokenTypes.Identifier:
                         // Identifiers may contain '.', '[' and ']' so that a path such as A.B[2]
@@ -173,7 +173,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                         }
                         else
                         {
-                            append = (CharTypes.Digit == charType);
+                            append = (CharTypes.Digit == charType ||
+                                (0 == buf.Length && (s_Minus == ch || s_Plus == ch)));
                         }
                         break;
                     case TokenTypes.Parenthesis:
@@ -205,8 +206,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
             // value is empty, but the token is still kept as a Literal.
             if (TokenTypes.Literal == tokenType)
             {
-                buf.Remove(0, 1);
-                buf.Remove(buf.Length - 1, 1);
+                if (m_inLiteral)
+                {
+                    tokenType = TokenTypes.Other;
+                }
+                else
+                {
+                    buf.Remove(0, 1);
+                    buf.Remove(buf.Length - 1, 1);
+                }
             }
 
             if (0 < buf.Length)
@@ -341,10 +349,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                     {
                         charType = CharTypes.Parenthesis;
                     }
+                    else if ((s_Minus == ch || s_Plus == ch) && m_position < m_filter.Length && IsDigit(m_filter[m_position]))
+                    {
+                        charType = CharTypes.Delimiter;
+                    }
                     else
                     {
-                        // Characters of any other kind, such as '+', '-' or ',', are treated like
-                        // spaces and so separate tokens.
+                        // Characters of any other kind, such as ',' or a '+' or '-' not followed
+                        // by a digit, are treated like spaces and so separate tokens.
                         charType = CharTypes.Space;
                     }
                 }
