@@ -73,6 +73,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                             m_memberIndex.Add(position.Trim());
                             parameterPos = parameterPos.Substring(bracketPos + 1);                            
                             bracketPos = parameterPos.IndexOf(FilterParser.s_OpenBracket);
+                            parameterPos = parameterPos.Substring(bracketPos + 1);
                         }
                     }
                 }
@@ -150,7 +151,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                 // is walked again one segment at a time on every call.
                 if (0 > token.Value.IndexOf(FilterParser.s_Dot))
                 {
-                    m_memberInfo = new MyMemberInfo(target.GetType(), token.Value);
+                    m_memberInfo = new MyMemberInfo(target.GetType(), IdentifierReplacements.Instance.Replace(token.Value));
                 }
                 m_memberInfoChecked = true;                
             }
@@ -169,6 +170,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                         break;
                     }
                 }
+            }
+            else if (null == m_memberInfo.GetMemberInfo(target))
+            {
+                found = GetMemberValue(target, token.Value, out result);
             }
             else
             {
@@ -322,12 +327,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
                         if (fieldInfo.FieldType.IsArray)
                         {
                             int rank = fieldInfo.FieldType.GetArrayRank();
-                            // Unlike the property case, a field array is always indexed. Without a
-                            // bracket index, GetParameter returns null and the int cast throws.
-                            for (int i = 0; i < rank; ++i)
+                            // As in the property case, a field array is indexed only when at least
+                            // one bracket index was given. With none, the whole array is returned.
+                            if (0 < rank && null != info.GetParameter(typeof(int), 0))
                             {
-                                int arrayPosition = (int)info.GetParameter(typeof(int), i);
-                                res = ((IList)res)[arrayPosition];
+                                for (int i = 0; i < rank; ++i)
+                                {
+                                    int arrayPosition = (int)info.GetParameter(typeof(int), i);
+                                    res = ((IList)res)[arrayPosition];
+                                }
                             }
                         }
                     }
