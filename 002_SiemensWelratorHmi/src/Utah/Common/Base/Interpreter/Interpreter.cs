@@ -419,13 +419,18 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 		public bool SetFilter(string filter)
 		{
 			bool success = true;
-			// An unchanged filter returns true without parsing, even if the last parse of it
-			// failed.
+			// An unchanged filter returns true without parsing; a failed parse resets the filter,
+			// so its text is parsed again.
 			if (this.m_filter != filter)
 			{
 				this.m_filter = filter;
 				bool parse = true;
-				if (this.m_expressions != null)
+				if (this.m_filter == null)
+				{
+					parse = false;
+					this.m_expression = null;
+				}
+				else if (this.m_expressions != null)
 				{
 					// Parsed filters are cached by text, so switching back to an earlier filter
 					// skips parsing.
@@ -456,13 +461,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 						}
 						this.m_expressions.Add(this.m_filter, this.m_expression);
 					}
-					catch (System.ArgumentException e)
+					catch (System.Exception e)
 					{
-						// Only ArgumentException is caught; other parse exceptions go to the
-						// caller with m_filter already set to the new text.
+						// Any parse exception resets the filter and restarts the parser, so the same
+						// text is parsed anew when set again. An ArgumentException reports the filter
+						// as invalid; other parse exceptions go to the caller.
 						Siemens.Welrator.Hmi.Utah.SystemDiagnosis.ErrorLogFile.AddMessageToLogFile(this, e, "SetFilter");
 						this.m_filter = null;
 						this.m_expression = null;
+						this.m_parser = null;
+						if (!(e is System.ArgumentException))
+						{
+							throw;
+						}
 						success = false;
 					}
 				}
@@ -522,8 +533,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Interpreter
 						currentExpression = new ExpressionStack();
 					}else {
 						IExpression expression = currentExpression.Expression;
-						// A ")" with no matching "(" makes Stack.Pop throw
-						// InvalidOperationException.
+						// A ")" with no matching "(" is a parse error.
+						if (parenThesis.Count == 0)
+							throw new FilterInterpreterException("Error in expression: missing opening parenthesis.");
 						currentExpression = parenThesis.Pop();
 						currentExpression.PushOperand(expression);
 					}
