@@ -101,6 +101,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 {
                     return new Limit(LimitType.TagLimit);
                 }
+                if (handle != null)
+                {
+                    return new Limit(LimitType.TagLimit, null, handle);
+                }
             }
 
             if (value is String)
