@@ -75,8 +75,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 			if (null != value as string)
 			{
 				// The base converter turns the typed name into a handle; the result may be null,
-				// and then the handle branch below is skipped and the object check runs on null.
+				// and then null is returned with the reason set by the base converter.
 				value = base.DoConvertFrom(context, culture, (string)value, out invalidReason) as HmiObjectHandle; // könnte auch noch null sein...
+				if (null == value)
+				{
+					return null;
+				}
 			}
 
 			if (null != value as HmiObjectHandle)
@@ -87,14 +91,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				return HmiObjectHandle.IsNullOrEmpty(hObjectHandle) ? new Limit(LimitType.None, null, null) : new Limit(LimitType.Tag, null, hObjectHandle);
 			}
 			IHmiObject hmiobject = value as IHmiObject;
-			// Only an object whose HmiType is a tag is accepted; any other object, or a null left
-			// over from a failed name lookup, reaches the throw below.
+			// Only an object whose HmiType is a tag is accepted; any other object reaches the
+			// throw below.
 			if (null != hmiobject && TypeResolver.IsTag(hmiobject.HmiType))
 			{
 				return new Limit(LimitType.Tag, null, hmiobject.Handle);
 			}
-			// If value is null at this point (a string that resolved to no handle), GetType throws
-			// a NullReferenceException, not the NotSupportedException.
+			// Value is never null at this point; a string that resolved to no handle returned above.
 			throw new NotSupportedException("type of value is not supported: " + value.GetType().FullName);
 		}
 
