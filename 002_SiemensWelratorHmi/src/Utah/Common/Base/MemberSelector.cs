@@ -335,6 +335,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                     || this.m_SortCriteria.SorterString != value.SorterString)
                 {
                     this.m_SortCriteria = value;
+                    if (null != this.m_SorterInterpreter)
+                    {
+                        if (null != this.m_SortCriteria.SorterString)
+                        {
+                            this.m_SorterInterpreter.SetSorter(this.m_SortCriteria.SorterString);
+                        }
+                    }
                     this.OnMemberSelectorChanged(MemberSelectorChangedFlags.Sorter);
                 }
             }
