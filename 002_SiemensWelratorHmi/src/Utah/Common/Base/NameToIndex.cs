@@ -17,7 +17,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		
 		public int ToIndex(string name)
 		{
-			return BinarySearch(names, name);
+			return Array.IndexOf(names, name);
 		}
 		
 		public IList Names
