@@ -40,7 +40,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		/// </summary>
 		public object Clone()
 		{
-			return new NotFilter(m_BaseFilter);
+			NotFilter clone = new NotFilter(m_BaseFilter);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 		#endregion
 
@@ -48,7 +50,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		Automation.Basics.Browsing.IBrowsingFilter Automation.Basics.Browsing.IBrowsingFilter.Clone()
 		{
-			return new NotFilter(m_BaseFilter);
+			NotFilter clone = new NotFilter(m_BaseFilter);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 
 		public Guid FilterId
