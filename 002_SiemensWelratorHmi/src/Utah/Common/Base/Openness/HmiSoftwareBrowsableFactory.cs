@@ -41,11 +41,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Openness
 
       var attributeSet = (item as ICoreObject)?.GetAttributeSet(typeof(ICoreExpandoAttributes)) as IGenericAttributeSet;
       var isCpmSpecific = attributeSet?.GetAttribute("IsCpmSpecificDevice");
-      // The faceplate flag is read only when the CPM flag is missing; a CPM flag that is present
-      // but false means the faceplate flag is never checked.
-      var isFaceplateTypeSpecific = isCpmSpecific ?? attributeSet?.GetAttribute("IsFaceplateTypeSpecificDevice");
+      // Both the CPM flag and the faceplate flag are read; either one being true excludes the device.
+      var isFaceplateTypeSpecific = attributeSet?.GetAttribute("IsFaceplateTypeSpecificDevice");
       // The attribute is cast to bool, so a non-bool value stored under these names throws here.
-      if (isFaceplateTypeSpecific != null && (bool)isFaceplateTypeSpecific)
+      if ((isCpmSpecific != null && (bool)isCpmSpecific) || (isFaceplateTypeSpecific != null && (bool)isFaceplateTypeSpecific))
         return null;
 
       return new HmiSoftwareBrowsable(item);
