@@ -65,7 +65,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		public object Clone()
 		{
 			// The clone shares the child filter instances. Only the list is copied.
-			return new OrFilter(m_Filters);
+			OrFilter clone = new OrFilter(m_Filters);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 
 		#endregion
@@ -113,8 +115,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		{
 			FilterExpression result = null;
 
-			// Children that yield no expression are skipped. For example, children giving A, null
-			// and B produce "(A OR B)". A null result adds no query constraint, so it can match
+			// A child that yields no expression leaves the OR unconstrained, so null is returned.
+			// A null result adds no query constraint, so it can match
 			// more objects than MatchesFilter would accept.
 			if (m_Filters != null && 0 < m_Filters.Count)
 			{
@@ -124,6 +126,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 					if (filter != null)
 					{
 						FilterExpression expression = filter.GetFilterExpression(manager, iterator);
+						if (expression == null)
+						{
+							return null;
+						}
 						if (expression != null)
 						{
 							if (result != null)
@@ -157,7 +163,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 		Automation.Basics.Browsing.IBrowsingFilter Automation.Basics.Browsing.IBrowsingFilter.Clone()
 		{
-			return new OrFilter(m_Filters);
+			OrFilter clone = new OrFilter(m_Filters);
+			clone.MemberSelector = MemberSelector;
+			return clone;
 		}
 
 		public Guid FilterId
