@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Common;
 
@@ -284,18 +285,18 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 {
                     case ConstraintType.Min:
                         decimal minValue;
-                        if (decimal.TryParse(constraintInfo.Value, out minValue))
+                        if (decimal.TryParse(constraintInfo.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out minValue))
                         {
                             minimum = minValue;
-                            // Parsing uses the current culture, so a constraint such as "1.5"
-                            // parses differently under a comma-decimal culture.
+                            // Parsing uses the invariant culture, so a constraint such as "1.5"
+                            // parses the same under a comma-decimal culture.
                             valueIsValid &= (value >= minValue);
                         }
                         break;
 
                     case ConstraintType.Max:
                         decimal maxValue;
-                        if (decimal.TryParse(constraintInfo.Value, out maxValue))
+                        if (decimal.TryParse(constraintInfo.Value, NumberStyles.Number, CultureInfo.InvariantCulture, out maxValue))
                         {
                             maximum = maxValue;
                             valueIsValid &= (value <= maxValue);
@@ -385,7 +386,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 {
                     case ConstraintType.Min:
                         double minValue;
-                        if (double.TryParse(constraintInfo.Value, out minValue))
+                        if (double.TryParse(constraintInfo.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out minValue))
                         {
                             minimum = minValue;
                             valueIsValid &= (value >= minValue);
@@ -394,7 +395,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                     case ConstraintType.Max:
                         double maxValue;
-                        if (double.TryParse(constraintInfo.Value, out maxValue))
+                        if (double.TryParse(constraintInfo.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out maxValue))
                         {
                             maximum = maxValue;
                             valueIsValid &= (value <= maxValue);
