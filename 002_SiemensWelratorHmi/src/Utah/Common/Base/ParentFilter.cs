@@ -284,6 +284,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
          // Only the first start object is compared, so with several parents only the first one is
          // tested.
+         if (this.StartObjects.Count == 0)
+         {
+            return false;
+         }
          return (this.StartObjects[0] == objectParent);
       }
 
