@@ -1057,7 +1057,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             // in the list also gives null.
             if (null != enumValues && 1 < enumValues.Length)
             {
-                if (((IHmiObjectInfo)this.uiTypeAdapter.GetService(typeof(IHmiObjectInfo))).DisplayEnumSorted(this.uiTypeAdapter.PropertyName))
+                if ((this.uiTypeAdapter.GetService(typeof(IHmiObjectInfo)) as IHmiObjectInfo)?.DisplayEnumSorted(this.uiTypeAdapter.PropertyName) == true)
                 {
                     // The values are sorted first, so stepping follows the displayed order.
                     Array.Sort(enumValues, new PropertyComparer(this.uiTypeAdapter));
