@@ -107,12 +107,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				return true;
 			}
 
-			// When the owner is a service provider it answers every other request, even with null,
-			// so the base defaults are never reached.
+			// When the owner is a service provider it answers first; a null answer falls back
+			// to the base defaults.
 			IServiceProvider serviceProvider = PropertyOwner as IServiceProvider;
 			if (serviceProvider != null) {
 				service = serviceProvider.GetService(serviceType);
-				return true;
+				if (service != null) {
+					return true;
+				}
 			}
 
 			return base.DoGetService(serviceType, out service);
