@@ -43,7 +43,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                if (startObjects[index] is IInstanceSpecificCoreObject)
                {
-                  this.m_StartObjects.Add(((ISimulatedCoreObject)(startObjects[index] as IInstanceSpecificCoreObject)).CoreObject);
+                  this.m_StartObjects.Add((startObjects[index] as IInstanceSpecificCoreObject).CoreObject);
                }
                else
                {
