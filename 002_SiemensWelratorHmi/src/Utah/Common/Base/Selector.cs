@@ -434,7 +434,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
 			// Insert additional filters into the list.
 			if (additionalFilters != null && 0 < additionalFilters.Count)
-				filters.AddRange(additionalFilters as IEnumerable<IMemberSelectorFilter>);
+				foreach (object additionalFilter in additionalFilters)
+					filters.Add((IMemberSelectorFilter)additionalFilter);
 
             return new MemberSelector((IList<IMemberSelectorFilter>)filters, sorterString);
         }
@@ -505,9 +506,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         /// <returns>The member selector.</returns>
         public static MemberSelector Create(string filterString, HmiObjectHandle parentHandle, IHmiObject device, Type hmiType, string operationContext, string sorterString)
         {
-            // Only the filter string, parent and sorter reach the selector. The device, hmiType
-            // and operationContext arguments are not passed on.
-            return Selector.Create(true, true, true, filterString, null, null, null, new IMemberSelectorFilter[] { Filter.Create(parentHandle) }, sorterString);
+            // The filter string, device, hmiType, operationContext, parent and sorter are all
+            // passed on to the selector.
+            return Selector.Create(true, true, true, filterString, device, hmiType, operationContext, new IMemberSelectorFilter[] { Filter.Create(parentHandle) }, sorterString);
         }
         #endregion
     }
