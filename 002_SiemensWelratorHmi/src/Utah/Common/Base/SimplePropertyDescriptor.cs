@@ -69,10 +69,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             DefaultValueAttribute attr = (DefaultValueAttribute) this.Attributes[typeof(DefaultValueAttribute)];
             if (attr == null)
                 return false;
-            // This returns true only when the current value already equals the default, which is
-            // the opposite of the usual meaning. A null default value throws here, because Equals
-            // is called on it.
-            return attr.Value.Equals(GetValue(component));
+            // This returns true only when the current value differs from the default; a null
+            // default value is compared safely.
+            return !object.Equals(attr.Value, GetValue(component));
         }
 
         /// <summary>
