@@ -999,9 +999,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
          {
             object comment = GetPropertyAdapterValue<object>("Comment");
             // A string is returned as is, and a CoreTextAttribute yields the text for the editing
-            // culture. Any other value throws, and so does null, because the "is" tests are false
-            // for null.
-            if (comment is string)
+            // culture. Null is returned as null, and any other value throws.
+            if (comment == null || comment is string)
             {
                return (string)comment;
             }
