@@ -580,12 +580,31 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
             else
             {
-                // Binary and octal output go through Convert.ToInt32, which throws
-                // OverflowException for limits outside the Int32 range, such as large Int64,
-                // UInt32 or UInt64 limits.
-                smin = DecimalToBase(Convert.ToInt32(min), numBase);
-                smax = DecimalToBase(Convert.ToInt32(max), numBase);
+                // Binary and octal output go through LargeValueToBase, which also handles limits
+                // above the Int32 range, such as large UInt32 or UInt64 limits.
+                smin = LargeValueToBase(min, numBase);
+                smax = LargeValueToBase(max, numBase);
             }
+        }
+
+        /// <summary>
+        /// Converts a limit to digits in numBase (2 or 8), also for values above Int32.MaxValue.
+        /// </summary>
+        private static string LargeValueToBase(object value, int numBase)
+        {
+            decimal number = Convert.ToDecimal(value);
+            if (number <= Int32.MaxValue)
+            {
+                return DecimalToBase(Convert.ToInt32(number), numBase);
+            }
+            ulong rest = Convert.ToUInt64(number);
+            StringBuilder digits = new StringBuilder();
+            while (rest > 0)
+            {
+                digits.Insert(0, (char)('0' + (int)(rest % (ulong)numBase)));
+                rest /= (ulong)numBase;
+            }
+            return digits.ToString();
         }
 
         /// <summary>
