@@ -1883,7 +1883,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         /// <summary>
-        /// When fScreen is still null, this compares against ScreenViewBaseFullTypeName. When
+        /// When fScreen is still null, this compares against ScreenFullTypeName. When
         /// fScreen is set, it compares against the type resolved from ScreenFullTypeName.
         /// </summary>
         public static bool IsScreen(Type type2Check)
@@ -1894,7 +1894,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             }
             if (null == fScreen)
             {
-                return type2Check.FullName == ScreenViewBaseFullTypeName;
+                return type2Check.FullName == ScreenFullTypeName;
             }
             return fScreen == type2Check;
         }
