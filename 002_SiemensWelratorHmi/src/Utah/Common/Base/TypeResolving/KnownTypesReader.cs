@@ -113,7 +113,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.TypeResolving
             bool foundType = false;
             while (!foundType && reader.Read())
             {
-                if (reader.Name == "Type")
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "Type")
                 {
                     foundType = true;
                 }
