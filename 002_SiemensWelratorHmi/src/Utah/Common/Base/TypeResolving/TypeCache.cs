@@ -113,7 +113,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.TypeResolving
         // Used for Plugins.
         void ITypeCache.AddResolvedType(string typeName, Type type)
         {
-            PrivateAddResolvedType(typeName, type, true);
+            ReplaceResolvedType(PrivateGetFullName(typeName), type, true);
         }
 
         private void ReplaceResolvedType(string typeName, object typeOrAssemblyName, bool markAsChanged=true)
