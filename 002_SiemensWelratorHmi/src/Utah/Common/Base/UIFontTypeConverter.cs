@@ -186,14 +186,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 // A regular font is written without a style part, as in "Arial, 10pt".
                 if (font.Style == FontStyle.Regular)
                 {
-                    return string.Format("{0}, {1}pt", prefix, font.Size);
+                    return string.Format(CultureInfo.InvariantCulture, "{0}, {1}pt", prefix, font.Size);
                 }
             }
             else
             {
                 if (font.Style == FontStyle.Regular)
                 {
-                    return string.Format("{0}, {1}px", prefix, font.Size);
+                    return string.Format(CultureInfo.InvariantCulture, "{0}, {1}px", prefix, font.Size);
                 }
             }
 
@@ -242,13 +242,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
             if (font.Unit == GraphicsUnit.Pixel)
             {
-                // Font.Size uses the current culture, so "10,5" could result; the size pattern
+                // Font.Size is written with the invariant culture; the size pattern
                 // only accepts "." as the decimal separator.
-                return string.Format("{0}, {1}px, style={2}", prefix, font.Size, builder);
+                return string.Format(CultureInfo.InvariantCulture, "{0}, {1}px, style={2}", prefix, font.Size, builder);
             }
             else
             {
-                return string.Format("{0}, {1}pt, style={2}", prefix, font.Size, builder);
+                return string.Format(CultureInfo.InvariantCulture, "{0}, {1}pt, style={2}", prefix, font.Size, builder);
             }
         }
 
@@ -293,7 +293,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             {
                 resultFloatValue = resultInt;
             }
-            else if (float.TryParse(groupFontSize.Value, out resultFloat))
+            else if (float.TryParse(groupFontSize.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out resultFloat))
             {
                 resultFloatValue = resultFloat;
             }
