@@ -90,6 +90,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
             set
             {
                 this.propertyName = value;
+                this.typeConverter = null;
                 // The editor and edit style depend on the property, so they must be looked up
                 // again.
                 this.isTypeInfoRetrieved = false;
@@ -424,6 +425,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 if (prop != null)
                 {
                     this.typeEditor = prop.GetEditor(typeof(UITypeEditor)) as UITypeEditor;
+                    this.editStyle = UITypeEditorEditStyle.None;
                     if (this.typeEditor != null)
                     {
                         // The adapter passes itself as the context for the editor's edit-style
