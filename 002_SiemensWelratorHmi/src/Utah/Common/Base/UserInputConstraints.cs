@@ -1061,6 +1061,14 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 this.ContinueCheck(sMinValue, sMaxValue, vallevel, out checkMinValue, out checkMaxValue);
 
                 bool bViolatesRange = false;
+
+                // At FirstLevel a lone negative sign is accepted as the start of a negative
+                // number. Convert.ToDecimal would otherwise throw FormatException on it.
+                if (IsOnlyNegativeSignDuringFirstLevelValidation(text, vallevel))
+                {
+                    return false;
+                }
+
                 try
                 {
                     // Convert.ToDecimal(string) parses with the current culture. A FormatException
