@@ -34,10 +34,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
             IHmiObject obj = null;
-            // Only a conversion to HmiObjectHandle reads the referenced object. Every other
-            // destination goes to the base converter, so the string branch allowed in CanConvertTo
-            // is handled there.
-            if (destinationType == typeof(HmiObjectHandle))
+            // Only a conversion to string reads the referenced object and gives its name. Every
+            // other destination, including HmiObjectHandle, goes to the base converter.
+            if (destinationType == typeof(string))
             {
                 // The name is read from the property table of the edited component, so a
                 // descriptor context is required. Without one there is no instance or property
