@@ -145,8 +145,21 @@ namespace Siemens.Welrator.Hmi.Utah.Common
         /// <returns>The converted value.</returns>
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
-            // Converts every destination type through the string path; anything that is not a
-            // boxed int, including a boxed Keys, falls back to the "None" text.
+            // A Keys destination gets a Keys value; other destinations take the string path, where
+            // anything that is not a boxed int, including a boxed Keys, falls back to the "None" text.
+            if (destinationType == typeof(Keys))
+            {
+                if (value is Keys)
+                {
+                    return value;
+                }
+
+                if (value is int)
+                {
+                    return (Keys)(int)value;
+                }
+            }
+
             int baseInt;
 
             try
