@@ -437,6 +437,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             m_KeyTypeConverterPlugins.Clear();
             m_KeyTypeOpContexts.Clear();
             m_LayoutStates.Clear();
+            m_SettingsInitialised = false;
         }
     }
 }
