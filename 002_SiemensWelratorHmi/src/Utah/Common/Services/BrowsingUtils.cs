@@ -171,7 +171,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             if (info.IsConditioned)
             {
                 string device = info.Dependency as string;
-                IDeviceTypeService deviceTypeService = GetContext(typeDescriptorContext).GetService(typeof(IDeviceTypeService)) as IDeviceTypeService;
+                IDeviceTypeService deviceTypeService = (typeDescriptorContext != null ? GetContext(typeDescriptorContext)?.GetService(typeof(IDeviceTypeService)) : null) as IDeviceTypeService;
                 if (deviceTypeService != null)
                 {
                     IHmiDeviceProxy hmiDeviceProxy = deviceTypeService.GetDeviceTypeProxy(GetDevice(typeDescriptorContext)) as IHmiDeviceProxy;
