@@ -277,6 +277,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 this.dragWindow.Visible = false;
             }
             // The drag window is released here, so a later Dispose has nothing to dispose.
+            if (this.dragWindow != null)
+            {
+                this.dragWindow.Dispose();
+            }
             this.dragWindow = null;
             this.dragStarted = false;
         }
