@@ -558,57 +558,63 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         ProgressType = ProgressType.Finite
       };
 
-      using (ICascadedProgress cascadedProgress = progressService.BeginCascadedProgress(beginCascadedProgessParameters))
+      try
       {
-        using (cascadedProgress.ExecutePhase(new ProgressPhase() { Percent = 100 }))
+        using (ICascadedProgress cascadedProgress = progressService.BeginCascadedProgress(beginCascadedProgessParameters))
         {
-          using (IProgress progress = progressService.BeginProgress(new BeginProgressParameters { Cancelable = true, ProgressType = ProgressType.Finite, Steps = 100, }))
+          using (cascadedProgress.ExecutePhase(new ProgressPhase() { Percent = 100 }))
           {
-            // Must run before HandleImportEvent, which fails in OpenSubLevel if the level list is
-            // not set up.
-            InitializeHmiProgress(progress);
+            using (IProgress progress = progressService.BeginProgress(new BeginProgressParameters { Cancelable = true, ProgressType = ProgressType.Finite, Steps = 100, }))
+            {
+              // Must run before HandleImportEvent, which fails in OpenSubLevel if the level list is
+              // not set up.
+              InitializeHmiProgress(progress);
             
-            progress.Update(new UpdateParameters { Step = 0 });
-            m_ImportDataAccess = new ImportDataAccess(m_PersistenceContext.PeCorePersistence.GetTimestamp());
+              progress.Update(new UpdateParameters { Step = 0 });
+              m_ImportDataAccess = new ImportDataAccess(m_PersistenceContext.PeCorePersistence.GetTimestamp());
 
-            // the object factory may have stale references to hmi types referencing core types that have been removed in the restore session
-            var context = ProjectContext;
-            if(context != null)
-            {
-              var hmiObjectFactory = context.HmiObjectFactory;
-              if(hmiObjectFactory != null)
-                hmiObjectFactory.ResetPrototypeCache();
+              // the object factory may have stale references to hmi types referencing core types that have been removed in the restore session
+              var context = ProjectContext;
+              if(context != null)
+              {
+                var hmiObjectFactory = context.HmiObjectFactory;
+                if(hmiObjectFactory != null)
+                  hmiObjectFactory.ResetPrototypeCache();
+              }
+
+              try
+              {
+                // The finally block restores Undefined even when a handler or consistency check
+                // throws.
+                m_IsNotHandlingImportEnd = BoolOrUndefined.False;
+                HandleImportEvent(s_ImportEnd);
+              }
+              finally
+              {
+                m_IsNotHandlingImportEnd = BoolOrUndefined.Undefined;
+              }
+
+              m_ImportDataAccess = null;
+              m_ImportEventDistributors = null;
+
+              progress.Update(new UpdateParameters { Step = 100 });
             }
-
-            try
-            {
-              // The finally block restores Undefined even when a handler or consistency check
-              // throws.
-              m_IsNotHandlingImportEnd = BoolOrUndefined.False;
-              HandleImportEvent(s_ImportEnd);
-            }
-            finally
-            {
-              m_IsNotHandlingImportEnd = BoolOrUndefined.Undefined;
-            }
-
-            m_ImportDataAccess = null;
-            m_ImportEventDistributors = null;
-
-            progress.Update(new UpdateParameters { Step = 100 });
           }
         }
       }
-
-      // Runs only after the progress scopes end normally; an exception above skips it and leaves
-      // the root progress level open.
-      Shutdown();
+      finally
+      {
+        // Runs after the progress scopes end, whether normally or through an exception, so the
+        // root progress level is always closed.
+        Shutdown();
+      }
     }
 
     private void Shutdown()
     {
       // Closing the root pushes it to 100 and makes it unusable, so a later run creates a new one.
-      m_Progress.Close();
+      if (m_Progress != null)
+        m_Progress.Close();
       m_Progress = null;
       m_ProgressLevelList = null;
       
