@@ -97,10 +97,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             }
             // When the source does not resolve the links itself, they are resolved one by one in
             // the order the source sorts them, since setting one property can affect the next; the
-            // result then is null, not the resolved list.
+            // resolved list is returned.
             IEnumerable<KeyValuePair<string, string>> sortedRelationToOpenLink = source.SortOpenLinks(relationToOpenLink);
-            ResolveOpenLinks(source, sortedRelationToOpenLink);
-            return null;
+            return ResolveOpenLinks(source, sortedRelationToOpenLink);
         }
         IBrowsable IHmiOpenLinkService.ResolveOpenLink(IHmiOpenLinkSupport source, string relation, string openLink)
         {
