@@ -282,8 +282,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             if (!s_FormatterCaches.TryGetValue( dataObject, out compatibilityCaches))
             {
                 compatibilityCaches = new Dictionary<IContext, FormatterCacheEntry>();
-                // An empty holder may be left behind when no formatter cache can be created below;
-                // ReleaseFormatterCache removes it only when a matching entry exists.
+                // An empty holder is removed again below when no formatter cache can be created.
                 s_FormatterCaches.Add( dataObject, compatibilityCaches);
             }
 
@@ -307,6 +306,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 // create formatter entry holder
                 if (internalCache == null)
                 {
+                    if (compatibilityCaches.Count == 0)
+                    {
+                        s_FormatterCaches.Remove(dataObject);
+                    }
                     // return null if no formatters could be accquired
                     return null;
                 }
@@ -973,14 +976,24 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             CanPasteResults returnValue;
             // A true result returns Impossible early: for a move from a library, an empty list or
             // a device group mismatch. The validation may open a formatter cache, which is passed
-            // back by ref so the finally below releases it.
+            // back by ref and released on every return path.
             if(ValidateRootObjectInfoForCanPaste(targetObjectOrHandle, rootObjectInfos, rootObjects, ref formatterCache, out returnValue))
+            {
+                if (formatterCache != null)
+                {
+                    ReleaseFormatterCache(m_dataObject, m_targetContext);
+                }
                 return returnValue;
+            }
 
-            // This check comes after the validation, which may already have opened a cache; the
-            // early return here skips that release.
+            // This check comes after the validation, which may already have opened a cache; that
+            // cache is released before the early return here.
             if (IsSingleCellDataObject(m_dataObject))
             {
+                if (formatterCache != null)
+                {
+                    ReleaseFormatterCache(m_dataObject, m_targetContext);
+                }
                 return SharedMerger.CanPasteObjects(targetObjectOrHandle, propertyName, rootObjectInfos);
             }
 
@@ -1094,10 +1107,20 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             // Same flow as the overload taking a property name, but based on a PropertyDescriptor
             // and the target type, so the check also works when no target instance exists.
             if(ValidateRootObjectInfoForCanPaste(targetObjectOrHandle, rootObjectInfos, rootObjects, ref formatterCache, out returnValue))
+            {
+                if (formatterCache != null)
+                {
+                    ReleaseFormatterCache(m_dataObject, m_targetContext);
+                }
                 return returnValue;
+            }
 
             if (IsSingleCellDataObject(m_dataObject))
             {
+                if (formatterCache != null)
+                {
+                    ReleaseFormatterCache(m_dataObject, m_targetContext);
+                }
                 return SharedMerger.CanPasteObjects(hmiType, targetObjectOrHandle, pd, rootObjectInfos);
             }
 
