@@ -71,7 +71,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             get
             {
 				System.Collections.IList rootObjectInfos = m_merger.GetRootObjectInfosDeviceSpecific(null, (System.Type)null);
-                return (rootObjectInfos != null) && (rootObjectInfos.Count >= 0);
+                return (rootObjectInfos != null) && (rootObjectInfos.Count > 0);
             }
         }
     }
