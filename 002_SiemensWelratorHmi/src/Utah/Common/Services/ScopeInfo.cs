@@ -100,7 +100,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 				return false;
 			}
 			return (m_ScopeInfoType == other.m_ScopeInfoType) &&
-				   (m_ConditionedScopeInfo == other.m_ConditionedScopeInfo);
+				   string.Equals(m_ConditionedScopeInfo.Info, other.m_ConditionedScopeInfo.Info);
 		}
 	}
 }
