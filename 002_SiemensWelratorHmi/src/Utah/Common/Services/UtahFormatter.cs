@@ -557,7 +557,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
                 // This runs on both branches, so a base-data IDataObject also receives the copy
                 // mode.
-                m_dataObject.SetData("utah_copymode", copyMode);
+                if (m_dataObject != null)
+                    m_dataObject.SetData("utah_copymode", copyMode);
             }
 
             return m_dataObject != null;
