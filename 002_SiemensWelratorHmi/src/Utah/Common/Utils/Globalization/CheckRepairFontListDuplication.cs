@@ -44,7 +44,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 				}
 				// Any unused sibling met along the way is deleted too, which also sets the flag
 				// that triggers the cleanup below.
-				if (HmiFontListHelper.TryDeleteFontList(item))
+				if (!(item.Id == coreFontList.Id) && HmiFontListHelper.TryDeleteFontList(item))
 				{
 					flag = true;
 				}
