@@ -95,6 +95,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 				{
 					//Insert these new fields in previous languages and language-agnostic structure
 					InsertFieldsIntoTexts(texts, foreignFieldInfoIndexes, modifiedLanguageList, peWorkingContext);
+					mainInfoModified = true;
 					//Additionally do a complete update of previously set languages in modifiedLanguages dictionary
 					foreach (var previousModifiedLanguage in modifiedLanguageList)
 					{
@@ -430,6 +431,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 						var newIndex = newFieldInfoIndex.Index.Split(new char[] {':'})[1];
 
 						//Replacing process
+						var xmlBeforeReplace = textXml.Xml;
 						if (!newFieldInfoIndex.FieldInfo.IsKeyword)
 						{
 							// The "-" prefix refers to the inverted index created above.
@@ -438,6 +440,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 						else
 						{
 							textXml.ReplaceFieldInfoByKeyword($"-{newIndex}", newFieldInfo);
+						}
+
+						if (textXml.Xml != xmlBeforeReplace)
+						{
+							textChanged = true;
 						}
 
 						// This removes the matched reference field from the caller's list, so on
