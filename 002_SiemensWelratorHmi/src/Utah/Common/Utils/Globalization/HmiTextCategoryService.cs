@@ -252,10 +252,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 			string key = string.Format(CultureInfo.InvariantCulture, "{0}_{1}", hmiObject.GetType(), propertyName);
 			// Only the type-level lookup uses the cache. A dynamic category always goes on to read
 			// the property again.
-			if (s_CategoryNamesCache.TryGetValue(key, out categoryName) && !bisDynamicTextCategory)
+			if (!bisDynamicTextCategory && s_CategoryNamesCache.TryGetValue(key, out categoryName))
 			{
 				return categoryName;
 			}
+
+			categoryName = null;
 
 			IPropertyAccessRaw propertyAccessRaw = hmiObject as IPropertyAccessRaw;
 			if (propertyAccessRaw != null)
