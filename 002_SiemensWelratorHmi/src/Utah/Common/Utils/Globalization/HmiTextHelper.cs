@@ -104,9 +104,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
                 else
                 {
                     pd = ((IPropertyAccess)hmiObject).GetPropertyDescriptor(propertyName);
-                    if (pd != null)
+                    if (pd == null)
                     {
-                        ((IPropertyAccess)hmiObject.BaseHmiObject).GetPropertyDescriptor(propertyName);
+                        pd = ((IPropertyAccess)hmiObject.BaseHmiObject).GetPropertyDescriptor(propertyName);
                     }
                 }
 
