@@ -177,7 +177,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Globalization
 			{
 				// Writing a default text to an object with no attribute is skipped, so no
 				// attribute is created just to hold default values.
-				if (((ITransparentTextProxy)this).IsDefaultText(cultureInfo))
+				if (IsDefaultText(cultureInfo, text))
 					return;
 
 				coreTextAttribute = CreateCoreTextAttribute();
