@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 
 namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
 {
@@ -30,7 +31,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
         /// <summary>
         /// This method returns the maximum size of the dictionary.
         /// You can also set this value if you want so. If you do so the remove
-        /// functionality won't work as long you don't reach the new maximum size.
+        /// functionality removes the oldest items on the next insert until the new maximum size is kept.
         /// </summary>
         public int MaximumDictionarySize
         {
@@ -60,14 +61,28 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
 
             // With a limit of 3, adding a fourth key removes the first, so there are never more
             // than 3 entries.
-            if (m_insertedKeys.Count == m_maximumDictionarySize)
+            while (m_maximumDictionarySize > 0 && m_insertedKeys.Count >= m_maximumDictionarySize)
             {
-                // Keys removed through base Remove stay queued, so a later eviction may target a
-                // key that is already gone.
+                // Keys removed through a Dictionary reference bypass Remove below and stay queued,
+                // so a later eviction may target a key that is already gone.
                 base.Remove(m_insertedKeys.Dequeue());
             }
 
             m_insertedKeys.Enqueue(key);
+        }
+
+        /// <summary>
+        /// Line to Remove Item from the Dictionary
+        /// </summary>
+        public new bool Remove(TKey key)
+        {
+            if (!base.Remove(key))
+            {
+                return false;
+            }
+
+            m_insertedKeys = new Queue<TKey>(m_insertedKeys.Where(k => !Comparer.Equals(k, key)));
+            return true;
         }
 
         /// <summary>
