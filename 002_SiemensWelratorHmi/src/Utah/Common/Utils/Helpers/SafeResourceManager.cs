@@ -183,7 +183,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
             if (args == null)
                 throw new ArgumentNullException("args");
 
-            string sFormat = ResourceManager.GetString(resid);
+            string sFormat = GetString(resid, null);
 
             // We need to create a default return string with appended index format patterns.
             // "resid {0} {1} {2}" etc. This is required since we want to handle new lines, e.g.: "test\nnewline"
