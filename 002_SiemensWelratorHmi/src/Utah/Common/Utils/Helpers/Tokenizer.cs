@@ -21,9 +21,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
         private string delimiters;
         private string spaces;
         /// <summary>
-        /// Maps token text to its Token. Repeated text keeps only the last instance, but Replace
-        /// renames through Name, so all parts that share text are affected together only if they
-        /// are the same object.
+        /// Maps token text to its Token. Repeated text shares one instance, and Replace renames
+        /// through Name, so all parts that share text are affected together.
         /// </summary>
         private IDictionary tokens;
         private IList parts;
@@ -319,12 +318,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
         private void SaveToken( TokenTypes tokenType, int startIndex, int endIndex )
         {
             string tmp = baseString.Substring( startIndex, endIndex - startIndex );
-            Token tokenPart = new Token( tokenType, tmp );
+            Token tokenPart = tokens[tmp] as Token;
+
+            // Duplicate token text reuses the existing instance, so all parts with that text
+            // share one Token.
+            if ( tokenPart == null )
+            {
+                tokenPart = new Token( tokenType, tmp );
+                tokens[tmp] = tokenPart;
+            }
 
             parts.Add( tokenPart );
-            // Indexer assignment instead of Add, so duplicate token text overwrites rather than
-            // throws.
-            tokens[tmp] = tokenPart;
         }
 
         /// <summary>
