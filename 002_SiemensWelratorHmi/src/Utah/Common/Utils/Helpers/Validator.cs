@@ -125,9 +125,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
                 s_ObjTwoDotPattern = new Regex("[0-9]*[.][0-9]*[.][0-9]*", RegexOptions.Compiled);
                 s_ObjTwoMinusPattern = new Regex("[0-9]*[-][0-9]*[-][0-9]*", RegexOptions.Compiled);
                 // Accepts forms such as "-5", ".5", "-.5", "1.5" and "5". A lone "-" fails,
-                // because the first branch needs a final digit and the second needs a leading sign
-                // or digit followed by digits.
-                s_ObjNumberPattern = new Regex("(^([-]|[.]|[-.]|[0-9])[0-9]*[.]*[0-9]+$)|(^([-]|[0-9])[0-9]*$)",
+                // because the first branch needs a final digit and the second needs an optional
+                // sign followed by at least one digit.
+                s_ObjNumberPattern = new Regex("(^([-]|[.]|[-.]|[0-9])[0-9]*[.]*[0-9]+$)|(^[-]?[0-9]+$)",
                     RegexOptions.Compiled);
             }
 
