@@ -377,12 +377,12 @@ namespace Siemens.Welrator.Hmi.Utah.Device
 
         public virtual EventDescriptorCollection GetEvents(Attribute[] attributes)
         {
-            return TypeDescriptor.GetEvents(this, attributes);
+            return TypeDescriptor.GetEvents(this, attributes, true);
         }
 
         public virtual EventDescriptorCollection GetEvents()
         {
-            return TypeDescriptor.GetEvents(this);
+            return TypeDescriptor.GetEvents(this, true);
         }
 
         public virtual string GetComponentName()
