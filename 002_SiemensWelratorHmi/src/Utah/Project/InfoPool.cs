@@ -126,15 +126,20 @@ namespace Siemens.Welrator.Hmi.Utah.Project
         #region Private fields
 
         /// <summary>
-        /// Guards only the first creation of the instance. Later reads and writes of the
-        /// dictionaries take no lock.
+        /// Guards the first creation of the instance and the entries GetHmiTypeFullName adds to
+        /// m_typeMapping. Other reads of the dictionaries take no lock.
         /// </summary>
         private static object s_SyncRootObject = new object();
         /// <summary>
-        /// Volatile so the outer null check in Instance sees a fully built and loaded instance
-        /// written by another thread.
+        /// Volatile so that Instance, once s_InfoPoolLoaded is set, sees a fully built and loaded
+        /// instance written by another thread.
         /// </summary>
         private static volatile InfoPool s_InfoPoolInstance;
+        /// <summary>
+        /// Set only after LoadManagerSettings has finished, so the outer check in Instance never
+        /// hands out a half-loaded pool.
+        /// </summary>
+        private static volatile bool s_InfoPoolLoaded;
         /// <summary>
         /// Name of the cache file in the CommonApplicationDataReadWrite directory.
         /// LoadManagerSettings reads it and SaveManagerSettings writes it.
@@ -187,16 +192,17 @@ namespace Siemens.Welrator.Hmi.Utah.Project
         {
             get
             {
-                if (s_InfoPoolInstance == null)
+                if (!s_InfoPoolLoaded)
                 {
                     lock (s_SyncRootObject)
                     {
-                        if (s_InfoPoolInstance == null)
+                        if (!s_InfoPoolLoaded)
                         {
                             // Assigned before LoadManagerSettings because the loaders work through
                             // s_InfoPoolInstance and not through this.
                             s_InfoPoolInstance = new InfoPool();
                             s_InfoPoolInstance.LoadManagerSettings();
+                            s_InfoPoolLoaded = true;
                         }
                     }
                 }
@@ -343,10 +349,16 @@ namespace Siemens.Welrator.Hmi.Utah.Project
 
                 if (!string.IsNullOrEmpty(result))
                 {
-                    // This changes the shared dictionary without a lock, and concurrent calls can
-                    // race here. It does not set m_modified, so the learned entries reach the
-                    // cache file only if another change triggers a save.
-                    s_InfoPoolInstance.m_typeMapping.Add(coreTypeName, result);
+                    // This changes the shared dictionary under s_SyncRootObject. It does not set
+                    // m_modified, so the learned entries reach the cache file only if another
+                    // change triggers a save.
+                    lock (s_SyncRootObject)
+                    {
+                        if (!s_InfoPoolInstance.m_typeMapping.ContainsKey(coreTypeName))
+                        {
+                            s_InfoPoolInstance.m_typeMapping.Add(coreTypeName, result);
+                        }
+                    }
                 }
             }
 
@@ -868,11 +880,10 @@ namespace Siemens.Welrator.Hmi.Utah.Project
                                 {
                                     // Convert.ToBoolean on a string throws FormatException, not
                                     // InvalidCastException, for text other than true or false.
-                                    // That FormatException is not caught here and propagates to
-                                    // the caller.
+                                    // That FormatException is logged here.
                                     folderValue.initOpened = Convert.ToBoolean(initOpenedAttr.Value);
                                 }
-                                catch (InvalidCastException ice)
+                                catch (FormatException ice)
                                 {
                                     ErrorLogFile.AddMessageToLogFile(s_InfoPoolInstance, ice, "WriteFolderNodeSettings");
                                 }
@@ -889,7 +900,7 @@ namespace Siemens.Welrator.Hmi.Utah.Project
                                 {
                                     folderValue.showNewShortCut = Convert.ToBoolean(showNewShortCutAttr.Value);
                                 }
-                                catch (InvalidCastException ice)
+                                catch (FormatException ice)
                                 {
                                     ErrorLogFile.AddMessageToLogFile(s_InfoPoolInstance, ice, "WriteFolderNodeSettings");
                                 }
@@ -1065,8 +1076,8 @@ namespace Siemens.Welrator.Hmi.Utah.Project
         }
 
         /// <summary>
-        /// Unlike GetCoreTypeInfos, a core name unknown to PeMeta is not filtered out, and FullName
-        /// is then read from a null type info. Returns null when nothing maps to the type.
+        /// Like GetCoreTypeInfos, a core name unknown to PeMeta is skipped. Returns null when
+        /// nothing maps to the type.
         /// </summary>
         internal string[] GetCoreTypeFullNames(string hmiTypeFullName, IContext context)
         {
@@ -1085,13 +1096,17 @@ namespace Siemens.Welrator.Hmi.Utah.Project
             int entryCount = coreTypeFullNames.Count;
             if (0 < entryCount)
             {
-                resultArray = new string[entryCount];
+                List<string> resultList = new List<string>();
                 for (int i = 0; i < entryCount; i++)
                 {
 
                     IObjectTypeInfo coreObjectTypeInfo = context.PeMeta.GetObjectType(coreTypeFullNames[i]);
-                    resultArray[i] = coreObjectTypeInfo.FullName;
+                    if (coreObjectTypeInfo != null)
+                    {
+                        resultList.Add(coreObjectTypeInfo.FullName);
+                    }
                 }
+                resultArray = resultList.ToArray();
             }
 
             return resultArray;
