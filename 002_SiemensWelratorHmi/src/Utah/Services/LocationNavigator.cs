@@ -86,7 +86,7 @@ namespace Siemens.Welrator.Hmi.Utah.Services
     {
     }
 
-    public LocationNavigator(IContext context, IHmiObjectHandle causingObject, IHmiObjectHandle device, IDictionary<string, object> additionalInformation, bool showLocationText) : this(context, causingObject, String.Empty, device, additionalInformation, false)
+    public LocationNavigator(IContext context, IHmiObjectHandle causingObject, IHmiObjectHandle device, IDictionary<string, object> additionalInformation, bool showLocationText) : this(context, causingObject, String.Empty, device, additionalInformation, showLocationText)
     {
     }
   
