@@ -193,8 +193,8 @@ namespace Siemens.Welrator.Hmi.Utah.SystemDiagnosis
 			    {
 				// A non-empty text is wrapped around the exception as its message, so the
 				// exception entry carries the context, for example "Save failed" around an
-				// IOException.
-				messageException = new SystemDiagnosisException(messageText, messageException);
+				// IOException, followed by the original exception's type, text and stack trace.
+				messageException = new SystemDiagnosisException(messageText + " " + messageException.ToString(), messageException);
 			    }
 			    // An exception is always logged at Error, whatever level was requested.
 			    MessageObject message = new MessageObject( messageException, Automation.CommonTrace.Global.TraceLevel.Error, caller.ToString( ), caller.ToString( ), methodName );
