@@ -184,9 +184,9 @@ namespace Siemens.Automation.CommonServices.SettingsService.Private
             TreeSettingScopes scopes = Conversion.ToTreeSettingScopes(reader.GetAttribute("scope"));
 
             SettingTreeNode node = null;
-            // Scopes is compared for equality in both checks, so a value would have to equal User
-            // and AllUsers at the same time for this branch to be taken.
-            if (m_Strategy == SettingInstallationStrategy.PlainInstallationSettings && IsUserSetting(scopes) && IsAllUsersSetting(scopes))
+            // The plain installation tree holds only installation settings, so User and AllUsers
+            // settings are invisible there and skipped.
+            if (m_Strategy == SettingInstallationStrategy.PlainInstallationSettings && (IsUserSetting(scopes) || IsAllUsersSetting(scopes)))
             { // Ignore invisible settings
                 // A skipped setting is still read completely so that the reader stays in step with
                 // the document.
