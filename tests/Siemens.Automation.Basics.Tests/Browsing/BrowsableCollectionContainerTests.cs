@@ -38,6 +38,20 @@ namespace Siemens.Automation.Basics.Tests.Browsing
         }
 
         [Fact]
+        public void SortedContainerPlacesAnElementAddedInsideAChildAtItsSortedPosition()
+        {
+            var first = Sorted("a", "x", "y", "z");
+            var container = new BrowsableCollectionSortedContainer(BrowsableCollectionBehavior.SortedDynamic);
+            container.ApplySorter(new BrowsingSorter(new[] { new SortOrder("Name", SortDirection.Ascending) }));
+            container.AddCollection(first, true);
+            container.AddCollection(Sorted("m"), true);
+
+            first.Add(new TestBrowsable("b"));
+
+            Assert.Equal(new[] { "a", "b", "m", "x", "y", "z" }, Names(container));
+        }
+
+        [Fact]
         public void SimpleContainerConcatenatesChildrenAndOffsetsTheirHints()
         {
             var first = new BrowsableCollection(new[] { new TestBrowsable("x"), new TestBrowsable("y") }, BrowsableCollectionBehavior.Dynamic);

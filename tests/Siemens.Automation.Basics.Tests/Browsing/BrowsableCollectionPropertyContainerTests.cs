@@ -26,6 +26,28 @@ namespace Siemens.Automation.Basics.Tests.Browsing
         }
 
         [Fact]
+        public void TheCommonPropertyRecomputesWhetherAllElementsAgree()
+        {
+            var a = new TestBrowsable("a", 1);
+            var b = new TestBrowsable("b", 2);
+            var container = (IPropertyContainer)new BrowsableCollection(new[] { a, b }, BrowsableCollectionBehavior.Dynamic)
+                .GetService(typeof(IPropertyContainer));
+            var size = (CommonPropertyAdapter)container["Size"];
+            Assert.Equal(1, size.PropertyValue);
+
+            b.Set("Size", 1);
+
+            Assert.Equal(1, size.PropertyValue);
+            Assert.True(size.IsEqualForAllElements);
+
+            a.Set("Size", null);
+            var mixed = (CommonPropertyAdapter)container["Size"];
+
+            Assert.Null(mixed.PropertyValue);
+            Assert.False(mixed.IsEqualForAllElements);
+        }
+
+        [Fact]
         public void AnEmptyCollectionOffersNoProperties()
         {
             var container = (IPropertyContainer)new BrowsableCollection().GetService(typeof(IPropertyContainer));

@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using Siemens.Automation.Basics.Collections;
 using Siemens.Automation.Basics.Collections.Generic;
 using Xunit;
 
@@ -20,6 +22,38 @@ namespace Siemens.Automation.Basics.Tests.Collections
             Assert.Equal(-1, list[7499]);
             Assert.Equal(29998, list[list.Count - 1]);
             Assert.Equal(7501, list.IndexOf(15002));
+        }
+
+        [Fact]
+        public void APagedListTakesInCopiesOfItselfAndSearchesBackToItsStart()
+        {
+            var appended = new PEList<int>(Enumerable.Range(0, 3000));
+            appended.AddRange(appended);
+            appended[0] = -1;
+
+            Assert.Equal(0, appended[3000]);
+
+            var inserted = new PEList<int>(Enumerable.Range(0, 3000));
+            inserted.InsertRange(2500, inserted);
+
+            Assert.Equal(Enumerable.Range(0, 2500).Concat(Enumerable.Range(0, 3000)).Concat(Enumerable.Range(2500, 500)), inserted);
+            Assert.Equal(-1, inserted.FindLastIndex(i => i < 0));
+        }
+
+        [Fact]
+        public void AMemoryStreamReadsZerosWhereItGrowsAgainAndSeeksWithinItsSegment()
+        {
+            var stream = new PEMemoryStream();
+            stream.Write(Enumerable.Repeat((byte)7, 100).ToArray(), 0, 100);
+            stream.SetLength(10);
+            stream.SetLength(50);
+            stream.Position = 20;
+
+            Assert.Equal(0, stream.ReadByte());
+
+            var segment = new PEMemoryStream(new byte[20], 5, 10);
+
+            Assert.Equal(3, segment.Seek(3, SeekOrigin.Begin));
         }
 
         [Fact]

@@ -50,6 +50,20 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
         }
 
         [Fact]
+        public void AnIdIsAPrefixOnlyOfTheIdsBelowIt()
+        {
+            var service = (ICommonObjectIdServiceWithPrefixDetection)Service;
+            var tank = new TestCommonObject("Tank3");
+            var otherTank = new TestCommonObject("Tank4");
+            CommonObjectId tankId = service.GetCommonObjectId(tank, CommonObjectIdFormat.Stable);
+            CommonObjectId valveId = service.GetCommonObjectId(new TestCommonObject("Valve3", tank), CommonObjectIdFormat.Stable);
+            CommonObjectId otherValveId = service.GetCommonObjectId(new TestCommonObject("Valve4", otherTank), CommonObjectIdFormat.Stable);
+
+            Assert.True(service.IsPrefix(tankId, valveId, tank));
+            Assert.False(service.IsPrefix(tankId, otherValveId, tank));
+        }
+
+        [Fact]
         public void MalformedIdIsRejected()
         {
             Assert.False(CommonObjectId.TryParse("<COID>zz</COID>", out CommonObjectId parsed));

@@ -13,20 +13,26 @@ namespace Siemens.Automation.Basics.Tests.CommonServices
         internal const string ResolverId = "Siemens.Automation.Basics.Tests.TestCommonObjectIdResolver";
         internal static readonly ConcurrentDictionary<string, TestCommonObject> Objects = new ConcurrentDictionary<string, TestCommonObject>();
 
-        internal TestCommonObject(string name)
+        internal TestCommonObject(string name, TestCommonObject parent = null)
         {
             Name = name;
+            Parent = parent;
             Objects[name] = this;
         }
 
         internal string Name { get; }
+
+        /// <summary>
+        /// The object whose id segment comes before this one's, or null for a top object.
+        /// </summary>
+        internal TestCommonObject Parent { get; }
 
         public string ResolverDlcId => ResolverId;
 
         public object WriteId(object commonObject, CommonObjectIdFormat format, ICommonObjectIdWriter writer)
         {
             writer.WriteString(((TestCommonObject)commonObject).Name);
-            return null;
+            return ((TestCommonObject)commonObject).Parent;
         }
     }
 

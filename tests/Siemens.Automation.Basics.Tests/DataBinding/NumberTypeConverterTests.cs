@@ -18,6 +18,30 @@ namespace Siemens.Automation.Basics.Tests.DataBinding
         }
 
         [Fact]
+        public void AFloatConverterThatRoundsGivesAFloat()
+        {
+            var result = new FloatTypeConverter(InputType.IECStandard, 2).ConvertFrom(null, CultureInfo.InvariantCulture, "2.5");
+
+            Assert.Equal(2.5f, Assert.IsType<float>(result));
+        }
+
+        [Fact]
+        public void IecOutputKeepsTheDotUnderACommaCulture()
+        {
+            var thread = System.Threading.Thread.CurrentThread;
+            var previous = thread.CurrentCulture;
+            thread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("1.5", new DoubleTypeConverter(InputType.IECStandard).ConvertTo(null, null, "1.5", typeof(string)));
+            }
+            finally
+            {
+                thread.CurrentCulture = previous;
+            }
+        }
+
+        [Fact]
         public void MalformedInputIsReportedWithItsText()
         {
             var converter = new DoubleTypeConverter(InputType.IECStandard);

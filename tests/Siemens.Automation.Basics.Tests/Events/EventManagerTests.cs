@@ -55,6 +55,35 @@ namespace Siemens.Automation.Basics.Tests.Events
         }
 
         [Fact]
+        public void AChildWithoutEventsFindsTheParentsEvent()
+        {
+            var parent = new EventManager(null, null, "Main");
+            var child = new EventManager(parent, null, "Editor");
+            var saved = parent.GetEvent("Saved", true, EventPromoteFlags.This);
+
+            Assert.Same(saved, child.GetEvent("Saved", false, EventPromoteFlags.FirstFound));
+        }
+
+        [Fact]
+        public void AClearedEventIgnoresItsSourceEvent()
+        {
+            var source = new EventManager(null, null, "Source");
+            var consumer = new EventManager(null, null, "Consumer");
+            consumer.SourceEventManager = source;
+            var received = new List<object>();
+            EventHandler handler = (s, e) => received.Add(s);
+            var saved = consumer.GetEvent("Saved", true, EventPromoteFlags.This);
+            saved.Targets += handler;
+
+            consumer.Dispose();
+            source["Saved"].Targets.Invoke("after", EventArgs.Empty);
+
+            Assert.Empty(received);
+            GC.KeepAlive(saved);
+            GC.KeepAlive(handler);
+        }
+
+        [Fact]
         public void AMissingEventIsOnlyCreatedOnRequest()
         {
             var manager = new EventManager(null, null, "Main");

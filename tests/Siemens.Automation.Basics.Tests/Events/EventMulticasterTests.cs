@@ -51,6 +51,28 @@ namespace Siemens.Automation.Basics.Tests.Events
             GC.KeepAlive(first);
         }
 
+        private static class Opened
+        {
+            public sealed class ChangeArgs : EventArgs { }
+        }
+
+        private static class Closed
+        {
+            public sealed class ChangeArgs : EventArgs { }
+        }
+
+        [Fact]
+        public void HandlersAreCreatedForArgumentTypesSharingAShortName()
+        {
+            var opened = new EventSource(this, "Opened", typeof(Opened.ChangeArgs));
+            var closed = new EventSource(this, "Closed", typeof(Closed.ChangeArgs));
+
+            BaseEventHandler first = opened.CreateEventHandler(null, EventHandlerManager.Instance);
+            BaseEventHandler second = closed.CreateEventHandler(null, EventHandlerManager.Instance);
+
+            Assert.NotSame(first.GetType(), second.GetType());
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void AddShortLivedListener(EventMulticaster multicaster, List<string> calls)
         {

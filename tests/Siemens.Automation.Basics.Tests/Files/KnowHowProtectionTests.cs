@@ -47,6 +47,25 @@ namespace Siemens.Automation.Basics.Tests.Files
         }
 
         [Fact]
+        public void Flushing_while_reading_loses_no_data()
+        {
+            NativeMethodsHelper keys;
+            var cipher = Encrypt(true, out keys);
+
+            using (var decrypt = new DecryptStream(new MemoryStream(cipher), keys))
+            using (var result = new MemoryStream())
+            {
+                var buffer = new byte[100];
+                int read = decrypt.Read(buffer, 0, buffer.Length);
+                result.Write(buffer, 0, read);
+                decrypt.Flush();
+                decrypt.Flush();
+                decrypt.CopyTo(result);
+                Assert.Equal(s_Data, result.ToArray());
+            }
+        }
+
+        [Fact]
         public void Data_encrypted_with_one_key_does_not_decrypt_with_another()
         {
             NativeMethodsHelper keys, otherKeys;

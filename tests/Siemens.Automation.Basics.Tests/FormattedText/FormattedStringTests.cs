@@ -24,6 +24,28 @@ namespace Siemens.Automation.Basics.Tests.FormattedText
         }
 
         [Fact]
+        public void ReplaceAllWithAWildcardThatMatchesEmptyTextEnds()
+        {
+            var text = new FormattedString("ab\ncd");
+
+            var replacing = System.Threading.Tasks.Task.Run(() => text.ReplaceAll("*", string.Empty, true, System.StringComparison.Ordinal));
+
+            Assert.True(replacing.Wait(10000));
+            Assert.Equal("\n", text.GetPlainText());
+        }
+
+        [Fact]
+        public void AnEmptyListIsReadBackBeforeTheNextParagraph()
+        {
+            var text = new FeedbackText { new UnorderedList(), new FormattedString("after") };
+
+            FeedbackText read = new FeedbackText().ReadXml(text.WriteXml());
+
+            Assert.Empty((UnorderedList)read[0]);
+            Assert.Equal("after", ((FormattedString)read[1]).GetPlainText());
+        }
+
+        [Fact]
         public void ProjectTextRead_RejectsFieldWithoutFieldInfos()
         {
             string xml = "<ProjectText xmlns=\"http://www.siemens.com/Industry/2009/10/01/Automation/FormattedText\"><body><p>x<field ref=\"1\"/></p></body></ProjectText>";

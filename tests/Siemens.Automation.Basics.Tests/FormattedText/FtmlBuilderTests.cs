@@ -66,6 +66,22 @@ namespace Siemens.Automation.Basics.Tests.FormattedText
         }
 
         [Fact]
+        public void FindAndReplaceAll_ReplacesTextAfterInlineElementsAndLineBreaks()
+        {
+            var earth = new FtmlBuilder(ClearTextExtractor.PlainToFtml("earth", "ProjectText"));
+            var builder = new FtmlBuilder(Ftml);
+            var lines = new FtmlBuilder(ClearTextExtractor.PlainToFtml("first line" + System.Environment.NewLine + "second line", "ProjectText"));
+
+#pragma warning disable 618 // still offered
+            builder.FindAndReplaceAll("world", earth);
+            lines.FindAndReplaceAll("second", earth);
+#pragma warning restore 618
+
+            Assert.Equal("Hello bold earth  end earth", new ClearTextExtractor().GetClearText(builder.XmlString));
+            Assert.Equal("first line" + System.Environment.NewLine + "earth line", new ClearTextExtractor().GetClearText(lines.XmlString));
+        }
+
+        [Fact]
         public void GetFragment_KeepsFieldAndItsInfo()
         {
             var builder = new FtmlBuilder(Ftml);

@@ -15,5 +15,14 @@ namespace Siemens.Automation.Basics.Tests.Help
             Assert.Equal("AutomationToolsBasicsHelp", reference.HelpFileName);
             Assert.Equal(11, reference.ContextId);
         }
+
+        [Fact]
+        public void NonNumericContextId_GivesMinusOne()
+        {
+            var reference = new HelpTopicReference(HelpReferenceType.ContextId, "AutomationEditorHelp@abc");
+
+            Assert.Equal(-1, reference.ContextId);
+            Assert.Contains("ContextId:-1", reference.ToString());
+        }
     }
 }

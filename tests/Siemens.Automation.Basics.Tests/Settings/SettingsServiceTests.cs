@@ -85,6 +85,22 @@ namespace Siemens.Automation.Basics.Tests.Settings
         }
 
         [Fact]
+        public void InstallationSettingsHoldOnlyInstallationScopedSettings()
+        {
+            Assert.Equal(".ap1", InstallationSettings.GetValue<string>("Installation/FileExtensions/ProjectExtension"));
+            Assert.False(InstallationSettings.SettingExists("Tests/Text"));
+        }
+
+        [Fact]
+        public void AMultiLanguageSettingIsWrittenWithItsResourceId()
+        {
+            var stream = new MemoryStream();
+            ((ISettingsDataWriter)new SettingsData(Tooling.SettingTree)).FlushSettingsToStream(stream, new NodeFilter { SettingScopes = TreeSettingScopes.Installation, NodeTypes = TreeNodeTypes.Setting });
+
+            Assert.Contains("resourceId=\"ProjectViewMainCaption\"", Encoding.UTF8.GetString(stream.ToArray()));
+        }
+
+        [Fact]
         public void AnUnknownSettingIsReported()
         {
             Assert.Throws<SettingsServiceException>(() => Service.GetValue<string>("Tests/NoSuchSetting"));

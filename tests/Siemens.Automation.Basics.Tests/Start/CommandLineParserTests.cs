@@ -29,6 +29,12 @@ namespace Siemens.Automation.Basics.Tests.Start
         }
 
         [Fact]
+        public void AnArgumentForAParserWithoutParametersFailsTheParse()
+        {
+            Assert.False(new CommandLineParser(new[] { "a" }).AddOption('v', "verbose", "more output", p => { }).Parse());
+        }
+
+        [Fact]
         public void AMissingMandatoryParameterFailsTheParse()
         {
             Assert.False(CreateParser(new[] { "-v" }, new List<string>()).Parse());

@@ -28,5 +28,15 @@ namespace Siemens.Automation.Basics.Tests.Start
             Assert.Null(StarterFileInfo.FromExistingPath(empty, false));
             Assert.ThrowsAny<ProjectPathException>(() => StarterFileInfo.FromExistingPath(empty, true));
         }
+
+        [Fact]
+        public void DeletingAProjectWhoseFolderIsGoneLeavesTheParentFolder()
+        {
+            string parent = Directory.CreateDirectory(NewTempFolder()).FullName;
+            string otherProject = Directory.CreateDirectory(Path.Combine(parent, "Other")).FullName;
+            ProjectFolderArchitecture.DeleteStructure(Path.Combine(parent, "Gone"));
+            Assert.True(Directory.Exists(otherProject));
+            Directory.Delete(parent, true);
+        }
     }
 }

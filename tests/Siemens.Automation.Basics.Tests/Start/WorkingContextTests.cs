@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using Xunit;
 
@@ -6,6 +8,33 @@ namespace Siemens.Automation.Basics.Tests.Start
     // Job 2: child contexts, services found in and promoted to the parent, close events.
     public class WorkingContextTests
     {
+        private sealed class Needed
+        {
+        }
+
+        /// <summary>
+        /// A DLC whose Attach asks for another service that is not attached yet.
+        /// </summary>
+        private sealed class NeedingDlc : IDlc
+        {
+            public object Found { get; private set; }
+            public IWorkingContext WorkingContext { get; private set; }
+            public string ClassName => nameof(NeedingDlc);
+            public PreDetachResults CanUnload => PreDetachResults.CanClose;
+
+            public bool Attach(IWorkingContext workingContext)
+            {
+                WorkingContext = workingContext;
+                Found = workingContext.GetService(typeof(Needed));
+                return true;
+            }
+
+            public void PostAttach() { }
+            public void PreDetach() { }
+            public void Detach() { }
+            public IDlc Clone(IWorkingContext workingContext) => null;
+        }
+
         [Fact]
         public void AChildFindsTheServiceOfItsParent()
         {
@@ -45,6 +74,52 @@ namespace Siemens.Automation.Basics.Tests.Start
                 Assert.True(library.Close());
                 Assert.Equal(new[] { "closing", "closed" }, events);
                 Assert.ThrowsAny<System.Exception>(() => library.Close());
+            }
+        }
+
+        [Fact]
+        public void AServiceWhoseAttachAsksForAnotherIsAttached()
+        {
+            using (var started = new StartedContext())
+            {
+                var needed = new Needed();
+                var dlc = new NeedingDlc();
+                started.Root.AddService(typeof(Needed), needed);
+                started.Root.AddService(typeof(NeedingDlc), dlc);
+                Assert.Same(dlc, started.Root.GetService(typeof(NeedingDlc)));
+                Assert.Same(needed, dlc.Found);
+            }
+        }
+
+        [Fact]
+        public void ANonFlatEnumerationOfARootWithoutServicesIsEmpty()
+        {
+            var root = new WorkingContext(false, WorkingContextEnvironment.Application, (ApplicationId)"Application", null);
+            try
+            {
+                Assert.False(root.GetEnumerator(false, true).MoveNext());
+            }
+            finally
+            {
+                root.Close();
+            }
+        }
+
+        [Fact]
+        public void ANonFlatEnumerationOfAChildEnds()
+        {
+            using (var started = new StartedContext())
+            {
+                WorkingContext library = started.OpenChild(WorkingContextEnvironment.Library);
+                library.AddService(typeof(StartedContext), new object());
+                IEnumerator services = library.GetEnumerator(false, true);
+                int count = 0;
+                while (count < 1000 && services.MoveNext())
+                {
+                    count++;
+                }
+                Assert.InRange(count, 1, 999);
+                library.Close();
             }
         }
     }

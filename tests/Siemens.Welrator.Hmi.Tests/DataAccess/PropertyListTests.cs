@@ -71,6 +71,20 @@ namespace Siemens.Welrator.Hmi.Tests.DataAccess
         }
 
         [Fact]
+        public void APartDroppedByRestoreNoLongerWritesBack()
+        {
+            PartList list = CreateList();
+            var old = new Part("a");
+            list.Add(old);
+
+            list.Restore();
+            old.Value = "gone";
+            list[0].Value = "a2";
+
+            Assert.Equal(new[] { "a2" }, Stored);
+        }
+
+        [Fact]
         public void AnElementOutsideTheStoredArrayIsRefused()
         {
             var accessor = new ListDataAccessor<string, TextArray>(c_Property, (name, array) => m_Host.SetAttribute(name, array), (name, fallback) => (TextArray)m_Host.GetAttribute(name) ?? fallback);

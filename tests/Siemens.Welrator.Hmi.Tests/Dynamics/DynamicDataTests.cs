@@ -51,6 +51,19 @@ namespace Siemens.Welrator.Hmi.Tests.Dynamics
         }
 
         [Fact]
+        public void ARecordWhoseChildListGainsAnItemIsReportedModified()
+        {
+            var comparer = new CoreMapComparer<int>("Id", new[] { "$/Rows" });
+            var oldMap = new Hashtable { { "Rows", new ArrayList { new Hashtable { { "Id", 1 }, { "Tags", new ArrayList { "a" } } } } } };
+            var newMap = new Hashtable { { "Rows", new ArrayList { new Hashtable { { "Id", 1 }, { "Tags", new ArrayList { "a", "b" } } } } } };
+
+            ICoreMapComparisonResult<int> result = comparer.Compare(oldMap, newMap);
+
+            Assert.Equal("#count:1", result.OldValues["$/Rows/[@Id=1]/Tags"]);
+            Assert.Equal(new[] { 1 }, result.ModifiedRecordIds.Select(r => r.Id));
+        }
+
+        [Fact]
         public void OneDistributorServesOneRootAttribute()
         {
             using (var project = new ProjectContext())

@@ -17,6 +17,19 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             Assert.Throws<FilterInterpreterException>(() => new FilterInterpreter().SetFilter("(Name = 'Motor_1' AND Width > 3"));
             Assert.Throws<FilterInterpreterException>(() => new FilterInterpreter().SetFilter("Name = 'Motor_1' Width"));
             Assert.Throws<FilterInterpreterException>(() => new FilterInterpreter().SetFilter("Name = = 'Motor_1'"));
+            Assert.Throws<FilterInterpreterException>(() => new FilterInterpreter().SetFilter("Name = 'Motor_1"));
+        }
+
+        [Fact]
+        public void ARefusedFilterIsRefusedAgainAndNullSwitchesTheFilterOff()
+        {
+            var interpreter = new FilterInterpreter();
+            Assert.Throws<FilterInterpreterException>(() => interpreter.SetFilter("Name = = 'Motor_1'"));
+            Assert.Throws<FilterInterpreterException>(() => interpreter.SetFilter("Name = = 'Motor_1'"));
+            Assert.Throws<FilterInterpreterException>(() => interpreter.SetFilter("Name = 'Motor_1')"));
+            Assert.True(interpreter.SetFilter("Name = 'Motor_1'"));
+            Assert.True(interpreter.SetFilter(null));
+            Assert.False(interpreter.MatchesFilter(null));
         }
 
         [Fact]
@@ -39,6 +52,8 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
 
                 Assert.Equal(new[] { "Motor_1" }, Matching(objects, "Name LIKE 'Mot%' AND NOT (Name = 'Motor_2')"));
                 Assert.Equal(new[] { "Motor_1", "Pump_1" }, Matching(objects, "Comment IS NULL"));
+                // A minus sign before the digits makes the number negative (every creator id here is 0).
+                Assert.Equal(new[] { "Motor_1", "Motor_2", "Pump_1" }, Matching(objects, "CreatorId > -1"));
             }
         }
 

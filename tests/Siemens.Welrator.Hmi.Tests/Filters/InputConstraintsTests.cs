@@ -32,5 +32,14 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             Assert.True(constraints.IsStringValid("15", "50", out message, ValidationLevel.SecondLevel));
             Assert.False(constraints.IsCharValid('x', false, out message));
         }
+
+        [Fact]
+        public void ANegativeDecimalCanBeStartedWithItsSign()
+        {
+            var constraints = new BasicUserInputConstraints(typeof(decimal), -100m, 100m);
+            HmiMultiLanguageString message;
+
+            Assert.True(constraints.IsStringValid("", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NegativeSign, out message, ValidationLevel.FirstLevel));
+        }
     }
 }

@@ -50,5 +50,37 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             Assert.Equal("1,5", converter.ConvertTo(null, german, limit, typeof(string)));
             Assert.Equal(LimitType.Unset, ((Limit)converter.ConvertFrom(null, german, null)).LimitType);
         }
+
+        [Fact]
+        public void AFontWithAFractionalSizeKeepsItsSizeInAGermanCulture()
+        {
+            CultureInfo before = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            try
+            {
+                var converter = new UIFontTypeConverter();
+                string family = System.Drawing.FontFamily.GenericSansSerif.Name;
+                using (var font = (System.Drawing.Font)converter.ConvertFrom(null, CultureInfo.CurrentCulture, family + ", 10.5pt"))
+                {
+                    Assert.Equal(10.5f, font.Size);
+                    Assert.Equal(family + ", 10.5pt", converter.ConvertTo(null, CultureInfo.CurrentCulture, font, typeof(string)));
+                }
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = before;
+            }
+        }
+
+        [Fact]
+        public void TheAdaptersConverterFollowsItsPropertyName()
+        {
+            var adapter = new UITypeAdapter(null, null, new System.Drawing.Point(1, 2), "X");
+            Assert.IsType<System.ComponentModel.Int32Converter>(adapter.TypeConverter);
+
+            adapter.PropertyName = "IsEmpty";
+
+            Assert.IsType<System.ComponentModel.BooleanConverter>(adapter.TypeConverter);
+        }
     }
 }

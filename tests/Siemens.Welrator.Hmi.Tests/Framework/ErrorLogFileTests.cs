@@ -38,6 +38,8 @@ namespace Siemens.Welrator.Hmi.Tests.Framework
             Assert.Equal(2, listener.Lines.Count(line => line.Contains(caller)));
             Assert.Contains(listener.Lines, line => line.StartsWith("Error") && line.Contains(caller) &&
                 line.Contains("Exception: " + typeof(SystemDiagnosisException).FullName + ". Description: Saving Motor failed"));
+            // The exception that was caught is logged with its own type and text.
+            Assert.Contains(listener.Lines, line => line.StartsWith("Error") && line.Contains(typeof(IOException).FullName + ": Disk full"));
             Assert.Contains(listener.Lines, line => line.StartsWith("Warning") && line.EndsWith(caller + ": Saving Motor failed"));
             Assert.Throws<SystemDiagnosisException>(() => ErrorLogFile.AddMessage(null, MessageLevels.Error, "Lost", "Save"));
         }

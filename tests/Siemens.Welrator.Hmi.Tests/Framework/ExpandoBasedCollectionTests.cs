@@ -36,5 +36,25 @@ namespace Siemens.Welrator.Hmi.Tests.Framework
                 Assert.Empty(new ExpandoBasedCollection(attributes, "Other"));
             }
         }
+
+        [Fact]
+        public void AnObjectAddedWhileSomeoneListensLeavesTheCollectionWhenDeleted()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Expando.Widget");
+                var attributes = (IGenericAttributeSet)project.CreateObject(type, "Holder").GetAttributeSet(typeof(ICoreExpandoAttributes), true);
+                ICoreObject a = project.CreateObject(type, "A"), b = project.CreateObject(type, "B");
+
+                var collection = (ICoreObjectCollection)new ExpandoBasedCollection(attributes, "Instances");
+                collection.Add(a);
+                collection.CollectionChangedEvent += (sender, e) => { };
+                collection.Add(b);
+
+                project.HmiObject(b).Delete();
+
+                Assert.Equal(new[] { a }, new ExpandoBasedCollection(attributes, "Instances").ToArray());
+            }
+        }
     }
 }

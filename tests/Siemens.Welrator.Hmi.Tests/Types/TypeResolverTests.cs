@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
+using System.IO;
+using Siemens.Automation.Basics.FileService;
 using Siemens.Automation.ObjectFrame.Meta;
 using Siemens.Welrator.Hmi.Global.Common.Services;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
+using Siemens.Welrator.Hmi.Utah.Common.Base.TypeResolving;
 using Siemens.Welrator.Hmi.Utah.Framework;
 using Xunit;
 
@@ -52,6 +55,28 @@ namespace Siemens.Welrator.Hmi.Tests.Types
                 Assert.True(saved.Contains(TypeResolver.HmiUnknownFullTypeName));
                 // A name that resolved to nothing is written as "not found" and not read back.
                 Assert.False(saved.Contains(missing));
+            }
+        }
+
+        [Fact]
+        public void AKnownTypeWrittenWithAnEndTagIsRead()
+        {
+            string folder = Path.Combine(AppPaths.Instance.GetSubdirectory("CommonApplicationDataReadWrite"), "KnownTypes" + Guid.NewGuid().ToString("N"));
+            string fullFolder = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(AppPaths).Assembly.Location)), folder);
+            Directory.CreateDirectory(fullFolder);
+            try
+            {
+                File.WriteAllText(Path.Combine(fullFolder, "Types.xml"),
+                    "<TypeList><Type TypeName=\"Test.Known\" AssemblyName=\"Test.Assembly\"></Type></TypeList>");
+
+                KnownTypesDictionary knownTypes = ((IKnownTypesReader)new KnownTypesReader(FilePath.CreateFilePath(FileServiceStrategy.Installation, folder))).Read();
+
+                Assert.Single(knownTypes);
+                Assert.Equal("Test.Assembly", knownTypes["Test.Known"]);
+            }
+            finally
+            {
+                Directory.Delete(fullFolder, true);
             }
         }
     }
