@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests
 {
-    // Job 32: the start opens a project context below the application context; its auto-loaded HMI object
+    // The start opens a project context below the application context; its auto-loaded HMI object
     // factory brings up the HMI manager context, whose provider serves the configured services.
     public class HmiObjectFactoryTests
     {

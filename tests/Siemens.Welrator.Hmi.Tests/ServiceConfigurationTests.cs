@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests
 {
-    // Job 32 (the part that builds so far): the services configuration manager, loaded by the DLC manager of
+    // The services configuration manager, loaded by the DLC manager of
     // the started root context from out/Meta/DlcManager, reads out/Data/Hmi/Services/*.xml against the
     // embedded schema and hands each HMI context the entries of its type, environment and layer.
     public class ServiceConfigurationTests

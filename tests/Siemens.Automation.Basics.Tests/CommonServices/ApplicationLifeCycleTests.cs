@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.CommonServices
 {
-    // Job 30: the hibernate service turns the power broadcasts of the system into its events.
+    // The hibernate service turns the power broadcasts of the system into its events.
     public sealed class ApplicationLifeCycleTests
     {
         private sealed class PowerBroadcasts : HibernateService

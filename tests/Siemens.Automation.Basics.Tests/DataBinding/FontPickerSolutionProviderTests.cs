@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.DataBinding
 {
-    // Job 9: the font picker offers the installed fonts whose names start with what the user typed, and
+    // The font picker offers the installed fonts whose names start with what the user typed, and
     // picking one hands its name to the listener as the new text.
     public class FontPickerSolutionProviderTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Files
 {
-    // Job 15: the non-pumping wait answers as the runtime's wait does.
+    // The non-pumping wait answers as the runtime's wait does.
     public class NonPumpingSynchronizationContextTests
     {
         [Fact]

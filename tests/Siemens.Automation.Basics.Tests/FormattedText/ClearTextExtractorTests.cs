@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.FormattedText
 {
-    // Job 12: plain text to FTML and back.
+    // Plain text to FTML and back.
     [Collection("FormattedText")]
     public class ClearTextExtractorTests
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.FormattedText
 {
-    // Job 12: the formatted text model.
+    // The formatted text model.
     [Collection("FormattedText")]
     public class FormattedStringTests
     {

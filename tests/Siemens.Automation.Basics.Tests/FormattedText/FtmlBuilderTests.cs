@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.FormattedText
 {
-    // Job 12: FTML parse and validate, find, insert/remove/replace, fragments and field refs.
+    // FTML parse and validate, find, insert/remove/replace, fragments and field refs.
     // FTML parsing shares one name table and lazily built schema sets, made for one thread:
     // the formatted text tests run in one collection.
     [Collection("FormattedText")]

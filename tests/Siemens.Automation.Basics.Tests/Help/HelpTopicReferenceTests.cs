@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Help
 {
-    // Job 22: help topic references.
+    // Help topic references.
     public class HelpTopicReferenceTests
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Multilingual
 {
-    // Job 13: MultiLanguageUri.
+    // MultiLanguageUri.
     public class MultiLanguageUriTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Multilingual
 {
-    // Job 13: multilingual texts from a string, a resource and a URI, concatenated, in two languages.
+    // Multilingual texts from a string, a resource and a URI, concatenated, in two languages.
     public class MultilingualTextFactoryTests
     {
         private static readonly CultureInfo English = new CultureInfo("en-US");

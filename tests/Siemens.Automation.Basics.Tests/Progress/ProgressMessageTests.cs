@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Progress
 {
-    // Job 25: the progress messages, logged through the feedback service as the program loads it,
+    // The progress messages, logged through the feedback service as the program loads it,
     // read the text the caller gives.
     // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
     [Collection("Installation")]

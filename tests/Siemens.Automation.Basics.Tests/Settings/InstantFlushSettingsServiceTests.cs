@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Settings
 {
-    // Job 3: a DLC that is no IDlc is made by constructor injection; here the settings service that
+    // A DLC that is no IDlc is made by constructor injection; here the settings service that
     // writes each change at once, made with the settings service of its context.
     // PlatformEnvironment builds its paths lazily without locks: these classes do not run in parallel.
     [Collection("Installation")]

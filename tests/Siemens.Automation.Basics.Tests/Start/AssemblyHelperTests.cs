@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 5: assemblies found and loaded from the install folders (out/bin).
+    // Assemblies found and loaded from the install folders (out/bin).
     public class AssemblyHelperTests
     {
         [Fact]

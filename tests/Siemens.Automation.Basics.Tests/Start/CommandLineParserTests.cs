@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 7: getopt-style option parsing.
+    // Getopt-style option parsing.
     public class CommandLineParserTests
     {
         private static CommandLineParser CreateParser(string[] args, List<string> seen)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 1 (start from a command line) and job 7's parser as the start uses it.
+    // The start from a command line, and the option parser as the start uses it.
     public class CommandLineTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 1: the start as Program.Main runs it, with the project folder of the test data.
+    // The start as Program.Main runs it, with the project folder of the test data.
     public class DefaultStarterTests
     {
         // Paths are handed over as the code expects them, with '\' separators; the sample project is the copy in the tests' install tree.

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 3: DLCs of the registry (out/Meta/DlcManager) loaded by id, fixed id and interface.
+    // DLCs of the registry (out/Meta/DlcManager) loaded by id, fixed id and interface.
     public class DlcManagerTests
     {
         private const string BulkServiceId = "Siemens.Automation.Basics.BulkService";

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 4: installation meta files in the Meta/Base frame, read and merged by the meta reader.
+    // Installation meta files in the Meta/Base frame, read and merged by the meta reader.
     public class MetaReadingFacadeTests
     {
         private sealed class ElementCount : IServiceMetaContent, IServiceMetaReader

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 4: installation meta files through the meta service and the packaging access.
+    // Installation meta files through the meta service and the packaging access.
     public class MetaServiceFacadeTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 6: project folders and starter files.
+    // Project folders and starter files.
     public class ProjectFolderArchitectureTests
     {
         private static string NewTempFolder() =>

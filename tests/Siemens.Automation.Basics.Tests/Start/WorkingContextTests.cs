@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Start
 {
-    // Job 2: child contexts, services found in and promoted to the parent, close events.
+    // Child contexts, services found in and promoted to the parent, close events.
     public class WorkingContextTests
     {
         private sealed class Needed

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Commands
 {
-    // Job 45: the helper service maps host objects to HMI objects; a change is recorded in the change list
+    // The helper service maps host objects to HMI objects; a change is recorded in the change list
     // of its target through the change list router the program resolves; an import is finalised through the
     // HMI import finalizer the host runs.
     public class ChangeListAndImportTests

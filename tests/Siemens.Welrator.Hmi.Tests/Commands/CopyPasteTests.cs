@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Commands
 {
-    // Job 43: HMI objects copied to a clipboard data object by the formatter service's formatter and
+    // HMI objects copied to a clipboard data object by the formatter service's formatter and
     // pasted by its project merger, as the HMI manager context gives the service; the host registers a
     // folder type whose objects hold any HMI object.
     public class CopyPasteTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Commands
 {
-    // Job 44: the HMI business logic data service (loaded by its DLC id, as the program loads it) builds
+    // The HMI business logic data service (loaded by its DLC id, as the program loads it) builds
     // set-property, create and delete commands and runs them through the project's command processor;
     // the undo manager takes each back.
     public class PeCommandBuilderTests

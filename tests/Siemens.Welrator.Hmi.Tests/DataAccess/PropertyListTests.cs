@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.DataAccess
 {
-    // Job 47, data access lists: a list of business logic parts keeps an array attribute of its host
+    // Data access lists: a list of business logic parts keeps an array attribute of its host
     // object in step (add, change, move, remove), raises its parts events, and is read back from it.
     public class PropertyListTests : IDisposable
     {

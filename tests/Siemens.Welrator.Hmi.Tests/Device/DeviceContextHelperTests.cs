@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Device
 {
-    // Job 51: a device is classified by the store it lives in: the project's, or a faceplate's (a store
+    // A device is classified by the store it lives in: the project's, or a faceplate's (a store
     // whose environment root is a screen module version).
     public class DeviceContextHelperTests
     {

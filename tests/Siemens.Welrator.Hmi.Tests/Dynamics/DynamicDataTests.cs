@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Dynamics
 {
-    // Job 47: dynamic data of a host object: when the host notifies a saved change of the data attribute,
+    // Dynamic data of a host object: when the host notifies a saved change of the data attribute,
     // the distributor compares the old core map with the stored one (records coupled by their ids) and hands
     // the records added, removed and modified below the watched path to its subscribers.
     public class DynamicDataTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Dynamics
 {
-    // Job 51: a dynamic definition's text is stored as a string array in parts of 128 characters and
+    // A dynamic definition's text is stored as a string array in parts of 128 characters and
     // read back whole; a dynamic property name gives its property.
     public class DynamicHelperTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Filters
 {
-    // Job 38: the filter and sorter language; the error paths that a user's text takes.
+    // The filter and sorter language; the error paths that a user's text takes.
     public class FilterLanguageTests
     {
         [Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Filters
 {
-    // Job 41: the input constraints that a property's editor checks each keystroke and the finished value against.
+    // The input constraints that a property's editor checks each keystroke and the finished value against.
     public class InputConstraintsTests
     {
         [Fact]

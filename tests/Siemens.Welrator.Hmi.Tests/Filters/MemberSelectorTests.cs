@@ -13,7 +13,7 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
         int Width { get; set; }
     }
 
-    // Job 37: member selectors and their filters select a manager's objects through the host query; the
+    // Member selectors and their filters select a manager's objects through the host query; the
     // attribute filters match an object in memory as their host query does.
     public class MemberSelectorTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Filters
 {
-    // Job 40: the property grid's connector reads a property of an HMI object, checks a new value against the
+    // The property grid's connector reads a property of an HMI object, checks a new value against the
     // object's input constraints, writes it as one command of the context's command processor, and that command
     // is undone by the undo command.
     public class PropertyConnectorTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Framework
 {
-    // Job 51: the system diagnosis log writes its entries to the host's trace, at the levels the trace
+    // The system diagnosis log writes its entries to the host's trace, at the levels the trace
     // lets through (Warning and up unless set).
     public class ErrorLogFileTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Framework
 {
-    // Job 36: an expando-based collection keeps its objects in an object's attribute set, as the command
+    // An expando-based collection keeps its objects in an object's attribute set, as the command
     // builder keeps a screen item's instances: inserted beside an anchor, read back by another collection
     // over the same set, and an object deleted from the store leaves it while someone listens.
     public class ExpandoBasedCollectionTests

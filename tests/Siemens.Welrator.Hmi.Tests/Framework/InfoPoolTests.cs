@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Framework
 {
-    // Job 51: InfoPool, as the project's HMI object factory asks it, maps host types to HMI types and
+    // InfoPool, as the project's HMI object factory asks it, maps host types to HMI types and
     // gives each manager its settings from Data/Hmi/ManagerSettingsPath (DefaultSettings.xml, then
     // Settings*.xml).
     public class InfoPoolTests

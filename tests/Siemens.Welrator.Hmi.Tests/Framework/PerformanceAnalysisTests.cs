@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Framework
 {
-    // Job 51: a benchmark slot is started, read again later as the difference, and that difference is
+    // A benchmark slot is started, read again later as the difference, and that difference is
     // stored in the slot when asked for.
     public class PerformanceAnalysisTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Framework
 {
-    // Job 51: the framework's transaction names, as the property grid asks for them: one object's name
+    // The framework's transaction names, as the property grid asks for them: one object's name
     // is the text of the id, several objects' the text of the id's plural.
     public class TransactionNameHelperTests
     {

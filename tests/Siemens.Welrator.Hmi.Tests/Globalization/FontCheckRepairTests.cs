@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
 {
-    // Job 46, check-repair of fonts (run by the host's check-repair on a project's store): a font item whose
+    // Check-repair of fonts (run by the host's check-repair on a project's store): a font item whose
     // name carries a corrupt suffix is merged into its sibling of the clean name, a duplicated font list
     // into its twin; a check alone only reports what it found.
     public class FontCheckRepairTests : IDisposable

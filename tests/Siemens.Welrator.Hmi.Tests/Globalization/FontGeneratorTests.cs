@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
 {
-    // Job 46, fonts: a font is stored as a font id and made again from it; whether a family is installed
+    // Fonts: a font is stored as a font id and made again from it; whether a family is installed
     // is asked of the machine's fonts (GDI+ families, then the charsets the system's font enumeration gives).
     public class FontGeneratorTests
     {

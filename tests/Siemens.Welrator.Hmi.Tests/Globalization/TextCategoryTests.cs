@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
 {
-    // Job 46, text categories: a category asked for by its HMI name is created once in the project's
+    // Text categories: a category asked for by its HMI name is created once in the project's
     // store (as the host's type of that category) and found again by that name.
     public class TextCategoryTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Globalization
 {
-    // Job 46, text data: a text of an HMI object is created in the project's store below the object, in
+    // Text data: a text of an HMI object is created in the project's store below the object, in
     // the category asked for, with its default text; it keeps a text per culture, and the object's text
     // data access hands it back by property name and deletes it once no property holds it.
     public class TextDataTests

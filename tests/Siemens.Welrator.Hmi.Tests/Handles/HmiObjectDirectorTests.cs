@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Handles
 {
-    // Job 39: the object director walks HMI objects the program made (a parent with two children) and
+    // The object director walks HMI objects the program made (a parent with two children) and
     // hands each root object, and each reference it meets, to a builder.
     public class HmiObjectDirectorTests
     {

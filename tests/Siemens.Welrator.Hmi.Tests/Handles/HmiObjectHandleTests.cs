@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Handles
 {
-    // Job 35: handles of HMI objects the program made: persisted in an attribute set of another object and
+    // Handles of HMI objects the program made: persisted in an attribute set of another object and
     // loaded back, compared, and what is left of them once their object is deleted.
     public class HmiObjectHandleTests
     {

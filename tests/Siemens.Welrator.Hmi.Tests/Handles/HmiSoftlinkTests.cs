@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Handles
 {
-    // Job 35: softlinks of a host object to a host object below it (a screen to its item), their ids made
+    // Softlinks of a host object to a host object below it (a screen to its item), their ids made
     // and resolved by the common object id service that HmiSoftlink loads (no softlink resolver here).
     public class HmiSoftlinkTests
     {

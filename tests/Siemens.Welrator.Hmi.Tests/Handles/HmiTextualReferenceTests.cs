@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Handles
 {
-    // Job 35: a reference to an object that does not exist yet is a textual reference made by the object's
+    // A reference to an object that does not exist yet is a textual reference made by the object's
     // manager; once an object of that name is created, the persisted reference loads as that object.
     public class HmiTextualReferenceTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Licensing
 {
-    // Job 49: the licence check of a device stays in force; with no licence installed the validator that
+    // The licence check of a device stays in force; with no licence installed the validator that
     // the checker loads refuses, and so does the check, which shows the critical licensing error. The
     // check runs on the synchronizer's thread, as the host's UI thread runs it.
     public class LicenseCheckerTests

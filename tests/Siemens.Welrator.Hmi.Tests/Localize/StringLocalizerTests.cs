@@ -16,7 +16,7 @@ namespace Siemens.Welrator.Hmi.Tests.Localize
     {
     }
 
-    // Job 46: display names of types and properties from the string tables of a type and its base types,
+    // Display names of types and properties from the string tables of a type and its base types,
     // in the UI culture of the moment, with the fallbacks the property grid relies on.
     public class StringLocalizerTests
     {

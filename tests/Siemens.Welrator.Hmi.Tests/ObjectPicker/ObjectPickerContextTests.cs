@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.ObjectPicker
 {
-    // Job 51: the object picker contexts that the frame opens with objects of the project's store: the tag
+    // The object picker contexts that the frame opens with objects of the project's store: the tag
     // picker's list leaves out instances of a type, the area picker offers the plant hierarchy's root nodes.
     public class ObjectPickerContextTests : IDisposable
     {

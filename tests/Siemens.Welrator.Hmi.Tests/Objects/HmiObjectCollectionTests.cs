@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Objects
 {
-    // Job 36: the manager's collection over the host objects of its type counts them and tells when
+    // The manager's collection over the host objects of its type counts them and tells when
     // one is added and when one is deleted.
     public class HmiObjectCollectionTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Objects
 {
-    // Job 34: the manager of an HMI type finds its objects by name, lists those below a parent in order, and checks
+    // The manager of an HMI type finds its objects by name, lists those below a parent in order, and checks
     // the names given to them.
     public class HmiObjectManagerTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Objects
 {
-    // Job 33: host objects of a type whose business logic is the HMI object factory come back as HMI
+    // Host objects of a type whose business logic is the HMI object factory come back as HMI
     // objects, made by the manager of their HMI type (the unknown type's for a host type the HMI names
     // no type for), with a handle; their properties, name, comment, deletion, move and links go to the host object.
     public class HmiObjectTests

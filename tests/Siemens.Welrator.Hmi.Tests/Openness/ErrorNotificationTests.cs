@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Openness
 {
-    // Job 50: the error notification factory, loaded by its id, hands an Openness client the errors,
+    // The error notification factory, loaded by its id, hands an Openness client the errors,
     // warnings and property name of a notification through its property accessor.
     public class ErrorNotificationTests
     {

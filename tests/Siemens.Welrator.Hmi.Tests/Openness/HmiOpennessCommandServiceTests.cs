@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Openness
 {
-    // Job 50: the Openness command service, loaded by its id, resets the object of a "Common.Reset" command
+    // The Openness command service, loaded by its id, resets the object of a "Common.Reset" command
     // with the command's initializer, and hands the browsing of an object's children to the host's openness
     // browser, which reads them below the object's target.
     public class HmiOpennessCommandServiceTests

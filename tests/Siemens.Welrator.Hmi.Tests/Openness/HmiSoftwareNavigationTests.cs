@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Openness
 {
-    // Job 50: the hardware configuration asks part 002's navigation extension for the HMI software of an HMI
+    // The hardware configuration asks part 002's navigation extension for the HMI software of an HMI
     // application; the software browsable factory wraps an HMI object, but refuses the device itself while
     // no licence is installed.
     public class HmiSoftwareNavigationTests : IDisposable

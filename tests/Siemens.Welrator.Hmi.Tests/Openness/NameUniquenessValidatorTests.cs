@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Openness
 {
-    // Job 50: an Openness client's new name for an HMI object is checked by the project's name service
+    // An Openness client's new name for an HMI object is checked by the project's name service
     // against the objects of the type it names.
     public class NameUniquenessValidatorTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Security
 {
-    // Job 48: a device of the project's store has the password handling of its business logic (the
+    // A device of the project's store has the password handling of its business logic (the
     // cryptography factory its host type names); a password set on it is stored encrypted with the
     // provider that the device names (XOR, or its PKCS#12 certificate), and read back in plain text.
     public class DevicePasswordTests : IDisposable

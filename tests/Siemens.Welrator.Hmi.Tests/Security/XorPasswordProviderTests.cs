@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Security
 {
-    // Job 48: a password provider, loaded as a DLC by the name it stores beside the password, keeps the
+    // A password provider, loaded as a DLC by the name it stores beside the password, keeps the
     // password encrypted in an attribute set and gives it back in plain text.
     public class XorPasswordProviderTests
     {

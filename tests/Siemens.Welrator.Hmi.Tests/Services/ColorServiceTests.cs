@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Services
 {
-    // Job 45: the colour service, as the project's HMI manager context gives it, hands an image to the
+    // The colour service, as the project's HMI manager context gives it, hands an image to the
     // native colour converter's smoothing filter and takes its result in the image's place. (A colour to
     // a device palette needs the device type service, IDeviceTypeService, which nothing here implements.)
     public class ColorServiceTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Services
 {
-    // Job 45: the HMI cache, as the project's HMI manager context gives it, keeps its objects per type
+    // The HMI cache, as the project's HMI manager context gives it, keeps its objects per type
     // and device, refuses a key twice and lets nothing in once its context is gone.
     public class HmiCacheServiceTests
     {

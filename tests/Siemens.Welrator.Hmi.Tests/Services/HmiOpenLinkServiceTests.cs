@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Services
 {
-    // Job 45: the open link service, as the project's HMI manager context gives it: where an HMI object
+    // The open link service, as the project's HMI manager context gives it: where an HMI object
     // makes no link itself, the link is its property's value as the property's converter writes it; an
     // empty link is refused as a non-recoverable error.
     public class HmiOpenLinkServiceTests

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Services
 {
-    // Job 45: the suspend events service, as the project's HMI manager context gives it, holds events
+    // The suspend events service, as the project's HMI manager context gives it, holds events
     // back until every Suspend is matched by a Resume, then raises them in order.
     public class SuspendEventsServiceTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Siemens.Welrator.Hmi.Tests.Types
 {
-    // Job 42: the type resolver the project's HMI object factory starts (its cache filled from the HMI
+    // The type resolver the project's HMI object factory starts (its cache filled from the HMI
     // assemblies or from the cache file, then the known-types list): a host type's HMI type, short names
     // below the HMI namespace, names that resolve to nothing; the cache file written when the last factory
     // closes and read back by the type list reader.
