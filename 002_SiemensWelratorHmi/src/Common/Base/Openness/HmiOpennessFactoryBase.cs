@@ -41,9 +41,9 @@ namespace Siemens.Welrator.Hmi.Common.Base.Openness
     /// </summary>
     public override object DoGetService(Type serviceType)
     {
-      if (serviceType.IsInstanceOfType((object) this))
-        return (object) this;
-      return (object) null;
+      if (serviceType.IsInstanceOfType(this))
+        return this;
+      return null;
     }
   }
 }

@@ -62,17 +62,17 @@ namespace Siemens.Welrator.Hmi.Common.Base.Openness
     /// </summary>
     public object GetService(Type serviceType)
     {
-      if (serviceType == (Type) null)
+      if (serviceType == null)
         throw new ArgumentNullException(nameof (serviceType));
-      if (!serviceType.IsInstanceOfType((object) this))
-        return (object) null;
-      return (object) this;
+      if (!serviceType.IsInstanceOfType(this))
+        return null;
+      return this;
     }
 
     void IDisposable.Dispose()
     {
       this.Dispose(true);
-      GC.SuppressFinalize((object) this);
+      GC.SuppressFinalize(this);
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ namespace Siemens.Welrator.Hmi.Common.Base.Openness
 
     string IPropertyAdapter.PropertyName => this.propertyName;
 
-    object IPropertyAdapter.PropertyOwner => (object) this;
+    object IPropertyAdapter.PropertyOwner => this;
 
     Type IPropertyAdapter.PropertyType => this.propertyType;
 
@@ -84,15 +84,15 @@ namespace Siemens.Welrator.Hmi.Common.Base.Openness
 
     bool IPropertyAdapter.ReadOnly => false;
 
-    TypeConverter IPropertyAdapter.TypeConverter => (TypeConverter) null;
+    TypeConverter IPropertyAdapter.TypeConverter => null;
 
-    object IPropertyAdapter.TypeEditor => (object) null;
+    object IPropertyAdapter.TypeEditor => null;
 
     /// <summary>
     /// Only an exact request for IPropertyAdapter returns this instance; IServiceProvider and any
     /// other type return null.
     /// </summary>
-    object IServiceProvider.GetService(Type serviceType) => serviceType != typeof (IPropertyAdapter) ? (object) null : (object) this;
+    object IServiceProvider.GetService(Type serviceType) => serviceType != typeof (IPropertyAdapter) ? null : this;
 
     void IPropertyAdapter.SetValueWithoutCommand(object value) => throw new NotImplementedException("SetValueWithoutCommand method is not implemented");
 
