@@ -123,13 +123,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
             m_context = context;
 
             // register the standard categories
-            m_RegisteredCategories.Add( (int)0, new MultiLanguageString("general", typeof(ErrorService)));
+            m_RegisteredCategories.Add(0, new MultiLanguageString("general", typeof(ErrorService)));
             // Standard categories are stored without a trailing colon, while RegisterCategory
             // appends one to the categories it adds.
-            m_RegisteredCategories.Add((int)1, new MultiLanguageString("compiler", typeof(ErrorService)));
-            m_RegisteredCategories.Add((int)2, new MultiLanguageString("download", typeof(ErrorService)));
-            m_RegisteredCategories.Add((int)3, new MultiLanguageString("actionlist", typeof(ErrorService)));
-            m_RegisteredCategories.Add((int)4, new MultiLanguageString("import", typeof(ErrorService)));
+            m_RegisteredCategories.Add(1, new MultiLanguageString("compiler", typeof(ErrorService)));
+            m_RegisteredCategories.Add(2, new MultiLanguageString("download", typeof(ErrorService)));
+            m_RegisteredCategories.Add(3, new MultiLanguageString("actionlist", typeof(ErrorService)));
+            m_RegisteredCategories.Add(4, new MultiLanguageString("import", typeof(ErrorService)));
 
             return true;
         }
