@@ -183,11 +183,11 @@ public static class PlatformUtilities
             var workingContext = WorkingContext.ApplicationWorkingContextInBusinessLogic ?? throw new InvalidOperationException ("Application WorkingContext is not available");
             var settingsService = workingContext.DlcResolver.Get<ISettingsService> ();
             // A null setting means that every culture in the superset is available.
-            var availableCultureSilly = settingsService.GetValue<IList<string>> ("Installation/AvailableCultures");
+            var availableCultures = settingsService.GetValue<IList<string>> ("Installation/AvailableCultures");
 
-            if (availableCultureSilly != null) {
-                s_SupportedCultures = new List<int> (availableCultureSilly.Count);
-                foreach (var cultureString in availableCultureSilly) {
+            if (availableCultures != null) {
+                s_SupportedCultures = new List<int> (availableCultures.Count);
+                foreach (var cultureString in availableCultures) {
                     if (!int.TryParse (cultureString, out var cultureId)) {
                         // The first bad entry aborts the whole call and leaves the cache
                         // half-filled and non-null, so later calls use the partial list.

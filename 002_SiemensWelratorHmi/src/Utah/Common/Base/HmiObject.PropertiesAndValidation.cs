@@ -1149,16 +1149,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 		protected virtual bool DoValidateReference(string propertyName, object valueToValidate, out HmiMultiLanguageString invalidReason, ValidationScenario reason)
 		{
 			invalidReason = null; // Default case: valid
-			HmiObjectHandle telegraph;
+			HmiObjectHandle referencedHandle;
 
 			// For unset references return true (except HmiObjectHandle)
 			if (valueToValidate == null)
 				return true;
 
-			telegraph = valueToValidate as HmiObjectHandle;
-			if (!HmiObjectHandle.IsNullOrEmpty(telegraph) && telegraph.HmiTypeFullName != null)
+			referencedHandle = valueToValidate as HmiObjectHandle;
+			if (!HmiObjectHandle.IsNullOrEmpty(referencedHandle) && referencedHandle.HmiTypeFullName != null)
 			{
-				if(telegraph.IsDeleted)
+				if(referencedHandle.IsDeleted)
 				{
 					// The text for a deleted target is built only when the caller asks for a
 					// reason; the result is false either way.
@@ -1170,19 +1170,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 							                           "Siemens.Simatic.Hmi.Utah.Device.Dlc.Resources",
 							                           new object[]
 							                           	{
-							                           		telegraph.ObjName
+							                           		referencedHandle.ObjName
 							                           	});
 					}
 
 					return false;
 				}
 
-				ICoreObject resolvedTarget = telegraph.Target;
+				ICoreObject resolvedTarget = referencedHandle.Target;
 				if (resolvedTarget != null)
 				{
 					// If the referenced target is of the same context as the current
 					// context the targeted objects must be the same
-					if (telegraph.EnvironmentRootObject == CoreObject.Context.EnvironmentRootObject)
+					if (referencedHandle.EnvironmentRootObject == CoreObject.Context.EnvironmentRootObject)
 					{
 						if (resolvedTarget != this.Target)
 						{
@@ -1192,7 +1192,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 					else
 					{
 						// References into another context must point to runtime objects
-						if (telegraph.EnvironmentType != EnvironmentType.Runtime)
+						if (referencedHandle.EnvironmentType != EnvironmentType.Runtime)
 						{
 							return false;
 						}
@@ -1211,19 +1211,19 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				}
 
 				// Returns false, if target parent and context.EnvironmentRootObject do not match
-				if (resolvedTarget != null && !telegraph.ValidateBasicConditions(Context, HmiObjectConstants.GetHmiDeviceFromTarget(resolvedTarget)))
+				if (resolvedTarget != null && !referencedHandle.ValidateBasicConditions(Context, HmiObjectConstants.GetHmiDeviceFromTarget(resolvedTarget)))
 					return false;
 
 				// The referenced type has to be one of the types allowed for this property.
-				if (!ApplicableTypesHandler.IsApplicableType(this, propertyName, telegraph.HmiTypeFullName))
+				if (!ApplicableTypesHandler.IsApplicableType(this, propertyName, referencedHandle.HmiTypeFullName))
 					return false;
 			}
 
 			// Get raw property value
-			if (DoGetRawValueAndManager(propertyName, valueToValidate, out telegraph, out IHmiObjects adjacentMgr))
+			if (DoGetRawValueAndManager(propertyName, valueToValidate, out referencedHandle, out IHmiObjects adjacentMgr))
 			{
 				// If there's a validator for that type, call it
-				if (adjacentMgr is IValidateReference validator && !validator.Validate(this, valueToValidate, telegraph, out invalidReason, reason))
+				if (adjacentMgr is IValidateReference validator && !validator.Validate(this, valueToValidate, referencedHandle, out invalidReason, reason))
 					return false;
 
             }
