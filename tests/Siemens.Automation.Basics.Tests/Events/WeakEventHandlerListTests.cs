@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Events
 {
-    // Job 11: weak delegates in a list of weak event handlers.
+    // Weak delegates in a list of weak event handlers.
     public class WeakEventHandlerListTests
     {
         private static readonly List<string> s_Calls = new List<string>();
