@@ -72,7 +72,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Utils.Helpers
         }
 
         /// <summary>
-        /// Line to Remove Item from the Dictionary
+        /// Removes the item from the dictionary and its key from the eviction queue.
         /// </summary>
         public new bool Remove(TKey key)
         {
