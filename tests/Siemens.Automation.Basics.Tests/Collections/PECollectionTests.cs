@@ -98,5 +98,15 @@ namespace Siemens.Automation.Basics.Tests.Collections
             Assert.Throws<ArgumentOutOfRangeException>(() => list[0]);
             Assert.Throws<ArgumentException>(() => new PECache<int, int>(0));
         }
+
+        [Fact]
+        public void AStringBuilderHandsOutAPortionAsACharArray()
+        {
+            var builder = new PEStringBuilder(2);
+            builder.Append("ab");
+            builder.Append("cd");
+
+            Assert.Equal("bcd".ToCharArray(), builder.ToArray(1, 3));
+        }
     }
 }

@@ -173,10 +173,12 @@ namespace Siemens.Automation.Basics.Collections
         /// </summary>
         /// <param name="startIndex">Start index.</param>
         /// <param name="length">Length.</param>
-        public void ToArray( int startIndex, int length )
+        /// <returns>A new char array holding the desired portion of the string.</returns>
+        public char[] ToArray( int startIndex, int length )
         {
             char[] data = new char[ length ];
             this.CopyTo( data, 0, startIndex, length );
+            return data;
         }
 
         /// <summary>
