@@ -50,6 +50,15 @@ namespace Siemens.Automation.Basics.Tests.FormattedText
         }
 
         [Fact]
+        public void FindFirst_StarMatchesNoCharacterAlsoAtTheEnd()
+        {
+            var builder = new FtmlBuilder(ClearTextExtractor.PlainToFtml("abc", "ProjectText"));
+
+            Assert.Equal(3, builder.FindFirst("ab*c", true, System.StringComparison.Ordinal).End.Position);
+            Assert.Equal(1, builder.FindFirst("bc*", true, System.StringComparison.Ordinal).Start.Position);
+        }
+
+        [Fact]
         public void InsertReplaceRemove_ChangeTheText()
         {
             var builder = new FtmlBuilder(Ftml);

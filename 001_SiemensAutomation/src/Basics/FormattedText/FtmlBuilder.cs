@@ -2163,9 +2163,8 @@ namespace Siemens.Automation.Basics.FormattedText
                 // start exactly one character after the previous piece. Example: "a?c" against
                 // "abc" finds "a" at 0, then "c" must be at 0 + 1 + 1 = 2.
                 string[] subLines = value.Split('*');
-                // This starts at -1 so the first search position is startPos + (-1) + 1 =
-                // startPos.
-                int previousStringLength = -1;
+                // This starts at 0 so the first search position is startPos.
+                int previousStringLength = 0;
 
                 for(int i=0; i < subLines.Length; i++)
                 {
@@ -2175,13 +2174,14 @@ namespace Siemens.Automation.Basics.FormattedText
                     {
                         string subString = subLines2[j];
                         
-                        // The search resumes one character past the end of the previous piece.
-                        // Example: "ab*cd" in "xxabyycd" finds "ab" at 2, then searches from 2 + 2
-                        // + 1 = 5 and finds "cd" at 6, giving the range 2..8.
-                        int searchPosition = startPos + previousStringLength + 1;
+                        // After a '*' the search resumes at the end of the previous piece, as a
+                        // star may match no character; after a '?' one character later. Example:
+                        // "ab*cd" in "xxabyycd" finds "ab" at 2, then searches from 2 + 2 = 4 and
+                        // finds "cd" at 6, giving the range 2..8.
+                        int searchPosition = startPos + previousStringLength + (j > 0 ? 1 : 0);
                         // Past the end of the text there can be no further piece, so the whole
                         // pattern fails here rather than IndexOf throwing.
-                        if (searchPosition >= textNodesValue.Length)
+                        if (searchPosition > textNodesValue.Length)
                             return FtmlSegment.Invalid;
 
                         int index = textNodesValue.IndexOf(subString, searchPosition, comparisonType);
