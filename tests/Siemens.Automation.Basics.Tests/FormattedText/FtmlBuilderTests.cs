@@ -91,6 +91,16 @@ namespace Siemens.Automation.Basics.Tests.FormattedText
         }
 
         [Fact]
+        public void RemoveExt_ReturnsThePositionAfterAWhitespaceItJoins()
+        {
+            var builder = new FtmlBuilder("<ProjectText xmlns=\"" + FtmlNameTable.Namespace + "\"><body><p> <b>x</b>yz</p></body></ProjectText>");
+
+            FtmlPosition position = builder.RemoveExt(builder.FindFirst("x"));
+
+            Assert.Equal(1, position.Position);
+        }
+
+        [Fact]
         public void GetFragment_KeepsFieldAndItsInfo()
         {
             var builder = new FtmlBuilder(Ftml);

@@ -1132,9 +1132,9 @@ namespace Siemens.Automation.Basics.FormattedText
                                         {
                                             anchor.Node = lastNode;
                                             // The anchor's offset was relative to the removed
-                                            // node; adding the survivor's current length makes it
-                                            // relative to the merged text.
-                                            anchor.Offset = lastNode.Value.Length + anchor.Offset;
+                                            // node; adding the length of the run's text before it
+                                            // makes it relative to the merged text.
+                                            anchor.Offset = textBuffer.Length - xmlNode.Value.Length + anchor.Offset;
                                         }
                                     }
                                 }
@@ -1154,9 +1154,9 @@ namespace Siemens.Automation.Basics.FormattedText
                                     if (anchor.Node == xmlNode)
                                     {
                                         // The surviving node is the later one, so an anchor on it
-                                        // is shifted by its own length, and an anchor on the
-                                        // removed earlier node is moved to it.
-                                        anchor.Offset = xmlNode.Value.Length + anchor.Offset;
+                                        // is shifted by the length of the run's text before it,
+                                        // and an anchor on the removed earlier node is moved to it.
+                                        anchor.Offset = textBuffer.Length - xmlNode.Value.Length + anchor.Offset;
                                     }
                                     if (anchor.Node == lastNode)
                                     {
