@@ -25,6 +25,17 @@ namespace Siemens.Automation.Basics.Tests.Multilingual
         }
 
         [Fact]
+        public void ConventionalCompound_ReportsAnAppendedPartThatFailsToUpdate()
+        {
+            var compound = new CompoundConventionalMultilingual(new PrimeConventionalMultilingual(null, false, new StringBased("a")),
+                new PrimeConventionalMultilingual(null, false, new LazyResourceBased("NoSuchId", "Siemens.Automation.Basics", "Siemens.Automation.Basics.FormattedText.FieldInfoHelper", false)));
+            string errorMessage;
+
+            Assert.False(compound.TryUpdateBaseString(English, out errorMessage));
+            Assert.NotNull(errorMessage);
+        }
+
+        [Fact]
         public void FromUri_UriWithMissingPart_Throws()
         {
             Assert.Throws<FormatException>(() => MultilingualTextFactory.FromUri("res/Siemens.Automation.Basics/MessageFieldInfoMissing"));

@@ -85,9 +85,17 @@ namespace Siemens.Automation.Basics.Multilingual
 
       protected internal override bool TryUpdateBaseString(CultureInfo cultureInfo, out string errorMessage)
       {
-         // Only the first element is asked to update; the error message comes from that element
-         // alone.
-         return m_AppendedObjects[0].TryUpdateBaseString(cultureInfo, out errorMessage);
+         // Stops at the first part that fails; later parts are not updated then.
+         foreach (var element in m_AppendedObjects)
+         {
+            if (!element.TryUpdateBaseString(cultureInfo, out errorMessage))
+            {
+               return false;
+            }
+         }
+
+         errorMessage = null;
+         return true;
       }
    }
 }
