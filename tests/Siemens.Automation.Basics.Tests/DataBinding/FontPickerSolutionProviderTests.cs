@@ -29,6 +29,17 @@ namespace Siemens.Automation.Basics.Tests.DataBinding
             Assert.Equal(name.Length, listener.Selected.CursorPosition);
         }
 
+        [Fact]
+        public void ScalingAfterFreeingTheSolutionsLeavesAnEmptyList()
+        {
+            var provider = new FontPickerSolutionProvider(new System.Drawing.Font[0]);
+
+            provider.FreeResources();
+            provider.Scale(new System.Drawing.SizeF(1, 1));
+
+            Assert.Equal(0, provider.Count);
+        }
+
         private sealed class Listener : ISelectedSolutionListener
         {
             public SelectedSolutionInfo Selected;

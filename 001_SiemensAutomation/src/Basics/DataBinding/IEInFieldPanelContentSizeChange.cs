@@ -210,13 +210,13 @@ namespace Siemens.Automation.Basics.DataBinding
         }
 
         /// <summary>
-        /// After this call Count and the indexer throw until SetFilter assigns a list again.
+        /// After this call the list is empty until SetFilter assigns a list again.
         /// </summary>
         public void FreeResources()
         {
             if (m_FontSolutions != null)
             {
-                m_FontSolutions = null;
+                m_FontSolutions = new List<IAutoCompleteSolution>();
             }
         }
 
