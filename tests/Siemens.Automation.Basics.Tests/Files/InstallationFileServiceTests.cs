@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Siemens.Automation.Basics.FileService;
+using Siemens.Automation.Basics.FileService.Private;
+using Siemens.Automation.Utilities.DynamicConfiguration;
 using Xunit;
 
 namespace Siemens.Automation.Basics.Tests.Files
@@ -48,6 +51,26 @@ namespace Siemens.Automation.Basics.Tests.Files
             finally
             {
                 service.DeleteDirectory(Installed(folder));
+            }
+        }
+
+        [Fact]
+        public void A_mapped_directory_and_its_file_are_found()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "files-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "flat"));
+            File.WriteAllText(Path.Combine(root, "flat", "a.txt"), "a");
+            try
+            {
+                var access = new DynamicAccess(root);
+                var mapper = new DirectoryMapper(access, access, access, new List<PathCollector> { new PathCollector(Path.Combine("nested", "dir"), "flat") });
+                IFileService service = new FileServiceImpl(access, access, access, mapper);
+                Assert.True(service.ExistsDirectory(Installed(Path.Combine("nested", "dir"))));
+                Assert.Equal(Path.Combine(root, "flat", "a.txt"), service.GetAbsolutePath(Installed(Path.Combine("nested", "dir", "a.txt"))));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
             }
         }
 

@@ -154,11 +154,9 @@ namespace Siemens.Automation.Basics.FileService.Private
             if (path == null)
                 throw new ArgumentNullException("path");
 
-            // A mapped directory is answered through the mapper's file check rather than a
-            // directory check.
             if(m_DirectoryMapper.IsPathInMappingTable(path))
             {
-                return m_DirectoryMapper.ExistsFile(path);
+                return m_DirectoryMapper.ExistsDirectory(path);
             }
                                
             IDynamicAccess access = GetAccess(path);          
@@ -443,9 +441,9 @@ namespace Siemens.Automation.Basics.FileService.Private
             if (relativeFilePath == null)
                 throw new ArgumentNullException("relativeFilePath");
 
-            // Unlike the string overload, this checks the folder mapping, so both mapped folders
-            // and files under them resolve through the mapper.
-            if (m_DirectoryMapper.IsPathInMappingTable(relativeFilePath))
+            // A file under a mapped folder resolves through the mapper, which picks the new or the
+            // old folder.
+            if (m_DirectoryMapper.IsFileInMappingTable(relativeFilePath))
             {
                 return m_DirectoryMapper.GetAbsolutePath(relativeFilePath);
             }
