@@ -65,6 +65,18 @@ namespace Siemens.Automation.Basics.Tests.Browsing
         }
 
         [Fact]
+        public void AFeedbackFilteringViewKeepsAnAddedNonMatchingElementOut()
+        {
+            var source = new BrowsableCollection(BrowsableCollectionBehavior.Dynamic);
+            var view = new FeedbackBasedFilteringBrowsableCollection(source, BrowsableCollectionBehavior.Dynamic);
+            view.ApplyFilter(new EqualsFilter("Size", 1));
+
+            source.Add(new TestBrowsable("a", 2));
+
+            Assert.Equal(0, view.Count);
+        }
+
+        [Fact]
         public void SortingAnEmptyCollectionRaisesAnUnspecificChange()
         {
             var collection = new BrowsableCollection();

@@ -27,8 +27,8 @@ namespace Siemens.Automation.Basics.Browsing
 
     protected override void OnSourceCollectionChangedBrowsableAdded(IBrowsable addedElement)
     {
-      // Every element added to the source is taken over without a filter check here.
-      this.FilteredCollection.Add(addedElement);
+      if (MatchesFilter(addedElement))
+        this.FilteredCollection.Add(addedElement);
     }
 
     protected override void OnSourceCollectionChangedBrowsableRemoved(IBrowsable removedElement)
