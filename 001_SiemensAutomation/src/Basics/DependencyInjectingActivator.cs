@@ -130,14 +130,14 @@ namespace Siemens.Automation.Basics
         {
             ICollection<ConstructorInfo> constructorInfosWithAllResolvableParameters =
                 FindConstructorsWithResolvableParameters(sorter, parameterCount);
-            // Every constructor of this count is returned, so null here only means no constructor
-            // has exactly this many parameters.
+            // Only constructors whose parameters all resolve are returned, so null here means no
+            // constructor of this count can be served and the next smaller count is tried.
             if (constructorInfosWithAllResolvableParameters.Count == 0)
             {
                 return null;
             }
-            // Two constructors with the same parameter count are ambiguous and throw even if a
-            // smaller count would have had a single candidate.
+            // Two resolvable constructors with the same parameter count are ambiguous and throw
+            // even if a smaller count would have had a single candidate.
             if (constructorInfosWithAllResolvableParameters.Count > 1)
             {
                 throw new DlcManagerException(string.Format("Too much c'tors with {0} parameters on class {1} to choose from. ", 
@@ -146,9 +146,23 @@ namespace Siemens.Automation.Basics
             return constructorInfosWithAllResolvableParameters.First();
         }
 
-        private static ICollection<ConstructorInfo> FindConstructorsWithResolvableParameters(ConstructorSorter sorter, int parameterCount)
+        private ICollection<ConstructorInfo> FindConstructorsWithResolvableParameters(ConstructorSorter sorter, int parameterCount)
         {
-            return sorter.GetConstructorsWithParameterCount(parameterCount).ToList();
+            return sorter.GetConstructorsWithParameterCount(parameterCount)
+                .Where(constructorInfo => constructorInfo.GetParameters().All(CanResolveConstructorParameter)).ToList();
+        }
+
+        private bool CanResolveConstructorParameter(ParameterInfo parameterInfo)
+        {
+            try
+            {
+                ResolveConstructorParameter(parameterInfo);
+                return true;
+            }
+            catch (DlcManagerException)
+            {
+                return false;
+            }
         }
 
         private object[] ResolveConstructorParameters(Type type, ConstructorInfo constructorInfo)

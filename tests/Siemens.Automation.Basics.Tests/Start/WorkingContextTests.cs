@@ -12,6 +12,12 @@ namespace Siemens.Automation.Basics.Tests.Start
         {
         }
 
+        private sealed class TwoConstructors
+        {
+            public TwoConstructors() { }
+            public TwoConstructors(Needed needed) { }
+        }
+
         /// <summary>
         /// A DLC whose Attach asks for another service that is not attached yet.
         /// </summary>
@@ -75,6 +81,14 @@ namespace Siemens.Automation.Basics.Tests.Start
                 Assert.Equal(new[] { "closing", "closed" }, events);
                 Assert.ThrowsAny<System.Exception>(() => library.Close());
             }
+        }
+
+        [Fact]
+        public void AConstructorWithUnboundParametersGivesWayToTheDefaultOne()
+        {
+            IBinder binder = Binder.Create();
+            binder.Bind<TwoConstructors, TwoConstructors>();
+            Assert.NotNull(binder.Resolver.Get<TwoConstructors>());
         }
 
         [Fact]
