@@ -1,5 +1,8 @@
 using System.Linq;
 using Siemens.Automation.Basics;
+using Siemens.Automation.CommonServices;
+using Siemens.Automation.CommonServices.Undo;
+using Siemens.Welrator.Hmi.BL.Common.ServiceProvider;
 using Siemens.Welrator.Hmi.Utah.Common.Base;
 using Siemens.Welrator.Hmi.Utah.Common.Services;
 using Xunit;
@@ -35,6 +38,26 @@ namespace Siemens.Welrator.Hmi.Tests
             {
                 project.Close();
                 root.Close();
+            }
+        }
+
+        [Fact]
+        public void AManagerContextStillFollowsUndoAfterACloseQuery()
+        {
+            using (var project = new ProjectContext())
+            {
+                var context = (ContextBase)project.Context;
+                var undo = (IUndoManager)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.UndoManager", true);
+                var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor", true);
+                var data = (HmiBusinessLogicDataService)project.WorkingContext.DlcManager.Load("Siemens.Welrator.Hmi.Utah.Common.Services.HmiBusinessLogicDataService", true);
+                Assert.True(data.SetHmiObjectPropertyEx(project.HmiObject(project.CreateObject(project.RegisterType("Test.Widget"), "First")), "Name", "Renamed"));
+
+                context.PreDetach(true);
+                bool active = false;
+                undo.Executing += (sender, e) => active = context.IsUndoRedoActive;
+                processor.Execute(processor.CreateCommand("Common.Undo"));
+
+                Assert.True(active);
             }
         }
     }

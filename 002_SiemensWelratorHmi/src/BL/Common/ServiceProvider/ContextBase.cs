@@ -122,16 +122,14 @@ namespace Siemens.Welrator.Hmi.BL.Common.ServiceProvider
 
         public override PreDetachResult PreDetach(bool canCloseQuery)
         {
-            // Undo listeners are detached before the close-query check, so they are removed even
-            // when only a close query is made.
-            DetachUndoListeners();
-
-            // For a close query, subscriptions and the context cache entry stay in place, because
-            // the context may remain attached.
+            // For a close query, subscriptions, undo listeners and the context cache entry stay in
+            // place, because the context may remain attached.
             if (canCloseQuery)
             {
                 return base.PreDetach(true);
             }
+
+            DetachUndoListeners();
 
             if (this.IsManagerContext)
             {
