@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Reflection;
 using Siemens.Automation.Basics;
 using Siemens.Automation.CommonServices;
 using Siemens.Automation.ObjectFrame;
@@ -89,6 +90,21 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
 
                 Assert.False(Service(project).SetHmiObjectPropertyEx(hmiObject, "NoSuchProperty", 1));
                 Assert.Equal("First", hmiObject.Name);
+            }
+        }
+
+        [Fact]
+        public void ABuilderMadeForAProcessorKnowsTheCommonCommands()
+        {
+            using (var project = new ProjectContext())
+            {
+                // As in a process where no builder was made before.
+                typeof(PeCommandBuilder).GetField("s_KnownCommonCommands", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                var processor = (ICommandProcessor)project.WorkingContext.DlcManager.Load("Siemens.Automation.CommonServices.CommandProcessor", true);
+
+                var builder = new PeCommandBuilder(processor, project.WorkingContext, project.Context);
+
+                Assert.True(builder.IsResponsible(processor.CreateCommand("Common.Delete")));
             }
         }
     }

@@ -70,6 +70,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
         // internal be used by CommandProcessorService
         internal PeCommandBuilder(ICommandProcessor commandProcessor, IWorkingContext peWorkingContext, IContext hmiContext)
+            : this()
         {
             Init(commandProcessor, peWorkingContext, hmiContext);
         }
