@@ -94,6 +94,23 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
         }
 
         [Fact]
+        public void AFailureOnAnEarlierObjectFailsTheBatch()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                IHmiObject first = project.HmiObject(project.CreateObject(type, "First"));
+                IHmiObject second = project.HmiObject(project.CreateObject(type, "Second"));
+                HmiBusinessLogicDataService service = Service(project);
+
+                service.SetHmiObjectPropertyWithoutExecute(first, "NoSuchProperty", 1);
+                service.SetHmiObjectPropertyWithoutExecute(second, "Name", "Renamed");
+
+                Assert.False(service.Execute());
+            }
+        }
+
+        [Fact]
         public void ABuilderMadeForAProcessorKnowsTheCommonCommands()
         {
             using (var project = new ProjectContext())

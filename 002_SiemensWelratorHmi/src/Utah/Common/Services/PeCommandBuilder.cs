@@ -1457,17 +1457,21 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         {
                             // The result is Handled only if some object has a property collection;
                             // otherwise it stays Unknown. The first failing property stops the
-                            // rest for that object, but later objects are still processed and
-                            // overwrite the result.
-                            ret.ReturnCode = CommandReturnCodes.Handled;
+                            // rest for that object, but later objects are still processed; the
+                            // result keeps the first failure.
+                            CommandResult objectResult = new CommandResult(CommandReturnCodes.Handled);
                             for (int idx = 0; idx < hmiObjectProperties.Count; idx++)
                             {
                                 DictionaryEntry pic = hmiObjectProperties[idx];
-                                SetHmiObjectPropertyInternal(obj, (string)pic.Key, pic.Value, ref ret);
-                                if (ret.ReturnCode != CommandReturnCodes.Handled)
+                                SetHmiObjectPropertyInternal(obj, (string)pic.Key, pic.Value, ref objectResult);
+                                if (objectResult.ReturnCode != CommandReturnCodes.Handled)
                                 {
                                     break;
                                 }
+                            }
+                            if (ret.ReturnCode == CommandReturnCodes.Unknown || ret.ReturnCode == CommandReturnCodes.Handled)
+                            {
+                                ret = objectResult;
                             }
                         }
                     }
