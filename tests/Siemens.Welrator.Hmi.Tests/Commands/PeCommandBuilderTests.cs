@@ -94,6 +94,25 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
         }
 
         [Fact]
+        public void AnObjectQueuedAgainAfterAnotherGetsItsLaterChange()
+        {
+            using (var project = new ProjectContext())
+            {
+                IObjectTypeInfo type = project.RegisterType("Test.Widget");
+                IHmiObject first = project.HmiObject(project.CreateObject(type, "First"));
+                IHmiObject second = project.HmiObject(project.CreateObject(type, "Second"));
+                HmiBusinessLogicDataService service = Service(project);
+
+                service.SetHmiObjectPropertyWithoutExecute(first, "Comment", "A");
+                service.SetHmiObjectPropertyWithoutExecute(second, "Comment", "B");
+                service.SetHmiObjectPropertyWithoutExecute(first, "Comment", "C");
+
+                Assert.True(service.Execute());
+                Assert.Equal("C", first.Comment);
+            }
+        }
+
+        [Fact]
         public void AFailureOnAnEarlierObjectFailsTheBatch()
         {
             using (var project = new ProjectContext())

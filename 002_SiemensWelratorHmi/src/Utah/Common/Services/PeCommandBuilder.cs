@@ -1429,6 +1429,9 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
         private CommandResult DoSetHmiObjectPropertyCommand(ICommand command)
         {
             CommandResult ret = new CommandResult(CommandReturnCodes.Unknown);
+            // The entries follow the queue order, and an object queued again after another one has
+            // a further entry under the same handle, so each object takes the next one under its handle.
+            int nextArgument = 0;
 
             foreach (object item in command.CommandObjects)
             {
@@ -1451,7 +1454,15 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
 
                     if (null != hmiObject)
                     {
-                        NameObjectCollection hmiObjectProperties = command.Arguments[hmiObject.Handle.ToString()] as NameObjectCollection;
+                        NameObjectCollection hmiObjectProperties = null;
+                        for (int arg = nextArgument; arg < command.Arguments.Count && null == hmiObjectProperties; arg++)
+                        {
+                            if ((string)command.Arguments[arg].Key == hmiObject.Handle.ToString())
+                            {
+                                hmiObjectProperties = command.Arguments[arg].Value as NameObjectCollection;
+                                nextArgument = arg + 1;
+                            }
+                        }
 
                         if (null != hmiObjectProperties)
                         {
