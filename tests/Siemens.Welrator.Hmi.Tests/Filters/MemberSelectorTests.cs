@@ -68,6 +68,17 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             }
         }
 
+        [Fact]
+        public void ALikePatternMatchesAfterAWildcardAgainstARepeatedCharacterOfAnotherCase()
+        {
+            using (var project = new ProjectContext())
+            {
+                IHmiObject motor = project.HmiObject(project.CreateObject(project.RegisterType("Test.Filters.Part"), "Motor"));
+                Assert.True(new LikeFilter("Name", "%OR").MatchesFilter(motor));
+                Assert.True(new ExtendedLikeFilter("Name", "%or", null).MatchesFilter((IBrowsable)((System.IServiceProvider)motor).GetService(typeof(IBrowsable))));
+            }
+        }
+
         private static string[] Names(IHmiObjects manager, MemberSelector selector)
         {
             using (IHmiObjectCollection collection = manager.GetHmiObjectCollection(selector))

@@ -128,15 +128,26 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                 return 0 == pattern.Length || pattern == "%";
             }
 
-            // s walks through the pattern and t walks through the text. Both only ever move
-            // forward, so there is no backtracking.
+            // s walks through the pattern and t walks through the text. A '%' first matches no
+            // text; on a mismatch, or when the pattern is used up before the text, the last '%'
+            // takes one more character and the rest of the pattern is matched again from there.
             int s = 0;       // index in s pattern
             int t = 0;       // index in text
+            int starS = -1;  // index of the last '%' in pattern, -1 while none
+            int starT = 0;   // index in text where the match of that '%' last ended
 
             bool inList = false;
 
-            while (t < text.Length && s < pattern.Length)
+            while (t < text.Length && (s < pattern.Length || starS >= 0))
             {
+                if (s == pattern.Length)
+                {
+                    s = starS + 1;
+                    t = ++starT;
+                    inList = false;
+                    continue;
+                }
+
                 // The opening bracket itself consumes no text. Inside brackets, each character is
                 // compared one-to-one with the text, case-insensitively, and '%' and '_' are
                 // literal there.
@@ -156,18 +167,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                     }
                     else
                     {
-                        // A middle '%' looks ahead at one character only and skips text until that
-                        // character appears. For example, "%T" against "aT" gives true, but the
-                        // first matching character always ends the skip.
-                        if (Char.ToLower(pattern[s + 1], System.Globalization.CultureInfo.InvariantCulture) == Char.ToLower(text[t], System.Globalization.CultureInfo.InvariantCulture))
-                        {
-                            ++s;
-                        }
-                        else
-                        {
-                            ++t;
-                            continue;
-                        }
+                        // A middle '%' matches no text for now. For example, "%T" against "aT"
+                        // gives true after the '%' has taken the "a".
+                        starS = s;
+                        starT = t;
+                        ++s;
+                        continue;
                     }
                 }
                 else if (!inList && (pattern[s] == '_' || Char.ToLower(pattern[s], System.Globalization.CultureInfo.InvariantCulture) == Char.ToLower(text[t], System.Globalization.CultureInfo.InvariantCulture)))
@@ -186,12 +191,27 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 
                     if (Char.ToLower(pattern[s], System.Globalization.CultureInfo.InvariantCulture) != Char.ToLower(text[t], System.Globalization.CultureInfo.InvariantCulture))
                     {
-                        break;
+                        if (starS < 0)
+                        {
+                            break;
+                        }
+
+                        s = starS + 1;
+                        t = ++starT;
+                        inList = false;
+                        continue;
                     }
                 }
                 else
                 {
-                    break;
+                    if (starS < 0)
+                    {
+                        break;
+                    }
+
+                    s = starS + 1;
+                    t = ++starT;
+                    continue;
                 }
 
                 ++t;

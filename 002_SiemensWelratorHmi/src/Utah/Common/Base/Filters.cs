@@ -535,16 +535,27 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 				// p indexes the pattern and f indexes the field value. The trailing comment names
 				// them the other way round.
 				int p = 0, f = 0; // current positions in fieldvalue and pattern.
+				// The last '%' in the pattern and the value position where its match last ended;
+				// starP is -1 while no '%' was met.
+				int starP = -1, starF = 0;
 
 				// if found a '[' the next value will be checked to be 
 				// the '[' within the arrays of []
 				bool inSquareBrackets = false;
 				char currentChar;
-				// '%' is matched greedily with one character of lookahead and no backtracking. For
-				// example, "%b" against "abb" stops early, with f at the end and p still pointing
-				// to 'b', so it does not match.
-				while (f < fieldvalue.Length && p < pattern.Length)
+				// '%' first matches no character. On a mismatch, or when the pattern is used up
+				// before the value, the last '%' takes one more value character and the rest of
+				// the pattern is matched again from there. For example, "%b" matches "abb".
+				while (f < fieldvalue.Length && (p < pattern.Length || starP >= 0))
 				{
+					if (p == pattern.Length)
+					{
+						p = starP + 1;
+						f = ++starF;
+						inSquareBrackets = false;
+						continue;
+					}
+
 					currentChar = pattern[p];
 					
 					if (currentChar == '[')
@@ -576,21 +587,11 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 									break;
 								}
 
-								// ... '%' and in the next fieldvalue position should begin the 
-								// next pattern -> consume that character and continue after it...
-								if (pattern[p + 1] == fieldvalue[f])
-								{
-									f++;
-									// The character after '%' is compared exactly, not via '_' or
-									// case folding, unlike the single-character path.
-									p += 2;
-								}
-								else
-								{
-									// ... '%' and the matching position is later -> continue
-									// search in next position and stay on pattern...
-									f++;
-								}
+								// ... '%' matches no character for now -> remember it and
+								// continue with the next pattern character...
+								starP = p;
+								starF = f;
+								p++;
 							}
 								// ... matches a single character pattern
 							else
@@ -604,8 +605,12 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 								}
 								else
 								{
-									// does not match -> exit matching
-									break;
+									// does not match -> the last '%' takes one more character,
+									// or, without one, exit matching
+									if (starP < 0)
+										break;
+									p = starP + 1;
+									f = ++starF;
 								}
 						}
 						else
@@ -618,7 +623,13 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
 									p++;
 								}
 								else
-									break;
+								{
+									if (starP < 0)
+										break;
+									p = starP + 1;
+									f = ++starF;
+									inSquareBrackets = false;
+								}
 							}
 							else
 							{
