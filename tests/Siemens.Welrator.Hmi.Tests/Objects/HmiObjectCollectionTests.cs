@@ -35,5 +35,16 @@ namespace Siemens.Welrator.Hmi.Tests.Objects
                 }
             }
         }
+
+        [Fact]
+        public void AHandlerSubscribesToTheHierarchyChangedEvent()
+        {
+            using (var collection = new SimpleCoreCollectionWrapper((ICoreObjectCollection)null, false))
+            {
+                HmiObjectEventHandler handler = (sender, e) => { };
+                collection.HierarchyChangedEvent += handler;
+                collection.HierarchyChangedEvent -= handler;
+            }
+        }
     }
 }

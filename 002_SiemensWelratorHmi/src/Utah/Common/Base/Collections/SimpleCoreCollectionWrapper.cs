@@ -66,6 +66,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
 
             DelayedRefreshAllEvent,
 
+            HierarchyChangedEvent,
             ObjectAddedEvent,
             ObjectChangedEvent,
             ObjectCreatedEvent,
@@ -76,7 +77,7 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base.Collections
             ObjectRenamedEvent,
 
             /// <summary>
-            /// Must stay last. Its value, 13, sizes listenersByEvent.
+            /// Must stay last. Its value, 14, sizes listenersByEvent.
             /// </summary>
             ObjectEventCount
         }
