@@ -79,6 +79,12 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
             }
         }
 
+        [Fact]
+        public void ARelationFilterWhoseStartObjectsResolveToNoCoreObjectRejectsThem()
+        {
+            Assert.Throws<System.ArgumentException>(() => new RelationFilter(new System.Collections.ArrayList { HmiObjectHandle.Empty }, "Items"));
+        }
+
         private static string[] Names(IHmiObjects manager, MemberSelector selector)
         {
             using (IHmiObjectCollection collection = manager.GetHmiObjectCollection(selector))

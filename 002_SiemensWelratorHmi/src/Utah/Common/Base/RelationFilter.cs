@@ -145,6 +145,10 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
                      this.m_StartObjects.Add(coreObject);
                   }
                }
+               if(this.m_StartObjects == null)
+               {
+                  throw new ArgumentException("No start object resolves to a core object.", "startObjects");
+               }
                // Only the first resolved start object's context is used for the lookup.
                this.m_RelationInfo = this.m_StartObjects[0].Context.Meta.GetRelation(relationName);
                if(this.m_RelationInfo == null)
