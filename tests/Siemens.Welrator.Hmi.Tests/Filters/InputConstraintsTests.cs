@@ -41,5 +41,25 @@ namespace Siemens.Welrator.Hmi.Tests.Filters
 
             Assert.True(constraints.IsStringValid("", System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NegativeSign, out message, ValidationLevel.FirstLevel));
         }
+
+        [Fact]
+        public void ANegativeLimitIsShownInBinaryWithTheSameDigitsAsInHex()
+        {
+            var constraints = new BasicUserInputConstraints(typeof(short), (short)-8, (short)7);
+            HmiMultiLanguageString message;
+
+            constraints.NumberOutputFormat = NumberOutputFormatType.HexInt;
+            Assert.False(constraints.IsStringValid("", "9", out message, ValidationLevel.SecondLevel));
+            Assert.Contains("FFFFFFFFFFFFFFF8 and 7", message.ToString());
+            constraints.NumberOutputFormat = NumberOutputFormatType.Binary;
+            Assert.False(constraints.IsStringValid("", "9", out message, ValidationLevel.SecondLevel));
+            Assert.Contains(new string('1', 61) + "000 and 111", message.ToString());
+
+            // A limit below the Int32 range takes the same form.
+            constraints = new BasicUserInputConstraints(typeof(long), long.MinValue, 7L);
+            constraints.NumberOutputFormat = NumberOutputFormatType.Octal;
+            Assert.False(constraints.IsStringValid("", "9", out message, ValidationLevel.SecondLevel));
+            Assert.Contains("1" + new string('0', 21) + " and 7", message.ToString());
+        }
     }
 }

@@ -189,22 +189,22 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         {
             StringBuilder stringbuild = new StringBuilder("");
 
-            Int32[] chArray = new Int32[32];
+            Int32[] chArray = new Int32[64];
 
-            Int32 pos = 32;
+            Int32 pos = 64;
 
             Int32 i;
 
-            // Only positive values enter the loop, so zero and negative values leave every slot at
-            // 0 and the method returns "0".
-            while (iDec > 0)
+            // A negative value is taken as its 64-bit two's complement, the same digits that
+            // "{0:X}" shows for the Int64 limit; zero leaves every slot at 0 and returns "0".
+            UInt64 uDec = unchecked((UInt64)iDec);
+            while (uDec > 0)
             {
-                Int32 n = iDec % numbase;
+                Int32 n = (Int32)(uDec % (UInt64)numbase);
                 // Digits are stored from the right end so that reading the array left to right
-                // gives the most significant digit first; 32 slots fit every positive Int32 in
-                // base 2.
+                // gives the most significant digit first; 64 slots fit every UInt64 in base 2.
                 chArray[--pos] = n;
-                iDec /= numbase;
+                uDec /= (UInt64)numbase;
             }
 
             for (i = 0; i < chArray.Length; i++)
@@ -588,16 +588,16 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Base
         }
 
         /// <summary>
-        /// Converts a limit to digits in numBase (2 or 8), also for values above Int32.MaxValue.
+        /// Converts a limit to digits in numBase (2 or 8), also for values outside the Int32 range.
         /// </summary>
         private static string LargeValueToBase(object value, int numBase)
         {
             decimal number = Convert.ToDecimal(value);
-            if (number <= Int32.MaxValue)
+            if (number >= Int32.MinValue && number <= Int32.MaxValue)
             {
                 return DecimalToBase(Convert.ToInt32(number), numBase);
             }
-            ulong rest = Convert.ToUInt64(number);
+            ulong rest = number < 0 ? unchecked((ulong)Convert.ToInt64(number)) : Convert.ToUInt64(number);
             StringBuilder digits = new StringBuilder();
             while (rest > 0)
             {
