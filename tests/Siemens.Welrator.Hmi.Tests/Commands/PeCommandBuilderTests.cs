@@ -68,6 +68,20 @@ namespace Siemens.Welrator.Hmi.Tests.Commands
         }
 
         [Fact]
+        public void ACreateTakesItsInitDataFromANonGenericDictionary()
+        {
+            using (var project = new ProjectContext())
+            {
+                ICoreObject folder = project.CreateObject(project.RegisterType("Test.Widget"), "Folder");
+                var initData = new Hashtable { { "Name", "Made" } };
+
+                ArrayList created = Service(project).CreateHmiObjects(typeof(HmiUnknown), null, null, initData, project.Context.GetHandle(folder), false, 1);
+
+                Assert.Equal("Made", ((IHmiObject)created[0]).Name);
+            }
+        }
+
+        [Fact]
         public void TheTargetRefusesToDeleteAnUndeletableObject()
         {
             using (var project = new ProjectContext())

@@ -1373,7 +1373,17 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                         {
                             case "Type": type = (Type)value; break;
                             case "Name": name = value == null ? null : (string)value; break;
-                            case "InitData": initData = value == null ? null : (IDictionary<string, object>)value; break;
+                            case "InitData":
+                                initData = value as IDictionary<string, object>;
+                                if (initData == null && value != null)
+                                {
+                                    initData = new Dictionary<string, object>();
+                                    foreach (DictionaryEntry entry in (IDictionary)value)
+                                    {
+                                        initData.Add((string)entry.Key, entry.Value);
+                                    }
+                                }
+                                break;
                             case "Subtype": subtype = value == null ? null : (string)value; break;
                             case "Parent":
                                 if (value is HmiObjectHandle)
