@@ -236,8 +236,8 @@ namespace Siemens.Welrator.Hmi.Utah.Common.Services
                 else
                 {
                     bIsMonochrome = false;
-                    // Without a device type proxy the colour sent to the palette lookup is black.
-                    iColor = 0;
+                    // Without a device type proxy the colour itself is sent to the palette lookup.
+                    iColor = ConvertColor2COLORREF(deviceColor);
                 }
                  
 
