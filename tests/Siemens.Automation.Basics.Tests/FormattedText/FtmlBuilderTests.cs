@@ -91,6 +91,20 @@ namespace Siemens.Automation.Basics.Tests.FormattedText
         }
 
         [Fact]
+        public void FindAndReplaceAll_EndsWhenTheReplacementContainsTheSearchText()
+        {
+            var builder = new FtmlBuilder(Ftml);
+            var newWorld = new FtmlBuilder(ClearTextExtractor.PlainToFtml("new world", "ProjectText"));
+
+#pragma warning disable 618 // still offered
+            var replacing = System.Threading.Tasks.Task.Run(() => builder.FindAndReplaceAll("world", newWorld));
+#pragma warning restore 618
+
+            Assert.True(replacing.Wait(5000), "FindAndReplaceAll did not end");
+            Assert.Equal("Hello bold new world  end new world", new ClearTextExtractor().GetClearText(builder.XmlString));
+        }
+
+        [Fact]
         public void RemoveExt_ReturnsThePositionAfterAWhitespaceItJoins()
         {
             var builder = new FtmlBuilder("<ProjectText xmlns=\"" + FtmlNameTable.Namespace + "\"><body><p> <b>x</b>yz</p></body></ProjectText>");

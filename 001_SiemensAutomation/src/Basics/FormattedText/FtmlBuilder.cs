@@ -2021,14 +2021,17 @@ namespace Siemens.Automation.Basics.FormattedText
         public void FindAndReplaceAll(string searchFor, FtmlBuilder replaceWith)
         {
             var finder = new ClearTextFinder();
+            var find = finder.FindFirst(XmlString, searchFor);
             while (true)
             {
-                // Every round searches the whole text again from the start. A replacement that
-                // contains searchFor therefore keeps matching.
-                var find = finder.FindFirst(XmlString, searchFor);
                 if (Equals(find, FtmlSegment.Invalid))
                     return;
-                Replace(find, replaceWith);
+                // The next search starts after the inserted replacement (normalized, so it leaves an
+                // inline element), so a replacement that contains searchFor is not matched again.
+                // If nothing was inserted, it starts over.
+                var replaced = ReplaceExt(find, replaceWith);
+                find = Equals(replaced, FtmlSegment.Invalid) ? finder.FindFirst(XmlString, searchFor)
+                    : FindNext(searchFor, Normalize(replaced.End), false, StringComparison.Ordinal);
             }
         }
 
